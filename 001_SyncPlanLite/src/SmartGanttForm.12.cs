@@ -1,0 +1,100 @@
+using System;
+using System.Drawing.Drawing2D;
+using System.Linq.Expressions;
+using System.Windows.Forms;
+using DevExpress.Data.Browsing;
+using DevExpress.Skins;
+using DevExpress.UserSkins;
+using DevExpress.Utils;
+using DevExpress.Utils.Svg;
+using DevExpress.XtraBars;
+using DevExpress.XtraBars.Docking;
+using DevExpress.XtraBars.Ribbon;
+using DevExpress.XtraBars.ToastNotifications;
+using DevExpress.XtraEditors;
+using DevExpress.XtraEditors.Container;
+using DevExpress.XtraEditors.Filtering;
+using DevExpress.XtraEditors.Printing;
+using DevExpress.XtraGrid.Blending;
+using DevExpress.XtraGrid.Columns;
+using DevExpress.XtraGrid.Views.Layout;
+using DevExpress.XtraGrid.Views.Printing;
+using DevExpress.XtraNavBar;
+using DevExpress.XtraPrinting;
+using DevExpress.XtraSpellChecker.Native;
+using Microsoft.Web.WebView2.Core;
+using Microsoft.Web.WebView2.WinForms;
+using Newtonsoft.Json;
+using NLog;
+using SyncPlanLite.command;
+using SyncPlanLite.control.model;
+using SyncPlanLite.control.RedisService;
+using SyncPlanLite.control.service;
+using SyncPlanLite.dao.interfaces;
+using SyncPlanLite.entity;
+using SyncPlanLite.entity.screen.region.element.context;
+using SyncPlanLite.enums;
+using SyncPlanLite.model;
+using SyncPlanLite.service;
+using SyncPlanLite.service.note;
+using SyncPlanLite.Service.note;
+using SyncPlanLite.util;
+using SyncPlanLite.util.file;
+using SyncPlanLite.util.gantt;
+using SyncPlanLite.view;
+using SyncPlanLite.view.control.ribbon;
+using SyncPlanLite.view.control.search.layout;
+using SyncPlanLite.view.control.widget.customFilter;
+using SyncPlanLite.view.control.widget.grid;
+using SyncPlanLite.view.eventArgs;
+using SyncPlanLite.view.form;
+using SyncPlanLite.view.form.do_if_editor.action;
+using SyncPlanLite.view.form.scm;
+using SyncPlanLite.view.helper;
+using SyncPlanLite.view.helper.db;
+using SyncPlanLite.view.helper.export;
+using SyncPlanLite.view.helper.ModifyCell;
+using SyncPlanLite.view.Helper.register;
+using SyncPlanLite.view.helper.ui;
+using SyncPlanLite.view.hybrid.common;
+using SyncPlanLite.view.hybrid.control;
+using SyncPlanLite.view.integration.viewModel;
+using SyncPlanLite.view.layout;
+using SyncPlanLite.view.layout.control;
+using SyncPlanLite.view.layout.form;
+using SyncPlanLite.view.layout.gantt;
+using SyncPlanLite.view.manager;
+using SyncPlanLite.view.model;
+using SyncPlanLite.view.modern.form;
+using SyncPlanLite.viewmodel;
+using ActivityFilterType = SyncPlanLite.view.search.ActivityFilterType;
+using GridColumnInfo = SyncPlanLite.view.control.widget.grid.GridColumnInfo;
+using Timer = System.Threading.Timer;
+
+namespace SyncPlanLite
+{
+    public partial class SmartGanttForm
+    {
+        public event EventHandler FormAbnormalClose;
+
+        protected void FixedBtn_ItemClick(object sender, ItemClickEventArgs e)
+        {
+            SetFixedSelectActivities(true);
+        }
+
+        protected void UnFixedBtn_ItemClick(object sender, ItemClickEventArgs e)
+        {
+            SetFixedSelectActivities(false);
+        }
+
+        public virtual void MainGantt_ActivityFixedMenuClick(object sender, EventArgs e)
+        {
+            SetFixedSelectActivities(true);
+        }
+
+        public virtual void MainGantt_ActivityUnfixedMenuClick(object sender, EventArgs e)
+        {
+            SetFixedSelectActivities(false);
+        }
+    }
+}

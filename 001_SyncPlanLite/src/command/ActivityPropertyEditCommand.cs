@@ -1,0 +1,23 @@
+using SyncPlanLite.entity;
+
+namespace SyncPlanLite.command;
+
+/// <summary>
+/// Applies property edits; whether the view refreshes is left to the form via isRefresh.
+/// </summary>
+public class ActivityPropertyEditCommand : UndoableCommand
+{
+    private readonly Activity _activity;
+    private readonly bool _isRefresh;
+
+    public ActivityPropertyEditCommand(SmartGanttForm form, Activity activity, bool isRefresh) : base(form)
+    {
+        _activity = activity;
+        _isRefresh = isRefresh;
+    }
+
+    public override bool Run()
+    {
+        return GanttForm.UpdateActivityProperty(_activity, _isRefresh);
+    }
+}

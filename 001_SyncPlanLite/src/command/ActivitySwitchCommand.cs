@@ -1,0 +1,22 @@
+using System.Collections.Generic;
+
+namespace SyncPlanLite.command;
+
+/// <summary>
+/// Swaps activities by Gantt node id rather than by activity object.
+/// </summary>
+public class ActivitySwitchCommand : UndoableCommand
+{
+    private readonly List<string> _nodeIds;
+
+    public ActivitySwitchCommand(SmartGanttForm ganttForm, List<string> nodes) : base(ganttForm)
+    {
+        _nodeIds = nodes;
+    }
+
+    public override bool Run()
+    {
+        var ret = GanttForm.SwitchActivity(_nodeIds);
+        return ret;
+    }
+}

@@ -1,0 +1,68 @@
+using System.Collections.Generic;
+using System.Linq;
+
+namespace SyncPlanLite.command;
+
+/// <summary>
+/// Two stacks of commands, where the last element of each list is the top.
+/// </summary>
+public class CommandManager
+{
+    private readonly List<UndoableCommand> undoList = new();
+    private readonly List<UndoableCommand> redoList = new();
+
+    public bool ExecuteCommand(Command cmd)
+    {
+        var ret = cmd.Execute();
+        if (cmd is UndoableCommand command)
+        {
+            // A command that saved no prior state is not stacked, and redo is left as it was.
+            if (command.PrevState.Count > 0)
+            {
+                undoList.Add(command);
+                redoList.Clear();
+
+                return ret;
+            }
+        }
+        else
+        {
+            // Any non-undoable command, Save or Search for example, wipes both histories.
+            undoList.Clear();
+            redoList.Clear();
+        }
+
+        return ret;
+    }
+
+    /// <summary>
+    /// The command moves onto the redo stack before its Undo runs.
+    /// </summary>
+    public void Undo()
+    {
+        if (undoList.Count <= 0) return;
+        var command = undoList.Last();
+        redoList.Add(command);
+        command.Undo();
+        undoList.RemoveAt(undoList.Count - 1);
+    }
+
+    public void Redo()
+    {
+        if (redoList.Count <= 0) return;
+        var command = redoList.Last();
+        undoList.Add(command);
+        command.Redo();
+        redoList.RemoveAt(redoList.Count - 1);
+    }
+
+    public bool IsRedoable()
+    {
+        return redoList.Count > 0;
+    }
+
+    public bool IsUndoable()
+    {
+        return undoList.Count > 0;
+    }
+}

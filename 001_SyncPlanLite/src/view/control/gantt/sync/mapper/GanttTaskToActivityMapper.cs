@@ -1,0 +1,32 @@
+using SyncGantt.Models;
+using SyncPlanLite.entity;
+
+namespace SyncPlanLite.view.control.gantt.sync.mapper;
+
+public sealed class GanttTaskToActivityMapper
+{
+    public void ApplyUserEdits(GanttTask task, Activity activity)
+    {
+        ArgumentNullException.ThrowIfNull(task);
+        ArgumentNullException.ThrowIfNull(activity);
+        // Each field is assigned only when it differs, so unchanged values are not written back.
+        if (activity.StartTime != task.StartDate)
+            activity.StartTime = task.StartDate;
+        if (activity.EndTime != task.EndDate)
+            activity.EndTime = task.EndDate;
+
+        // An empty description in the chart is stored as null so it compares equal to an unset
+        // one.
+        var descriptionOrNull = string.IsNullOrEmpty(task.Description)
+            ? null
+            : task.Description;
+        if (activity.MfgOrderData.GetDescription() != descriptionOrNull)
+            activity.MfgOrderData.SetDescription(descriptionOrNull);
+
+        // Compared as parsed colours, not strings, so "#ff0000" and "FF0000" count as the same.
+        // Clearing the bar colour writes an empty ColorCode.
+        var newColor = GanttTaskColorConvert.HexToColor(activity.ColorCode);
+        if (!Nullable.Equals(newColor, task.BarColor))
+            activity.ColorCode = task.BarColor is { } c ? GanttTaskColorConvert.ColorToHex(c) : string.Empty;
+    }
+}

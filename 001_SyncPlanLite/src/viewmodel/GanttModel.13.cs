@@ -1,0 +1,24 @@
+using DevExpress.Data;
+using DevExpress.XtraBars;
+using NLog;
+using SyncPlanLite.entity;
+using SyncPlanLite.model.codefirst;
+using SyncPlanLite.model.context;
+using SyncPlanLite.util;
+using SyncPlanLite.widget;
+using System.Linq.Expressions;
+using SmartGanttConfiguration;
+using SmartGanttConfiguration.info;
+using Microsoft.EntityFrameworkCore;
+using System.IO.Compression;
+using System.Text.Json;
+
+namespace SyncPlanLite.viewmodel
+{
+    /// <summary>
+    /// 간트차트 Data Model
+    /// </summary>
+    public partial class GanttModel
+    {
+    }
+}
