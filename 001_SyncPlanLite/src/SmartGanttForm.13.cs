@@ -13,13 +13,11 @@ using SmartGanttConfiguration.info;
 using SmartGanttConfiguration.system;
 using SyncPlanLite.command;
 using SyncPlanLite.entity;
-using SyncPlanLite.graph;
 using SyncPlanLite.model;
 using SyncPlanLite.util;
 using SyncPlanLite.view.control;
 using SyncPlanLite.view.control.gantt;
 using SyncPlanLite.view.control.ribbon;
-using SyncPlanLite.view.ctrl.table;
 using SyncPlanLite.view.eventArgs;
 using SyncPlanLite.view.form;
 

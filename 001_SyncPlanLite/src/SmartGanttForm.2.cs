@@ -29,9 +29,6 @@ using SmartGanttConfiguration.user;
 using SyncPlanLite.command;
 using SyncPlanLite.dto;
 using SyncPlanLite.entity;
-using SyncPlanLite.extension;
-using SyncPlanLite.extension.json;
-using SyncPlanLite.extension.restsharp;
 using SyncPlanLite.model;
 using SyncPlanLite.util;
 using SyncPlanLite.view.control.ribbon;
@@ -39,7 +36,6 @@ using SyncPlanLite.view.eventArgs;
 using SyncPlanLite.view.form;
 using SmartGanttConfiguration.view.role;
 using SmartGanttConfiguration.view.ribbon;
-using SyncPlanLite.view.widget.documentator;
 using TimeSpanConvert = SyncPlanLite.util.TimeSpanConvert;
 
 namespace SyncPlanLite;

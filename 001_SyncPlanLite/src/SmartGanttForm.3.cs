@@ -4,7 +4,6 @@ using NETRONIC.XGantt;
 using RestSharp;
 using SyncPlanLite.command;
 using SyncPlanLite.entity;
-using SyncPlanLite.entity.enumerate;
 using SyncPlanLite.service;
 using SyncPlanLite.util;
 using SyncPlanLite.view.control;

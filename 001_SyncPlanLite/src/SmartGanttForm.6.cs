@@ -17,7 +17,6 @@ using SmartGantt.view.control;
 
 using SyncPlanLite.command;
 using SyncPlanLite.entity;
-using SyncPlanLite.entity.saveData;
 using SyncPlanLite.util;
 using SyncPlanLite.view;
 using SyncPlanLite.view.control;

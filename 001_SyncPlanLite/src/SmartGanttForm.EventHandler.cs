@@ -3,7 +3,6 @@ using DevExpress.XtraEditors;
 using NETRONIC.XGantt;
 using SmartGanttConfiguration.info;
 using SyncPlanLite.view.control.gantt;
-using SyncPlanLite.util.itf;
 using System.Data;
 using SyncPlanLite.util;
 using TextExtender = SyncPlanLite.util.TextExtender;

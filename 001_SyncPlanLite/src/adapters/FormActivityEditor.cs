@@ -10,10 +10,8 @@ using SyncPlanLite.ports;
 using SyncPlanLite.util;
 using SyncPlanLite.view.control.ribbon;
 using SyncPlanLite.view.form;
-using SyncPlanLite.view.window;
 using SyncPlanLite.viewmodel;
 using System.Windows.Forms;
-using SyncPlan.Client;
 using DevExpress.XtraBars;
 using DevExpress.XtraBars.ToastNotifications;
 

@@ -18,7 +18,6 @@ using SmartGanttConfiguration;
 using SmartGanttConfiguration.system;
 using SmartGanttConfiguration.util;
 using SyncPlanLite.entity;
-using SyncPlanLite.etc;
 using SyncPlanLite.util;
 using SyncPlanLite.view.form;
 

@@ -4,7 +4,6 @@ using System.Diagnostics;
 using System.Linq;
 using NLog;
 using SyncPlanLite.entity;
-using SyncPlanLite.localobj;
 using SyncPlanLite.util;
 
 namespace SyncPlanLite.command

@@ -7,7 +7,6 @@ using Microsoft.EntityFrameworkCore;
 using Newtonsoft.Json;
 using SyncPlanLite.entity;
 using SyncPlanLite.model.codefirst;
-using SyncPlanLite.usecase;
 
 namespace SyncPlanLite.model
 {

@@ -10,12 +10,10 @@ using Newtonsoft.Json.Linq;
 using NLog;
 using Pomelo.EntityFrameworkCore.MySql.Query.Expressions.Internal;
 using SyncPlanLite.model.codefirst;
-using SyncPlanLite.utils;
 using System.Security.Principal;
 using System.Transactions;
 using Microsoft.Extensions.Logging;
 using SyncPlanLite.entity;
-using SyncPlanLite.exception;
 
 namespace SyncPlanLite.model
 {

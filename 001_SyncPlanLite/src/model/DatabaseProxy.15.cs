@@ -1,7 +1,6 @@
 using System.Configuration;
 using System.Runtime.CompilerServices;
 using Microsoft.EntityFrameworkCore;
-using SyncPlanLite.database;
 using SyncPlanLite.entity;
 using SyncPlanLite.model.codefirst;
 using SyncPlanLite.util;

@@ -7,14 +7,12 @@ using RestSharp;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System.Runtime.CompilerServices;
-using SyncPlanLite.ex.mapper;
 using SyncPlanLite.model;
 using SyncPlanLite.model.codefirst;
 using Microsoft.EntityFrameworkCore;
 using Pomelo.EntityFrameworkCore.MySql;
 using Microsoft.EntityFrameworkCore.Migrations;
 using System.Threading.Tasks;
-using SyncPlanLite.model.dto;
 using System.Transactions;
 using Microsoft.EntityFrameworkCore.Diagnostics;
 

@@ -1,14 +1,12 @@
 using Microsoft.EntityFrameworkCore;
 using SmartGanttConfiguration.tables.models;
 using SyncPlanLite.entity;
-using SyncPlanLite.model.codefirm;
 using SyncPlanLite.model.codefirst;
 using SyncPlanLite.util;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using SyncPlanLite.entity.queryModel;
 
 namespace SyncPlanLite.model
 {

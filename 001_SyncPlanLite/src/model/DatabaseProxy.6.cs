@@ -7,7 +7,6 @@ using NLog;
 using RestSharp;
 using SyncPlanLite.entity;
 using SyncPlanLite.model.codefirst;
-using SyncPlanLite.plan;
 using System.Data;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.EntityFrameworkCore.Metadata.Internal;

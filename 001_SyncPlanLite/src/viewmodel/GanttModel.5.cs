@@ -16,7 +16,6 @@ using System.Threading.Tasks;
 using WebSocketSharp;
 using static DevExpress.Utils.Drawing.Helpers.NativeMethods;
 using Task = System.Threading.Tasks.Task;
-using SyncPlanLite.api;
 using System.Runtime;
 
 namespace SyncPlanLite.viewmodel

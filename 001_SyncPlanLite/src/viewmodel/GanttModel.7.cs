@@ -1,7 +1,6 @@
 using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;
 using Newtonsoft.Json.Serialization;
-using SyncPlanLite.task;
 using SyncPlanLite.util;
 using SyncPlanLite.entity;
 using System.Diagnostics;

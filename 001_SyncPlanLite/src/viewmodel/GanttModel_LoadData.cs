@@ -9,7 +9,6 @@ using Newtonsoft.Json;
 using NLog;
 using SmartGanttConfiguration;
 using SyncPlanLite.control;
-using SyncPlanLite.data;
 using SyncPlanLite.entity;
 using SyncPlanLite.model.codefirst;
 using SyncPlanLite.service;

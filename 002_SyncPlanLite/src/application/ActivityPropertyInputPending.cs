@@ -2,7 +2,6 @@
 using System.Windows;
 
 using SyncPlanLite;
-using SyncPlanLite.usecase;
 using SyncPlanLite.entity;
 using SyncPlanLite.viewmodel;
 using SyncPlanLite.command;

@@ -52,11 +52,6 @@ public sealed class ResizeActivityRightXHandler : ICommandHandler<ResizeActivity
     }
 }
 
-/// <summary>
-/// Carries no reason, so nothing here depends on SaveUserEdits.
-/// </summary>
-public sealed record MoveReadOnlyActivity(Activity Activity, Activity Source, bool Refresh = true) : IUndoableRequest;
-
 public sealed class MoveReadOnlyActivityHandler : ICommandHandler<MoveReadOnlyActivity>
 {
     private readonly IActivityEditor _editor;
@@ -68,12 +63,6 @@ public sealed class MoveReadOnlyActivityHandler : ICommandHandler<MoveReadOnlyAc
         return CommandResults.FromEdit(changed);
     }
 }
-
-/// <summary>
-/// NewStart, NewEnd and TeardownEnd are nullable and go to the editor unchanged; the handler does
-/// not check or order them.
-/// </summary>
-public sealed record ResizeReadOnlyActivityRightX(Activity Activity, string ResourceCode, DateTime? NewStart, DateTime? NewEnd, DateTime? TeardownEnd, bool IsFixed, bool Refresh = true) : IUndoableRequest;
 
 public sealed class ResizeReadOnlyActivityRightXHandler : ICommandHandler<ResizeReadOnlyActivityRightX>
 {
@@ -91,12 +80,6 @@ public sealed class ResizeReadOnlyActivityRightXHandler : ICommandHandler<Resize
     }
 }
 
-/// <summary>
-/// The list may be null. The handler passes null or empty lists straight to the editor and does not
-/// test them.
-/// </summary>
-public sealed record DivideActivities(System.Collections.Generic.IReadOnlyList<Activity>? Activities) : IUndoableRequest;
-
 public sealed class DivideActivitiesHandler : ICommandHandler<DivideActivities>
 {
     private readonly IActivityEditor _editor;
@@ -108,19 +91,12 @@ public sealed class DivideActivitiesHandler : ICommandHandler<DivideActivities>
     public CommandResult Handle(DivideActivities request) => CommandResults.FromEdit(_editor.Divide(request.Activities));
 }
 
-public sealed record DivideReadOnlyActivities(System.Collections.Generic.IReadOnlyList<Activity>? Activities) : IUndoableRequest;
-
 public sealed class DivideReadOnlyActivitiesHandler : ICommandHandler<DivideReadOnlyActivities>
 {
     private readonly IActivityEditor _editor;
     public DivideReadOnlyActivitiesHandler(IActivityEditor editor) => _editor = editor;
     public CommandResult Handle(DivideReadOnlyActivities request) => CommandResults.FromEdit(_editor.DivideReadOnly(request.Activities));
 }
-
-/// <summary>
-/// The activity may be null; Date is required.
-/// </summary>
-public sealed record CropActivityAt(Activity? Activity, DateTime Date) : IUndoableRequest;
 
 public sealed class CropActivityAtHandler : ICommandHandler<CropActivityAt>
 {
@@ -129,16 +105,12 @@ public sealed class CropActivityAtHandler : ICommandHandler<CropActivityAt>
     public CommandResult Handle(CropActivityAt request) => CommandResults.FromEdit(_editor.Crop(request.Activity, request.Date));
 }
 
-public sealed record CropReadOnlyActivityAt(Activity? Activity, DateTime Date) : IUndoableRequest;
-
 public sealed class CropReadOnlyActivityAtHandler : ICommandHandler<CropReadOnlyActivityAt>
 {
     private readonly IActivityEditor _editor;
     public CropReadOnlyActivityAtHandler(IActivityEditor editor) => _editor = editor;
     public CommandResult Handle(CropReadOnlyActivityAt request) => CommandResults.FromEdit(_editor.CropReadOnly(request.Activity, request.Date));
 }
-
-public sealed record DeleteActivities(System.Collections.Generic.IReadOnlyList<Activity>? Activities) : IUndoableRequest;
 
 public sealed class DeleteActivitiesHandler : ICommandHandler<DeleteActivities>
 {
@@ -147,20 +119,12 @@ public sealed class DeleteActivitiesHandler : ICommandHandler<DeleteActivities>
     public CommandResult Handle(DeleteActivities request) => CommandResults.FromEdit(_editor.Delete(request.Activities));
 }
 
-/// <summary>
-/// PressCtrl is forwarded to the edit dialog as given. The result reflects whatever the dialog
-/// reports as changed.
-/// </summary>
-public sealed record EditActivity(Activity? Activity, bool PressCtrl) : IUndoableRequest;
-
 public sealed class EditActivityHandler : ICommandHandler<EditActivity>
 {
     private readonly IActivityEditor _editor;
     public EditActivityHandler(IActivityEditor editor) => _editor = editor;
     public CommandResult Handle(EditActivity request) => CommandResults.FromEdit(_editor.ShowEditDialog(request.Activity, request.PressCtrl));
 }
-
-public sealed record FixActivities(System.Collections.Generic.IReadOnlyList<Activity>? Activities, bool IsFixed) : IUndoableRequest;
 
 public sealed class FixActivitiesHandler : ICommandHandler<FixActivities>
 {
@@ -169,16 +133,12 @@ public sealed class FixActivitiesHandler : ICommandHandler<FixActivities>
     public CommandResult Handle(FixActivities request) => CommandResults.FromEdit(_editor.SetFixed(request.Activities, request.IsFixed));
 }
 
-public sealed record ShiftStartToFixed(Activity? Activity) : IUndoableRequest;
-
 public sealed class ShiftStartToFixedHandler : ICommandHandler<ShiftStartToFixed>
 {
     private readonly IActivityEditor _editor;
     public ShiftStartToFixedHandler(IActivityEditor editor) => _editor = editor;
     public CommandResult Handle(ShiftStartToFixed request) => CommandResults.FromEdit(_editor.ShiftStartToFixed(request.Activity));
 }
-
-public sealed record ShiftStart(Activity? Activity) : IUndoableRequest;
 
 public sealed class ShiftStartHandler : ICommandHandler<ShiftStart>
 {
@@ -187,19 +147,12 @@ public sealed class ShiftStartHandler : ICommandHandler<ShiftStart>
     public CommandResult Handle(ShiftStart request) => CommandResults.FromEdit(_editor.ShiftStart(request.Activity));
 }
 
-/// <summary>
-/// Parameterless requests work on the editor's current state, not on a list carried in the request.
-/// </summary>
-public sealed record ShiftAllStarts : IUndoableRequest;
-
 public sealed class ShiftAllStartsHandler : ICommandHandler<ShiftAllStarts>
 {
     private readonly IActivityEditor _editor;
     public ShiftAllStartsHandler(IActivityEditor editor) => _editor = editor;
     public CommandResult Handle(ShiftAllStarts request) => CommandResults.FromEdit(_editor.ShiftAllStarts());
 }
-
-public sealed record MergeActivities : IUndoableRequest;
 
 public sealed class MergeActivitiesHandler : ICommandHandler<MergeActivities>
 {
@@ -208,20 +161,12 @@ public sealed class MergeActivitiesHandler : ICommandHandler<MergeActivities>
     public CommandResult Handle(MergeActivities request) => CommandResults.FromEdit(_editor.Merge());
 }
 
-/// <summary>
-/// IsRefresh is forwarded to the editor, which decides whether to refresh; this handler never
-/// refreshes on its own.
-/// </summary>
-public sealed record EditActivityProperty(Activity? Activity, bool IsRefresh) : IUndoableRequest;
-
 public sealed class EditActivityPropertyHandler : ICommandHandler<EditActivityProperty>
 {
     private readonly IActivityEditor _editor;
     public EditActivityPropertyHandler(IActivityEditor editor) => _editor = editor;
     public CommandResult Handle(EditActivityProperty request) => CommandResults.FromEdit(_editor.UpdateProperty(request.Activity, request.IsRefresh));
 }
-
-public sealed record SortViolatingActivities : IUndoableRequest;
 
 public sealed class SortViolatingActivitiesHandler : ICommandHandler<SortViolatingActivities>
 {
@@ -230,23 +175,12 @@ public sealed class SortViolatingActivitiesHandler : ICommandHandler<SortViolati
     public CommandResult Handle(SortViolatingActivities request) => CommandResults.FromEdit(_editor.SortViolations());
 }
 
-/// <summary>
-/// Identifies activities by id rather than by Activity instance, unlike the other list commands.
-/// </summary>
-public sealed record SwitchActivities(System.Collections.Generic.IReadOnlyList<int>? ActivityIds) : IUndoableRequest;
-
 public sealed class SwitchActivitiesHandler : ICommandHandler<SwitchActivities>
 {
     private readonly IActivityEditor _editor;
     public SwitchActivitiesHandler(IActivityEditor editor) => _editor = editor;
     public CommandResult Handle(SwitchActivities request) => CommandResults.FromEdit(_editor.Switch(request.ActivityIds));
 }
-
-/// <summary>
-/// Created is a caller-owned collection that the editor may add to; the caller reads it after
-/// Handle returns.
-/// </summary>
-public sealed record UnassignActivities(System.Collections.Generic.IReadOnlyList<Activity> Activities, System.Collections.Generic.ICollection<Activity> Created, Activity.ConstraintTypes Target) : IUndoableRequest;
 
 public sealed class UnassignActivitiesHandler : ICommandHandler<UnassignActivities>
 {
@@ -263,16 +197,12 @@ public sealed class UnassignActivitiesHandler : ICommandHandler<UnassignActiviti
     }
 }
 
-public sealed record MoveQuantity(System.Collections.Generic.IReadOnlyList<Activity>? Activities) : IUndoableRequest;
-
 public sealed class MoveQuantityHandler : ICommandHandler<MoveQuantity>
 {
     private readonly IActivityEditor _editor;
     public MoveQuantityHandler(IActivityEditor editor) => _editor = editor;
     public CommandResult Handle(MoveQuantity request) => CommandResults.FromEdit(_editor.MoveQuantity(request.Activities));
 }
-
-public sealed record ChangeApprovalStatus(System.Collections.Generic.IReadOnlyList<Activity>? Activities) : IUndoableRequest;
 
 public sealed class ChangeApprovalStatusHandler : ICommandHandler<ChangeApprovalStatus>
 {
@@ -281,8 +211,6 @@ public sealed class ChangeApprovalStatusHandler : ICommandHandler<ChangeApproval
     public CommandResult Handle(ChangeApprovalStatus request) => CommandResults.FromEdit(_editor.SetApprovalStatus(request.Activities));
 }
 
-public sealed record ChangeItemCode(Activity? Activity) : IUndoableRequest;
-
 public sealed class ChangeItemCodeHandler : ICommandHandler<ChangeItemCode>
 {
     private readonly IActivityEditor _editor;
@@ -290,17 +218,12 @@ public sealed class ChangeItemCodeHandler : ICommandHandler<ChangeItemCode>
     public CommandResult Handle(ChangeItemCode request) => CommandResults.FromEdit(_editor.ChangeItemCode(request.Activity));
 }
 
-public sealed record ChangeBomCoItem(Activity? Activity) : IUndoableRequest;
-
 public sealed class ChangeBomCoItemHandler : ICommandHandler<ChangeBomCoItem>
 {
     private readonly IActivityEditor _editor;
     public ChangeBomCoItemHandler(IActivityEditor editor) => _editor = editor;
     public CommandResult Handle(ChangeBomCoItem request) => CommandResults.FromEdit(_editor.ChangeBomCoItem(request.Activity));
 }
-
-/// <summary>Adds a break to a resource at the given date.</summary>
-public sealed record AddResourceBreakAt(Activity? Resource, DateTime? Date) : IUndoableRequest;
 
 public sealed class AddResourceBreakAtHandler : ICommandHandler<AddResourceBreakAt>
 {
@@ -313,16 +236,12 @@ public sealed class AddResourceBreakAtHandler : ICommandHandler<AddResourceBreak
 // Resource editor commands
 // =============================================================================================
 
-public sealed record EditResourceQuantity(Activity Resource) : IUndoableRequest;
-
 public sealed class EditResourceQuantityHandler : ICommandHandler<EditResourceQuantity>
 {
     private readonly IResourceEditor _editor;
     public EditResourceQuantityHandler(IResourceEditor editor) => _editor = editor;
     public CommandResult Handle(EditResourceQuantity request) => CommandResults.FromEdit(_editor.EditQuantity(request.Resource));
 }
-
-public sealed record EditResourceNoAutoPlan(Activity Resource) : IUndoableRequest;
 
 public sealed class EditResourceNoAutoPlanHandler : ICommandHandler<EditResourceNoAutoPlan>
 {
@@ -331,19 +250,12 @@ public sealed class EditResourceNoAutoPlanHandler : ICommandHandler<EditResource
     public CommandResult Handle(EditResourceNoAutoPlan request) => CommandResults.FromEdit(_editor.EditNoAutoPlan(request.Resource));
 }
 
-/// <summary>
-/// The resource is named by code, and PointDate picks the day whose worktime is edited.
-/// </summary>
-public sealed record ChangeDailyWorktime(string ResourceCode, DateTime PointDate) : IUndoableRequest;
-
 public sealed class ChangeDailyWorktimeHandler : ICommandHandler<ChangeDailyWorktime>
 {
     private readonly IResourceEditor _editor;
     public ChangeDailyWorktimeHandler(IResourceEditor editor) => _editor = editor;
     public CommandResult Handle(ChangeDailyWorktime request) => CommandResults.FromEdit(_editor.EditDailyWorktime(request.ResourceCode, request.PointDate));
 }
-
-public sealed record RemoveDailyWorktime(string ResourceCode, DateTime PointDate) : IUndoableRequest;
 
 public sealed class RemoveDailyWorktimeHandler : ICommandHandler<RemoveDailyWorktime>
 {

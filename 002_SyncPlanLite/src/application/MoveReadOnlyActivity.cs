@@ -1,9 +1,6 @@
-using static SyncPlanLite.application.UpdateActivityHandler;
 using SyncPlanLite;
 using Microsoft.EntityFrameworkCore.Metadata.Internal;
 using CommunityToolkit.Mvvm.Messaging;
-using static SyncPlanLite.view.gantt.ViewModel.MessageCollection;
-using static SyncPlanLite.application.UpdateActivityHandler;
 
 namespace SyncPlanLite.application
 {

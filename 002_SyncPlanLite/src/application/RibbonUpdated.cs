@@ -1,14 +1,11 @@
 #nullable enable
 using System.Windows;
 
-using SyncPlanLite.usecase;
 using SyncPlanLite.entity;
 using SyncPlanLite.viewmodel;
 using SyncPlanLite.command;
 using SyncPlanLite.view;
 
-using SmartWpfGantt.Core.Interaction;
-using SmartWpfGantt.Contracts.Interaction;
 
 namespace SyncPlanLite.application;
 

@@ -1,8 +1,6 @@
 #nullable enable
 
 using SyncPlanLite;
-using SyncPlanLite.usecase;
-using SyncPlanLite.repository;
 using SyncPlanLite.entity;
 using SyncPlanLite.viewmodel;
 using SyncPlanLite.command;

@@ -24,7 +24,7 @@ public sealed class TypeResolver : ITypeResolver
 
     public Type? Resolve(string typeName)
     {
-        ArgumentNullException.ThrowIfNull(typeName);
+        if (typeName is null) throw new ArgumentNullException(nameof(typeName));
         return Type.GetType(typeName,
             assemblyResolver: null,
             typeResolver: FindType,

@@ -12,10 +12,10 @@ namespace SyncPlanLite.presentation;
 /// 저장 가용성은 삼상(null = 아직 정해지지 않음)으로 두고, Undo·Redo 가용성은
 /// <see cref="UndoStackChanged"/> 수신으로 맞춘다.
 /// </summary>
-public sealed partial class EditRibbonViewModel : ObservableObject, IRecipient<UndoStackChanged>, IRecipient<ActivityPropertyInputPending>
+public sealed partial class EditRibbonViewModel : IRecipient<UndoStackChanged>, IRecipient<ActivityPropertyInputPending>
 {
     private readonly Func<ICommandDispatcher> _dispatcher;
-    private readonly Func<UndoService> _undo;
+    private readonly Func<UndoHistory> _undo;
     /// <summary>
     /// Null means not yet decided; Seed fills only these, so values set before seeding are kept.
     /// </summary>
@@ -23,7 +23,7 @@ public sealed partial class EditRibbonViewModel : ObservableObject, IRecipient<U
     private bool? _canUndo;
     private bool? _canRedo;
 
-    public EditRibbonViewModel(Func<ICommandDispatcher> dispatcher, Func<UndoService> undo)
+    public EditRibbonViewModel(Func<ICommandDispatcher> dispatcher, Func<UndoHistory> undo)
     {
         _dispatcher = dispatcher;
         _undo = undo;

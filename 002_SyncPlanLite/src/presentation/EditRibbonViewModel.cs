@@ -31,17 +31,6 @@ namespace SyncPlanLite.presentation
         [ObservableProperty]
         public partial string Permission { get; set; } = "RW";
 
-        /// <summary>
-        /// Both message handlers are empty, so receiving these messages changes no state.
-        /// </summary>
-        public void Receive(UndoStackChanged message)
-        {
-        }
-
-        public void Receive(ActivityPropertyInputPending message)
-        {
-        }
-
     }
 
 }

@@ -22,7 +22,7 @@ namespace SyncPlanLite.viewmodel
             // found is rejected silently.
             if (!IsCompatible(Convert.ToInt64(activity.Id), newResource.ResourceCode))
             {
-                _ = session.Dialogs.Show("NotAssignedResource", "Information", ports.DialogButtons.OK, ports.DialogIcon.Information);
+                _ = session.Dialogs.Show("NotAssignedResource", "Information", DialogButtons.OK, DialogIcon.Information);
                 return false;
             }
 

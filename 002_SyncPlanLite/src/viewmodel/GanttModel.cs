@@ -4,7 +4,6 @@ using System.Linq;
 using SmartGanttConfiguration.system;
 using SyncPlanLite.entity;
 using SyncPlanLite.ports;
-using SyncPlanLite.repository;
 using SyncPlanLite.util;
 using static SyncPlanLite.util.TimePeriodUtil;
 

@@ -9,8 +9,6 @@ using SyncGantt.view.control.sync.normal;
 using SyncPlanLite.entity;
 using SyncPlanLite.modules.property;
 using SyncPlanLite.util;
-using SyncPlanLite.util.chart;
-using SyncPlanLite.util.datagrid;
 using SyncPlanLite.view.control;
 using SyncPlanLite.view.control.gantt.sync;
 using SyncPlanLite.view.control.ribbon;

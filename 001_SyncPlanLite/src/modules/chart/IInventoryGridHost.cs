@@ -8,7 +8,6 @@ using SyncGantt.view.control.sync.normal;
 using SyncPlanLite.entity;
 using SyncPlanLite.util;
 using SyncPlanLite.util.crash;
-using SyncPlanLite.util.datagrid;
 using SyncPlanLite.view.control;
 using SyncPlanLite.view.control.gantt.sync;
 using SyncPlanLite.view.control.ribbon;

@@ -6,7 +6,6 @@ using DevExpress.XtraGrid.Views.Grid;
 using NLog;
 using SmartGanttConfiguration.info;
 using SyncPlanLite.entity;
-using SyncPlanLite.modules.ui;
 using SyncPlanLite.view.control.ribbon;
 
 namespace SyncPlanLite.modules.chart;

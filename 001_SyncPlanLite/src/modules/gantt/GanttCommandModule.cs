@@ -13,7 +13,6 @@ using NLog;
 using SmartGanttConfiguration.info;
 using SyncGantt;
 using SyncPlanLite.command;
-using SyncPlanLite.core;
 using SyncPlanLite.entity;
 using SyncPlanLite.util;
 using SyncPlanLite.view.form;

@@ -12,7 +12,6 @@ using SyncPlanLite.view.control;
 using SyncPlanLite.view.control.gantt;
 using SyncPlanLite.view.control.gantt.sync;
 using SyncPlanLite.view.control.gantt.sync.mapper;
-using SyncPlanLite.view.control.property;
 using SyncPlanLite.view.control.ribbon;
 using SyncPlanLite.viewmodel;
 using System;

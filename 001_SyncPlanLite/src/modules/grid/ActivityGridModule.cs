@@ -6,9 +6,7 @@ using NLog;
 using SmartGanttConfiguration.info;
 using SyncPlanLite.command;
 using SyncPlanLite.application;
-using SyncPlanLite.config;
 using SyncPlanLite.entity;
-using SyncPlanLite.extension;
 using SyncPlanLite.util;
 
 using System;

@@ -4,8 +4,6 @@ namespace SyncPlanLite.modules.grid {
     using Newtonsoft.Json;
     using NLog;
     using SmartGanttConfiguration.system;
-    using SyncPlanLite.core.data;
-    using SyncPlanLite.core.database.type;
     using System.Text.Json;
     using System.Windows.Forms;
     using SyncPlanLite.view.control.ribbon;

@@ -1,7 +1,6 @@
 using DevExpress.XtraBars;
 using DevExpress.XtraBars.Docking;
 using DevExpress.XtraBars.Ribbon;
-using SyncPlanLite.view.chart;
 using SyncPlanLite.view.control.ribbon;
 using System;
 using System.Collections.Generic;

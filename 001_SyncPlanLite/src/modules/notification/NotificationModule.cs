@@ -3,7 +3,6 @@ using System.Linq;
 using System.Windows.Forms;
 using DevExpress.XtraBars.ToastNotifications;
 using NLog;
-using SyncPlanLite.infrastructure.external;
 using SyncPlanLite.view.form;
 
 namespace SyncPlanLite.modules.notification;

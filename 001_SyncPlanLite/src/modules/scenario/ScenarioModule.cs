@@ -16,16 +16,12 @@ using NLog;
 using SmartGanttConfiguration.system;
 using SyncPlanLite.application;
 using SyncPlanLite.command;
-using SyncPlanLite.core.manager;
-using SyncPlanLite.core.service.sync;
-using SyncPlanLite.dao;
 using SyncPlanLite.entity;
 using SyncPlanLite.model;
 using SyncPlanLite.util;
 using SyncPlanLite.util.performance;
 using SyncPlanLite.view.form;
 using SyncPlanLite.viewmodel;
-using SyncPlanLite.viewmodel.gantt;
 using LogLevel = SyncPlanLite.util.performance.LogLevel;
 
 namespace SyncPlanLite.modules.scenario;

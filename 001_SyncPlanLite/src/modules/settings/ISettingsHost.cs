@@ -14,7 +14,6 @@ using SmartGanttConfiguration.user;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using SmartGantt.view.control;
-using SyncPlanLite.model.repository;
 using SyncPlanLite.viewmodel;
 
 namespace SyncPlanLite.modules.settings;

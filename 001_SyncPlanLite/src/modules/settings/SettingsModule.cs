@@ -14,8 +14,6 @@ using SmartGanttConfiguration.system;
 using SyncGantt.contextMenu;
 using SyncPlanLite.control;
 using SyncPlanLite.entity;
-using SyncPlanLite.service.gantt;
-using SyncPlanLite.service.http;
 using SyncPlanLite.Properties;
 using SyncPlanLite.util;
 using System.ComponentModel;

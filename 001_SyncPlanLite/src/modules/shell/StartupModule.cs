@@ -6,7 +6,6 @@ using DevExpress.XtraBars;
 using DevExpress.XtraEditors;
 using DevExpress.XtraSplashScreen;
 using Newtonsoft.Json.Linq;
-using SyncPlanLite.util.explorer;
 using System.Diagnostics;
 using SyncPlanLite.view.form;
 using RestSharp;

@@ -5,11 +5,9 @@ using SyncPlanLite.util;
 using NLog;
 using SyncPlanLite.model;
 using SyncPlanLite.viewmodel;
-using Inspire.Common;
 using SyncPlanLite.entity;
 using System.ComponentModel;
 using DevExpress.XtraBars;
-using SyncPlanLite.view.component;
 using SmartGanttConfiguration;
 
 namespace SyncPlanLite.view.form

@@ -4,8 +4,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using NETRONIC.XGantt;
 using SyncPlanLite.view.control.gantt.abstractions;
-using SyncPlanLite.view.control.gantt.helper;
-using SyncPlanLite.view.control.gantt.service;
 using DateTime = System.DateTime;
 
 namespace SyncPlanLite.view.control.gantt;

@@ -2,16 +2,11 @@ using DevExpress.Utils.Menu;
 using DevExpress.XtraGrid.Columns;
 using NETRONIC.XGantt;
 using SmartGanttConfiguration;
-using SyncPlanLite.cls;
 using System.Drawing.Drawing2D;
-using SyncPlanLite.constant;
-using SyncPlanLite.enhance;
-using SyncPlanLite.expand;
 using SyncPlanLite.service;
 using SyncPlanLite.util;
 using SyncPlanLite.view.control.gantt.abstractions;
 using SyncPlanLite.view.form;
-using SyncPlanLite.view.skin;
 
 namespace SyncPlanLite.view.control.gantt
 {

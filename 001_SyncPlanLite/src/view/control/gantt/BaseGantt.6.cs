@@ -6,11 +6,7 @@ using DevExpress.XtraEditors;
 using DevExpress.XtraEditors.Repository;
 using NETRONIC.XGantt;
 using NLog;
-using SyncPlanLite.util.rest.tool;
 using SyncPlanLite.view.control.gantt.abstractions;
-using SyncPlanLite.view.control.gantt.models;
-using SyncPlanLite.view.control.gantt.tools;
-using SyncPlanLite.view.control.gantt.utils;
 using ZoomFactor = SyncPlanLite.view.control.gantt.models.ZoomFactor;
 
 #endregion

@@ -1,8 +1,5 @@
 using DevExpress.Data;
 using SmartGanttConfiguration;
-using SyncPlanLite.common;
-using SyncPlanLite.help;
-using SyncPlanLite.models;
 
 namespace SyncPlanLite.view.control.gantt
 {

@@ -3,7 +3,6 @@ using SmartGanttConfiguration.system;
 using NETRONIC.XGantt;
 using NLog;
 using SmartGanttConfiguration;
-using SyncPlanLite.system;
 
 namespace SyncPlanLite.view.control.gantt;
 

@@ -2,7 +2,6 @@ using SmartGanttConfiguration.data;
 using SmartGanttConfiguration.info;
 using SmartGanttConfiguration.user;
 using SyncPlanLite.entity;
-using SyncPlanLite.global;
 using SyncPlanLite.view.control.gantt.sync;
 
 namespace SyncPlanLite.view.control.gantt.sync.mapper;
