@@ -36,6 +36,22 @@ public class CommandManager
     }
 
     /// <summary>
+    /// Records a command that ran through the dispatcher into its undo history, as ExecuteCommand
+    /// does into this manager's stacks.
+    /// </summary>
+    public static void Record(Command cmd, application.UndoHistory history)
+    {
+        if (cmd is UndoableCommand command)
+        {
+            if (command.PrevState.Count > 0) history.Push(command);
+        }
+        else
+        {
+            history.Clear();
+        }
+    }
+
+    /// <summary>
     /// The command moves onto the redo stack before its Undo runs.
     /// </summary>
     public void Undo()

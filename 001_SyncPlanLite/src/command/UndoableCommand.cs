@@ -12,12 +12,13 @@ namespace SyncPlanLite.command
 	/// Snapshots the model before Run, then records per-object field diffs so Undo and Redo can
 	/// replay them.
 	/// </summary>
-	public abstract class UndoableCommand : Command
+	public abstract class UndoableCommand : Command, application.IUndoEntry
 	{
 		private static readonly NLog.Logger _log = LogManager.GetCurrentClassLogger();
 
 		public List<State> PrevState { get; set; } = new List<State>();
 		public List<State> NextState { get; set; } = new List<State>();
+		IReadOnlyList<State> application.IUndoEntry.PrevState => PrevState;
 
 		protected List<object> OldActivities  = new List<object>();
 		protected List<object> OldPrecedences = new List<object>();
