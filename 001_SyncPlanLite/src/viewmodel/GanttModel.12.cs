@@ -1,7 +1,6 @@
 using DevExpress.XtraEditors;
 using DevExpress.XtraLayout;
 using Microsoft.EntityFrameworkCore;
-using NETRONIC.XGantt.Task;
 using SyncPlanLite.dto;
 using SyncPlanLite.entity;
 using SyncPlanLite.model;
