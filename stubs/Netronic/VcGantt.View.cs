@@ -167,12 +167,14 @@ namespace NETRONIC.XGantt
             return true;
         }
 
+        /// <summary>Not specified: scrolls just enough to show the row; otherwise the row becomes the first one shown
+        /// (the program steps through the rows this way on the mouse wheel).</summary>
         public bool ScrollToGroupLine(VcGroup group, VcVerticalAlignment verAlignment)
         {
             var index = Rows.IndexOf(group);
             if (index < 0) return false;
             var y = index * RowHeight;
-            if (verAlignment == VcVerticalAlignment.vcVerticalAlignmentCenter) top = y - (Diagram.Height - RowHeight) / 2;
+            if (verAlignment != VcVerticalAlignment.vcVerticalAlignNotSpecified) top = y;
             else if (!RowInView(group)) top = y < top ? y : y - Diagram.Height + RowHeight;
             top = Math.Max(0, top);
             Invalidate();
@@ -411,9 +413,11 @@ namespace NETRONIC.XGantt
         {
             base.OnMouseWheel(e);
             var horizontal = (ModifierKeys & Keys.Shift) == Keys.Shift;
+            // SlidingUp: the wheel turned toward the user, the content slides up (the program then
+            // shows the next row).
             var args = new VcComponentScrollingEventArgs
             {
-                ScrollAction = e.Delta > 0 ? VcScrollAction.vcScrollMouseWheelSlidingUp : VcScrollAction.vcScrollMouseWheelSlidingDown,
+                ScrollAction = e.Delta < 0 ? VcScrollAction.vcScrollMouseWheelSlidingUp : VcScrollAction.vcScrollMouseWheelSlidingDown,
                 ScrollOrientation = horizontal ? VcScrollOrientation.vcScrollOrientationHorizontal : VcScrollOrientation.vcScrollOrientationVertical
             };
             if (ScrollEventsEnabled) VcComponentScrolling?.Invoke(this, args);

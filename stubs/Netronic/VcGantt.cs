@@ -206,32 +206,32 @@ namespace NETRONIC.XGantt
         // ---- indexed properties (get_X / set_X) ----
         private T Indexed<T>(string name, object index, T fallback) =>
             indexed.TryGetValue(name + "|" + index, out var value) ? (T)value : fallback;
-        private void Indexed(string name, object index, object value) => indexed[name + "|" + index] = value;
+        private void SetIndexed(string name, object index, object value) => indexed[name + "|" + index] = value;
 
         public bool get_EnableFeature(int feature) => Indexed("EnableFeature", feature, false);
-        public void set_EnableFeature(int feature, bool value) => Indexed("EnableFeature", feature, value);
+        public void set_EnableFeature(int feature, bool value) => SetIndexed("EnableFeature", feature, value);
         public int get_GroupingDataFieldIndex(short level) => GroupLevelLayoutCollection.GroupLevelLayoutByIndex(level).GroupDataFieldIndex;
         public void set_GroupingDataFieldIndex(short level, int value) => GroupLevelLayoutCollection.GroupLevelLayoutByIndex(level).GroupDataFieldIndex = value;
         public bool get_GroupingModificationsAllowed(short level) => Indexed("GroupingModificationsAllowed", level, true);
-        public void set_GroupingModificationsAllowed(short level, bool value) => Indexed("GroupingModificationsAllowed", level, value);
+        public void set_GroupingModificationsAllowed(short level, bool value) => SetIndexed("GroupingModificationsAllowed", level, value);
         public int get_GroupLineNodeSortingDataFieldIndex(short level) => Indexed("GroupLineNodeSorting", level, -1);
-        public void set_GroupLineNodeSortingDataFieldIndex(short level, int value) => Indexed("GroupLineNodeSorting", level, value);
+        public void set_GroupLineNodeSortingDataFieldIndex(short level, int value) => SetIndexed("GroupLineNodeSorting", level, value);
         public int get_GroupSortingDataFieldIndex(short level) => Indexed("GroupSorting", level, -1);
-        public void set_GroupSortingDataFieldIndex(short level, int value) => Indexed("GroupSorting", level, value);
+        public void set_GroupSortingDataFieldIndex(short level, int value) => SetIndexed("GroupSorting", level, value);
         public VcNodeSortingOrder get_GroupSortingOrder(short level) => Indexed("GroupSortingOrder", level, default(VcNodeSortingOrder));
-        public void set_GroupSortingOrder(short level, VcNodeSortingOrder value) => Indexed("GroupSortingOrder", level, value);
+        public void set_GroupSortingOrder(short level, VcNodeSortingOrder value) => SetIndexed("GroupSortingOrder", level, value);
         public int get_LinkPredecessorDataFieldIndex(short identifier) => Indexed("LinkPredecessor", identifier, -1);
-        public void set_LinkPredecessorDataFieldIndex(short identifier, int value) { Indexed("LinkPredecessor", identifier, value); Changed(); }
+        public void set_LinkPredecessorDataFieldIndex(short identifier, int value) { SetIndexed("LinkPredecessor", identifier, value); Changed(); }
         public int get_LinkSuccessorDataFieldIndex(short identifier) => Indexed("LinkSuccessor", identifier, -1);
-        public void set_LinkSuccessorDataFieldIndex(short identifier, int value) { Indexed("LinkSuccessor", identifier, value); Changed(); }
+        public void set_LinkSuccessorDataFieldIndex(short identifier, int value) { SetIndexed("LinkSuccessor", identifier, value); Changed(); }
         public int get_NodeSortingDataFieldIndex(short level) => Indexed("NodeSorting", level, -1);
-        public void set_NodeSortingDataFieldIndex(short level, int value) => Indexed("NodeSorting", level, value);
+        public void set_NodeSortingDataFieldIndex(short level, int value) => SetIndexed("NodeSorting", level, value);
         public VcNodeSortingOrder get_NodeSortingOrder(short level) => Indexed("NodeSortingOrder", level, default(VcNodeSortingOrder));
-        public void set_NodeSortingOrder(short level, VcNodeSortingOrder value) => Indexed("NodeSortingOrder", level, value);
+        public void set_NodeSortingOrder(short level, VcNodeSortingOrder value) => SetIndexed("NodeSortingOrder", level, value);
         public short get_SashThickness(VcSashType sash) => Indexed("SashThickness", sash, (short)4);
-        public void set_SashThickness(VcSashType sash, short value) => Indexed("SashThickness", sash, value);
+        public void set_SashThickness(VcSashType sash, short value) => SetIndexed("SashThickness", sash, value);
         public bool get_SummaryBarsVisible(short level) => Indexed("SummaryBarsVisible", level, false);
-        public void set_SummaryBarsVisible(short level, bool value) => Indexed("SummaryBarsVisible", level, value);
+        public void set_SummaryBarsVisible(short level, bool value) => SetIndexed("SummaryBarsVisible", level, value);
         public VcViewComponent get_ViewComponent(VcComponentType component) => Indexed("ViewComponent", component, (VcViewComponent)null) ?? new VcViewComponent();
 
         // ---- records ----
