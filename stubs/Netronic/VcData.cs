@@ -88,15 +88,15 @@ namespace NETRONIC.XGantt
             switch (DataTableFieldCollection.Items[index].Type)
             {
                 case VcDataTableFieldType.vcDateTime:
-                    if (value is DateTime) return value;
+                    if (text == null) return value;
                     if (string.IsNullOrWhiteSpace(text)) return null;
                     return DateTime.TryParse(text, CultureInfo.CurrentCulture, DateTimeStyles.None, out var d) ? d : value;
                 case VcDataTableFieldType.vcInteger:
-                    if (text != null) return int.TryParse(text, out var n) ? n : (string.IsNullOrWhiteSpace(text) ? null : value);
-                    return value is IConvertible ? System.Convert.ToInt32(value, CultureInfo.InvariantCulture) : value;
                 case VcDataTableFieldType.vcDouble:
-                    if (text != null) return double.TryParse(text, NumberStyles.Any, CultureInfo.CurrentCulture, out var x) ? x : (string.IsNullOrWhiteSpace(text) ? null : value);
-                    return value is IConvertible ? System.Convert.ToDouble(value, CultureInfo.InvariantCulture) : value;
+                    if (text != null && string.IsNullOrWhiteSpace(text)) return null;
+                    var culture = text != null ? CultureInfo.CurrentCulture : CultureInfo.InvariantCulture;
+                    if (!double.TryParse(text ?? System.Convert.ToString(value, culture), NumberStyles.Any, culture, out var number)) return value;
+                    return DataTableFieldCollection.Items[index].Type == VcDataTableFieldType.vcInteger ? (object)(int)Math.Round(number) : number;
                 default:
                     return text ?? System.Convert.ToString(value, CultureInfo.CurrentCulture);
             }

@@ -349,7 +349,7 @@ namespace NETRONIC.XGantt
                 VcGroupLeftClicking?.Invoke(this, args);
                 if (args.ReturnStatus != VcReturnStatus.vcRetStatFalse) MarkGroup(group);
             }
-            else if (type != VcObjectType.vcObjectTypeNone || e.Y >= Diagram.Top)
+            else if (e.X >= Diagram.Left && e.Y >= Diagram.Top)
             {
                 var args = new VcDiagramClickingEventArgs { X = e.X, Y = e.Y };
                 if (doubleClick) VcDiagramLeftDoubleClicking?.Invoke(this, args);
@@ -361,7 +361,8 @@ namespace NETRONIC.XGantt
         {
             base.OnMouseMove(e);
             if (pressNode != null && dragMode == VcInInteractionMode.VsInInteractionMode_None && e.Button == MouseButtons.Left
-                && (Math.Abs(e.X - pressPoint.X) > SystemInformation.DragSize.Width || Math.Abs(e.Y - pressPoint.Y) > SystemInformation.DragSize.Height))
+                && (Math.Abs(e.X - pressPoint.X) > SystemInformation.DragSize.Width
+                    || Math.Abs(e.Y - pressPoint.Y) > SystemInformation.DragSize.Height))
                 StartDrag();
             if (dragMode != VcInInteractionMode.VsInInteractionMode_None) { Drag(e.Location); return; }
             var hit = HitTest(e.Location, out var type, out var atEdge);
@@ -609,7 +610,8 @@ namespace NETRONIC.XGantt
                 var fill = MapColor(layer.BackgroundColorMapName, layer.BackgroundColorDataFieldIndex, node, layer.BackgroundColor);
                 if (fill.A > 0) using (var brush = new SolidBrush(fill)) g.FillRectangle(brush, rect);
                 if (layer.Pattern != VcFillPattern.vcFillPatternNone)
-                    using (var hatch = new HatchBrush(HatchStyle.BackwardDiagonal, layer.PatternColor, Color.Transparent)) g.FillRectangle(hatch, rect);
+                    using (var hatch = new HatchBrush(HatchStyle.BackwardDiagonal, layer.PatternColor, Color.Transparent))
+                        g.FillRectangle(hatch, rect);
                 if (layer.LineType != VcLineType.vcNone && layer.LineColor.A > 0)
                     using (var pen = LinePen(layer.LineColor, layer.LineThickness, layer.LineType)) g.DrawRectangle(pen, rect);
                 DrawTexts(g, layer.Format, node, rect);
@@ -624,7 +626,8 @@ namespace NETRONIC.XGantt
         {
             var fields = format.Fields.Where(f => f.TextDataFieldIndex >= 0 || !string.IsNullOrEmpty(f.ConstantText)).ToList();
             if (fields.Count == 0 || rect.Width < 4) return;
-            var text = string.Join("  ", fields.Select(f => f.TextDataFieldIndex >= 0 ? record?.get_DataField(f.TextDataFieldIndex)?.ToString() : f.ConstantText)
+            var text = string.Join("  ", fields
+                .Select(f => f.TextDataFieldIndex >= 0 ? record?.get_DataField(f.TextDataFieldIndex)?.ToString() : f.ConstantText)
                 .Where(t => !string.IsNullOrEmpty(t)));
             var field = fields[0];
             var color = MapColor(field.TextFontColorMapName, field.TextFontColorDataFieldIndex, record, field.TextFontColor);
@@ -644,13 +647,16 @@ namespace NETRONIC.XGantt
             var x = 0;
             for (short c = 1; c <= Math.Max(1, table.NoOfColumns) && x < width; c++)
             {
-                var cell = new Rectangle(x, rowRect.Top, table.NoOfColumns == 0 ? width : Math.Min(table.get_ColumnWidth(c), width - x), rowRect.Height);
+                var cellWidth = table.NoOfColumns == 0 ? width : Math.Min(table.get_ColumnWidth(c), width - x);
+                var cell = new Rectangle(x, rowRect.Top, cellWidth, rowRect.Height);
                 x += cell.Width;
                 if (cell.Width <= 0) continue;
                 var field = format == null || format.FormatFieldCount < c ? null : format.get_FormatField(c - 1);
-                var back = field == null ? Color.Transparent : MapColor(field.BackgroundColorMapName, field.BackgroundColorDataFieldIndex, group.Record, field.BackgroundColor);
+                var back = field == null ? Color.Transparent
+                    : MapColor(field.BackgroundColorMapName, field.BackgroundColorDataFieldIndex, group.Record, field.BackgroundColor);
                 if (back.A > 0) using (var brush = new SolidBrush(back)) g.FillRectangle(brush, cell);
-                var text = field == null ? (c == 1 ? group.Name : null) : field.TextDataFieldIndex >= 0 ? group.get_DataField(field.TextDataFieldIndex)?.ToString() : field.ConstantText;
+                var text = field == null ? (c == 1 ? group.Name : null)
+                    : field.TextDataFieldIndex >= 0 ? group.get_DataField(field.TextDataFieldIndex)?.ToString() : field.ConstantText;
                 TextRenderer.DrawText(g, text, field?.TextFont ?? Font, Rectangle.Inflate(cell, -3, 0), Color.Black,
                     TextFormatFlags.VerticalCenter | TextFormatFlags.Left | TextFormatFlags.EndEllipsis | TextFormatFlags.SingleLine);
                 g.DrawLine(Pens.Gainsboro, cell.Right - 1, cell.Top, cell.Right - 1, cell.Bottom);
@@ -684,7 +690,8 @@ namespace NETRONIC.XGantt
             if (index < 0) return;
             using var pen = new Pen(Color.Black) { DashStyle = DashStyle.Dash };
             g.DrawRectangle(pen, X(start), RowTop(index) + 2, Math.Max(X(end) - X(start), 3), rowHeight - 5);
-            TextRenderer.DrawText(g, (resize ? end : start).ToString("g"), Font, new Point(X(resize ? end : start) + 4, RowTop(index) - 14), Color.Black);
+            var shown = resize ? end : start;
+            TextRenderer.DrawText(g, shown.ToString("g"), Font, new Point(X(shown) + 4, RowTop(index) - 14), Color.Black);
         }
 
         /// <summary>The active time scale: days (or months) above, steps of at least 40 pixels below.</summary>
@@ -702,17 +709,23 @@ namespace NETRONIC.XGantt
             for (var d = upperDays ? new DateTime(from.Year, from.Month, 1) : from.Date; d <= to; d = upperDays ? d.AddMonths(1) : d.AddDays(1))
             {
                 g.DrawLine(SystemPens.ControlDark, X(d), 0, X(d), HeaderHeight / 2);
-                TextRenderer.DrawText(g, d.ToString(upperDays ? "yyyy-MM" : "yyyy-MM-dd ddd"), Font, new Point(Math.Max(X(d), diagram.Left) + 2, 2), Color.Black);
+                TextRenderer.DrawText(g, d.ToString(upperDays ? "yyyy-MM" : "yyyy-MM-dd ddd"), Font,
+                    new Point(Math.Max(X(d), diagram.Left) + 2, 2), Color.Black);
             }
             if (step > 0)
                 for (var d = from.Date.AddMinutes(Math.Floor((from - from.Date).TotalMinutes / step) * step); d <= to; d = d.AddMinutes(step))
                 {
                     g.DrawLine(SystemPens.ControlDark, X(d), HeaderHeight / 2, X(d), HeaderHeight);
-                    TextRenderer.DrawText(g, step >= 1440 ? d.ToString("dd") : d.ToString("HH:mm"), Font, new Point(X(d) + 2, HeaderHeight / 2 + 2), Color.Black);
+                    TextRenderer.DrawText(g, step >= 1440 ? d.ToString("dd") : d.ToString("HH:mm"), Font,
+                        new Point(X(d) + 2, HeaderHeight / 2 + 2), Color.Black);
                 }
             g.ResetClip();
             foreach (var line in DateLineCollection.Items.Where(l => l.Visible && X(l.Date) >= diagram.Left && X(l.Date) <= diagram.Right))
-                using (var brush = new SolidBrush(line.LineColor)) g.FillPolygon(brush, new[] { new Point(X(line.Date) - 4, HeaderHeight - 6), new Point(X(line.Date) + 4, HeaderHeight - 6), new Point(X(line.Date), HeaderHeight) });
+            {
+                var x = X(line.Date);
+                using var brush = new SolidBrush(line.LineColor);
+                g.FillPolygon(brush, new[] { new Point(x - 4, HeaderHeight - 6), new Point(x + 4, HeaderHeight - 6), new Point(x, HeaderHeight) });
+            }
             var table = LeftTable;
             var header = table?.TableFormatCollection.Items.FirstOrDefault(f => f.Fields.Any(x => !string.IsNullOrEmpty(x.ConstantText)));
             var left = 0;

@@ -211,7 +211,8 @@ namespace NETRONIC.XGantt
         public bool get_EnableFeature(int feature) => Indexed("EnableFeature", feature, false);
         public void set_EnableFeature(int feature, bool value) => SetIndexed("EnableFeature", feature, value);
         public int get_GroupingDataFieldIndex(short level) => GroupLevelLayoutCollection.GroupLevelLayoutByIndex(level).GroupDataFieldIndex;
-        public void set_GroupingDataFieldIndex(short level, int value) => GroupLevelLayoutCollection.GroupLevelLayoutByIndex(level).GroupDataFieldIndex = value;
+        public void set_GroupingDataFieldIndex(short level, int value) =>
+            GroupLevelLayoutCollection.GroupLevelLayoutByIndex(level).GroupDataFieldIndex = value;
         public bool get_GroupingModificationsAllowed(short level) => Indexed("GroupingModificationsAllowed", level, true);
         public void set_GroupingModificationsAllowed(short level, bool value) => SetIndexed("GroupingModificationsAllowed", level, value);
         public int get_GroupLineNodeSortingDataFieldIndex(short level) => Indexed("GroupLineNodeSorting", level, -1);
@@ -232,7 +233,7 @@ namespace NETRONIC.XGantt
         public void set_SashThickness(VcSashType sash, short value) => SetIndexed("SashThickness", sash, value);
         public bool get_SummaryBarsVisible(short level) => Indexed("SummaryBarsVisible", level, false);
         public void set_SummaryBarsVisible(short level, bool value) => SetIndexed("SummaryBarsVisible", level, value);
-        public VcViewComponent get_ViewComponent(VcComponentType component) => Indexed("ViewComponent", component, (VcViewComponent)null) ?? new VcViewComponent();
+        public VcViewComponent get_ViewComponent(VcComponentType component) => new();
 
         // ---- records ----
         internal VcDataTable NodesTable => DataTableCollection.DataTableByName(NodesDataTableName) ?? ownNodes;
@@ -274,7 +275,7 @@ namespace NETRONIC.XGantt
             DataTableCollection.DataTableByName(dataTableName)?.DataTableFieldCollection.Items.FindIndex(f => f.Name == fieldName) ?? -1;
         public string DetectDataTableName(int fieldIndex) => NodesTable.Name;
         public string DetectDataTableFieldName(int fieldIndex) =>
-            fieldIndex >= 0 && fieldIndex < NodesTable.DataTableFieldCollection.Count ? NodesTable.DataTableFieldCollection.Items[fieldIndex].Name : null;
+            NodesTable.DataTableFieldCollection.Items.ElementAtOrDefault(fieldIndex)?.Name;
 
         /// <summary>Redraws; EndLoading shows the records inserted since.</summary>
         public new void Update() => Changed();
