@@ -306,7 +306,5 @@ namespace NETRONIC.XGantt
         };
         public int SelectGroups(VcGroupSelectionType selectionType) { selection = selectionType; return Count; }
         public VcGroup FirstGroup() => Current.FirstOrDefault();
-        public VcGroup GroupByName(string name) => gantt.Groups.FirstOrDefault(g => g.Name == name);
-        public void Update() => gantt.Changed();
     }
 }
