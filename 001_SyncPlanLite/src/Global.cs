@@ -21,8 +21,6 @@ using DevExpress.XtraBars.Navigation;
 using DevExpress.XtraGrid;
 using DevExpress.XtraGrid.Views.Layout;
 using SyncPlanLite.util;
-using SmartGanttConfiguration.Models;
-using SmartGanttConfiguration.Repository;
 
 namespace SyncPlanLite;
 

@@ -9,7 +9,6 @@ using Newtonsoft.Json;
 using NLog;
 using SmartGanttConfiguration;
 using SmartGanttConfiguration.info;
-using SmartGanttConfiguration.info.depend;
 using SyncPlanLite.command;
 using SyncPlanLite.entity;
 using SyncPlanLite.model;

@@ -34,8 +34,6 @@ using SyncPlanLite.util;
 using SyncPlanLite.view.control.ribbon;
 using SyncPlanLite.view.eventArgs;
 using SyncPlanLite.view.form;
-using SmartGanttConfiguration.view.role;
-using SmartGanttConfiguration.view.ribbon;
 using TimeSpanConvert = SyncPlanLite.util.TimeSpanConvert;
 
 namespace SyncPlanLite;

@@ -1,4 +1,3 @@
-using SmartGanttConfiguration.Module;
 using System.Drawing;
 
 namespace SyncPlanLite

@@ -1,5 +1,4 @@
 using Microsoft.EntityFrameworkCore;
-using SmartGanttConfiguration.tables.models;
 using SyncPlanLite.entity;
 using SyncPlanLite.model.codefirst;
 using SyncPlanLite.util;

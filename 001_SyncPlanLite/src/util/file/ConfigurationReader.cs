@@ -2,7 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
-using DevExpress.XtraEditors;
+using XtraMessageBox = System.Windows.Forms.MessageBox;
 using System.Text.RegularExpressions;
 using System.Runtime.Serialization;
 using SmartGanttConfiguration;

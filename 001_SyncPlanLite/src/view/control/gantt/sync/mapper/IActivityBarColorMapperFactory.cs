@@ -1,4 +1,3 @@
-using SmartGanttConfiguration.data;
 using SmartGanttConfiguration.info;
 using SmartGanttConfiguration.user;
 using SyncPlanLite.entity;

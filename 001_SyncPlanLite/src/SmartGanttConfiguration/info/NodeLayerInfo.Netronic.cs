@@ -1,0 +1,15 @@
+using NETRONIC.XGantt;
+
+namespace SmartGanttConfiguration.info;
+
+/// <summary>
+/// NETRONIC 간트의 채우기 무늬. NETRONIC 이 들어올 때까지 빌드 밖 (#5).
+/// </summary>
+public partial class NodeLayerInfo
+{
+    public VcFillPattern VcFillPattern => FillPattern switch
+    {
+        FillPatternType.BackwardDiagonal => VcFillPattern.Backward_Diagonal_Hatch,
+        _ => VcFillPattern.VC_PATTERN_REVERSE_DIAGONALHATCH
+    };
+}

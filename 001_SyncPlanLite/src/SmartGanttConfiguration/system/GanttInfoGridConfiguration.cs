@@ -1,0 +1,9 @@
+namespace SmartGanttConfiguration.system;
+
+/// <summary>
+/// 간트 정보 그리드 설정.
+/// </summary>
+public class GanttInfoGridConfiguration
+{
+    public Dictionary<string, GridSettings> GridSettings { get; set; } = new();
+}
