@@ -83,6 +83,7 @@ public partial class GanttChartControl
     internal void PaintChart(Graphics g, Rectangle client)
     {
         g.Clear(Color.White);
+        _violatedTaskIds = ViolatedTaskIds();
         var layout = LayoutVisibleTasks();
         PaintRows(g, client);
         PaintDateLines(g, client);
@@ -445,9 +446,12 @@ public partial class GanttChartControl
             g.DrawString(task.Name, font, brush, new RectangleF(rect.Right + 2, rect.Top, 400, rect.Height), format);
             return;
         }
+        // The caption stays in sight when the bar starts left of the visible area.
+        var visible = g.VisibleClipBounds;
+        var textRect = RectangleF.FromLTRB(Math.Max(rect.Left, visible.Left), rect.Top, rect.Right, rect.Bottom);
         var state = g.Save();
         g.SetClip(rect, CombineMode.Intersect);
-        g.DrawString(task.Name, font, brush, rect, format);
+        g.DrawString(task.Name, font, brush, textRect, format);
         g.Restore(state);
     }
 
@@ -455,7 +459,7 @@ public partial class GanttChartControl
     {
         // The resolver may hand back a list it reuses, so it is copied at once.
         var icons = TaskIconResolver?.Invoke(task)?.ToList() ?? new List<TaskIconInfo>();
-        if (ShowDependencyViolations && DependencyViolationIcon != null && HasViolatedLink(task))
+        if (ShowDependencyViolations && DependencyViolationIcon != null && _violatedTaskIds.Contains(task.Id))
         {
             icons.Add(DependencyViolationIcon);
         }
@@ -483,9 +487,29 @@ public partial class GanttChartControl
 
     // ---------------------------------------------------------------- links
 
-    private bool HasViolatedLink(GanttTask task)
-        => task.DependencyLinks.Any(l => IsViolated(l, GetTaskById(l.PredecessorId), task))
-           || _tasks.Any(t => t.DependencyLinks.Any(l => l.PredecessorId == task.Id && IsViolated(l, task, t)));
+    private HashSet<int> _violatedTaskIds = new HashSet<int>();
+
+    /// <summary>Tasks at either end of a violated link.</summary>
+    private HashSet<int> ViolatedTaskIds()
+    {
+        var result = new HashSet<int>();
+        if (!ShowDependencyViolations)
+        {
+            return result;
+        }
+        foreach (var successor in _tasks.Concat(UnassignedParking.Tasks.Select(p => p.Task)))
+        {
+            foreach (var link in successor.DependencyLinks)
+            {
+                if (IsViolated(link, GetTaskById(link.PredecessorId), successor))
+                {
+                    result.Add(link.PredecessorId);
+                    result.Add(successor.Id);
+                }
+            }
+        }
+        return result;
+    }
 
     private bool IsViolated(TaskDependency link, GanttTask predecessor, GanttTask successor)
     {
@@ -616,6 +640,7 @@ public partial class GanttChartControl
         g.DrawLine(Pens.Gray, 0, 0, strip.Width, 0);
         var bounds = new Rectangle(left, 1, TimeAreaWidth, strip.Height - 1);
         var context = new GanttRenderContext(this, bounds, Font);
+        _violatedTaskIds = ViolatedTaskIds();
         string title;
         switch (strip.Kind)
         {
@@ -628,7 +653,15 @@ public partial class GanttChartControl
                     : SafeFormat(_auxMessages.UnassignedGanttHeaderTextFormat, UnassignedParking.Count);
                 break;
             default:
-                title = _auxMode.ToString();
+                title = _auxMode switch
+                {
+                    AuxChartMode.HumanResource => "Human resources",
+                    AuxChartMode.InventoryTrend => "Inventory",
+                    AuxChartMode.SubResource => "Sub-resources",
+                    AuxChartMode.SCurve => "S-curve",
+                    AuxChartMode.ResourceUsageGrid => "Resource usage",
+                    _ => "Resource histogram",
+                };
                 break;
         }
         g.DrawString(title ?? string.Empty, Font, Brushes.Black, new RectangleF(4, 4, Math.Max(0, left - 8), strip.Height - 8));

@@ -31,6 +31,8 @@ public class GanttGridView : DataGridView
         ColumnHeadersHeightSizeMode = DataGridViewColumnHeadersHeightSizeMode.DisableResizing;
         ColumnHeadersHeight = GanttChartControl.HeaderHeight;
         ShowCellToolTips = true;
+        // Not focused when the form opens, where it would select its first row by itself.
+        TabStop = false;
         SetColumns(new[]
         {
             new ResourceGridColumn { Field = ResourceGridField.ResourceNumber, HeaderText = "Code", Width = 80 },
@@ -75,17 +77,36 @@ public class GanttGridView : DataGridView
 
     internal void Bind(List<Resource> resources)
     {
-        _binding = true;
-        try
+        Unselect(() =>
         {
             DataSource = null;
             DataSource = resources;
             ResetRowHeights();
+        });
+    }
+
+    /// <summary>The grid selects no row by itself when its data is bound or its window created.</summary>
+    protected override void OnDataBindingComplete(DataGridViewBindingCompleteEventArgs e)
+    {
+        base.OnDataBindingComplete(e);
+        Unselect(() => { });
+    }
+
+    protected override void OnHandleCreated(EventArgs e) => Unselect(() => base.OnHandleCreated(e));
+
+    private void Unselect(Action inner)
+    {
+        var binding = _binding;
+        _binding = true;
+        try
+        {
+            inner();
+            CurrentCell = null;
             ClearSelection();
         }
         finally
         {
-            _binding = false;
+            _binding = binding;
         }
     }
 
