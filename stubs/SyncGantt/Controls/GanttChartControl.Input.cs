@@ -165,7 +165,7 @@ public partial class GanttChartControl
         switch (_wheel.Resolve(ModifierKeys) ?? WheelAction.PanVertically)
         {
             case WheelAction.PanVertically:
-                ScrollRows(-3 * notches);
+                _grid.ScrollByWheel(e.Delta);
                 break;
             case WheelAction.PanHorizontally:
                 PanBy(-notches * Math.Max(10, _canvas.Width / 10f));

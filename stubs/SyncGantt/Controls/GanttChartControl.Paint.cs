@@ -29,7 +29,7 @@ public partial class GanttChartControl
 
     private void DisposePaintResources() => _italicFont?.Dispose();
 
-    private float RowTop(int row) => HeaderHeight + (row - FirstRow) * (float)RowHeight;
+    private float RowTop(int row) => HeaderHeight + row * (float)RowHeight - ScrollOffset;
 
     private int VisibleRowCount => Math.Max(1, (_canvas.Height - HeaderHeight) / RowHeight + 1);
 
@@ -39,7 +39,7 @@ public partial class GanttChartControl
         {
             return -1;
         }
-        var row = FirstRow + (y - HeaderHeight) / RowHeight;
+        var row = (y - HeaderHeight + ScrollOffset) / RowHeight;
         return row < _shownResources.Count ? row : -1;
     }
 

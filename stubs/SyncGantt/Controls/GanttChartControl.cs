@@ -138,7 +138,14 @@ public partial class GanttChartControl : UserControl
         _split.Panel1.Controls.Add(_grid);
         _split.Panel2.Controls.Add(_canvas);
         _split.Panel2.Controls.Add(_hScroll);
-        _split.SplitterMoved += (_, _) => RefreshAll();
+        _split.SplitterMoved += (_, _) =>
+        {
+            if (_split.Width > 0)
+            {
+                _diagramRatio = (double)_split.SplitterDistance / _split.Width;
+            }
+            RefreshAll();
+        };
         _orderStrip = new GanttStrip(this, GanttStripKind.Order) { Dock = DockStyle.Bottom, Height = 60 };
         _unassignedStrip = new GanttStrip(this, GanttStripKind.Unassigned) { Dock = DockStyle.Bottom, Height = 60 };
         _auxStrip = new GanttStrip(this, GanttStripKind.Aux) { Dock = DockStyle.Bottom, Height = 120, Visible = false };
@@ -460,7 +467,10 @@ public partial class GanttChartControl : UserControl
 
     internal double PixelsPerTick => _pixelsPerUnit / UnitTicks(_zoom);
 
-    internal float TimeToX(DateTime time) => (float)((time - _viewStart).Ticks * PixelsPerTick);
+    /// <summary>X of a time on the chart; far-off times are held a little outside the chart so
+    /// drawing coordinates stay small.</summary>
+    internal float TimeToX(DateTime time)
+        => (float)Math.Max(-100000d, Math.Min(100000d + _canvas.Width, (time - _viewStart).Ticks * PixelsPerTick));
 
     internal DateTime XToTime(float x) => ClampTime(_viewStart.Ticks + x / PixelsPerTick);
 
@@ -674,7 +684,10 @@ public partial class GanttChartControl : UserControl
 
     internal float BarHeight => RowHeight * 26f / 44f;
 
-    internal int FirstRow => Math.Max(0, _grid.FirstDisplayedScrollingRowIndex);
+    /// <summary>Pixels the grid's rows are scrolled up; the chart's rows follow the grid.</summary>
+    internal int ScrollOffset => Math.Max(0, _grid.VerticalScrollingOffset);
+
+    internal int FirstRow => ScrollOffset / RowHeight;
 
     public void SetRowHeight(int height)
     {
@@ -747,20 +760,12 @@ public partial class GanttChartControl : UserControl
         {
             return false;
         }
-        _grid.FirstDisplayedScrollingRowIndex = index;
+        _grid.ScrollToRow(index);
         RefreshAll();
         return true;
     }
 
-    internal void ScrollRows(int delta)
-    {
-        if (_shownResources.Count == 0)
-        {
-            return;
-        }
-        _grid.FirstDisplayedScrollingRowIndex = Math.Max(0, Math.Min(_shownResources.Count - 1, FirstRow + delta));
-        RefreshAll();
-    }
+
 
     /// <summary>Shows only these rows; null shows all.</summary>
     internal void SetResourceFilter(List<int> resourceIds)
@@ -990,6 +995,10 @@ public partial class GanttChartControl : UserControl
     protected override void OnSizeChanged(EventArgs e)
     {
         base.OnSizeChanged(e);
+        if (_split == null)
+        {
+            return;
+        }
         ApplyDiagramRatio();
         UpdateScrollBar();
     }

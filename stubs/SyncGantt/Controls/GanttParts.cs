@@ -13,7 +13,7 @@ public class GanttGridView : DataGridView
 {
     private readonly GanttChartControl _owner;
     private bool _binding;
-    private int _lastFirstRow = -1;
+    private int _lastOffset = -1;
 
     internal GanttGridView(GanttChartControl owner)
     {
@@ -184,11 +184,37 @@ public class GanttGridView : DataGridView
     protected override void OnPaint(PaintEventArgs e)
     {
         base.OnPaint(e);
-        // The chart follows the grid's first row however the grid scrolled.
-        if (FirstDisplayedScrollingRowIndex != _lastFirstRow)
+        // The chart follows the grid's scroll offset however the grid scrolled.
+        if (VerticalScrollingOffset != _lastOffset)
         {
-            _lastFirstRow = FirstDisplayedScrollingRowIndex;
+            _lastOffset = VerticalScrollingOffset;
             _owner.InvalidateChart();
+        }
+    }
+
+    /// <summary>Scrolls the rows as the wheel does over the grid.</summary>
+    internal void ScrollByWheel(int delta) => OnMouseWheel(new MouseEventArgs(MouseButtons.None, 0, 0, 0, delta));
+
+    /// <summary>Brings the row to the top, or at least into view.</summary>
+    internal void ScrollToRow(int index)
+    {
+        if (index < 0 || index >= Rows.Count || Columns.Count == 0)
+        {
+            return;
+        }
+        var before = VerticalScrollingOffset;
+        try
+        {
+            FirstDisplayedScrollingRowIndex = index;
+        }
+        catch (InvalidOperationException)
+        {
+            // No room to show rows yet.
+        }
+        if (VerticalScrollingOffset == before && before != index * RowTemplate.Height)
+        {
+            // Where setting the first row does not scroll, making a cell current brings it into view.
+            Unselect(() => CurrentCell = Rows[index].Cells[0]);
         }
     }
 }
