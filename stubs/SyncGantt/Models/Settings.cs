@@ -39,9 +39,9 @@ public enum FillPatternType
 
 public enum NonWorkingDisplayMode
 {
-    Shade,
-    Hatch,
     None,
+    Hatch,
+    Fill,
 }
 
 public class TaskBarStyle
