@@ -7,7 +7,7 @@ using System.Net;
 using System.Net.Json;
 using System.Net.Sockets;
 using System.Text;
-using DevExpress.XtraEditors;
+using Timer = System.Threading.Timer;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using NLog;

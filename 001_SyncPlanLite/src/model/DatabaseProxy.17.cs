@@ -1,15 +1,7 @@
-using DevExpress.XtraEditors;
-using DevExpress.XtraEditors.Repository;
-using DevExpress.XtraGrid;
-using DevExpress.XtraGrid.Columns;
-using DevExpress.XtraGrid.Views.Base;
-using DevExpress.XtraGrid.Views.Grid;
-using DevExpress.XtraGrid.Views.Layout;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.Web.WebView2.Core;
 using Microsoft.Web.WebView2.WinForms;
 using Newtonsoft.Json.Linq;
-using SyncPlanLite.control;
 using SyncPlanLite.entity;
 using SyncPlanLite.model.codefirst;
 using SyncPlanLite.util;

@@ -243,6 +243,9 @@ namespace SyncPlanLite.model
     /// </summary>
     public sealed class DynamicModelCacheKeyFactory : IModelCacheKeyFactory
     {
+        // EF Core 5 asks for the key through Create(DbContext): a runtime model.
+        public object Create(DbContext context) => Create(context, false);
+
         public object Create(DbContext context, bool designTime)
         {
             // Other context types keep the default behaviour of one model per type.

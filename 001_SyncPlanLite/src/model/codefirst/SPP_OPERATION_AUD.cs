@@ -9,7 +9,6 @@ namespace SyncPlanLite.model.codefirst
     /// Composite key of ID and REV: one row per revision of a routing operation, so the same ID
     /// repeats across revisions.
     /// </summary>
-    [PrimaryKey("ID", "REV")]
     public class SPP_OPERATION_AUD
     {
         /// <summary>

@@ -11,7 +11,6 @@ namespace SyncPlanLite.model.codefirst;
 /// The key is the pair (ID, REV), so one operation can have many audit rows, but only one per
 /// revision. Writing the same operation twice under one revision collides on this key.
 /// </summary>
-[PrimaryKey(nameof(ID), nameof(REV))]
 [Serializable]
 public class SPP_OPERATION_SCHEDULE_AUD
 {

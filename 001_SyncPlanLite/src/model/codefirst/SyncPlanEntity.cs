@@ -13,7 +13,6 @@ using System.ComponentModel.DataAnnotations.Schema;
 using System.Data;
 using System.Data.Common;
 using System.Linq;
-using System.Reflection.PortableExecutable;
 
 namespace SyncPlanLite.model.codefirst
 {
@@ -180,6 +179,11 @@ namespace SyncPlanLite.model.codefirst
         {
             base.OnModelCreating(modelBuilder);
 
+            // The audit tables are keyed by (ID, REV): one row per record and revision.
+            modelBuilder.Entity<SPP_OPERATION_AUD>().HasKey(e => new { e.ID, e.REV });
+            modelBuilder.Entity<SPP_OPERATION_SCHEDULE_AUD>().HasKey(e => new { e.ID, e.REV });
+            modelBuilder.Entity<SPS_ITEM_AUD>().HasKey(e => new { e.ID, e.REV });
+
             // Only missing columns are ignored. If a table holds none of the optional columns,
             // every property is still mapped.
             foreach (var optionalColumn in _missingOptionalColumns)
@@ -195,6 +199,9 @@ namespace SyncPlanLite.model.codefirst
     /// </summary>
     public sealed class SyncPlanModelCacheKeyFactory : IModelCacheKeyFactory
     {
+        // EF Core 5 asks for the key through Create(DbContext): a runtime model.
+        public object Create(DbContext context) => Create(context, false);
+
         public object Create(DbContext context, bool designTime)
         {
             // Other context types keep a key without the signature.
