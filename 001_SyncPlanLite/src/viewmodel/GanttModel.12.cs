@@ -1,7 +1,4 @@
-using DevExpress.XtraEditors;
-using DevExpress.XtraLayout;
 using Microsoft.EntityFrameworkCore;
-using NETRONIC.XGantt.Task;
 using SyncPlanLite.dto;
 using SyncPlanLite.entity;
 using SyncPlanLite.model;
@@ -16,7 +13,6 @@ using System.Runtime.CompilerServices;
 using System.Security.Cryptography;
 using System.Text.Json;
 using System.Windows.Forms;
-using ListBoxControl = DevExpress.XtraEditors.ListBoxControl;
 
 namespace SyncPlanLite.viewmodel
 {

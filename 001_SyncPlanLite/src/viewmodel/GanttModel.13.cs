@@ -1,5 +1,3 @@
-using DevExpress.Data;
-using DevExpress.XtraBars;
 using NLog;
 using SyncPlanLite.entity;
 using SyncPlanLite.model.codefirst;

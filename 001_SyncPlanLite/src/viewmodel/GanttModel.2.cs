@@ -1,9 +1,4 @@
-using DevExpress.Mvvm;
-using DevExpress.Utils.Extensions;
-using DevExpress.XtraEditors;
 using Microsoft.EntityFrameworkCore;
-using NETRONIC.XGantt;
-using NETRONIC.XGantt.XGanttData;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using NLog;
@@ -19,7 +14,6 @@ using System.Diagnostics;
 using System.Net.Sockets;
 using System.Threading.Tasks;
 using System.Windows.Forms.VisualStyles;
-using Grid = NETRONIC.XGantt.XGanttData.Grid;
 
 namespace SyncPlanLite.viewmodel
 {

@@ -1,25 +1,19 @@
-using DevExpress.Mvvm.POCO;
 using SyncPlanLite.entity;
 using SyncPlanLite.model.codefirst;
 using SyncPlanLite.util;
 using System.Collections.Generic;
 using System.Diagnostics;
 using DevExpress.XtraEditors;
-using DevExpress.XtraBars;
-using DevExpress.XtraSplashScreen;
 using System.Linq;
 using Activity = SyncPlanLite.entity.Activity;
 using Scenario = SyncPlanLite.entity.Scenario;
+using Parameter = SyncPlanLite.entity.Parameter;
 using NLog;
 using RestSharp;
 using SyncPlanLite.model;
 using System;
 using System.Windows.Forms;
-using DevExpress.XtraLayout;
-using DevExpress.XtraGrid.Views.Grid;
 using Newtonsoft.Json;
-using DevExpress.XtraGrid.Columns;
-using DevExpress.XtraGrid;
 
 namespace SyncPlanLite.viewmodel
 {

@@ -1,6 +1,5 @@
 using System.Diagnostics;
 using SmartGanttConfiguration;
-using SyncPlanLite.control;
 using SyncPlanLite.entity;
 using SyncPlanLite.model.codefirst;
 using SyncPlanLite.util;
