@@ -6,7 +6,7 @@ namespace SyncPlanLite.entity
     /// <summary>
     /// Expiry window checks. Every comparison uses whole calendar days between dates.
     /// </summary>
-    public class License
+    public partial class License
     {
         private const int DefaultDisplayExpiration = 30;
         private const int DefaultNotifyExpiration = 15;
@@ -83,25 +83,6 @@ namespace SyncPlanLite.entity
             // Expiry day itself (0) through the last grace day, inclusive.
             var difference = GetDifferenceDays(CurrentDate, ExpireDate);
             return difference >= 0 && difference <= LoginNotPossible;
-        }
-
-        public string GetNotificationMessage(ControlTextExtender textExtender)
-        {
-            // Checked before the login-block case. The two ranges do not overlap, so the order
-            // only affects readability.
-            if (IsAfterExpiration())
-            {
-                return string.Format(textExtender.GetString("AfterExpirationMsg"), GetStringExpireDate(), GetStringDaysAfterExpiration());
-            }
-
-            if (IsLoginNotPossible())
-            {
-                return string.Format(textExtender.GetString("LoginNotPossibleMsg"), GetStringDaysAfterExpiration());
-            }
-
-            // The fallback also covers dates far from expiry. Callers are expected to check
-            // IsDisplayExpiration first.
-            return string.Format(textExtender.GetString("BeforeExpirationMsg"), GetStringExpireDate());
         }
 
         private string GetStringDaysAfterExpiration()
