@@ -555,6 +555,18 @@ namespace SyncPlanLite.entity
             SptModel = string.IsNullOrWhiteSpace(sptModel) ? "P" : sptModel;
         }
 
+        /// <summary>
+        /// A read-only activity from a stored schedule, its times converted to local time.
+        /// </summary>
+        public Activity(long id, SPP_OPERATION_SCHEDULE os, string operationStatusName, TimeConvert timeConvert)
+            : this(id, os.MO_CODE, os.SEQ_NO, os.ITEM_CODE, os.ITEM_ID, os.ID, os.DIVISION_CODE, os.RESOURCE_CODE, os.OPERATION_CODE, os.CAMPAIGN_ID ?? string.Empty,
+                  timeConvert?.ToLocalDateTime(os.PREPARE_START_TIME) ?? os.PREPARE_START_TIME, timeConvert?.ToLocalDateTime(os.PREPARE_END_TIME) ?? os.PREPARE_END_TIME,
+                  timeConvert?.ToLocalDateTime(os.START_TIME) ?? os.START_TIME, timeConvert?.ToLocalDateTime(os.END_TIME) ?? os.END_TIME,
+                  timeConvert?.ToLocalDateTime(os.TEARDOWN_START_TIME) ?? os.TEARDOWN_START_TIME, timeConvert?.ToLocalDateTime(os.TEARDOWN_END_TIME) ?? os.TEARDOWN_END_TIME,
+                  os.SETUP_TIME, os.PREPARE_TIME, os.PROCESS_TIME, os.TEARDOWN_TIME, os.QUANTITY, os.MAKE_QUANTITY, os._FIXED,
+                  os.FIXED_START_TIME == null || os.FIXED_START_TIME == DateTime.MinValue ? os.FIXED_START_TIME : timeConvert?.ToLocalDateTime(os.FIXED_START_TIME) ?? os.FIXED_START_TIME,
+                  os.OPERATION_STATUS, operationStatusName) { }
+
         public Activity(long id, string moCode, string seqNo, string itemCode, string itemId, long scheduleId, string divisionCode, string resourceCode, string operationCode, string campaignId, DateTime prepareStartTime, DateTime? prepareEndTime, DateTime startTime, DateTime endTime, DateTime? teardownStartTime, DateTime teardownEndTime, decimal setupTime, decimal prepareTime, decimal processTime, decimal teardownTime, decimal quantity, decimal makeQuantity, bool isFixed, DateTime? fixStartTime, int operationStatus, string operationStatusName)
         {
             ReadOnly = true;

@@ -582,6 +582,39 @@ namespace SyncPlanLite.entity
                 _rb.Updated = true;
             }
         }
+
+        /// <summary>
+        /// The non-working span that contains the time (start inclusive, end exclusive), with
+        /// overlapping or touching breaks joined into one span; null in working time.
+        /// </summary>
+        public (DateTime Start, DateTime End)? FindNonWorkingSpanAt(DateTime time)
+        {
+            var intervals = GetActiveNonWorkingIntervals().OrderBy(i => i.StartTime).ToList();
+            var hit = intervals.FirstOrDefault(i => i.StartTime <= time && time < i.EndTime);
+            if (hit == null)
+            {
+                return null;
+            }
+
+            var start = hit.StartTime;
+            var end = hit.EndTime;
+            bool grown;
+            do
+            {
+                grown = false;
+                foreach (var i in intervals)
+                {
+                    if (i.StartTime <= end && i.EndTime >= start && (i.StartTime < start || i.EndTime > end))
+                    {
+                        start = i.StartTime < start ? i.StartTime : start;
+                        end = i.EndTime > end ? i.EndTime : end;
+                        grown = true;
+                    }
+                }
+            }
+            while (grown);
+            return (start, end);
+        }
     }
 
 }

@@ -71,13 +71,13 @@ namespace SyncPlanLite.model
             });
         }
 
-        protected void ErrorSaveLog(Exception e, string tableName, bool showMessage = true)
+        protected void ErrorSaveLog(Exception e, string tableName, bool includeMsgBox = true)
         {
-            // The error is always logged. The message box appears only when showMessage is true.
+            // The error is always logged. The message box appears only when includeMsgBox is true.
             _log.Error("{0} 저장 중에 오류가 발생했습니다.", tableName);
             _log.Error(e);
 
-            if (showMessage)
+            if (includeMsgBox)
             {
                 XtraMessageBox.Show($"{tableName} 저장 중에 문제가 발생했습니다. {e.Message}",
                     "오류", MessageBoxButtons.OK, MessageBoxIcon.Error);

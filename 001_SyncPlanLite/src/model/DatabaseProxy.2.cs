@@ -508,13 +508,12 @@ namespace SyncPlanLite.model
 
                 try
                 {
-                    // ExecuteDeleteAsync runs immediately against the database, outside
-                    // SaveChanges, so the chart of this scenario is gone even if the bulk insert
-                    // below fails.
-                    await context.spp_human_capa_plan
+                    // The delete is saved at once, before the bulk insert, so the chart of this
+                    // scenario is gone even if the bulk insert below fails.
+                    context.spp_human_capa_plan.RemoveRange(context.spp_human_capa_plan
                         .Where(i => i.SCENARIO_NAME == syncArgs.ScenarioName &&
-                            i.SCENARIO_VERSION == syncArgs.ScenarioVersion)
-                        .ExecuteDeleteAsync();
+                            i.SCENARIO_VERSION == syncArgs.ScenarioVersion));
+                    await context.SaveChangesAsync();
 
                     var entities = BuildSppHumanCapaPlanEntities(syncArgs, humanResources);
                     // BulkInsertAsync writes directly without change tracking; no SaveChanges is

@@ -413,7 +413,7 @@ namespace SyncPlanLite.model
                 {
                     // The string is passed as an interpolated argument, so EF Core sends it as a
                     // single parameter value, not as SQL text.
-                    context.Database.ExecuteSql($"{sql}");
+                    context.Database.ExecuteSqlInterpolated($"{sql}");
                     return true;
                 }
                 catch (Exception e)

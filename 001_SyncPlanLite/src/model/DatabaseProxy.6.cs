@@ -106,6 +106,43 @@ namespace SyncPlanLite.model
             return result;
         }
 
+        /// <summary>
+        /// The stock the demands of the scenario take: one entry per demand, its quantity at the
+        /// due date (local time), for the items shown (critical items only unless
+        /// isDisplayUncritical). An empty list when the read fails, after logging it.
+        /// </summary>
+        public List<InventoryTrend> LoadDemandInventory(string scenarioName, string scenarioVersion, bool isDisplayUncritical)
+        {
+            List<InventoryTrend> result = new List<InventoryTrend>();
+            using (var scope = GetTransactionScope())
+            {
+                string query = string.Empty;
+                using (SyncPlanContext context = (SyncPlanContext)Convert.ChangeType(CreateInstance(), DbType))
+                {
+                    try
+                    {
+                        var demandQuery = from d in context.spp_demand
+                                          join item in context.spp_item
+                                                on new { d.SCENARIO_NAME, d.SCENARIO_VERSION, d.PLANT_CODE, d.ITEM_CODE }
+                                            equals new { item.SCENARIO_NAME, item.SCENARIO_VERSION, item.PLANT_CODE, item.ITEM_CODE }
+                                          where d.SCENARIO_NAME == scenarioName && d.SCENARIO_VERSION == scenarioVersion && (isDisplayUncritical || item.IS_CRITICAL)
+                                          orderby d.ITEM_CODE, d.DUE_DATE
+                                          select new { d.PLANT_CODE, d.ITEM_CODE, item.ITEM_NAME, item.ITEM_TYPE, d.DUE_DATE, d.QUANTITY };
+                        query = demandQuery.ToQueryString();
+                        result = demandQuery.ToList()
+                            .Select(d => new InventoryTrend(d.PLANT_CODE, d.ITEM_CODE, d.ITEM_NAME, d.ITEM_TYPE, TimeConvert?.ToLocalDateTime(d.DUE_DATE) ?? d.DUE_DATE, d.QUANTITY))
+                            .ToList();
+                    }
+                    catch (Exception e)
+                    {
+                        ReportLoadLog(e, query);
+                    }
+                }
+            }
+
+            return result;
+        }
+
         public List<SyncPlanLite.entity.Demand> LoadDemand(string scenarioName, string scenarioVersion)
         {
             using (var scope = GetTransactionScope())

@@ -145,7 +145,7 @@ namespace SyncPlanLite.model
                     }
                     catch (Exception e)
                     {
-                        ErrorLoadLog(e, strQuary : strQuery);
+                        ErrorLoadLog(e, query : strQuery);
                     }
                 }
             }
@@ -183,7 +183,7 @@ namespace SyncPlanLite.model
                     }
                     catch (Exception e)
                     {
-                        ErrorLoadLog(e, strQuary: strQuery);
+                        ErrorLoadLog(e, query: strQuery);
                     }
                 }
             }
@@ -247,7 +247,7 @@ namespace SyncPlanLite.model
                     }
                     catch (Exception e)
                     {
-                        ErrorLoadLog(e, strQuary: strQuery);
+                        ErrorLoadLog(e, query: strQuery);
                     }
                 }
             }
@@ -287,7 +287,7 @@ namespace SyncPlanLite.model
                     }
                     catch (Exception e)
                     {
-                        ErrorLoadLog(e, strQuary: strQuery);
+                        ErrorLoadLog(e, query: strQuery);
                     }
                 }
             }

@@ -64,7 +64,7 @@ namespace SyncPlanLite.viewmodel
             // The read-only schedule list uses the same scenario name and version as the editable
             // list above. A change to either call's scenario arguments should be made to both, so
             // the two lists describe one scenario.
-            ReadOnlySppOperationSchedules = Proxy.LoadOperationSchedules(ActiveScenario.Name, ActiveScenario.Version, isReadOnly: true);
+            ReadOnlySppOperationSchedules = Proxy.LoadOperationSchedules(ActiveScenario.Name, ActiveScenario.Version, completeSchedule: true);
             _log.Debug("[로드 속도] LoadOperationSchedules(ReadOnly): {0:F3}초", stopwatch.Elapsed.TotalSeconds);
             stopwatch.Restart();
             Bors = LoadBors();
@@ -227,7 +227,7 @@ namespace SyncPlanLite.viewmodel
             _log.Debug("[로드 속도] LoadOperationSchedules: {0:F3}초", stopwatch.Elapsed.TotalSeconds);
             progressReporter?.ReportDatabaseProgress(DatabaseLoadType.OperationSchedule);
             stopwatch.Restart();
-            ReadOnlySppOperationSchedules = Proxy.LoadOperationSchedules(ActiveScenario.Name, ActiveScenario.Version, isReadOnly: true);
+            ReadOnlySppOperationSchedules = Proxy.LoadOperationSchedules(ActiveScenario.Name, ActiveScenario.Version, completeSchedule: true);
             _log.Debug("[로드 속도] LoadOperationSchedules(ReadOnly): {0:F3}초", stopwatch.Elapsed.TotalSeconds);
             progressReporter?.ReportDatabaseProgress(DatabaseLoadType.Default);
             stopwatch.Restart();

@@ -317,7 +317,7 @@ namespace SyncPlanLite.viewmodel
             var cal = new Stopwatch(); cal.Start();
             // Every activity with the same MO, item and sequence as a last operation takes its
             // delay flag, and this includes the last operation itself.
-            foreach (var lastOperation in Activities.Where(a => a.LastOp && a.JobType != Constants.READ_ONLY))
+            foreach (var lastOperation in Activities.Where(a => a.LastOp && !a.ReadOnly))
             {
                 foreach (var followOperation in Activities.Where(a => a.MoCode == lastOperation.MoCode && a.ItemId == lastOperation.ItemId && a.SeqNo == lastOperation.SeqNo))
                 {

@@ -474,11 +474,15 @@ namespace SyncPlanLite.viewmodel
         /// <param name="activity">대상 operation</param>
         /// <returns>시작 시간에 더할 리드 타임(분)</returns>
         private double GetLeadTime(Activity activity, bool moveEarlier = false)
+            => GetLeadTime(activity, activity?.StartTime ?? default, moveEarlier);
+
+        /// <summary>
+        /// The lead time for the activity starting at the given time instead of its own start.
+        /// </summary>
+        private double GetLeadTime(Activity activity, DateTime start, bool moveEarlier)
         {
             if (activity == null || IgnoreTaskRelation)
                 return 0.0;
-
-            var start = activity.StartTime;
 
             // Only the first precedence found for this activity is used. Any other predecessors do
             // not affect the lead time.

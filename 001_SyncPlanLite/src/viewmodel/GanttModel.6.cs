@@ -30,7 +30,7 @@ namespace SyncPlanLite.viewmodel
             }
 
             var bors = activity.Bors
-                .Select(b => b.BorCode)
+                .Select(b => b.ResourceCode)
                 .ToArray();
 
             if (activity.ReadOnly)
@@ -41,11 +41,11 @@ namespace SyncPlanLite.viewmodel
                     .ToArray();
             }
             
-            // Results are ordered by division type. Resource codes must be unique, or Add throws
+            // Results are ordered by division code. Resource codes must be unique, or Add throws
             // on a duplicate key.
             var borNames = GetResources()
                 .FindAll(b => bors.Contains(b.ResourceCode))
-                .OrderBy(b => b.ResourceDivisionType)
+                .OrderBy(b => b.DivisionCode)
                 .ToList();
             
             foreach (var bor in borNames)

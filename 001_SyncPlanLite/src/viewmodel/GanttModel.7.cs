@@ -178,7 +178,7 @@ namespace SyncPlanLite.viewmodel
             void PlacePrepareStartAt(DateTime prepareStart)
             {
                 activity.StartTime = resource.CalcEndTime(prepareStart, activity.GetConvertPrepareTime(), SptType.Prepare, activity.SptModel);
-                RecalcDuration(activity, invalidOut: false, keepStartAndUpdateEnd: true);
+                RecalcDuration(activity, resourceChange: false, keepStartTime: true);
             }
 
             if (resource == null)
@@ -369,7 +369,7 @@ namespace SyncPlanLite.viewmodel
                     && a.ResourceCode == anchor.ResourceCode
                     && (!anchorToFixedOnly || a.IsFixed)
                     && !a.ReadOnly && !a.Removed)
-                .MaxBy(a => a.StartTime)?.TeardownEndTime ?? ActiveScenario.StartTime;
+                .OrderByDescending(a => a.StartTime).FirstOrDefault()?.TeardownEndTime ?? ActiveScenario.StartTime;
         }
 
         /// <summary> 작업 시간 변경 후 다음 작업들을 조정

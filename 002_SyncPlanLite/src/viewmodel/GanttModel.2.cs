@@ -247,7 +247,7 @@ namespace SyncPlanLite.viewmodel
                     endTime = startTime.AddMinutes((double)processTime);
                 }
 
-                newActivity.AddMfgOrder(dueDateTime: null, firstScheduledStartDateTime: null, lastScheduledStartDateTime: now, lpst: 0, isLastMO: true, priorityOrder: 30, seriesNo: 1, campaignId: itemCode, materialShareRule: "", remainQty: processQuantity);
+                newActivity.AddMfgOrder(null, null, now, 0, true, 30, 1, itemCode, "", processQuantity);
 
                 // Items with a duplicate ItemCode resolve to the first match.
                 Items.GroupBy(d => d.ItemCode).ToDictionary(g => g.Key, g => g.First()).TryGetValue(newActivity.GetItemKey(), out var inItem);
