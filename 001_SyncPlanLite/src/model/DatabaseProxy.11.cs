@@ -105,12 +105,21 @@ namespace SyncPlanLite.model
         /// </summary>
         public virtual TransactionScope GetTransactionScope()
         {
-            return DbName == SyncPlanLite.model.codefirst.DbName.oracle
-                ? new TransactionScope(TransactionScopeOption.Required,
-                    TransactionScopeAsyncFlowOption.Enabled)
-                : new TransactionScope(TransactionScopeOption.Required,
-                    new TransactionOptions() { IsolationLevel = IsolationLevel.ReadUncommitted },
-                    TransactionScopeAsyncFlowOption.Enabled);
+            try
+            {
+                return DbName == SyncPlanLite.model.codefirst.DbName.oracle
+                    ? new TransactionScope(TransactionScopeOption.Required,
+                        TransactionScopeAsyncFlowOption.Enabled)
+                    : new TransactionScope(TransactionScopeOption.Required,
+                        new TransactionOptions() { IsolationLevel = IsolationLevel.ReadUncommitted },
+                        TransactionScopeAsyncFlowOption.Enabled);
+            }
+            catch (NotImplementedException)
+            {
+                // Mono has no scopes that flow across awaits; the reads then run without an
+                // ambient transaction, at the database's own isolation level (using accepts null).
+                return null;
+            }
         }
 
         /// <summary>
