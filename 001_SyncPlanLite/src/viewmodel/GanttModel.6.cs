@@ -403,9 +403,11 @@ namespace SyncPlanLite.viewmodel
                 Activity? prevAct = null;
                 foreach (var act in group)
                 {
+                    // The first and last of the resource drop links left from an older order.
+                    act.PrevActivityId = prevAct?.Id ?? 0;
+                    act.NextActivityId = 0;
                     if (prevAct != null)
                     {
-                        act.PrevActivityId = prevAct.Id;
                         prevAct.NextActivityId = act.Id;
                     }
 
