@@ -138,6 +138,16 @@ namespace SyncPlanLite.viewmodel
 
         public TimeConvert TimeConvert => Proxy.TimeConvert;
 
+        /// <summary>
+        /// The texts and message boxes of the window the model works for.
+        /// </summary>
+        protected ports.ITextService TextService;
+        protected ports.IDialogService DialogService;
+
+        public void SetTextExtender(ports.ITextService textService) => TextService = textService;
+
+        public void SetDialogService(ports.IDialogService dialogService) => DialogService = dialogService;
+
         public virtual void RecoverLogger()
         {
             _log = NLog.LogManager.GetCurrentClassLogger();
@@ -457,7 +467,7 @@ namespace SyncPlanLite.viewmodel
         /// <summary>
         /// The data sets LoadDataAsyncWithProgress reports one by one.
         /// </summary>
-        protected const int DatabaseLoadCount = 41;
+        protected const int DatabaseLoadCount = 40;
 
         /// <summary>
         /// Loads the active scenario with the settings of the last load (none: the defaults);

@@ -31,7 +31,7 @@ namespace SyncPlanLite.util.performance
                 // Timing starts after the connection opens, so it measures only the query round
                 // trip.
                 stopwatch.Start();
-                planContext.Database.SqlQuery<int>($"SELECT 1 AS Value").FirstOrDefault();
+                planContext.Database.ExecuteSqlRaw("SELECT 1");
                 stopwatch.Stop();
                 return new NetworkInfo(NetworkStatus.Success, stopwatch.ElapsedMilliseconds);
             }
