@@ -8,8 +8,6 @@ using NLog.Targets;
 using SmartGanttConfiguration;
 using SmartGanttConfiguration.info;
 using SyncPlanLite.util;
-using SmartGanttConfiguration.Models;
-using SmartGanttConfiguration.Repository;
 
 namespace SyncPlanLite;
 
