@@ -1,0 +1,278 @@
+// Stand-in for DevExpress WinForms: DevExpress.XtraBars.Ribbon (ribbon control, pages, page
+// groups, status bar, gallery click args, the view-info classes a ribbon subclass overrides) and
+// DevExpress.XtraBars.Navigation (SelectedPageChangedEventArgs). Written from the callers in this
+// repository. A ribbon shows as a tab control: one tab per visible page, one captioned box of
+// clickable items per group; items raise ItemClick (also on the ribbon). The status bar shows its
+// links as a ToolStrip. View infos and item calculators are plain classes: nothing is painted
+// through them.
+using System.Collections.ObjectModel;
+using System.ComponentModel;
+
+namespace DevExpress.XtraBars.Ribbon
+{
+    [Flags]
+    public enum RibbonItemStyles { Default = 0, Large = 1, SmallWithText = 2, SmallWithoutText = 4, All = 7 }
+    public enum RibbonControlStyle { Default, Office2007, Office2010, Office2013, Office2019, OfficeUniversal, TabletOffice }
+    public enum ShowPageHeadersMode { Default, Show, ShowOnMultiplePages, Hide }
+    public enum RibbonQuickAccessToolbarLocation { Default, Above, Below, Hidden }
+
+    public class GalleryItemClickEventArgs : EventArgs
+    {
+        public GalleryItemClickEventArgs(object item) { Item = item; }
+        public object Item { get; }
+    }
+
+    public class RibbonPageGroup : Component
+    {
+        private string text = "";
+        private bool visible = true;
+        public RibbonPageGroup() { ItemLinks = new BarItemLinkCollection(this); ItemLinks.Changed += (s, e) => Page?.Ribbon?.Rebuild(); }
+        public RibbonPageGroup(string text) : this() { this.text = text; }
+        public string Text { get => text; set { text = value; Page?.Ribbon?.Rebuild(); } }
+        public string Name { get; set; }
+        public object Tag { get; set; }
+        public bool Visible { get => visible; set { visible = value; Page?.Ribbon?.Rebuild(); } }
+        public bool AllowTextClipping { get; set; } = true;
+        private bool enabled = true;
+        public bool Enabled { get => enabled; set { enabled = value; Page?.Ribbon?.Rebuild(); } }
+        public bool ShowCaptionButton { get; set; } = true;
+        public DevExpress.Utils.ImageOptions ImageOptions { get; } = new DevExpress.Utils.ImageOptions();
+        public BarItemLinkCollection ItemLinks { get; }
+        public RibbonPage Page { get; internal set; }
+        public RibbonControl Ribbon => Page?.Ribbon;
+        public BarItemLink AddItem(BarItem item) => ItemLinks.Add(item);
+    }
+
+    public class RibbonPageGroupCollection : Collection<RibbonPageGroup>
+    {
+        private readonly RibbonPage page;
+        internal RibbonPageGroupCollection(RibbonPage page) { this.page = page; }
+        public void AddRange(RibbonPageGroup[] groups) { foreach (var g in groups) Add(g); }
+        public RibbonPageGroup GetGroupByName(string name) => this.FirstOrDefault(g => g.Name == name);
+        protected override void InsertItem(int index, RibbonPageGroup item) { base.InsertItem(index, item); item.Page = page; page.Ribbon?.Rebuild(); }
+        protected override void RemoveItem(int index) { base.RemoveItem(index); page.Ribbon?.Rebuild(); }
+    }
+
+    public class RibbonPage : Component
+    {
+        private string text = "";
+        private bool visible = true;
+        public RibbonPage() { Groups = new RibbonPageGroupCollection(this); }
+        public RibbonPage(string text) : this() { this.text = text; }
+        public string Text { get => text; set { text = value; Ribbon?.Rebuild(); } }
+        public string Name { get; set; }
+        public object Tag { get; set; }
+        public bool Visible { get => visible; set { visible = value; Ribbon?.Rebuild(); } }
+        public RibbonPageGroupCollection Groups { get; }
+        public RibbonControl Ribbon { get; internal set; }
+        public DevExpress.Utils.ImageOptions ImageOptions { get; } = new DevExpress.Utils.ImageOptions();
+    }
+
+    public class RibbonPageCollection : Collection<RibbonPage>
+    {
+        private readonly RibbonControl ribbon;
+        internal RibbonPageCollection(RibbonControl ribbon) { this.ribbon = ribbon; }
+        public void AddRange(RibbonPage[] pages) { foreach (var p in pages) Add(p); }
+        protected override void InsertItem(int index, RibbonPage item) { base.InsertItem(index, item); item.Ribbon = ribbon; ribbon.Rebuild(); }
+        protected override void RemoveItem(int index) { base.RemoveItem(index); ribbon.Rebuild(); }
+    }
+
+    public class RibbonQuickAccessToolbar
+    {
+        internal RibbonQuickAccessToolbar(RibbonControl ribbon) { ItemLinks = new BarItemLinkCollection(ribbon); }
+        public BarItemLinkCollection ItemLinks { get; }
+        public bool ShowCustomizeItem { get; set; }
+    }
+
+    /// <summary>Shows the pages as tabs of item boxes; raises ItemClick for every item clicked.</summary>
+    public class RibbonControl : Control, ISupportInitialize
+    {
+        private readonly TabControl tabs = new TabControl { Dock = DockStyle.Fill };
+        private readonly Dictionary<TabPage, RibbonPage> tabPages = new Dictionary<TabPage, RibbonPage>();
+        private int initializing;
+        private bool minimized;
+        private RibbonViewInfo viewInfo;
+
+        public RibbonControl()
+        {
+            Pages = new RibbonPageCollection(this);
+            Items = new RibbonBarItems(this);
+            Toolbar = new RibbonQuickAccessToolbar(this);
+            Manager = new BarManager();
+            Dock = DockStyle.Top;
+            Height = 120;
+            Controls.Add(tabs);
+            tabs.SelectedIndexChanged += (s, e) => SelectedPageChanged?.Invoke(this, EventArgs.Empty);
+        }
+
+        public RibbonPageCollection Pages { get; }
+        public RibbonBarItems Items { get; }
+        public RibbonQuickAccessToolbar Toolbar { get; }
+        public BarManager Manager { get; }
+        public RibbonStatusBar StatusBar { get; set; }
+        public int MaxItemId { get; set; }
+        public RibbonControlStyle RibbonStyle { get; set; }
+        public ShowPageHeadersMode ShowPageHeadersMode { get; set; }
+        public RibbonQuickAccessToolbarLocation ToolbarLocation { get; set; }
+        public DevExpress.Utils.DefaultBoolean ShowApplicationButton { get; set; }
+        public bool ShowExpandCollapseButton { get; set; } = true;
+        public bool ShowToolbarCustomizeItem { get; set; } = true;
+        public bool ShowDisplayOptionsMenuButton { get; set; } = true;
+        public bool ShowQatLocationSelector { get; set; } = true;
+        public object ApplicationButtonDropDownControl { get; set; }
+        public event ItemClickEventHandler ItemClick;
+        public event EventHandler SelectedPageChanged;
+        public event EventHandler MinimizedChanged;
+
+        public bool Minimized
+        {
+            get => minimized;
+            set
+            {
+                if (minimized == value) return;
+                minimized = value;
+                Height = value ? tabs.ItemSize.Height + 6 : 120;
+                MinimizedChanged?.Invoke(this, EventArgs.Empty);
+            }
+        }
+
+        public RibbonPage SelectedPage
+        {
+            get => tabs.SelectedTab != null && tabPages.TryGetValue(tabs.SelectedTab, out var p) ? p : null;
+            set
+            {
+                var tab = tabPages.FirstOrDefault(kv => kv.Value == value).Key;
+                if (tab != null) tabs.SelectedTab = tab;
+            }
+        }
+
+        public RibbonViewInfo ViewInfo => viewInfo ??= CreateViewInfo();
+
+        protected virtual RibbonViewInfo CreateViewInfo() => new RibbonViewInfo(this);
+
+        internal void RaiseItemClick(ItemClickEventArgs e) => ItemClick?.Invoke(this, e);
+
+        /// <summary>Lays the pages out again.</summary>
+        public void LayoutChanged() => Rebuild();
+
+        public void BeginInit() => initializing++;
+        public void EndInit() { if (initializing > 0) initializing--; Rebuild(); }
+
+        internal void Rebuild()
+        {
+            if (initializing > 0) return;
+            var selected = SelectedPage;
+            tabs.SuspendLayout();
+            foreach (TabPage old in tabs.TabPages.Cast<TabPage>().ToList()) old.Dispose();
+            tabs.TabPages.Clear();
+            tabPages.Clear();
+            foreach (var page in Pages.Where(p => p.Visible))
+            {
+                var tab = new TabPage(page.Text);
+                var flow = new FlowLayoutPanel { Dock = DockStyle.Fill, WrapContents = false, AutoScroll = true };
+                foreach (var group in page.Groups.Where(g => g.Visible))
+                {
+                    var box = new GroupBox { Text = group.Text, Enabled = group.Enabled, AutoSize = true, AutoSizeMode = AutoSizeMode.GrowAndShrink, Padding = new Padding(3, 3, 3, 3) };
+                    var strip = new ToolStrip { GripStyle = ToolStripGripStyle.Hidden, Dock = DockStyle.Fill, AutoSize = true, LayoutStyle = ToolStripLayoutStyle.Flow };
+                    foreach (var link in group.ItemLinks) PopupMenu.AddViews(strip.Items, link);
+                    box.Controls.Add(strip);
+                    flow.Controls.Add(box);
+                }
+                tab.Controls.Add(flow);
+                tabs.TabPages.Add(tab);
+                tabPages[tab] = page;
+            }
+            if (selected != null) SelectedPage = selected;
+            tabs.ResumeLayout(true);
+        }
+    }
+
+    public class RibbonBarItems : Collection<BarItem>
+    {
+        private readonly RibbonControl ribbon;
+        internal RibbonBarItems(RibbonControl ribbon) { this.ribbon = ribbon; }
+        public void AddRange(BarItem[] items) { foreach (var i in items) Add(i); }
+        public BarItem this[string name] => this.FirstOrDefault(i => i.Name == name);
+        protected override void InsertItem(int index, BarItem item) { base.InsertItem(index, item); item.Manager ??= ribbon.Manager; }
+    }
+
+    /// <summary>A status bar of item links (a ToolStrip at the bottom).</summary>
+    public class RibbonStatusBar : Control
+    {
+        private readonly ToolStrip strip = new ToolStrip { GripStyle = ToolStripGripStyle.Hidden, Dock = DockStyle.Fill };
+
+        public RibbonStatusBar()
+        {
+            ItemLinks = new BarItemLinkCollection(this);
+            ItemLinks.Changed += (s, e) => Rebuild();
+            Dock = DockStyle.Bottom;
+            Height = 26;
+            Controls.Add(strip);
+        }
+
+        public BarItemLinkCollection ItemLinks { get; }
+        public RibbonControl Ribbon { get; set; }
+
+        private void Rebuild()
+        {
+            foreach (ToolStripItem old in strip.Items.Cast<ToolStripItem>().ToList()) old.Dispose();
+            strip.Items.Clear();
+            foreach (var link in ItemLinks) PopupMenu.AddViews(strip.Items, link);
+        }
+    }
+}
+
+namespace DevExpress.XtraBars.Ribbon.ViewInfo
+{
+    public class BaseRibbonViewInfo
+    {
+        protected BaseRibbonViewInfo(RibbonControl ribbon) { Ribbon = ribbon; }
+        public RibbonControl Ribbon { get; }
+    }
+
+    public class RibbonItemViewInfo
+    {
+        public RibbonItemViewInfo(BarItemLink item) { Item = item; }
+        public BarItemLink Item { get; }
+        public Rectangle Bounds { get; set; }
+    }
+
+    public class RibbonToggleSwitchItemViewInfo : RibbonItemViewInfo
+    {
+        public RibbonToggleSwitchItemViewInfo(BarItemLink item) : base(item) { }
+        public Rectangle ToggleContentBounds { get; set; }
+    }
+
+    /// <summary>Item size calculation of the painted ribbon: kept for subclasses, not used to paint.</summary>
+    public class RibbonItemViewInfoCalculator
+    {
+        public RibbonItemViewInfoCalculator(BaseRibbonViewInfo viewInfo) { ViewInfo = viewInfo; }
+        public BaseRibbonViewInfo ViewInfo { get; }
+        protected virtual double PercentRatio => 0.5;
+        protected virtual Rectangle GetToggleBounds(RibbonItemViewInfo item) =>
+            item is RibbonToggleSwitchItemViewInfo t ? t.ToggleContentBounds : item.Bounds;
+    }
+}
+
+namespace DevExpress.XtraBars.Ribbon
+{
+    using DevExpress.XtraBars.Ribbon.ViewInfo;
+
+    public class RibbonViewInfo : BaseRibbonViewInfo
+    {
+        private RibbonItemViewInfoCalculator calculator;
+        public RibbonViewInfo(RibbonControl ribbon) : base(ribbon) { }
+        public RibbonItemViewInfoCalculator ItemCalculator => calculator ??= CreateItemCalculator();
+        protected virtual RibbonItemViewInfoCalculator CreateItemCalculator() => new RibbonItemViewInfoCalculator(this);
+    }
+}
+
+namespace DevExpress.XtraBars.Navigation
+{
+    public class SelectedPageChangedEventArgs : EventArgs
+    {
+        public SelectedPageChangedEventArgs(object oldPage, object page) { OldPage = oldPage; Page = page; }
+        public object OldPage { get; }
+        public object Page { get; }
+    }
+}
