@@ -7,7 +7,6 @@ using System.Diagnostics;
 using DevExpress.Utils;
 using DevExpress.XtraEditors;
 using DevExpress.XtraBars;
-using DevExpress.XtraTab;
 
 using NETRONIC.XGantt;
 
@@ -23,7 +22,6 @@ using SyncPlanLite.view.control.ribbon;
 using SyncPlanLite.view.control.gantt;
 using SyncPlanLite.view.eventArgs;
 using SyncPlanLite.view.form;
-using DevExpress.XtraGrid.Views.Layout;
 using DevExpress.LookAndFeel;
 using SmartGanttConfiguration.info;
 using SmartGanttConfiguration.system;

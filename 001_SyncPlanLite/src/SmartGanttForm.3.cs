@@ -1,4 +1,3 @@
-using DevExpress.Utils.Extensions;
 using DevExpress.XtraEditors;
 using NETRONIC.XGantt;
 using RestSharp;

@@ -3,8 +3,6 @@ namespace SyncPlanLite
     using DevExpress.Utils.Menu;
     using DevExpress.XtraBars;
     using DevExpress.XtraEditors;
-    using DevExpress.XtraGrid.Menu;
-    using DevExpress.XtraGrid.Registrator;
     using NETRONIC.XGantt;
     using Newtonsoft.Json;
     using RestSharp;

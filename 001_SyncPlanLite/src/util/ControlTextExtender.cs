@@ -14,7 +14,6 @@ using SyncPlanLite.view.control;
 using NLog;
 using DevExpress.Utils;
 using DevExpress.XtraEditors;
-using DevExpress.XtraEditors.Internal;
 using DevExpress.XtraGrid;
 
 namespace SyncPlanLite.util;

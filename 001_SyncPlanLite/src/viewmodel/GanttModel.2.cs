@@ -1,5 +1,3 @@
-using DevExpress.Mvvm;
-using DevExpress.Utils.Extensions;
 using DevExpress.XtraEditors;
 using Microsoft.EntityFrameworkCore;
 using NETRONIC.XGantt;

@@ -1,4 +1,3 @@
-using DevExpress.Mvvm.POCO;
 using SyncPlanLite.entity;
 using SyncPlanLite.model.codefirst;
 using SyncPlanLite.util;

@@ -14,7 +14,6 @@ using System.Linq;
 using System.Security.Cryptography;
 using System.Threading.Tasks;
 using WebSocketSharp;
-using static DevExpress.Utils.Drawing.Helpers.NativeMethods;
 using Task = System.Threading.Tasks.Task;
 using System.Runtime;
 

@@ -2,7 +2,6 @@ using DevExpress.XtraBars.Ribbon;
 using DevExpress.XtraBars;
 using DevExpress.XtraBars.Docking;
 using DevExpress.XtraEditors;
-using DevExpress.XtraWaitForm;
 using SmartGanttConfiguration;
 using SmartGanttConfiguration.info;
 using SyncGantt.view.control.sync.normal;

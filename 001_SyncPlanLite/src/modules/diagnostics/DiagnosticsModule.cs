@@ -1,6 +1,4 @@
-using DevExpress.Utils.Extensions;
 using DevExpress.XtraBars;
-using DevExpress.XtraEditors.Filtering;
 using Newtonsoft.Json.Linq;
 using NLog;
 using RestSharp;

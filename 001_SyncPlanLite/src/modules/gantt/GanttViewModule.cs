@@ -5,8 +5,6 @@ using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using DevExpress.XtraSplashScreen;
-using DevExpress.XtraTab;
-using DevExpress.XtraWaitForm;
 using NLog;
 using SmartGanttConfiguration;
 using SmartGanttConfiguration.system;

@@ -9,7 +9,6 @@ using CommunityToolkit.Mvvm.Messaging;
 using DevExpress.XtraBars;
 using DevExpress.XtraEditors;
 using DevExpress.XtraSplashScreen;
-using DevExpress.XtraWaitForm;
 using MySqlConnector;
 using Newtonsoft.Json;
 using NLog;

@@ -1,5 +1,4 @@
 using DevExpress.LookAndFeel;
-using DevExpress.Utils.MVVM.Services;
 using DevExpress.XtraBars;
 using DevExpress.XtraBars.Docking;
 using DevExpress.XtraBars.Ribbon;

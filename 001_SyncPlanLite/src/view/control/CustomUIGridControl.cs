@@ -11,7 +11,6 @@ using System.IO;
 using DevExpress.Data;
 using DevExpress.Data.Filtering;
 using DevExpress.Utils;
-using DevExpress.Utils.Filtering;
 using DevExpress.XtraEditors.Repository;
 using DevExpress.XtraGrid.Columns;
 using DevExpress.XtraGrid.Views.Grid;

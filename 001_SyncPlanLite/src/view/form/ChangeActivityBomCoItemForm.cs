@@ -1,4 +1,5 @@
 using DevExpress.XtraGrid.Columns;
+using DevExpress.XtraGrid.Views.Grid;
 using DevExpress.XtraGrid.Views.Grid.ViewInfo;
 using SmartGanttConfiguration.info;
 using SyncPlanLite.entity;

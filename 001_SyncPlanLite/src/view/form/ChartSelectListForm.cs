@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
-using DevExpress.Mvvm.Native;
 using SyncPlanLite.util;
 
 namespace SyncPlanLite.view.form;

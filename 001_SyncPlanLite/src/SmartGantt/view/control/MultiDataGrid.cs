@@ -1,5 +1,4 @@
 using DevExpress.Utils;
-using DevExpress.Utils.Filtering;
 using DevExpress.XtraBars;
 using DevExpress.XtraEditors;
 using DevExpress.XtraGrid;

@@ -1,6 +1,5 @@
 namespace SyncPlanLite.view.control.gantt
 {
-    using DevExpress.Utils.DragDrop;
     using DevExpress.Utils.Svg;
     using DevExpress.XtraBars;
     using NETRONIC.XGantt;
