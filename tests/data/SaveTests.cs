@@ -1,0 +1,62 @@
+using System.Collections.Generic;
+using System.Linq;
+using SmartGanttConfiguration;
+using Xunit;
+
+namespace SyncPlanLite.Tests.data;
+
+[Collection(PlanDatabaseCollection.Name)]
+public class SaveTests
+{
+    private static DateTime Local(int day, int hour, int minute = 0) => new(2025, 3, day, hour, minute, 0);
+
+    [Fact]
+    public void A_moved_activity_is_saved_with_an_audit_revision_and_loads_again_where_it_was_put()
+    {
+        var model = PlanDatabase.LoadDemo();
+        var session = new PlanSession(model);
+        var turning = model.Activities.Single(a => a.MoCode == "MO-003");
+        var oldStart = turning.StartTime;
+        var revisions = Convert.ToInt64(PlanDatabase.Scalar("SELECT COUNT(*) FROM CM_REVISION"));
+
+        // Dragged to 13:00 on M2, as the chart's edit does.
+        var start = Local(3, 13);
+        turning.UpdateByValues(session, false, model.GetResource("M2"), start, start, start.AddMinutes(100), start.AddMinutes(100),
+            turning.IsFixed, turning.MfgOrderData.GetDescription(), turning.ResourceCode, oldStart);
+        turning.SetEdited("after the tool change");
+        Assert.True(turning.Updated);
+        Assert.Equal(start, turning.StartTime);
+        // 100 minutes from 13:00 end at 14:40; M2 has no lunch break.
+        Assert.Equal(Local(3, 14, 40), turning.EndTime);
+
+        Assert.True(model.Sync(new HashSet<string> { "SPP_OPERATION_SCHEDULE" }, new SystemConfiguration()).Result);
+        Assert.False(model.Dirty);
+
+        // Stored in UTC: 13:00 local is 04:00 UTC.
+        Assert.Equal(new DateTime(2025, 3, 3, 4, 0, 0), (DateTime)PlanDatabase.Scalar("SELECT START_TIME FROM spp_operation_schedule WHERE ID = 105"));
+        // One revision, and an audit row of the change (REVTYPE 1) with the start flagged changed.
+        Assert.Equal(revisions + 1, Convert.ToInt64(PlanDatabase.Scalar("SELECT COUNT(*) FROM CM_REVISION")));
+        var rev = Convert.ToInt64(PlanDatabase.Scalar("SELECT MAX(REV) FROM CM_REVISION"));
+        Assert.Equal(1, Convert.ToInt32(PlanDatabase.Scalar($"SELECT REVTYPE FROM spp_operation_schedule_aud WHERE ID = 105 AND REV = {rev}")));
+        Assert.True(Convert.ToBoolean(PlanDatabase.Scalar($"SELECT START_TIME_MOD FROM spp_operation_schedule_aud WHERE ID = 105 AND REV = {rev}")));
+        // The user's change is logged with its reason.
+        Assert.Equal("after the tool change", PlanDatabase.Scalar("SELECT CHANGE_REASON FROM spt_operation_schedule WHERE OPERATION_SCHEDULE_ID = 105 AND CHANGE_TYPE = 'U' ORDER BY ID DESC LIMIT 1"));
+
+        var reloaded = PlanDatabase.LoadDemo().Activities.Single(a => a.MoCode == "MO-003");
+        Assert.Equal("M2", reloaded.ResourceCode);
+        Assert.Equal(start, reloaded.StartTime);
+        Assert.Equal(Local(3, 14, 40), reloaded.EndTime);
+    }
+
+    [Fact]
+    public void Without_changes_a_save_writes_no_schedule_rows()
+    {
+        var model = PlanDatabase.LoadDemo();
+        var before = PlanDatabase.Scalar("SELECT COUNT(*) FROM spt_operation_schedule");
+
+        Assert.True(model.Sync(new HashSet<string>(), new SystemConfiguration()).Result);
+
+        Assert.Equal(before, PlanDatabase.Scalar("SELECT COUNT(*) FROM spt_operation_schedule"));
+        Assert.Equal(5L, Convert.ToInt64(PlanDatabase.Scalar("SELECT COUNT(*) FROM spp_operation_schedule")));
+    }
+}
