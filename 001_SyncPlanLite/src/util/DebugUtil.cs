@@ -1,4 +1,5 @@
 using NLog;
+using SmartGanttConfiguration.system;
 using System.Diagnostics;
 using System.Runtime.CompilerServices;
 
@@ -6,7 +7,8 @@ namespace SyncPlanLite.util
 {
     /// <summary>
     /// Developer traces at NLog's Trace level, each kind under its own logger name
-    /// (DebugUtil.Activity, .Log, .Method, .Undo), so the NLog configuration turns them on.
+    /// (DebugUtil.Activity, .Log, .Method, .Undo). The system configuration's Debug section turns
+    /// each kind on (SetDebugConfig); all are off until then.
     /// </summary>
     public static class DebugUtil
     {
@@ -15,23 +17,36 @@ namespace SyncPlanLite.util
         private static readonly Logger MethodLog = LogManager.GetLogger("DebugUtil.Method");
         private static readonly Logger UndoLog = LogManager.GetLogger("DebugUtil.Undo");
 
+        private static DebugConfiguration _config = new DebugConfiguration();
+
+        public static void SetDebugConfig(DebugConfiguration config) => _config = config ?? new DebugConfiguration();
+
         /// <summary>
         /// Traces the scheduling steps of an activity (durations, times, resource counts).
         /// </summary>
-        public static void TraceActivity(string message) => ActivityLog.Trace(message);
+        public static void TraceActivity(string message)
+        {
+            if (_config.TraceActivity) ActivityLog.Trace(message);
+        }
 
-        public static void TraceLog(string message) => TraceLogger.Trace(message);
+        public static void TraceLog(string message)
+        {
+            if (_config.TraceLog) TraceLogger.Trace(message);
+        }
 
         public static void TraceMethod([CallerMemberName] string method = "", [CallerFilePath] string file = "")
         {
-            MethodLog.Trace("{0}.{1}", System.IO.Path.GetFileNameWithoutExtension(file), method);
+            if (_config.TraceMethod) MethodLog.Trace("{0}.{1}", System.IO.Path.GetFileNameWithoutExtension(file), method);
         }
 
         public static void TraceMethodSpeed(Stopwatch stopwatch, [CallerMemberName] string method = "")
         {
-            MethodLog.Trace("{0}: {1} ms", method, stopwatch.ElapsedMilliseconds);
+            if (_config.TraceMethod) MethodLog.Trace("{0}: {1} ms", method, stopwatch.ElapsedMilliseconds);
         }
 
-        public static void TraceUndo(string message) => UndoLog.Trace(message);
+        public static void TraceUndo(string message)
+        {
+            if (_config.TraceUndo) UndoLog.Trace(message);
+        }
     }
 }
