@@ -519,6 +519,27 @@ namespace SyncPlanLite.viewmodel
 
         #endregion
 
+        #region Custom grids
+
+        /// <summary>
+        /// Runs the SQL of one custom grid again (an unknown grid id gives no rows).
+        /// </summary>
+        public virtual List<object> LoadDataNativeQueryByGridId(SystemConfiguration systemConfig, string gridId)
+        {
+            return Proxy.LoadDataNativeQueryByGridId(this, systemConfig, gridId);
+        }
+
+        /// <summary>
+        /// Writes the edited rows of a custom grid, stamped with the logged-in user; the number of
+        /// rows written.
+        /// </summary>
+        public virtual int SaveGridEdits(GridSettings grid, System.Data.DataTable table)
+        {
+            return Proxy.SaveGridEdits(grid, table, LoginUser?.LoginId);
+        }
+
+        #endregion
+
         #region Loaders of resources, breaks and routings (API first, then the database)
 
         protected virtual List<Resource> LoadResources()
