@@ -1,3 +1,5 @@
+using SmartGanttConfiguration;
+using SmartGanttConfiguration.reader;
 using SyncPlanLite.entity;
 using Xunit;
 
@@ -35,6 +37,20 @@ public class LoginTests
         Assert.False(result.IsSuccess);
         Assert.Equal(error, result.ErrorCode);
         Assert.Null(result.ResultObject);
+    }
+
+    [Fact]
+    public void The_shipped_system_configuration_reaches_the_shipped_database()
+    {
+        // configuration/SystemConfiguration.json names the database syncplan that
+        // run-tests.sh creates from db/, with its password encrypted.
+        var system = JsonConfigurationReader.Import<SystemConfiguration>(
+            JsonConfigurationReader.GetSystemConfigFullPath(AppDomain.CurrentDomain.BaseDirectory));
+        system.SetDecrypt();
+        var model = new viewmodel.GanttModel();
+
+        Assert.True(model.SetDatabaseConnection(system.DB).Result);
+        Assert.True(model.Login("planner", "planner123").IsSuccess);
     }
 
     [Fact]
