@@ -6,7 +6,7 @@ namespace SyncPlanLite.entity
     /// <summary>
     /// Expiry window checks. Every comparison uses whole calendar days between dates.
     /// </summary>
-    public class License
+    public partial class License
     {
         private const int DefaultDisplayExpiration = 30;
         private const int DefaultNotifyExpiration = 15;
@@ -85,23 +85,23 @@ namespace SyncPlanLite.entity
             return difference >= 0 && difference <= LoginNotPossible;
         }
 
-        public string GetNotificationMessage(ControlTextExtender textExtender)
+        /// <summary>
+        /// The expiry notice with the texts of the text service (keys AfterExpirationMsg,
+        /// LoginNotPossibleMsg, BeforeExpirationMsg), as the ControlTextExtender overload words it.
+        /// </summary>
+        public string GetNotificationMessage(ports.ITextService textService)
         {
-            // Checked before the login-block case. The two ranges do not overlap, so the order
-            // only affects readability.
             if (IsAfterExpiration())
             {
-                return string.Format(textExtender.GetString("AfterExpirationMsg"), GetStringExpireDate(), GetStringDaysAfterExpiration());
+                return textService.Format("AfterExpirationMsg", GetStringExpireDate(), GetStringDaysAfterExpiration());
             }
 
             if (IsLoginNotPossible())
             {
-                return string.Format(textExtender.GetString("LoginNotPossibleMsg"), GetStringDaysAfterExpiration());
+                return textService.Format("LoginNotPossibleMsg", GetStringDaysAfterExpiration());
             }
 
-            // The fallback also covers dates far from expiry. Callers are expected to check
-            // IsDisplayExpiration first.
-            return string.Format(textExtender.GetString("BeforeExpirationMsg"), GetStringExpireDate());
+            return textService.Format("BeforeExpirationMsg", GetStringExpireDate());
         }
 
         private string GetStringDaysAfterExpiration()

@@ -1,5 +1,3 @@
-using DevExpress.XtraEditors;
-using DevExpress.XtraLayout;
 using Microsoft.EntityFrameworkCore;
 using SyncPlanLite.dto;
 using SyncPlanLite.entity;
@@ -15,7 +13,6 @@ using System.Runtime.CompilerServices;
 using System.Security.Cryptography;
 using System.Text.Json;
 using System.Windows.Forms;
-using ListBoxControl = DevExpress.XtraEditors.ListBoxControl;
 
 namespace SyncPlanLite.viewmodel
 {

@@ -30,7 +30,7 @@ namespace SyncPlanLite.viewmodel
             }
 
             var bors = activity.Bors
-                .Select(b => b.BorCode)
+                .Select(b => b.ResourceCode)
                 .ToArray();
 
             if (activity.ReadOnly)
@@ -41,11 +41,11 @@ namespace SyncPlanLite.viewmodel
                     .ToArray();
             }
             
-            // Results are ordered by division type. Resource codes must be unique, or Add throws
+            // Results are ordered by division code. Resource codes must be unique, or Add throws
             // on a duplicate key.
             var borNames = GetResources()
                 .FindAll(b => bors.Contains(b.ResourceCode))
-                .OrderBy(b => b.ResourceDivisionType)
+                .OrderBy(b => b.DivisionCode)
                 .ToList();
             
             foreach (var bor in borNames)
@@ -403,9 +403,11 @@ namespace SyncPlanLite.viewmodel
                 Activity? prevAct = null;
                 foreach (var act in group)
                 {
+                    // The first and last of the resource drop links left from an older order.
+                    act.PrevActivityId = prevAct?.Id ?? 0;
+                    act.NextActivityId = 0;
                     if (prevAct != null)
                     {
-                        act.PrevActivityId = prevAct.Id;
                         prevAct.NextActivityId = act.Id;
                     }
 
