@@ -170,12 +170,31 @@ namespace DevExpress.XtraEditors
         }
     }
 
+    public class SplitGroupPanel : Panel, ISupportInitialize
+    {
+        public SplitGroupPanel() { Dock = DockStyle.Fill; }
+        public bool ShowCaption { get; set; }
+        public void BeginInit() => SuspendLayout();
+        public void EndInit() => ResumeLayout(true);
+    }
+
     /// <summary>Two panels split by a splitter; Horizontal puts them side by side.</summary>
     public class SplitContainerControl : SplitContainer, ISupportInitialize
     {
         private SplitPanelVisibility panelVisibility;
 
-        public SplitContainerControl() { Orientation = Orientation.Vertical; }
+        public SplitContainerControl()
+        {
+            Orientation = Orientation.Vertical;
+            Panel1 = new SplitGroupPanel();
+            Panel2 = new SplitGroupPanel();
+            base.Panel1.Controls.Add(Panel1);
+            base.Panel2.Controls.Add(Panel2);
+        }
+
+        /// <summary>The panels that hold the two sides' controls.</summary>
+        public new SplitGroupPanel Panel1 { get; }
+        public new SplitGroupPanel Panel2 { get; }
 
         public bool Horizontal
         {

@@ -81,7 +81,7 @@ namespace DevExpress.XtraLayout
             set { visibility = value; OnVisibilityChanged(); Owner?.PerformLayout(); }
         }
 
-        public bool Visible => visibility == LayoutVisibility.Always || visibility == LayoutVisibility.OnlyInRuntime;
+        internal bool Shown => visibility == LayoutVisibility.Always || visibility == LayoutVisibility.OnlyInRuntime;
 
         public Point Location
         {
@@ -154,7 +154,7 @@ namespace DevExpress.XtraLayout
         }
 
         protected override void OnTextChanged() { caption.Text = Text; Owner?.PerformLayout(); }
-        protected override void OnVisibilityChanged() { if (!Visible) Hide(); }
+        protected override void OnVisibilityChanged() { if (!Shown) Hide(); }
 
         private bool CaptionShown => TextVisible && Text.Length > 0;
         private bool CaptionOnTop => TextLocation == Locations.Top;
@@ -295,7 +295,7 @@ namespace DevExpress.XtraLayout
         public void EndUpdate() { if (updates > 0) updates--; Owner?.PerformLayout(); }
 
         private IEnumerable<List<BaseLayoutItem>> Rows() =>
-            Items.Where(i => i.Visible).GroupBy(i => i.RowKey).OrderBy(g => g.Key).Select(g => g.OrderBy(i => i.ColKey).ToList());
+            Items.Where(i => i.Shown).GroupBy(i => i.RowKey).OrderBy(g => g.Key).Select(g => g.OrderBy(i => i.ColKey).ToList());
 
         private bool Framed => GroupBordersVisible && Parent != null;
         private int CaptionHeight => Framed && TextVisible ? 20 : 0;
@@ -329,7 +329,7 @@ namespace DevExpress.XtraLayout
                 r = new Rectangle(r.X + Spacing.Left + Padding.Left, r.Y + Spacing.Top + CaptionHeight + Padding.Top,
                     Math.Max(0, r.Width - Spacing.Width - Padding.Width), Math.Max(0, r.Height - Spacing.Height - CaptionHeight - Padding.Height));
             }
-            foreach (var hidden in Items.Where(i => !i.Visible)) hidden.Hide();
+            foreach (var hidden in Items.Where(i => !i.Shown)) hidden.Hide();
             int y = r.Y;
             foreach (var row in Rows())
             {
@@ -350,6 +350,11 @@ namespace DevExpress.XtraLayout
         }
     }
 
+    public class LayoutItemList : List<BaseLayoutItem>
+    {
+        public BaseLayoutItem FindByName(string name) => Find(i => i.Name == name);
+    }
+
     /// <summary>Places the items of its Root group over its client area.</summary>
     public class LayoutControl : ContainerControl, ISupportInitialize, DevExpress.XtraEditors.IStyleController
     {
@@ -365,11 +370,11 @@ namespace DevExpress.XtraLayout
         }
 
         /// <summary>Every item of the layout, groups included, in the order they were added.</summary>
-        public List<BaseLayoutItem> Items
+        public LayoutItemList Items
         {
             get
             {
-                var list = new List<BaseLayoutItem>();
+                var list = new LayoutItemList();
                 void Walk(LayoutControlGroup g) { foreach (var i in g.Items) { list.Add(i); if (i is LayoutControlGroup sub) Walk(sub); } }
                 list.Add(root);
                 Walk(root);

@@ -411,3 +411,15 @@ namespace DevExpress.Export
 {
     public enum ClipboardMode { Default, PlainText, Formatted }
 }
+
+namespace DevExpress.Mvvm.Native
+{
+    public static class EnumerableExtensions
+    {
+        /// <summary>Runs an action on each item.</summary>
+        public static void ForEach<T>(this IEnumerable<T> source, Action<T> action)
+        {
+            foreach (var item in source) action(item);
+        }
+    }
+}

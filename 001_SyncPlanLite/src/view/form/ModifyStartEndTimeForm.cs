@@ -50,8 +50,8 @@ public class ModifyStartEndTimeForm : EscForm
         StartTime = date.AddSeconds(-date.Second); //전달받은 date의 초 제거
         startDateTimePicker.DateTime = StartTime;
         _visibleEndTime = false;
-        endTimeItem.Visible(false);
-        durationItem.Visible(false);
+        XtraConstants.Visible(endTimeItem, false);
+        XtraConstants.Visible(durationItem, false);
 
         //resize
         var dif = Height - ClientRectangle.Height;  //border 제외 크기
