@@ -309,7 +309,7 @@ namespace DevExpress.XtraEditors
             Inner = inner;
             inner.Dock = DockStyle.Fill;
             Controls.Add(inner);
-            inner.KeyDown += (s, e) => OnKeyDown(e);
+            inner.KeyDown += (s, e) => { OnKeyDown(e); properties.RaiseKeyDown(this, e); };
             inner.KeyUp += (s, e) => OnKeyUp(e);
             inner.KeyPress += (s, e) => OnKeyPress(e);
             inner.Enter += (s, e) => OnEnter(e);
