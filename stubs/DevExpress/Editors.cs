@@ -414,7 +414,7 @@ namespace DevExpress.XtraEditors
 
         protected override void SetBoundsCore(int x, int y, int width, int height, BoundsSpecified specified)
         {
-            if (Inner != null && FixedHeight && (specified & BoundsSpecified.Height) != 0) height = Inner.PreferredSize.Height;
+            if (Inner != null && FixedHeight && (specified & BoundsSpecified.Height) != 0) height = Math.Max(20, Inner.PreferredSize.Height);
             base.SetBoundsCore(x, y, width, height, specified);
         }
 

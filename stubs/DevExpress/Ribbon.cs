@@ -169,7 +169,7 @@ namespace DevExpress.XtraBars.Ribbon
             foreach (var page in Pages.Where(p => p.Visible))
             {
                 var tab = new TabPage(page.Text);
-                var flow = new FlowLayoutPanel { Dock = DockStyle.Fill, WrapContents = false, AutoScroll = true };
+                var flow = new FlowLayoutPanel { Dock = DockStyle.Fill, WrapContents = false };
                 foreach (var group in page.Groups.Where(g => g.Visible))
                 {
                     var box = new GroupBox { Text = group.Text, Enabled = group.Enabled, AutoSize = true, AutoSizeMode = AutoSizeMode.GrowAndShrink, Padding = new Padding(3, 3, 3, 3) };
