@@ -273,8 +273,8 @@ public partial class ControlTextExtender
          { DialogResult.Abort, GetString("Abort") },
          { DialogResult.Retry, GetString("Retry") },
          { DialogResult.Ignore, GetString("Ignore") },
-         { DialogResult.TryAgain, GetString("TryAgain") },
-         { DialogResult.Continue, GetString("Continue") },
+         { (DialogResult)10, GetString("TryAgain") }, // DialogResult.TryAgain, which Mono's WinForms lacks
+         { (DialogResult)11, GetString("Continue") }, // DialogResult.Continue
       };
       
       var mArgs = new XtraMessageBoxArgs

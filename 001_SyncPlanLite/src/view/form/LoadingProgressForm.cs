@@ -7,6 +7,7 @@ using DevExpress.Utils;
 using DevExpress.XtraEditors;
 using DevExpress.XtraSplashScreen;
 using SyncPlanLite.util;
+using Timer = System.Windows.Forms.Timer;
 
 namespace SyncPlanLite.view.form
 {
