@@ -278,6 +278,7 @@ namespace DevExpress.XtraEditors
     {
         private object editValue;
         private bool showing;
+        private bool fromUser;
         private RepositoryItem properties;
 
         protected BaseEdit()
@@ -356,7 +357,8 @@ namespace DevExpress.XtraEditors
         /// <summary>Puts EditValue into the inner control.</summary>
         protected void ShowValue()
         {
-            if (Inner == null) return;
+            // What the user typed stays as typed until the editor is left.
+            if (Inner == null || fromUser) return;
             showing = true;
             try { ShowValueCore(); }
             finally { showing = false; }
@@ -368,7 +370,9 @@ namespace DevExpress.XtraEditors
         protected void UserChanged(object value)
         {
             if (showing) return;
-            EditValue = value;
+            fromUser = true;
+            try { EditValue = value; }
+            finally { fromUser = false; }
         }
 
         protected virtual void ApplyProperties()
@@ -594,7 +598,11 @@ namespace DevExpress.XtraEditors
         public DateEdit()
         {
             SetInner(picker);
-            picker.ValueChanged += (s, e) => UserChanged(picker.Value);
+            picker.ValueChanged += (s, e) =>
+            {
+                picker.CustomFormat = Properties.DateFormat;
+                UserChanged(picker.Value);
+            };
             ApplyProperties();
             ShowValue();
         }
@@ -823,6 +831,7 @@ namespace DevExpress.XtraEditors
                     UserChanged(LookUpProperties.GetValue(rows[combo.SelectedIndex]));
             };
             combo.DropDownClosed += (s, e) => LookUpProperties.RaiseCloseUp(this, new CloseUpEventArgs(EditValue, true));
+            combo.DropDown += (s, e) => ApplyProperties();
         }
 
         protected override RepositoryItem CreateRepositoryItem() => new RepositoryItemLookUpEdit();

@@ -553,7 +553,11 @@ namespace DevExpress.XtraGrid.Views.Base
         {
             list = GridControl?.ResolveList();
             if (list != null && Columns.Count == 0 && OptionsBehavior.AutoPopulateColumns) PopulateColumns();
-            unboundValues.Keys.Where(k => list == null || !list.Contains(k.row)).ToList().ForEach(k => unboundValues.Remove(k));
+            if (unboundValues.Count > 0)
+            {
+                var present = new HashSet<object>(list?.Cast<object>() ?? Enumerable.Empty<object>());
+                foreach (var k in unboundValues.Keys.Where(k => !present.Contains(k.row)).ToList()) unboundValues.Remove(k);
+            }
             Rebuild(true);
             DataSourceChanged?.Invoke(this, EventArgs.Empty);
         }
