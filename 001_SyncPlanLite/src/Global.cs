@@ -19,8 +19,6 @@ using DevExpress.XtraEditors.Repository;
 using DevExpress.XtraBars.Navigation;
 using DevExpress.XtraGrid;
 using SyncPlanLite.util;
-using SmartGanttConfiguration.Models;
-using SmartGanttConfiguration.Repository;
 
 namespace SyncPlanLite;
 
