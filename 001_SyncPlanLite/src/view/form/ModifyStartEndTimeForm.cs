@@ -50,8 +50,8 @@ public class ModifyStartEndTimeForm : EscForm
         StartTime = date.AddSeconds(-date.Second); //전달받은 date의 초 제거
         startDateTimePicker.DateTime = StartTime;
         _visibleEndTime = false;
-        XtraConstants.Visible(endTimeItem, false);
-        XtraConstants.Visible(durationItem, false);
+        endTimeItem.Visibility = DevExpress.XtraLayout.Utils.LayoutVisibility.Never;
+        durationItem.Visibility = DevExpress.XtraLayout.Utils.LayoutVisibility.Never;
 
         //resize
         var dif = Height - ClientRectangle.Height;  //border 제외 크기
