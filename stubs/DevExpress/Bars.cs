@@ -26,6 +26,12 @@ namespace DevExpress.XtraBars
         public DXToolboxItemAttribute(bool defaultType) { }
     }
 
+    public class CheckedChangedEventArgs : EventArgs
+    {
+        public CheckedChangedEventArgs(bool isChecked) { Checked = isChecked; }
+        public bool Checked { get; }
+    }
+
     public class CustomizationFormShowingEventArgs : EventArgs
     {
         public CustomizationFormShowingEventArgs(Form form) { CustomizationForm = form; }
@@ -204,12 +210,9 @@ namespace DevExpress.XtraBars
     }
 
     /// <summary>An item with a check state; a click toggles Checked and raises CheckedChanged and ItemClick.</summary>
-    public class BarCheckItem : BarItem
+    public class BarBaseButtonItem : BarItem
     {
         private bool isChecked;
-        public BarCheckItem() { }
-        public BarCheckItem(BarManager manager, bool check) { Manager = manager; isChecked = check; manager?.Items.Add(this); }
-        public CheckBoxVisibility CheckBoxVisibility { get; set; }
         public int GroupIndex { get; set; }
         public bool AllowAllUp { get; set; } = true;
 
@@ -249,8 +252,16 @@ namespace DevExpress.XtraBars
         }
     }
 
+    public class BarCheckItem : BarBaseButtonItem
+    {
+        public BarCheckItem() { }
+        public BarCheckItem(BarManager manager, bool check) { Manager = manager; Checked = check; manager?.Items.Add(this); }
+        public CheckBoxVisibility CheckBoxVisibility { get; set; }
+        internal override BarItemLink CreateLink() => new BarCheckItemLink(this);
+    }
+
     /// <summary>An on/off switch; a click toggles Checked and raises CheckedChanged and ItemClick.</summary>
-    public class BarToggleSwitchItem : BarCheckItem
+    public class BarToggleSwitchItem : BarBaseButtonItem
     {
         internal override BarItemLink CreateLink() => new BarToggleSwitchItemLink(this);
 
@@ -383,6 +394,12 @@ namespace DevExpress.XtraBars
         public bool Enabled => Item.Enabled;
         public object Data { get; set; }
         internal DevExpress.XtraBars.Ribbon.RibbonControl Ribbon { get; set; }
+    }
+
+    public class BarCheckItemLink : BarItemLink
+    {
+        internal BarCheckItemLink(BarCheckItem item) : base(item) { }
+        public new BarCheckItem Item => (BarCheckItem)base.Item;
     }
 
     public class BarToggleSwitchItemLink : BarItemLink

@@ -15,6 +15,14 @@ namespace DevExpress.XtraBars.Ribbon
     public enum RibbonControlStyle { Default, Office2007, Office2010, Office2013, Office2019, OfficeUniversal, TabletOffice }
     public enum ShowPageHeadersMode { Default, Show, ShowOnMultiplePages, Hide }
     public enum RibbonQuickAccessToolbarLocation { Default, Above, Below, Hidden }
+    public enum CommandLayout { Classic, Simplified }
+
+    public class CommandLayoutChangedEventArgs : EventArgs
+    {
+        public CommandLayoutChangedEventArgs(CommandLayout oldLayout, CommandLayout newLayout) { OldLayout = oldLayout; NewLayout = newLayout; }
+        public CommandLayout OldLayout { get; }
+        public CommandLayout NewLayout { get; }
+    }
 
     public class GalleryItemClickEventArgs : EventArgs
     {
@@ -91,6 +99,7 @@ namespace DevExpress.XtraBars.Ribbon
         private readonly Dictionary<TabPage, RibbonPage> tabPages = new Dictionary<TabPage, RibbonPage>();
         private int initializing;
         private bool minimized;
+        private CommandLayout commandLayout;
         private RibbonViewInfo viewInfo;
 
         public RibbonControl()
@@ -123,6 +132,51 @@ namespace DevExpress.XtraBars.Ribbon
         public event ItemClickEventHandler ItemClick;
         public event EventHandler SelectedPageChanged;
         public event EventHandler MinimizedChanged;
+        public event EventHandler<CommandLayoutChangedEventArgs> CommandLayoutChanged;
+
+        /// <summary>Classic or simplified layout of the pages (both shown as tabs of item boxes).</summary>
+        public CommandLayout CommandLayout
+        {
+            get => commandLayout;
+            set
+            {
+                if (commandLayout == value) return;
+                var old = commandLayout;
+                commandLayout = value;
+                CommandLayoutChanged?.Invoke(this, new CommandLayoutChangedEventArgs(old, value));
+            }
+        }
+
+        /// <summary>Saves the ribbon's state: minimized, layout, selected page, and each page's and group's visibility.</summary>
+        public void SaveLayoutToXml(string path)
+        {
+            new System.Xml.Linq.XElement("Ribbon",
+                new System.Xml.Linq.XAttribute("Minimized", Minimized),
+                new System.Xml.Linq.XAttribute("CommandLayout", CommandLayout),
+                new System.Xml.Linq.XAttribute("SelectedPage", SelectedPage?.Name ?? ""),
+                Pages.Select(p => new System.Xml.Linq.XElement("Page", new System.Xml.Linq.XAttribute("Name", p.Name ?? ""), new System.Xml.Linq.XAttribute("Visible", p.Visible),
+                    p.Groups.Select(g => new System.Xml.Linq.XElement("Group", new System.Xml.Linq.XAttribute("Name", g.Name ?? ""), new System.Xml.Linq.XAttribute("Visible", g.Visible))))))
+                .Save(path);
+        }
+
+        public void RestoreLayoutFromXml(string path)
+        {
+            var doc = System.Xml.Linq.XElement.Load(path);
+            Minimized = (bool)doc.Attribute("Minimized");
+            CommandLayout = (CommandLayout)Enum.Parse(typeof(CommandLayout), (string)doc.Attribute("CommandLayout"));
+            foreach (var pe in doc.Elements("Page"))
+            {
+                var page = Pages.FirstOrDefault(p => !string.IsNullOrEmpty(p.Name) && p.Name == (string)pe.Attribute("Name"));
+                if (page == null) continue;
+                page.Visible = (bool)pe.Attribute("Visible");
+                foreach (var ge in pe.Elements("Group"))
+                {
+                    var group = page.Groups.FirstOrDefault(g => !string.IsNullOrEmpty(g.Name) && g.Name == (string)ge.Attribute("Name"));
+                    if (group != null) group.Visible = (bool)ge.Attribute("Visible");
+                }
+            }
+            SelectedPage = Pages.FirstOrDefault(p => p.Name == (string)doc.Attribute("SelectedPage")) ?? SelectedPage;
+        }
 
         public bool Minimized
         {
