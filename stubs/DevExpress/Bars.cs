@@ -17,7 +17,6 @@ namespace DevExpress.XtraBars
     public enum BarCanDockStyle { None = 0, Floating = 1, Left = 2, Top = 4, Right = 8, Bottom = 16, Standalone = 32, All = 63 }
     public enum BarButtonStyle { Default, Check, DropDown, CheckDropDown }
     public enum CheckBoxVisibility { None, BeforeText, AfterText }
-    public enum BarItemPaintStyle { Standard, Caption, CaptionInMenu, CaptionGlyph }
     public enum BarStaticItemSize { None, Content, Spring }
 
     [AttributeUsage(AttributeTargets.Class)]
@@ -69,7 +68,6 @@ namespace DevExpress.XtraBars
 
     public class BarItemImageOptions : ImageOptions
     {
-        public bool AllowGlyphSkinning { get; set; }
     }
 
     /// <summary>A command shown through links on bars, ribbon groups and menus.</summary>
@@ -92,10 +90,8 @@ namespace DevExpress.XtraBars
         public object Tag { get; set; }
         public string Description { get; set; }
         public BarItemLinkAlignment Alignment { get; set; }
-        public BarItemPaintStyle PaintStyle { get; set; }
         public BarItemImageOptions ImageOptions { get; } = new BarItemImageOptions();
         public BarItemAppearance ItemAppearance { get; } = new BarItemAppearance();
-        public BarItemAppearance ItemInMenuAppearance { get; } = new BarItemAppearance();
         public DevExpress.XtraBars.Ribbon.RibbonItemStyles RibbonStyle { get; set; } = DevExpress.XtraBars.Ribbon.RibbonItemStyles.All;
         public BarManager Manager { get; set; }
         public List<BarItemLink> Links { get; } = new List<BarItemLink>();
@@ -164,10 +160,7 @@ namespace DevExpress.XtraBars
         public BarButtonStyle ButtonStyle { get; set; }
         public PopupMenu DropDownControl { get; set; }
         public bool ActAsDropDown { get; set; }
-        public bool AllowAllUp { get; set; }
-        public int GroupIndex { get; set; }
         public bool Down { get => down; set { down = value; UpdateViews(); } }
-        public bool DropDownEnabled { get; set; } = true;
 
         public override void PerformClick(BarItemLink link)
         {
@@ -182,7 +175,7 @@ namespace DevExpress.XtraBars
 
         protected override IEnumerable<ToolStripItem> CreateViewsCore(BarItemLink link)
         {
-            if (DropDownControl == null || !DropDownEnabled)
+            if (DropDownControl == null)
             {
                 foreach (var v in base.CreateViewsCore(link)) yield return v;
                 yield break;
@@ -213,8 +206,6 @@ namespace DevExpress.XtraBars
     public class BarBaseButtonItem : BarItem
     {
         private bool isChecked;
-        public int GroupIndex { get; set; }
-        public bool AllowAllUp { get; set; } = true;
 
         public bool Checked
         {
@@ -287,8 +278,6 @@ namespace DevExpress.XtraBars
         }
     }
 
-    public class BarHeaderItem : BarStaticItem { }
-
     /// <summary>An editor on a bar: the repository item's editor, whose value is EditValue.</summary>
     public class BarEditItem : BarItem
     {
@@ -302,8 +291,6 @@ namespace DevExpress.XtraBars
         public RepositoryItem Edit { get => edit; set { edit = value; } }
         public int EditWidth { get; set; } = 100;
         public int Width { get => EditWidth; set => EditWidth = value; }
-        public int EditHeight { get; set; }
-        public bool CanOpenEdit { get; set; } = true;
 
         public object EditValue
         {
@@ -318,7 +305,6 @@ namespace DevExpress.XtraBars
         }
 
         public event EventHandler EditValueChanged;
-        public event EventHandler ShowingEditor;
 
         protected override IEnumerable<ToolStripItem> CreateViewsCore(BarItemLink link)
         {
@@ -328,7 +314,6 @@ namespace DevExpress.XtraBars
             editor.EditValue = editValue;
             editor.Width = EditWidth;
             editor.EditValueChanged += (s, e) => EditValue = editor.EditValue;
-            editor.Enter += (s, e) => ShowingEditor?.Invoke(this, EventArgs.Empty);
             editors.Add(editor);
             var host = new ToolStripControlHost(editor) { Tag = link, AutoSize = false, Width = EditWidth };
             host.Disposed += (s, e) => editors.Remove(editor);
@@ -336,15 +321,12 @@ namespace DevExpress.XtraBars
         }
     }
 
-    public enum ButtonGroupsLayout { Default, Auto, ThreeRows, TwoRows }
-
     /// <summary>Items shown side by side as one item.</summary>
     public class BarButtonGroup : BarItem
     {
         private int updates;
         public BarButtonGroup() { ItemLinks = new BarItemLinkCollection(null); }
         public BarItemLinkCollection ItemLinks { get; }
-        public ButtonGroupsLayout ButtonGroupsLayout { get; set; }
         public void BeginUpdate() => updates++;
         public void EndUpdate() { if (updates > 0) updates--; }
         public void AddItem(BarItem item) => ItemLinks.Add(item);
@@ -358,29 +340,6 @@ namespace DevExpress.XtraBars
         }
 
         protected override void UpdateView(ToolStripItem view) { }
-    }
-
-    /// <summary>A sub menu: its links show in a drop-down.</summary>
-    public class BarSubItem : BarItem
-    {
-        public BarSubItem() { ItemLinks = new BarItemLinkCollection(null); }
-        public BarItemLinkCollection ItemLinks { get; }
-        public BarItemLink AddItem(BarItem item) => ItemLinks.Add(item);
-        public void AddItems(BarItem[] items) { foreach (var i in items) ItemLinks.Add(i); }
-        public event EventHandler Popup;
-
-        protected override IEnumerable<ToolStripItem> CreateViewsCore(BarItemLink link)
-        {
-            var item = new ToolStripDropDownButton(Caption) { Tag = link };
-            item.DropDownOpening += (s, e) =>
-            {
-                Popup?.Invoke(this, EventArgs.Empty);
-                item.DropDownItems.Clear();
-                foreach (var l in ItemLinks) PopupMenu.AddViews(item.DropDownItems, l);
-            };
-            item.DropDownItems.Add(new ToolStripMenuItem(" "));
-            yield return item;
-        }
     }
 
     /// <summary>A place where an item shows (on a bar, a ribbon group, a menu).</summary>
@@ -475,8 +434,6 @@ namespace DevExpress.XtraBars
         public bool RotateWhenVertical { get; set; } = true;
         public bool DisableCustomization { get; set; }
         public bool DisableClose { get; set; }
-        public bool AllowRename { get; set; }
-        public bool DrawSizeGrip { get; set; }
     }
 
     /// <summary>A tool bar; shown as a ToolStrip in the dock control of its DockStyle.</summary>
@@ -508,7 +465,6 @@ namespace DevExpress.XtraBars
         public LinksInfo LinksPersistInfo { get; }
         public BarOptions OptionsBar { get; } = new BarOptions();
         public int BarItemHorzIndent { get; set; }
-        public BarItemAppearance BarAppearance { get; } = new BarItemAppearance();
         public bool Visible { get => visible; set { visible = value; if (strip != null) strip.Visible = value; } }
         public Control StandaloneBarDockControl { get; set; }
 
@@ -589,11 +545,6 @@ namespace DevExpress.XtraBars
         public int MaxItemId { get; set; }
         public bool AllowCustomization { get; set; } = true;
         public bool AllowQuickCustomization { get; set; } = true;
-        public bool AllowShowToolbarsPopup { get; set; } = true;
-        public bool ShowFullMenus { get; set; }
-        public bool AllowMoveBarOnToolbar { get; set; } = true;
-        public object Images { get; set; }
-        public object Controller { get; set; }
         public event ItemClickEventHandler ItemClick;
 
         internal void RaiseItemClick(ItemClickEventArgs e) => ItemClick?.Invoke(this, e);

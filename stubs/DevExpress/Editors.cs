@@ -34,8 +34,6 @@ namespace DevExpress.XtraEditors
         public DevExpress.LookAndFeel.UserLookAndFeel LookAndFeel { get; } = new DevExpress.LookAndFeel.UserLookAndFeel();
         public FormIconOptions IconOptions { get; } = new FormIconOptions();
         public AppearanceObject Appearance { get; } = new AppearanceObject();
-        public bool AllowFormSkin { get; set; }
-        public bool ShowMdiChildCaptionInParentTitle { get; set; }
     }
 
     public class XtraUserControl : UserControl
@@ -76,9 +74,6 @@ namespace DevExpress.XtraEditors
             set { showCaption = value; Padding = new Padding(2, value ? CaptionHeight : 2, 2, 2); Invalidate(); }
         }
         public AppearanceObject AppearanceCaption { get; } = new AppearanceObject();
-        public ImageOptions CaptionImageOptions { get; } = new ImageOptions();
-        public HorzAlignment CaptionLocation { get; set; }
-        public GroupStyle GroupStyle { get; set; }
 
         protected override void OnTextChanged(EventArgs e) { base.OnTextChanged(e); Invalidate(); }
 
@@ -94,8 +89,6 @@ namespace DevExpress.XtraEditors
         }
     }
 
-    public enum GroupStyle { Default, Standard, Light, Title, Card }
-
     public class LabelControl : Label
     {
         private LabelAutoSizeMode autoSizeMode = LabelAutoSizeMode.Default;
@@ -103,7 +96,6 @@ namespace DevExpress.XtraEditors
         public AppearanceObject Appearance { get; } = new AppearanceObject();
         public ImageOptions ImageOptions { get; } = new ImageOptions();
         public bool AllowHtmlString { get; set; }
-        public bool LineVisible { get; set; }
         public IStyleController StyleController { get; set; }
         public LabelAutoSizeMode AutoSizeMode
         {
@@ -119,11 +111,7 @@ namespace DevExpress.XtraEditors
 
     public class SimpleButtonImageOptions : ImageOptions
     {
-        public ImageAlignToText ImageToTextAlignment { get; set; }
-        public int ImageToTextIndent { get; set; }
     }
-
-    public enum ImageAlignToText { None, LeftCenter, RightCenter, TopCenter, BottomCenter }
 
     public class SimpleButton : Button
     {
@@ -134,9 +122,6 @@ namespace DevExpress.XtraEditors
         public bool AllowFocus { get; set; } = true;
         public bool AutoWidthInLayoutControl { get; set; }
         public IStyleController StyleController { get; set; }
-        public bool AllowGlyphSkinning { get; set; }
-        public bool AllowHtmlDraw { get; set; }
-        public int PaintStyle { get; set; }
 
         protected override void OnCreateControl()
         {
@@ -499,43 +484,6 @@ namespace DevExpress.XtraEditors
         public new RepositoryItemMemoEdit Properties => (RepositoryItemMemoEdit)base.Properties;
         protected override bool FixedHeight => false;
         public string[] Lines { get => MaskBox.Lines; set => EditValue = string.Join(Environment.NewLine, value); }
-    }
-
-    /// <summary>A text editor with buttons beside it; a click raises ButtonClick with the button.</summary>
-    public class ButtonEdit : TextEdit
-    {
-        private readonly FlowLayoutPanel buttonsPanel = new FlowLayoutPanel { Dock = DockStyle.Right, AutoSize = true, WrapContents = false, Padding = Padding.Empty, Margin = Padding.Empty };
-
-        public ButtonEdit()
-        {
-            Controls.Add(buttonsPanel);
-            Properties.Buttons.CollectionChanged += (s, e) => BuildButtons();
-            BuildButtons();
-        }
-
-        protected override RepositoryItem CreateRepositoryItem() => new RepositoryItemButtonEdit();
-        public new RepositoryItemButtonEdit Properties => (RepositoryItemButtonEdit)base.Properties;
-        public event ButtonPressedEventHandler ButtonClick;
-
-        private void BuildButtons()
-        {
-            if (Properties == null) return;
-            buttonsPanel.Controls.Clear();
-            foreach (EditorButton b in Properties.Buttons)
-            {
-                if (!b.Visible) continue;
-                var button = new Button { Text = b.Caption ?? (b.Kind == ButtonPredefines.Ellipsis ? "..." : "▾"), Width = 22, Height = 20, Margin = Padding.Empty, Enabled = b.Enabled, Tag = b };
-                button.Click += (s, e) => PerformClick(b);
-                buttonsPanel.Controls.Add(button);
-            }
-        }
-
-        public void PerformClick(EditorButton button)
-        {
-            var args = new ButtonPressedEventArgs(button);
-            ButtonClick?.Invoke(this, args);
-            Properties.RaiseButtonClick(this, args);
-        }
     }
 
     /// <summary>A number editor (a NumericUpDown); EditValue and Value are decimals.</summary>
@@ -1215,13 +1163,6 @@ namespace DevExpress.XtraEditors.Controls
 
     public delegate void CustomDisplayTextEventHandler(object sender, CustomDisplayTextEventArgs e);
 
-    public class ButtonPressedEventArgs : EventArgs
-    {
-        public ButtonPressedEventArgs(EditorButton button) { Button = button; }
-        public EditorButton Button { get; }
-    }
-
-    public delegate void ButtonPressedEventHandler(object sender, ButtonPressedEventArgs e);
 }
 
 namespace DevExpress.XtraEditors.Mask

@@ -84,7 +84,6 @@ namespace DevExpress.XtraGrid
         public const int NewItemRowHandle = -2147483647;
 
         private object dataSource;
-        private string dataMember = "";
         private BaseView mainView;
         private int updates;
         internal readonly DataGridView Table;
@@ -105,10 +104,7 @@ namespace DevExpress.XtraGrid
         public IEnumerable<BaseView> Views => ViewCollection;
         public RepositoryItemCollection RepositoryItems { get; } = new RepositoryItemCollection();
         public DevExpress.LookAndFeel.UserLookAndFeel LookAndFeel { get; } = new DevExpress.LookAndFeel.UserLookAndFeel();
-        public bool UseEmbeddedNavigator { get; set; }
-        public bool ShowOnlyPredefinedDetails { get; set; }
         public BaseView DefaultView => mainView;
-        public BaseView FocusedView { get => mainView; set { } }
 
         public BaseView MainView
         {
@@ -140,7 +136,6 @@ namespace DevExpress.XtraGrid
             }
         }
 
-        public string DataMember { get => dataMember; set { dataMember = value ?? ""; RefreshDataSource(); } }
 
         private void OnListChanged(object sender, ListChangedEventArgs e)
         {
@@ -153,7 +148,7 @@ namespace DevExpress.XtraGrid
         {
             object source = dataSource;
             if (source is DataSet ds)
-                source = !string.IsNullOrEmpty(dataMember) && ds.Tables.Contains(dataMember) ? ds.Tables[dataMember] : ds.Tables.Count > 0 ? ds.Tables[0] : null;
+                source = ds.Tables.Count > 0 ? ds.Tables[0] : null;
             if (source is IListSource ls) source = ls.GetList();
             if (source is IList list) return list;
             if (source is IEnumerable e) return e.Cast<object>().ToList();
@@ -196,31 +191,14 @@ namespace DevExpress.XtraGrid.Columns
         public static ColumnFilterInfo Empty => new ColumnFilterInfo();
     }
 
-    public enum FixedStyle { None, Left, Right }
 
     public class OptionsColumn
     {
         public bool AllowEdit { get; set; } = true;
-        public bool AllowFocus { get; set; } = true;
         public DefaultBoolean AllowMerge { get; set; }
         public bool ReadOnly { get; set; }
         public bool AllowSort { get; set; } = true;
-        public bool AllowMove { get; set; } = true;
-        public bool AllowSize { get; set; } = true;
-        public bool AllowGroup { get; set; } = true;
-        public bool FixedWidth { get; set; }
-        public bool ShowCaption { get; set; } = true;
-        public bool ShowInCustomizationForm { get; set; } = true;
     }
-
-    public class OptionsColumnFilter
-    {
-        public bool AllowFilter { get; set; } = true;
-        public bool AllowAutoFilter { get; set; } = true;
-        public AutoFilterCondition AutoFilterCondition { get; set; }
-    }
-
-    public enum AutoFilterCondition { Default, Like, Equals, Contains, BeginsWith }
 
     /// <summary>A column of a view: a field of the rows (or an unbound value) with its caption and place.</summary>
     public class GridColumn : Component
@@ -237,26 +215,18 @@ namespace DevExpress.XtraGrid.Columns
         public object Tag { get; set; }
         public string ToolTip { get; set; }
         public string Caption { get => caption ?? FieldName; set { caption = value; View?.ColumnsChanged(); } }
-        public string CustomizationCaption { get; set; }
         public ColumnView View { get; internal set; }
-        public int AbsoluteIndex => View?.Columns.IndexOf(this) ?? -1;
         public OptionsColumn OptionsColumn { get; } = new OptionsColumn();
-        public OptionsColumnFilter OptionsFilter { get; } = new OptionsColumnFilter();
         public AppearanceObject AppearanceCell { get; } = new AppearanceObject();
         public AppearanceObject AppearanceHeader { get; } = new AppearanceObject();
         public FormatInfo DisplayFormat { get; } = new FormatInfo();
         public RepositoryItem ColumnEdit { get; set; }
-        public RepositoryItem RealColumnEdit => ColumnEdit;
         public UnboundColumnType UnboundType { get; set; }
-        public string UnboundExpression { get; set; }
         public GridColumnSummaryItem SummaryItem { get; } = new GridColumnSummaryItem();
         public GridColumnSummaryItemCollection Summary { get; } = new GridColumnSummaryItemCollection();
         public int MinWidth { get; set; } = 20;
         public int MaxWidth { get; set; }
-        public FixedStyle Fixed { get; set; }
-        public int GroupIndex { get; set; } = -1;
-        public int ColIndex { get; set; }
-        public bool IsUnbound => UnboundType != UnboundColumnType.Bound;
+        internal bool IsUnbound => UnboundType != UnboundColumnType.Bound;
 
         public bool Visible
         {
@@ -371,8 +341,7 @@ namespace DevExpress.XtraGrid.Views.Base
         public string Name { get; set; }
         public string ViewCaption { get; set; }
         public object Tag { get; set; }
-        public bool IsUpdating => updates > 0;
-        public bool IsDisposing { get; private set; }
+        internal bool IsUpdating => updates > 0;
         public virtual void BeginUpdate() => updates++;
         public virtual void EndUpdate() { if (updates > 0) updates--; if (updates == 0) RefreshData(); }
         public virtual void RefreshData() { }
@@ -381,7 +350,6 @@ namespace DevExpress.XtraGrid.Views.Base
         internal virtual void Detach() { }
         public void BeginInit() => updates++;
         public void EndInit() { if (updates > 0) updates--; }
-        protected override void Dispose(bool disposing) { IsDisposing = true; base.Dispose(disposing); }
     }
 
     public class ColumnViewOptionsView
@@ -393,32 +361,12 @@ namespace DevExpress.XtraGrid.Views.Base
     {
         public bool Editable { get; set; } = true;
         public bool ReadOnly { get; set; }
-        public bool AutoPopulateColumns { get; set; } = true;
-        public bool AllowIncrementalSearch { get; set; }
-        public DefaultBoolean AllowDeleteRows { get; set; }
-        public DefaultBoolean AllowAddRows { get; set; }
-    }
-
-    public class ColumnViewOptionsFilter
-    {
-        public bool AllowFilterEditor { get; set; } = true;
-        public bool AllowColumnMRUFilterList { get; set; } = true;
-        public DefaultBoolean AllowAutoFilterConditionChange { get; set; }
-        public bool AllowFilterIncrementalSearch { get; set; } = true;
-    }
-
-    public class ColumnViewOptionsFind
-    {
-        public bool AlwaysVisible { get; set; }
-        public bool AllowFindPanel { get; set; } = true;
-        public bool ShowCloseButton { get; set; } = true;
     }
 
     public class ColumnViewOptionsClipboard
     {
         public DevExpress.Export.ClipboardMode ClipboardMode { get; set; }
         public DefaultBoolean CopyColumnHeaders { get; set; }
-        public DefaultBoolean AllowCopy { get; set; }
     }
 
     /// <summary>The active filter of a view: Clear removes it.</summary>
@@ -439,15 +387,6 @@ namespace DevExpress.XtraGrid.Views.Base
     }
 
     public delegate void FocusedRowChangedEventHandler(object sender, FocusedRowChangedEventArgs e);
-
-    public class FocusedColumnChangedEventArgs : EventArgs
-    {
-        public FocusedColumnChangedEventArgs(GridColumn prev, GridColumn focused) { PrevFocusedColumn = prev; FocusedColumn = focused; }
-        public GridColumn PrevFocusedColumn { get; }
-        public GridColumn FocusedColumn { get; }
-    }
-
-    public delegate void FocusedColumnChangedEventHandler(object sender, FocusedColumnChangedEventArgs e);
 
     public class CellValueChangedEventArgs : EventArgs
     {
@@ -475,20 +414,6 @@ namespace DevExpress.XtraGrid.Views.Base
 
     public delegate void CustomColumnDataEventHandler(object sender, CustomColumnDataEventArgs e);
 
-    public class CustomColumnDisplayTextEventArgs : EventArgs
-    {
-        public CustomColumnDisplayTextEventArgs(GridColumn column, int listSourceRowIndex, object value, string text)
-        {
-            Column = column; ListSourceRowIndex = listSourceRowIndex; Value = value; DisplayText = text;
-        }
-        public GridColumn Column { get; }
-        public int ListSourceRowIndex { get; }
-        public object Value { get; }
-        public string DisplayText { get; set; }
-    }
-
-    public delegate void CustomColumnDisplayTextEventHandler(object sender, CustomColumnDisplayTextEventArgs e);
-
     /// <summary>A view of rows and columns over the grid control's data source.</summary>
     public class ColumnView : BaseView
     {
@@ -498,7 +423,6 @@ namespace DevExpress.XtraGrid.Views.Base
         private int focusedRowHandle = GridControl.InvalidRowHandle;
         private GridColumn focusedColumn;
         private string activeFilterString = "";
-        private bool activeFilterEnabled = true;
         protected readonly SortedSet<int> selectedRows = new SortedSet<int>();
         protected DataGridView table;
         protected bool syncing;
@@ -510,11 +434,8 @@ namespace DevExpress.XtraGrid.Views.Base
         }
 
         public GridColumnCollection Columns { get; }
-        public GridColumnReadOnlyCollection VisibleColumns => VisibleColumnList();
         public ViewFilter ActiveFilter { get; }
         public ColumnViewOptionsBehavior OptionsBehavior { get; } = new ColumnViewOptionsBehavior();
-        public ColumnViewOptionsFilter OptionsFilter { get; } = new ColumnViewOptionsFilter();
-        public ColumnViewOptionsFind OptionsFind { get; } = new ColumnViewOptionsFind();
         public ColumnViewOptionsClipboard OptionsClipboard { get; } = new ColumnViewOptionsClipboard();
         public object DataSource => GridControl?.DataSource;
         public int RowCount => rows.Count;
@@ -523,47 +444,38 @@ namespace DevExpress.XtraGrid.Views.Base
         public bool IsFilterOn => !ReferenceEquals(ActiveFilterCriteria, null);
 
         public event FocusedRowChangedEventHandler FocusedRowChanged;
-        public event FocusedColumnChangedEventHandler FocusedColumnChanged;
         public event CellValueChangedEventHandler CellValueChanged;
-        public event CellValueChangedEventHandler CellValueChanging;
         public event CustomColumnDataEventHandler CustomUnboundColumnData;
-        public event CustomColumnDisplayTextEventHandler CustomColumnDisplayText;
         public event SelectionChangedEventHandler SelectionChanged;
         public event EventHandler<SubstituteFilterEventArgs> SubstituteFilter;
         public event EventHandler ColumnFilterChanged;
         public event EventHandler ColumnPositionChanged;
         public event EventHandler ColumnWidthChanged;
         public event EventHandler ColumnChanged;
-        public event EventHandler DataSourceChanged;
         public event EventHandler EndSorting;
         public event KeyEventHandler KeyDown;
         public event KeyEventHandler KeyUp;
-        public event KeyPressEventHandler KeyPress;
         public event MouseEventHandler MouseDown;
         public event MouseEventHandler MouseUp;
         public event MouseEventHandler MouseMove;
         public event EventHandler Click;
-        public event EventHandler DoubleClick;
-        public event EventHandler GotFocus;
-        public event EventHandler LostFocus;
 
         // ---- data ----
 
         internal void DataChanged()
         {
             list = GridControl?.ResolveList();
-            if (list != null && Columns.Count == 0 && OptionsBehavior.AutoPopulateColumns) PopulateColumns();
+            if (list != null && Columns.Count == 0 && true) PopulateColumns();
             if (unboundValues.Count > 0)
             {
                 var present = new HashSet<object>(list?.Cast<object>() ?? Enumerable.Empty<object>());
                 foreach (var k in unboundValues.Keys.Where(k => !present.Contains(k.row)).ToList()) unboundValues.Remove(k);
             }
             Rebuild(true);
-            DataSourceChanged?.Invoke(this, EventArgs.Empty);
         }
 
         /// <summary>Makes a visible column for each field of the rows.</summary>
-        public void PopulateColumns()
+        internal void PopulateColumns()
         {
             var props = ItemProperties();
             if (props == null) return;
@@ -571,11 +483,6 @@ namespace DevExpress.XtraGrid.Views.Base
             foreach (PropertyDescriptor p in props)
                 if (Columns.ColumnByFieldName(p.Name) == null) Columns.AddVisible(p.Name, p.DisplayName);
             EndUpdate();
-        }
-
-        public void PopulateColumns(object dataSource)
-        {
-            GridControl.DataSource = dataSource;
         }
 
         private PropertyDescriptorCollection ItemProperties()
@@ -598,7 +505,7 @@ namespace DevExpress.XtraGrid.Views.Base
             rows.Clear();
             if (list != null)
             {
-                var criteria = activeFilterEnabled ? ActiveFilterCriteria : null;
+                var criteria = ActiveFilterCriteria;
                 if (!ReferenceEquals(criteria, null))
                 {
                     var e = new SubstituteFilterEventArgs(criteria);
@@ -662,17 +569,11 @@ namespace DevExpress.XtraGrid.Views.Base
 
         // ---- rows and cells ----
 
-        public bool IsValidRowHandle(int rowHandle) => rowHandle >= 0 && rowHandle < rows.Count;
-        public bool IsDataRow(int rowHandle) => IsValidRowHandle(rowHandle);
-        public int GetDataSourceRowIndex(int rowHandle) => IsValidRowHandle(rowHandle) ? rows[rowHandle] : -1;
+        internal bool IsValidRowHandle(int rowHandle) => rowHandle >= 0 && rowHandle < rows.Count;
         public int GetRowHandle(int dataSourceIndex) { int h = rows.IndexOf(dataSourceIndex); return h >= 0 ? h : GridControl.InvalidRowHandle; }
-        public int GetVisibleIndex(int rowHandle) => IsValidRowHandle(rowHandle) ? rowHandle : -1;
-        public int GetVisibleRowHandle(int visibleIndex) => IsValidRowHandle(visibleIndex) ? visibleIndex : GridControl.InvalidRowHandle;
 
         public object GetRow(int rowHandle) => IsValidRowHandle(rowHandle) ? RowAt(rows[rowHandle]) : null;
-        public DataRow GetDataRow(int rowHandle) => GetRow(rowHandle) switch { DataRowView v => v.Row, DataRow r => r, _ => null };
         public object GetFocusedRow() => GetRow(focusedRowHandle);
-        public DataRow GetFocusedDataRow() => GetDataRow(focusedRowHandle);
 
         public object GetRowCellValue(int rowHandle, GridColumn column) =>
             column == null || !IsValidRowHandle(rowHandle) ? null : CellValue(rows[rowHandle], column);
@@ -704,12 +605,6 @@ namespace DevExpress.XtraGrid.Views.Base
             else if (value == null || value is DBNull) text = "";
             else if (column.DisplayFormat.FormatType != FormatType.None) text = column.DisplayFormat.GetDisplayText(value);
             else text = Convert.ToString(value, CultureInfo.CurrentCulture);
-            if (CustomColumnDisplayText != null)
-            {
-                var e = new CustomColumnDisplayTextEventArgs(column, listIndex, value, text);
-                CustomColumnDisplayText(this, e);
-                text = e.DisplayText;
-            }
             return text;
         }
 
@@ -718,7 +613,6 @@ namespace DevExpress.XtraGrid.Views.Base
             if (column == null || !IsValidRowHandle(rowHandle)) return;
             int listIndex = rows[rowHandle];
             var row = RowAt(listIndex);
-            CellValueChanging?.Invoke(this, new CellValueChangedEventArgs(rowHandle, column, value));
             if (column.IsUnbound)
             {
                 unboundValues[(row, column)] = value;
@@ -738,8 +632,6 @@ namespace DevExpress.XtraGrid.Views.Base
             InvalidateRow(rowHandle);
         }
 
-        public void SetFocusedRowCellValue(string fieldName, object value) => SetRowCellValue(focusedRowHandle, fieldName, value);
-        public void SetFocusedRowCellValue(GridColumn column, object value) => SetRowCellValue(focusedRowHandle, column, value);
 
         private static void SetField(object row, string field, object value)
         {
@@ -795,18 +687,6 @@ namespace DevExpress.XtraGrid.Views.Base
             GridControl?.RefreshDataSource();
         }
 
-        public void AddNewRow()
-        {
-            if (list is IBindingList bl && bl.AllowNew) bl.AddNew();
-            else if (list != null && !list.IsFixedSize)
-            {
-                var type = list.GetType().IsGenericType ? list.GetType().GetGenericArguments()[0] : null;
-                if (type != null && type.GetConstructor(Type.EmptyTypes) != null) list.Add(Activator.CreateInstance(type));
-            }
-            GridControl?.RefreshDataSource();
-            FocusedRowHandle = rows.Count - 1;
-        }
-
         // ---- focus and selection ----
 
         public int FocusedRowHandle
@@ -833,10 +713,8 @@ namespace DevExpress.XtraGrid.Views.Base
             set
             {
                 if (focusedColumn == value) return;
-                var prev = focusedColumn;
                 focusedColumn = value;
                 ShowFocus();
-                FocusedColumnChanged?.Invoke(this, new FocusedColumnChangedEventArgs(prev, value));
             }
         }
 
@@ -864,14 +742,6 @@ namespace DevExpress.XtraGrid.Views.Base
             SelectionChanged?.Invoke(this, new SelectionChangedEventArgs(CollectionChangeAction.Remove, rowHandle));
         }
 
-        public void SelectRange(int startRowHandle, int endRowHandle)
-        {
-            for (int h = Math.Min(startRowHandle, endRowHandle); h <= Math.Max(startRowHandle, endRowHandle); h++)
-                if (IsValidRowHandle(h)) selectedRows.Add(h);
-            ShowSelection();
-            SelectionChanged?.Invoke(this, new SelectionChangedEventArgs(CollectionChangeAction.Refresh, GridControl.InvalidRowHandle));
-        }
-
         public virtual void ClearSelection()
         {
             selectedRows.Clear();
@@ -879,7 +749,6 @@ namespace DevExpress.XtraGrid.Views.Base
             SelectionChanged?.Invoke(this, new SelectionChangedEventArgs(CollectionChangeAction.Refresh, GridControl.InvalidRowHandle));
         }
 
-        public virtual void SelectAll() => SelectRange(0, rows.Count - 1);
         public void BeginSelection() => BeginUpdate();
         public void EndSelection() { EndUpdate(); ShowSelection(); }
         protected void RaiseSelectionChanged(CollectionChangeAction action, int row) => SelectionChanged?.Invoke(this, new SelectionChangedEventArgs(action, row));
@@ -906,10 +775,9 @@ namespace DevExpress.XtraGrid.Views.Base
             set { activeFilterString = value ?? ""; OnColumnFilterChanged(); }
         }
 
-        public bool ActiveFilterEnabled { get => activeFilterEnabled; set { activeFilterEnabled = value; RefreshData(); } }
 
         /// <summary>The filter string and every column's filter, joined with And.</summary>
-        public CriteriaOperator ActiveFilterCriteria
+        internal CriteriaOperator ActiveFilterCriteria
         {
             get
             {
@@ -960,7 +828,6 @@ namespace DevExpress.XtraGrid.Views.Base
             foreach (DataGridViewColumn dc in table.Columns) if (dc.Tag is GridColumn gc) gc.Width = dc.Width;
         }
 
-        public void BestFitColumns(bool fitAll) => BestFitColumns();
 
         internal void BestFitColumn(GridColumn column)
         {
@@ -973,11 +840,7 @@ namespace DevExpress.XtraGrid.Views.Base
         // ---- editing ----
 
         public void CloseEditor() => table?.EndEdit();
-        public bool PostEditor() { table?.EndEdit(); return true; }
         public bool UpdateCurrentRow() { table?.EndEdit(); return true; }
-        public void ShowEditor() { if (table?.CurrentCell != null) table.BeginEdit(true); }
-        public void HideEditor() => table?.CancelEdit();
-        public bool IsEditing => table?.IsCurrentCellInEditMode == true;
         public bool Editable => OptionsBehavior.Editable && !OptionsBehavior.ReadOnly;
 
         // ---- export and layout ----
@@ -1049,15 +912,11 @@ namespace DevExpress.XtraGrid.Views.Base
             t.ColumnHeaderMouseClick += OnColumnHeaderMouseClick;
             t.KeyDown += OnTableKeyDown;
             t.KeyUp += OnTableKeyUp;
-            t.KeyPress += OnTableKeyPress;
             t.MouseDown += OnTableMouseDown;
             t.MouseUp += OnTableMouseUp;
             t.MouseMove += OnTableMouseMove;
             t.CellMouseClick += OnCellMouseClick;
             t.Click += OnTableClick;
-            t.DoubleClick += OnTableDoubleClick;
-            t.GotFocus += OnTableGotFocus;
-            t.LostFocus += OnTableLostFocus;
             t.RowPostPaint += OnRowPostPaint;
             t.CellBeginEdit += OnCellBeginEdit;
             ShowColumns();
@@ -1077,15 +936,11 @@ namespace DevExpress.XtraGrid.Views.Base
             t.ColumnHeaderMouseClick -= OnColumnHeaderMouseClick;
             t.KeyDown -= OnTableKeyDown;
             t.KeyUp -= OnTableKeyUp;
-            t.KeyPress -= OnTableKeyPress;
             t.MouseDown -= OnTableMouseDown;
             t.MouseUp -= OnTableMouseUp;
             t.MouseMove -= OnTableMouseMove;
             t.CellMouseClick -= OnCellMouseClick;
             t.Click -= OnTableClick;
-            t.DoubleClick -= OnTableDoubleClick;
-            t.GotFocus -= OnTableGotFocus;
-            t.LostFocus -= OnTableLostFocus;
             t.RowPostPaint -= OnRowPostPaint;
             t.CellBeginEdit -= OnCellBeginEdit;
             table = null;
@@ -1093,14 +948,10 @@ namespace DevExpress.XtraGrid.Views.Base
 
         private void OnTableKeyDown(object s, KeyEventArgs e) => KeyDown?.Invoke(this, e);
         private void OnTableKeyUp(object s, KeyEventArgs e) => KeyUp?.Invoke(this, e);
-        private void OnTableKeyPress(object s, KeyPressEventArgs e) => KeyPress?.Invoke(this, e);
         private void OnTableMouseDown(object s, MouseEventArgs e) => MouseDown?.Invoke(this, Translate(e));
         private void OnTableMouseUp(object s, MouseEventArgs e) => MouseUp?.Invoke(this, Translate(e));
         private void OnTableMouseMove(object s, MouseEventArgs e) => MouseMove?.Invoke(this, Translate(e));
         private void OnTableClick(object s, EventArgs e) => Click?.Invoke(this, e);
-        private void OnTableDoubleClick(object s, EventArgs e) => DoubleClick?.Invoke(this, e);
-        private void OnTableGotFocus(object s, EventArgs e) => GotFocus?.Invoke(this, e);
-        private void OnTableLostFocus(object s, EventArgs e) => LostFocus?.Invoke(this, e);
 
         /// <summary>Mouse positions relative to the grid control.</summary>
         private MouseEventArgs Translate(MouseEventArgs e)
@@ -1131,7 +982,6 @@ namespace DevExpress.XtraGrid.Views.Base
                     dc.Tag = c;
                     dc.ReadOnly = !Editable || !c.OptionsColumn.AllowEdit || c.OptionsColumn.ReadOnly || (c.ColumnEdit?.ReadOnly ?? false);
                     dc.SortMode = DataGridViewColumnSortMode.Programmatic;
-                    dc.Frozen = c.Fixed == FixedStyle.Left;
                     dc.HeaderCell.SortGlyphDirection = c.SortOrder switch
                     {
                         ColumnSortOrder.Ascending => System.Windows.Forms.SortOrder.Ascending,
@@ -1181,7 +1031,6 @@ namespace DevExpress.XtraGrid.Views.Base
         }
 
         public void RefreshRow(int rowHandle) => InvalidateRow(rowHandle);
-        public void InvalidateRows() => table?.Invalidate();
 
         protected virtual void ShowSelection()
         {
@@ -1263,12 +1112,7 @@ namespace DevExpress.XtraGrid.Views.Base
         {
             if (syncing || table.CurrentCell == null) return;
             var c = ColumnOf(table.CurrentCell.ColumnIndex);
-            if (c != null && c != focusedColumn)
-            {
-                var prev = focusedColumn;
-                focusedColumn = c;
-                FocusedColumnChanged?.Invoke(this, new FocusedColumnChangedEventArgs(prev, c));
-            }
+            if (c != null) focusedColumn = c;
             syncing = true;
             try { SetFocusedRow(table.CurrentCell.RowIndex, false); }
             finally { syncing = false; }

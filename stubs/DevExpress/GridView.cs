@@ -13,7 +13,6 @@ using DevExpress.XtraGrid.Views.Grid.ViewInfo;
 namespace DevExpress.XtraGrid.Views.Grid
 {
     public enum GridMultiSelectMode { RowSelect, CellSelect, CheckBoxRowSelect }
-    public enum NewItemRowPosition { None, Top, Bottom }
     public enum GridRowCellState { Default = 0, Focused = 1, Selected = 2, FocusedCell = 4 }
 
     public class GridOptionsView : ColumnViewOptionsView
@@ -25,54 +24,12 @@ namespace DevExpress.XtraGrid.Views.Grid
         public bool ShowIndicator { get; set; } = true;
         public bool AllowCellMerge { get; set; }
         public bool ShowColumnHeaders { get; set; } = true;
-        public bool RowAutoHeight { get; set; }
-        public bool EnableAppearanceEvenRow { get; set; }
-        public bool EnableAppearanceOddRow { get; set; }
-        public bool ShowHorizontalLines { get; set; } = true;
-        public bool ShowVerticalLines { get; set; } = true;
-        public NewItemRowPosition NewItemRowPosition { get; set; }
-        public DefaultBoolean ShowDetailButtons { get; set; }
     }
 
     public class GridOptionsSelection
     {
         public bool MultiSelect { get; set; }
         public GridMultiSelectMode MultiSelectMode { get; set; }
-        public bool EnableAppearanceFocusedCell { get; set; } = true;
-        public bool EnableAppearanceFocusedRow { get; set; } = true;
-        public bool EnableAppearanceHideSelection { get; set; } = true;
-        public bool ShowCheckBoxSelectorInColumnHeader { get; set; }
-    }
-
-    public class GridOptionsCustomization
-    {
-        public bool AllowColumnMoving { get; set; } = true;
-        public bool AllowColumnResizing { get; set; } = true;
-        public bool AllowFilter { get; set; } = true;
-        public bool AllowSort { get; set; } = true;
-        public bool AllowGroup { get; set; } = true;
-        public bool AllowQuickHideColumns { get; set; } = true;
-    }
-
-    public class GridOptionsMenu
-    {
-        public bool EnableColumnMenu { get; set; } = true;
-        public bool EnableFooterMenu { get; set; } = true;
-        public bool EnableGroupPanelMenu { get; set; } = true;
-        public bool ShowAutoFilterRowItem { get; set; } = true;
-    }
-
-    public class GridViewAppearances
-    {
-        public AppearanceObject Row { get; } = new AppearanceObject();
-        public AppearanceObject FocusedRow { get; } = new AppearanceObject();
-        public AppearanceObject FocusedCell { get; } = new AppearanceObject();
-        public AppearanceObject SelectedRow { get; } = new AppearanceObject();
-        public AppearanceObject HeaderPanel { get; } = new AppearanceObject();
-        public AppearanceObject EvenRow { get; } = new AppearanceObject();
-        public AppearanceObject OddRow { get; } = new AppearanceObject();
-        public AppearanceObject FooterPanel { get; } = new AppearanceObject();
-        public AppearanceObject ViewCaption { get; } = new AppearanceObject();
     }
 
     /// <summary>A cell: a row handle and a column.</summary>
@@ -206,22 +163,14 @@ namespace DevExpress.XtraGrid.Views.Grid
     public class GridView : ColumnView
     {
         private readonly HashSet<GridCell> selectedCells = new HashSet<GridCell>();
-        private RepositoryItem activeEditorItem;
 
         public GridView() { }
         public GridView(GridControl grid) { grid.MainView = this; }
 
         public GridOptionsView OptionsView { get; } = new GridOptionsView();
         public GridOptionsSelection OptionsSelection { get; } = new GridOptionsSelection();
-        public GridOptionsCustomization OptionsCustomization { get; } = new GridOptionsCustomization();
-        public GridOptionsMenu OptionsMenu { get; } = new GridOptionsMenu();
-        public GridViewAppearances Appearance { get; } = new GridViewAppearances();
         public int RowHeight { get; set; } = -1;
-        public int IndicatorWidth { get; set; } = -1;
-        public int GroupCount => 0;
-        public int FixedLineWidth { get; set; } = 2;
         public int DetailHeight { get; set; } = 350;
-        public Form CustomizationForm { get; private set; }
 
         public event RowClickEventHandler RowClick;
         public event RowCellClickEventHandler RowCellClick;
@@ -232,8 +181,6 @@ namespace DevExpress.XtraGrid.Views.Grid
         public event RowIndicatorCustomDrawEventHandler CustomDrawRowIndicator;
         public event PopupMenuShowingEventHandler PopupMenuShowing;
         public event FilterPopupExcelPrepareTemplateEventHandler FilterPopupExcelPrepareTemplate;
-        public event CancelEventHandler ShowingEditor;
-        public event EventHandler ShownEditor;
 
         protected override bool IsMultiSelect => OptionsSelection.MultiSelect;
 
@@ -247,8 +194,6 @@ namespace DevExpress.XtraGrid.Views.Grid
             table.RowHeadersVisible = OptionsView.ShowIndicator;
             table.ColumnHeadersVisible = OptionsView.ShowColumnHeaders;
             table.AutoSizeColumnsMode = OptionsView.ColumnAutoWidth ? DataGridViewAutoSizeColumnsMode.Fill : DataGridViewAutoSizeColumnsMode.None;
-            table.AllowUserToOrderColumns = OptionsCustomization.AllowColumnMoving;
-            table.AllowUserToResizeColumns = OptionsCustomization.AllowColumnResizing;
             table.ReadOnly = !Editable;
             if (RowHeight > 0) table.RowTemplate.Height = RowHeight;
         }
@@ -264,7 +209,7 @@ namespace DevExpress.XtraGrid.Views.Grid
         public GridCell[] GetSelectedCells()
         {
             if (OptionsSelection.MultiSelectMode != GridMultiSelectMode.CellSelect)
-                return GetSelectedRows().SelectMany(h => VisibleColumns.Select(c => new GridCell(h, c))).ToArray();
+                return GetSelectedRows().SelectMany(h => VisibleColumnList().Select(c => new GridCell(h, c))).ToArray();
             return selectedCells.Where(c => IsValidRowHandle(c.RowHandle)).OrderBy(c => c.RowHandle).ThenBy(c => c.Column.VisibleIndex).ToArray();
         }
 
@@ -280,17 +225,6 @@ namespace DevExpress.XtraGrid.Views.Grid
         }
 
         public void SelectCell(GridCell cell) => SelectCell(cell.RowHandle, cell.Column);
-
-        public void UnselectCell(int rowHandle, GridColumn column)
-        {
-            if (!selectedCells.Remove(new GridCell(rowHandle, column))) return;
-            if (!selectedCells.Any(c => c.RowHandle == rowHandle)) selectedRows.Remove(rowHandle);
-            ShowSelection();
-            RaiseSelectionChanged(System.ComponentModel.CollectionChangeAction.Remove, rowHandle);
-        }
-
-        public bool IsCellSelected(int rowHandle, GridColumn column) =>
-            OptionsSelection.MultiSelectMode == GridMultiSelectMode.CellSelect ? selectedCells.Contains(new GridCell(rowHandle, column)) : IsRowSelected(rowHandle);
 
         public override void ClearSelection()
         {
@@ -332,26 +266,8 @@ namespace DevExpress.XtraGrid.Views.Grid
         public int GetChildRowHandle(int rowHandle, int childIndex) => GridControl.InvalidRowHandle;
         public int GetChildRowCount(int rowHandle) => 0;
         public void ExpandGroupRow(int rowHandle) { }
-        public void CollapseGroupRow(int rowHandle) { }
-        public void ExpandAllGroups() { }
         public void CollapseAllGroups() { }
         public void InvalidateRowIndicator(int rowHandle) { if (table != null && rowHandle >= 0 && rowHandle < table.RowCount) table.InvalidateCell(-1, rowHandle); }
-
-        /// <summary>Shows a window of check boxes for the columns' visibility.</summary>
-        public void ShowCustomization()
-        {
-            if (CustomizationForm != null) { CustomizationForm.Activate(); return; }
-            var form = new Form { Text = "Customization", Size = new Size(240, 320), FormBorderStyle = FormBorderStyle.SizableToolWindow, StartPosition = FormStartPosition.CenterParent };
-            var list = new CheckedListBox { Dock = DockStyle.Fill, CheckOnClick = true };
-            foreach (var c in Columns) list.Items.Add(c, c.Visible);
-            list.ItemCheck += (s, e) => ((GridColumn)list.Items[e.Index]).Visible = e.NewValue == CheckState.Checked;
-            form.Controls.Add(list);
-            form.FormClosed += (s, e) => CustomizationForm = null;
-            CustomizationForm = form;
-            form.Show(GridControl?.FindForm());
-        }
-
-        public void HideCustomization() => CustomizationForm?.Close();
 
         // ---- hit info ----
 
@@ -393,6 +309,12 @@ namespace DevExpress.XtraGrid.Views.Grid
 
         protected override void OnCellMouseClick(object sender, DataGridViewCellMouseEventArgs e)
         {
+            // A right click on a column header opens the column's value filter.
+            if (e.RowIndex < 0 && e.Button == MouseButtons.Right && ColumnOf(e.ColumnIndex) is GridColumn header)
+            {
+                ShowFilterPopup(header);
+                return;
+            }
             if (e.RowIndex < 0) return;
             var mouse = new MouseEventArgs(e.Button, e.Clicks, e.X, e.Y, e.Delta);
             var rect = table.GetCellDisplayRectangle(e.ColumnIndex, e.RowIndex, false);
@@ -449,27 +371,19 @@ namespace DevExpress.XtraGrid.Views.Grid
                 TextRenderer.DrawText(e.Graphics, args.Info.DisplayText, table.Font, bounds, table.RowHeadersDefaultCellStyle.ForeColor, TextFormatFlags.VerticalCenter | TextFormatFlags.Right);
         }
 
-        /// <summary>Before editing a cell: ShowingEditor may cancel; CustomRowCellEditForEditing may pick the editor.</summary>
+        /// <summary>Before editing a cell: CustomRowCellEditForEditing may pick the editor (a read-only one cancels).</summary>
         protected override void OnCellBeginEdit(object sender, DataGridViewCellCancelEventArgs e)
         {
-            var cancel = new CancelEventArgs();
-            ShowingEditor?.Invoke(this, cancel);
-            if (cancel.Cancel) { e.Cancel = true; return; }
             var column = ColumnOf(e.ColumnIndex);
             if (column == null) return;
             var args = new CustomRowCellEditEventArgs(e.RowIndex, column, GetRowCellValue(e.RowIndex, column), column.ColumnEdit);
             CustomRowCellEdit?.Invoke(this, args);
             CustomRowCellEditForEditing?.Invoke(this, args);
-            activeEditorItem = args.RepositoryItem;
-            if (activeEditorItem?.ReadOnly == true) e.Cancel = true;
-            else ShownEditor?.Invoke(this, EventArgs.Empty);
+            if (args.RepositoryItem?.ReadOnly == true) e.Cancel = true;
         }
 
-        /// <summary>The repository item chosen for the cell being edited.</summary>
-        public RepositoryItem ActiveEditorProperties => activeEditorItem;
-
         /// <summary>Opens a column's value filter: its distinct values in a list box (through FilterPopupExcelPrepareTemplate).</summary>
-        public void ShowFilterPopup(GridColumn column)
+        internal void ShowFilterPopup(GridColumn column)
         {
             var listBox = new DevExpress.XtraEditors.ListBoxControl { Dock = DockStyle.Fill, SelectionMode = SelectionMode.MultiExtended };
             for (int h = 0; h < RowCount; h++)

@@ -162,9 +162,6 @@ namespace DevExpress.XtraEditors.Repository
         public RepositoryItemButtonEdit() { Buttons.Add(new EditorButton(ButtonPredefines.Ellipsis)); }
         public EditorButtonCollection Buttons { get; } = new EditorButtonCollection();
         public TextEditStyles TextEditStyle { get; set; }
-        public event ButtonPressedEventHandler ButtonClick;
-        internal void RaiseButtonClick(object editor, ButtonPressedEventArgs e) => ButtonClick?.Invoke(editor, e);
-        protected override BaseEdit CreateEditorCore() => new ButtonEdit();
     }
 
     public class RepositoryItemSpinEdit : RepositoryItemButtonEdit
@@ -378,12 +375,6 @@ namespace DevExpress.XtraEditors.Repository
         protected override BaseEdit CreateEditorCore() => new ProgressBarControl();
     }
 
-    public class RepositoryItemToggleSwitch : RepositoryItemCheckEdit
-    {
-        public string OnText { get; set; } = "On";
-        public string OffText { get; set; } = "Off";
-        public bool ShowText { get; set; } = true;
-    }
 }
 
 namespace DevExpress.XtraEditors

@@ -12,9 +12,6 @@ namespace DevExpress.XtraBars.Ribbon
 {
     [Flags]
     public enum RibbonItemStyles { Default = 0, Large = 1, SmallWithText = 2, SmallWithoutText = 4, All = 7 }
-    public enum RibbonControlStyle { Default, Office2007, Office2010, Office2013, Office2019, OfficeUniversal, TabletOffice }
-    public enum ShowPageHeadersMode { Default, Show, ShowOnMultiplePages, Hide }
-    public enum RibbonQuickAccessToolbarLocation { Default, Above, Below, Hidden }
     public enum CommandLayout { Classic, Simplified }
 
     public class CommandLayoutChangedEventArgs : EventArgs
@@ -85,13 +82,6 @@ namespace DevExpress.XtraBars.Ribbon
         protected override void RemoveItem(int index) { base.RemoveItem(index); ribbon.Rebuild(); }
     }
 
-    public class RibbonQuickAccessToolbar
-    {
-        internal RibbonQuickAccessToolbar(RibbonControl ribbon) { ItemLinks = new BarItemLinkCollection(ribbon); }
-        public BarItemLinkCollection ItemLinks { get; }
-        public bool ShowCustomizeItem { get; set; }
-    }
-
     /// <summary>Shows the pages as tabs of item boxes; raises ItemClick for every item clicked.</summary>
     public class RibbonControl : Control, ISupportInitialize
     {
@@ -106,7 +96,6 @@ namespace DevExpress.XtraBars.Ribbon
         {
             Pages = new RibbonPageCollection(this);
             Items = new RibbonBarItems(this);
-            Toolbar = new RibbonQuickAccessToolbar(this);
             Manager = new BarManager();
             Dock = DockStyle.Top;
             Height = 120;
@@ -116,19 +105,9 @@ namespace DevExpress.XtraBars.Ribbon
 
         public RibbonPageCollection Pages { get; }
         public RibbonBarItems Items { get; }
-        public RibbonQuickAccessToolbar Toolbar { get; }
         public BarManager Manager { get; }
         public RibbonStatusBar StatusBar { get; set; }
         public int MaxItemId { get; set; }
-        public RibbonControlStyle RibbonStyle { get; set; }
-        public ShowPageHeadersMode ShowPageHeadersMode { get; set; }
-        public RibbonQuickAccessToolbarLocation ToolbarLocation { get; set; }
-        public DevExpress.Utils.DefaultBoolean ShowApplicationButton { get; set; }
-        public bool ShowExpandCollapseButton { get; set; } = true;
-        public bool ShowToolbarCustomizeItem { get; set; } = true;
-        public bool ShowDisplayOptionsMenuButton { get; set; } = true;
-        public bool ShowQatLocationSelector { get; set; } = true;
-        public object ApplicationButtonDropDownControl { get; set; }
         public event ItemClickEventHandler ItemClick;
         public event EventHandler SelectedPageChanged;
         public event EventHandler MinimizedChanged;

@@ -72,7 +72,6 @@ namespace DevExpress.XtraSplashScreen
 namespace DevExpress.XtraBars.ToastNotifications
 {
     public enum ToastNotificationTemplate { Text01, Text02, Text03, Text04, ImageAndText01, ImageAndText02, ImageAndText03, ImageAndText04, Generic }
-    public enum ToastNotificationDuration { Default, Long }
 
     public interface IToastNotificationProperties
     {
@@ -83,7 +82,6 @@ namespace DevExpress.XtraBars.ToastNotifications
         Image Image { get; set; }
         Image AppLogoImage { get; set; }
         ToastNotificationTemplate Template { get; set; }
-        ToastNotificationDuration Duration { get; set; }
     }
 
     public class ToastNotification : IToastNotificationProperties
@@ -100,7 +98,6 @@ namespace DevExpress.XtraBars.ToastNotifications
         public Image Image { get; set; }
         public Image AppLogoImage { get; set; }
         public ToastNotificationTemplate Template { get; set; }
-        public ToastNotificationDuration Duration { get; set; }
     }
 
     public class ToastNotificationEventArgs : EventArgs
@@ -142,7 +139,7 @@ namespace DevExpress.XtraBars.ToastNotifications
             EventHandler click = (s, e) => { Activated?.Invoke(this, new ToastNotificationEventArgs(toast.ID)); HideNotification(toast); };
             body.Click += click;
             window.Click += click;
-            var timer = new System.Windows.Forms.Timer { Interval = toast.Duration == ToastNotificationDuration.Long ? 25000 : 7000 };
+            var timer = new System.Windows.Forms.Timer { Interval = 7000 };
             timer.Tick += (s, e) => HideNotification(toast);
             window.FormClosed += (s, e) => { timer.Dispose(); shown.Remove(toast); Hidden?.Invoke(this, new ToastNotificationEventArgs(toast.ID)); };
             shown[toast] = window;

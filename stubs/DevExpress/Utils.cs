@@ -12,7 +12,6 @@ namespace DevExpress.Utils
     public enum HorzAlignment { Default, Near, Center, Far }
     public enum VertAlignment { Default, Top, Center, Bottom }
     public enum WordWrap { Default, Wrap, NoWrap }
-    public enum Trimming { Default, None, Character, Word, EllipsisCharacter, EllipsisWord, EllipsisPath }
     public enum FormatType { None, Numeric, DateTime, Custom }
     public enum Locations { Default, Top, Bottom, Left, Right }
 
@@ -48,7 +47,6 @@ namespace DevExpress.Utils
         public HorzAlignment HAlignment { get; set; }
         public VertAlignment VAlignment { get; set; }
         public WordWrap WordWrap { get; set; }
-        public Trimming Trimming { get; set; }
     }
 
     public class AppearanceOptions
@@ -56,9 +54,7 @@ namespace DevExpress.Utils
         public bool UseFont { get; set; }
         public bool UseForeColor { get; set; }
         public bool UseBackColor { get; set; }
-        public bool UseBorderColor { get; set; }
         public bool UseTextOptions { get; set; }
-        public bool UseImage { get; set; }
     }
 
     /// <summary>Colors and font of a painted element: kept, not painted.</summary>
@@ -70,8 +66,6 @@ namespace DevExpress.Utils
         public Color BackColor2 { get; set; }
         public Color BorderColor { get; set; }
         public FontStyle FontStyleDelta { get; set; }
-        public float FontSizeDelta { get; set; }
-        public System.Drawing.Drawing2D.LinearGradientMode GradientMode { get; set; }
         public TextOptions TextOptions { get; } = new TextOptions();
         public AppearanceOptions Options { get; } = new AppearanceOptions();
         public void Reset() { ForeColor = BackColor = BackColor2 = BorderColor = Color.Empty; }
@@ -82,21 +76,15 @@ namespace DevExpress.Utils
         }
     }
 
-    public class AppearanceObjectEx : AppearanceObject { }
-
     public class ImageOptions
     {
         public Image Image { get; set; }
         public Svg.SvgImage SvgImage { get; set; }
         public Size SvgImageSize { get; set; }
-        public Image LargeImage { get; set; }
         public int ImageIndex { get; set; } = -1;
-        public object Images { get; set; }
-        public ImageLocation Location { get; set; }
         public Image ImageToShow => Image ?? SvgImage?.Render(SvgImageSize);
     }
 
-    public enum ImageLocation { Default, MiddleCenter, MiddleLeft, MiddleRight, TopCenter, BottomCenter }
 
     public class ToolTipItem
     {
@@ -109,8 +97,6 @@ namespace DevExpress.Utils
     }
 
     public class ToolTipTitleItem : ToolTipItem { }
-
-    public class ToolTipSeparatorItem : ToolTipItem { }
 
     /// <summary>A tool tip of several text items; its text is the items' text line by line.</summary>
     public class SuperToolTip
@@ -385,7 +371,6 @@ namespace DevExpress.Utils.Layout
 
 namespace DevExpress.LookAndFeel
 {
-    public enum LookAndFeelStyle { Flat, UltraFlat, Style3D, Office2003, WindowsXP, Skin }
 
     /// <summary>Skin and palette names, kept with no effect.</summary>
     public class UserLookAndFeel
@@ -396,14 +381,9 @@ namespace DevExpress.LookAndFeel
         public string ActiveSvgPaletteName { get; set; } = "";
         public bool CompactUIModeForced { get; set; }
         public bool UseDefaultLookAndFeel { get; set; } = true;
-        public bool UseWindowsXPTheme { get; set; }
-        public LookAndFeelStyle Style { get; set; } = LookAndFeelStyle.Skin;
-        public string ActiveSkinName => SkinName;
-        public void SetSkinStyle(string skinName) => SkinName = skinName;
-        public void SetSkinStyle(string skinName, string paletteName) { SkinName = skinName; ActiveSvgPaletteName = paletteName; }
-        public void SetDefaultStyle() => SkinName = "Default";
+        public void SetSkinStyle(string skinName) { SkinName = skinName; StyleChanged?.Invoke(this, EventArgs.Empty); }
+        public void SetSkinStyle(string skinName, string paletteName) { SkinName = skinName; ActiveSvgPaletteName = paletteName; StyleChanged?.Invoke(this, EventArgs.Empty); }
         public event EventHandler StyleChanged;
-        internal void OnStyleChanged() => StyleChanged?.Invoke(this, EventArgs.Empty);
     }
 }
 
