@@ -1,8 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using DevExpress.Mvvm.Native;
 using System.Windows.Forms;
+using DevExpress.Mvvm.Native;
 using SyncPlanLite.util;
 
 namespace SyncPlanLite.view.form;
