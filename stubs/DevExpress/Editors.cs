@@ -34,8 +34,6 @@ namespace DevExpress.XtraEditors
         public DevExpress.LookAndFeel.UserLookAndFeel LookAndFeel { get; } = new DevExpress.LookAndFeel.UserLookAndFeel();
         public FormIconOptions IconOptions { get; } = new FormIconOptions();
         public AppearanceObject Appearance { get; } = new AppearanceObject();
-        public bool AllowFormSkin { get; set; }
-        public bool ShowMdiChildCaptionInParentTitle { get; set; }
     }
 
     public class XtraUserControl : UserControl
@@ -76,9 +74,6 @@ namespace DevExpress.XtraEditors
             set { showCaption = value; Padding = new Padding(2, value ? CaptionHeight : 2, 2, 2); Invalidate(); }
         }
         public AppearanceObject AppearanceCaption { get; } = new AppearanceObject();
-        public ImageOptions CaptionImageOptions { get; } = new ImageOptions();
-        public HorzAlignment CaptionLocation { get; set; }
-        public GroupStyle GroupStyle { get; set; }
 
         protected override void OnTextChanged(EventArgs e) { base.OnTextChanged(e); Invalidate(); }
 
@@ -94,8 +89,6 @@ namespace DevExpress.XtraEditors
         }
     }
 
-    public enum GroupStyle { Default, Standard, Light, Title, Card }
-
     public class LabelControl : Label
     {
         private LabelAutoSizeMode autoSizeMode = LabelAutoSizeMode.Default;
@@ -103,7 +96,6 @@ namespace DevExpress.XtraEditors
         public AppearanceObject Appearance { get; } = new AppearanceObject();
         public ImageOptions ImageOptions { get; } = new ImageOptions();
         public bool AllowHtmlString { get; set; }
-        public bool LineVisible { get; set; }
         public IStyleController StyleController { get; set; }
         public LabelAutoSizeMode AutoSizeMode
         {
@@ -119,11 +111,7 @@ namespace DevExpress.XtraEditors
 
     public class SimpleButtonImageOptions : ImageOptions
     {
-        public ImageAlignToText ImageToTextAlignment { get; set; }
-        public int ImageToTextIndent { get; set; }
     }
-
-    public enum ImageAlignToText { None, LeftCenter, RightCenter, TopCenter, BottomCenter }
 
     public class SimpleButton : Button
     {
@@ -134,9 +122,6 @@ namespace DevExpress.XtraEditors
         public bool AllowFocus { get; set; } = true;
         public bool AutoWidthInLayoutControl { get; set; }
         public IStyleController StyleController { get; set; }
-        public bool AllowGlyphSkinning { get; set; }
-        public bool AllowHtmlDraw { get; set; }
-        public int PaintStyle { get; set; }
 
         protected override void OnCreateControl()
         {
@@ -170,12 +155,31 @@ namespace DevExpress.XtraEditors
         }
     }
 
+    public class SplitGroupPanel : Panel, ISupportInitialize
+    {
+        public SplitGroupPanel() { Dock = DockStyle.Fill; }
+        public bool ShowCaption { get; set; }
+        public void BeginInit() => SuspendLayout();
+        public void EndInit() => ResumeLayout(true);
+    }
+
     /// <summary>Two panels split by a splitter; Horizontal puts them side by side.</summary>
     public class SplitContainerControl : SplitContainer, ISupportInitialize
     {
         private SplitPanelVisibility panelVisibility;
 
-        public SplitContainerControl() { Orientation = Orientation.Vertical; }
+        public SplitContainerControl()
+        {
+            Orientation = Orientation.Vertical;
+            Panel1 = new SplitGroupPanel();
+            Panel2 = new SplitGroupPanel();
+            base.Panel1.Controls.Add(Panel1);
+            base.Panel2.Controls.Add(Panel2);
+        }
+
+        /// <summary>The panels that hold the two sides' controls.</summary>
+        public new SplitGroupPanel Panel1 { get; }
+        public new SplitGroupPanel Panel2 { get; }
 
         public bool Horizontal
         {
@@ -259,6 +263,7 @@ namespace DevExpress.XtraEditors
     {
         private object editValue;
         private bool showing;
+        private bool fromUser;
         private RepositoryItem properties;
 
         protected BaseEdit()
@@ -290,7 +295,7 @@ namespace DevExpress.XtraEditors
             Inner = inner;
             inner.Dock = DockStyle.Fill;
             Controls.Add(inner);
-            inner.KeyDown += (s, e) => OnKeyDown(e);
+            inner.KeyDown += (s, e) => { OnKeyDown(e); properties.RaiseKeyDown(this, e); };
             inner.KeyUp += (s, e) => OnKeyUp(e);
             inner.KeyPress += (s, e) => OnKeyPress(e);
             inner.Enter += (s, e) => OnEnter(e);
@@ -337,7 +342,8 @@ namespace DevExpress.XtraEditors
         /// <summary>Puts EditValue into the inner control.</summary>
         protected void ShowValue()
         {
-            if (Inner == null) return;
+            // What the user typed stays as typed until the editor is left.
+            if (Inner == null || fromUser) return;
             showing = true;
             try { ShowValueCore(); }
             finally { showing = false; }
@@ -349,7 +355,9 @@ namespace DevExpress.XtraEditors
         protected void UserChanged(object value)
         {
             if (showing) return;
-            EditValue = value;
+            fromUser = true;
+            try { EditValue = value; }
+            finally { fromUser = false; }
         }
 
         protected virtual void ApplyProperties()
@@ -395,7 +403,7 @@ namespace DevExpress.XtraEditors
 
         protected override void SetBoundsCore(int x, int y, int width, int height, BoundsSpecified specified)
         {
-            if (Inner != null && FixedHeight && (specified & BoundsSpecified.Height) != 0) height = Inner.PreferredSize.Height;
+            if (Inner != null && FixedHeight && (specified & BoundsSpecified.Height) != 0) height = Math.Max(20, Inner.PreferredSize.Height);
             base.SetBoundsCore(x, y, width, height, specified);
         }
 
@@ -478,43 +486,6 @@ namespace DevExpress.XtraEditors
         public string[] Lines { get => MaskBox.Lines; set => EditValue = string.Join(Environment.NewLine, value); }
     }
 
-    /// <summary>A text editor with buttons beside it; a click raises ButtonClick with the button.</summary>
-    public class ButtonEdit : TextEdit
-    {
-        private readonly FlowLayoutPanel buttonsPanel = new FlowLayoutPanel { Dock = DockStyle.Right, AutoSize = true, WrapContents = false, Padding = Padding.Empty, Margin = Padding.Empty };
-
-        public ButtonEdit()
-        {
-            Controls.Add(buttonsPanel);
-            Properties.Buttons.CollectionChanged += (s, e) => BuildButtons();
-            BuildButtons();
-        }
-
-        protected override RepositoryItem CreateRepositoryItem() => new RepositoryItemButtonEdit();
-        public new RepositoryItemButtonEdit Properties => (RepositoryItemButtonEdit)base.Properties;
-        public event ButtonPressedEventHandler ButtonClick;
-
-        private void BuildButtons()
-        {
-            if (Properties == null) return;
-            buttonsPanel.Controls.Clear();
-            foreach (EditorButton b in Properties.Buttons)
-            {
-                if (!b.Visible) continue;
-                var button = new Button { Text = b.Caption ?? (b.Kind == ButtonPredefines.Ellipsis ? "..." : "▾"), Width = 22, Height = 20, Margin = Padding.Empty, Enabled = b.Enabled, Tag = b };
-                button.Click += (s, e) => PerformClick(b);
-                buttonsPanel.Controls.Add(button);
-            }
-        }
-
-        public void PerformClick(EditorButton button)
-        {
-            var args = new ButtonPressedEventArgs(button);
-            ButtonClick?.Invoke(this, args);
-            Properties.RaiseButtonClick(this, args);
-        }
-    }
-
     /// <summary>A number editor (a NumericUpDown); EditValue and Value are decimals.</summary>
     public class SpinEdit : BaseEdit
     {
@@ -575,7 +546,11 @@ namespace DevExpress.XtraEditors
         public DateEdit()
         {
             SetInner(picker);
-            picker.ValueChanged += (s, e) => UserChanged(picker.Value);
+            picker.ValueChanged += (s, e) =>
+            {
+                picker.CustomFormat = Properties.DateFormat;
+                UserChanged(picker.Value);
+            };
             ApplyProperties();
             ShowValue();
         }
@@ -804,6 +779,7 @@ namespace DevExpress.XtraEditors
                     UserChanged(LookUpProperties.GetValue(rows[combo.SelectedIndex]));
             };
             combo.DropDownClosed += (s, e) => LookUpProperties.RaiseCloseUp(this, new CloseUpEventArgs(EditValue, true));
+            combo.DropDown += (s, e) => ApplyProperties();
         }
 
         protected override RepositoryItem CreateRepositoryItem() => new RepositoryItemLookUpEdit();
@@ -1187,13 +1163,6 @@ namespace DevExpress.XtraEditors.Controls
 
     public delegate void CustomDisplayTextEventHandler(object sender, CustomDisplayTextEventArgs e);
 
-    public class ButtonPressedEventArgs : EventArgs
-    {
-        public ButtonPressedEventArgs(EditorButton button) { Button = button; }
-        public EditorButton Button { get; }
-    }
-
-    public delegate void ButtonPressedEventHandler(object sender, ButtonPressedEventArgs e);
 }
 
 namespace DevExpress.XtraEditors.Mask
