@@ -5,14 +5,12 @@ using DevExpress.XtraGrid.Views.Grid;
 using DevExpress.XtraLayout;
 using DevExpress.XtraLayout.Utils;
 using DevExpress.XtraSplashScreen;
-using DevExpress.XtraBars.Ribbon.Drawing;
 using DevExpress.XtraEditors;
 using DevExpress.Utils;
 using DevExpress.XtraGrid.Columns;
 using DevExpress.XtraEditors.Repository;
 using DevExpress.XtraBars.Navigation;
 using DevExpress.XtraGrid;
-using DevExpress.XtraGrid.Views.Layout;
 
 namespace SyncPlanLite;
 

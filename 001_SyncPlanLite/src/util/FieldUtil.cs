@@ -33,6 +33,17 @@ public static class FieldUtil
     }
 
     /// <summary>
+    /// The value of the first public property whose type is the given type (the sub-object an
+    /// entity exposes for that type, e.g. Activity → MfgOrder); null when there is none.
+    /// </summary>
+    public static object GetPropValue(this object obj, Type type)
+    {
+        var property = obj?.GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance)
+            .FirstOrDefault(p => p.PropertyType.FullName == type?.FullName && p.CanRead && p.GetIndexParameters().Length == 0);
+        return property?.GetValue(obj);
+    }
+
+    /// <summary>
     /// 속성에 값을 넣는다. 값은 속성 자료형으로 바꾼다 (문자열 → 숫자, 날짜, 열거형 등).
     /// 쓸 수 있는 속성이 없으면 아무것도 하지 않는다.
     /// </summary>

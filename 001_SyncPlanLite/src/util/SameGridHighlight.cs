@@ -1,5 +1,6 @@
 using DevExpress.XtraGrid.Views.Base;
 using DevExpress.XtraGrid.Views.Grid;
+using SmartGanttConfiguration.info;
 using SmartGanttConfiguration.system;
 using System.Drawing;
 

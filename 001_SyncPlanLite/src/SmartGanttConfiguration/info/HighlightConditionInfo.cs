@@ -16,5 +16,5 @@ public class HighlightConditionInfo
     /// 정해진 값과 비교할 때의 값. 비우면 기준 그리드에서 고른 행의 값.
     /// </summary>
     public string CriterionValue { get; set; }
-    public string Color { get; set; } = string.Empty;
+    public Color Color { get; set; } = Color.Empty;
 }

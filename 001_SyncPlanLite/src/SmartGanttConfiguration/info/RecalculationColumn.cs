@@ -6,9 +6,9 @@ namespace SmartGanttConfiguration.info;
 public class RecalculationColumn : BaseColumn
 {
     /// <summary>
-    /// 값을 바꾼 뒤 다시 계산할 대상 (예: "Quantity", "EndTime").
+    /// Whether the plan is recalculated after the value changes.
     /// </summary>
-    public string Recalculate { get; set; }
+    public bool Recalculate { get; set; }
 
     public static RecalculationColumn Find(IEnumerable<RecalculationColumn> columns, string code) => Find<RecalculationColumn>(columns, code);
 

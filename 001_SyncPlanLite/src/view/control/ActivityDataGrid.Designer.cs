@@ -173,7 +173,6 @@ namespace SyncPlanLite.view.control
             // 
             this.searchBarButtonItem.Alignment = DevExpress.XtraBars.BarItemLinkAlignment.Right;
             this.searchBarButtonItem.Id = 0;
-            this.searchBarButtonItem.ImageOptions.SvgImage = ((DevExpress.Utils.Svg.SvgImage)(resources.GetObject("searchBarButtonItem.ImageOptions.SvgImage")));
             this.searchBarButtonItem.Name = "searchBarButtonItem";
             this.searchBarButtonItem.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(this.SearchBarButtonItem_CheckedChanged);
             // 
@@ -181,7 +180,6 @@ namespace SyncPlanLite.view.control
             // 
             this.clearBarButtonItem.Alignment = DevExpress.XtraBars.BarItemLinkAlignment.Right;
             this.clearBarButtonItem.Id = 1;
-            this.clearBarButtonItem.ImageOptions.SvgImage = ((DevExpress.Utils.Svg.SvgImage)(resources.GetObject("clearBarButtonItem.ImageOptions.SvgImage")));
             this.clearBarButtonItem.Name = "clearBarButtonItem";
             this.clearBarButtonItem.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(this.ClearBarButtonItem_CheckedChanged);
             // 
@@ -189,7 +187,6 @@ namespace SyncPlanLite.view.control
             // 
             this.excelDownBarButtonItem.Alignment = DevExpress.XtraBars.BarItemLinkAlignment.Right;
             this.excelDownBarButtonItem.Id = 2;
-            this.excelDownBarButtonItem.ImageOptions.SvgImage = ((DevExpress.Utils.Svg.SvgImage)(resources.GetObject("excelDownBarButtonItem.ImageOptions.SvgImage")));
             this.excelDownBarButtonItem.Name = "excelDownBarButtonItem";
             this.excelDownBarButtonItem.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(this.ExcelDownBarButtonItem_CheckedChanged);
             // 
@@ -240,7 +237,6 @@ namespace SyncPlanLite.view.control
             this.activityBatchSelectMenu.Caption = "작업 일괄 선택";
             this.activityBatchSelectMenu.DropDownControl = this.popupMenu;
             this.activityBatchSelectMenu.Id = 4;
-            this.activityBatchSelectMenu.ImageOptions.SvgImage = ((DevExpress.Utils.Svg.SvgImage)(resources.GetObject("activityBatchSelectMenu.ImageOptions.SvgImage")));
             this.activityBatchSelectMenu.Name = "activityBatchSelectMenu";
             // 
             // popupMenu
@@ -252,7 +248,6 @@ namespace SyncPlanLite.view.control
             // 
             this.activityUnassignedMenu.Caption = "작업 미할당";
             this.activityUnassignedMenu.Id = 5;
-            this.activityUnassignedMenu.ImageOptions.SvgImage = ((DevExpress.Utils.Svg.SvgImage)(resources.GetObject("activityUnassignedMenu.ImageOptions.SvgImage")));
             this.activityUnassignedMenu.Name = "activityUnassignedMenu";
             this.activityUnassignedMenu.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(this.ActivityUnassignedMenu_ItemClick);
             // 
@@ -260,7 +255,6 @@ namespace SyncPlanLite.view.control
             // 
             this.activityDeleteMenu.Caption = "작업 삭제";
             this.activityDeleteMenu.Id = 6;
-            this.activityDeleteMenu.ImageOptions.SvgImage = ((DevExpress.Utils.Svg.SvgImage)(resources.GetObject("activityDeleteMenu.ImageOptions.SvgImage")));
             this.activityDeleteMenu.Name = "activityDeleteMenu";
             this.activityDeleteMenu.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(this.ActivityDeleteMenu_ItemClick);
             // 
@@ -268,7 +262,6 @@ namespace SyncPlanLite.view.control
             // 
             this.activityQtyMoveMenu.Caption = "물량 이동";
             this.activityQtyMoveMenu.Id = 7;
-            this.activityQtyMoveMenu.ImageOptions.SvgImage = ((DevExpress.Utils.Svg.SvgImage)(resources.GetObject("activityQtyMoveMenu.ImageOptions.SvgImage")));
             this.activityQtyMoveMenu.Name = "activityQtyMoveMenu";
             this.activityQtyMoveMenu.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(this.ActivityQtyMoveMenu_ItemClick);
             // 

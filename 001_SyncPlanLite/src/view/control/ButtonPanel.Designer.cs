@@ -30,7 +30,6 @@ namespace SyncPlanLite.view.control
             this.SaveButton.AutoSize = true;
             this.SaveButton.AutoWidthInLayoutControl = true;
             this.SaveButton.DialogResult = System.Windows.Forms.DialogResult.OK;
-            this.SaveButton.ImageOptions.SvgImage = ((DevExpress.Utils.Svg.SvgImage)(resources.GetObject("SaveButton.ImageOptions.SvgImage")));
             this.SaveButton.ImageOptions.SvgImageSize = new System.Drawing.Size(20, 20);
             this.SaveButton.Location = new System.Drawing.Point(370, 10);
             this.SaveButton.Margin = new System.Windows.Forms.Padding(3, 0, 3, 0);
@@ -46,7 +45,6 @@ namespace SyncPlanLite.view.control
             this.OkButton.AutoSize = true;
             this.OkButton.AutoWidthInLayoutControl = true;
             this.OkButton.DialogResult = System.Windows.Forms.DialogResult.OK;
-            this.OkButton.ImageOptions.SvgImage = ((DevExpress.Utils.Svg.SvgImage)(resources.GetObject("OkButton.ImageOptions.SvgImage")));
             this.OkButton.ImageOptions.SvgImageSize = new System.Drawing.Size(20, 20);
             this.OkButton.Location = new System.Drawing.Point(430, 10);
             this.OkButton.Margin = new System.Windows.Forms.Padding(3, 0, 3, 0);
@@ -61,7 +59,6 @@ namespace SyncPlanLite.view.control
             this.CancelButton.AutoSize = true;
             this.CancelButton.AutoWidthInLayoutControl = true;
             this.CancelButton.DialogResult = System.Windows.Forms.DialogResult.Cancel;
-            this.CancelButton.ImageOptions.SvgImage = ((DevExpress.Utils.Svg.SvgImage)(resources.GetObject("CancelButton.ImageOptions.SvgImage")));
             this.CancelButton.ImageOptions.SvgImageSize = new System.Drawing.Size(20, 20);
             this.CancelButton.Location = new System.Drawing.Point(490, 10);
             this.CancelButton.Margin = new System.Windows.Forms.Padding(3, 0, 0, 0);
@@ -76,7 +73,6 @@ namespace SyncPlanLite.view.control
             this.OptionalButton.AutoSize = true;
             this.OptionalButton.AutoWidthInLayoutControl = true;
             this.OptionalButton.DialogResult = System.Windows.Forms.DialogResult.OK;
-            this.OptionalButton.ImageOptions.SvgImage = ((DevExpress.Utils.Svg.SvgImage)(resources.GetObject("OptionalButton.ImageOptions.SvgImage")));
             this.OptionalButton.ImageOptions.SvgImageSize = new System.Drawing.Size(20, 20);
             this.OptionalButton.Location = new System.Drawing.Point(310, 10);
             this.OptionalButton.Margin = new System.Windows.Forms.Padding(3, 0, 3, 0);

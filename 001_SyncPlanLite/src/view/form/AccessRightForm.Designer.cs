@@ -109,7 +109,6 @@ partial class AccessRightForm
         ClientSize = new Size(360, 423);
         Controls.Add(splitContainer);
         FormBorderStyle = FormBorderStyle.FixedSingle;
-        IconOptions.Image = (Image)resources.GetObject("AccessRightForm.IconOptions.Image");
         MaximizeBox = false;
         MinimizeBox = false;
         Name = "AccessRightForm";

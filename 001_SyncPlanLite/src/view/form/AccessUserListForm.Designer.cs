@@ -136,8 +136,6 @@ namespace SyncPlanLite.view.form
             this.ClientSize = new System.Drawing.Size(466, 409);
             this.Controls.Add(this.panelControl);
             this.Controls.Add(this.btnPanel);
-            this.IconOptions.Icon = ((System.Drawing.Icon)(resources.GetObject("AccessUserListForm.IconOptions.Icon")));
-            this.IconOptions.Image = ((System.Drawing.Image)(resources.GetObject("AccessUserListForm.IconOptions.Image")));
             this.MaximizeBox = false;
             this.MinimizeBox = false;
             this.Name = "AccessUserListForm";

@@ -280,7 +280,7 @@ public class ActivityEditForm : EscForm
                     lookUpEdit.EditValue = resourceCode;
                     baseEdit = lookUpEdit;
                 }
-                else if (info.Code == nameof(Activity.ProductVer))
+                else if (info.Code == EntityConstants.ProductVer)
                 {
                     var lookUpEdit = new LookUpEdit();
                     lookUpEdit.Properties.DataSource = _productVersions.ToList();
@@ -453,8 +453,8 @@ public class ActivityEditForm : EscForm
 
         switch (editName)
         {
-            case nameof(Activity.MoQuantity):
-            case nameof(Activity.MoMakeQuantity):
+            case EntityConstants.MoQuantity:
+            case EntityConstants.MoMakeQuantity:
             case nameof(Activity.MoDescription):
                 Activity.SetMoUpdated(true);
                 break;
@@ -596,8 +596,6 @@ public class ActivityEditForm : EscForm
         ClientSize = new System.Drawing.Size(602, 946);
         Controls.Add(layoutControl);
         Controls.Add(btnPanel);
-        IconOptions.Icon = (System.Drawing.Icon)resources.GetObject("ActivityEditForm.IconOptions.Icon");
-        IconOptions.Image = (System.Drawing.Image)resources.GetObject("ActivityEditForm.IconOptions.Image");
         Name = "ActivityEditForm";
         Text = "작업 편집";
         FormClosing += ActivityEditForm_FormClosing;

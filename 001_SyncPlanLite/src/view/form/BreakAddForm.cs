@@ -290,7 +290,6 @@ namespace SyncPlanLite.view.form {
             Controls.Add(layoutControl1);
             Controls.Add(buttonPanel);
             FormBorderStyle = FormBorderStyle.FixedSingle;
-            IconOptions.Image = (Image)resources.GetObject("BreakAddForm.IconOptions.Image");
             MaximizeBox = false;
             MinimizeBox = false;
             Name = "BreakAddForm";

@@ -155,7 +155,6 @@ namespace SyncPlanLite.view.form
             this.ClientSize = new System.Drawing.Size(401, 253);
             this.Controls.Add(this.layoutControl1);
             this.Controls.Add(this.buttonPanel);
-            this.IconOptions.Image = ((System.Drawing.Image)(resources.GetObject("ChangeActivityBomCoItemForm.IconOptions.Image")));
             this.Margin = new System.Windows.Forms.Padding(3, 4, 3, 4);
             this.Name = "ChangeActivityBomCoItemForm";
             this.SizeGripStyle = System.Windows.Forms.SizeGripStyle.Hide;

@@ -133,7 +133,6 @@ sealed partial class ChangeActivityItemCodeForm
         ClientSize = new System.Drawing.Size(481, 253);
         Controls.Add(layoutControl1);
         Controls.Add(buttonPanel);
-        IconOptions.Image = (System.Drawing.Image)resources.GetObject("ChangeActivityBomCoItemForm.IconOptions.Image");
         Margin = new System.Windows.Forms.Padding(3, 4, 3, 4);
         Name = "ChangeActivityBomCoItemForm";
         SizeGripStyle = System.Windows.Forms.SizeGripStyle.Show;

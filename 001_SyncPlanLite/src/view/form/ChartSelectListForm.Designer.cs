@@ -101,8 +101,6 @@ partial class ChartSelectListForm
         ClientSize = new System.Drawing.Size(498, 368);
         Controls.Add(gridControl1);
         Controls.Add(btnPanel);
-        IconOptions.Icon = (System.Drawing.Icon)resources.GetObject("ChartSelectListForm.IconOptions.Icon");
-        IconOptions.Image = (System.Drawing.Image)resources.GetObject("ChartSelectListForm.IconOptions.Image");
         MaximizeBox = false;
         MinimizeBox = false;
         Name = "ChartSelectListForm";

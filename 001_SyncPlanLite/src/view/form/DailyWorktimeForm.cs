@@ -389,7 +389,6 @@ public class DailyWorktimeForm : EscForm
 		
 		Controls.Add(layoutControl1);
 		Controls.Add(buttonPanel1);
-		IconOptions.Image = (Image)resources.GetObject("DailyWorktimeForm.IconOptions.Image");
 		Name = "DailyWorktimeForm";
 		Text = "일근무패턴 선택";
 		((System.ComponentModel.ISupportInitialize)(layoutControl1)).EndInit();

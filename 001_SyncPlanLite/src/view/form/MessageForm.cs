@@ -161,8 +161,6 @@ public class MessageForm : EscForm
             Controls.Add(tablePanel1);
             Controls.Add(buttonPanel);
             Font = new System.Drawing.Font("맑은 고딕", 9F);
-            IconOptions.Icon = (System.Drawing.Icon)resources.GetObject("MessageForm.IconOptions.Icon");
-            IconOptions.Image = ((System.Drawing.Image)(resources.GetObject("MessageForm.IconOptions.Image")));
             MaximizeBox = false;
             MinimizeBox = false;
             Name = "MessageForm";

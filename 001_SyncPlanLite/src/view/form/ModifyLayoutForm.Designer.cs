@@ -196,7 +196,6 @@ namespace SyncPlanLite.view.form
             // removeBtn
             // 
             removeBtn.Id = 0;
-            removeBtn.ImageOptions.SvgImage = (DevExpress.Utils.Svg.SvgImage)resources.GetObject("removeBtn.ImageOptions.SvgImage");
             removeBtn.Name = "removeBtn";
             removeBtn.ItemClick += RemoveBtn_ItemClick;
             // 
@@ -276,7 +275,6 @@ namespace SyncPlanLite.view.form
             // addBtn
             // 
             addBtn.Id = 0;
-            addBtn.ImageOptions.SvgImage = (DevExpress.Utils.Svg.SvgImage)resources.GetObject("addBtn.ImageOptions.SvgImage");
             addBtn.Name = "addBtn";
             addBtn.ItemClick += AddBtn_ItemClick;
             // 
@@ -364,14 +362,12 @@ namespace SyncPlanLite.view.form
             // upBtn
             // 
             upBtn.Id = 0;
-            upBtn.ImageOptions.SvgImage = (DevExpress.Utils.Svg.SvgImage)resources.GetObject("upBtn.ImageOptions.SvgImage");
             upBtn.Name = "upBtn";
             upBtn.ItemClick += UpBtn_ItemClick;
             // 
             // downBtn
             // 
             downBtn.Id = 1;
-            downBtn.ImageOptions.SvgImage = (DevExpress.Utils.Svg.SvgImage)resources.GetObject("downBtn.ImageOptions.SvgImage");
             downBtn.Name = "downBtn";
             downBtn.ItemClick += DownBtn_ItemClick;
             // 
@@ -512,14 +508,12 @@ namespace SyncPlanLite.view.form
             // addLayoutBtn
             // 
             addLayoutBtn.Id = 0;
-            addLayoutBtn.ImageOptions.SvgImage = (DevExpress.Utils.Svg.SvgImage)resources.GetObject("addLayoutBtn.ImageOptions.SvgImage");
             addLayoutBtn.Name = "addLayoutBtn";
             addLayoutBtn.ItemClick += AddLayoutBtn_ItemClick;
             // 
             // removeLayoutBtn
             // 
             removeLayoutBtn.Id = 1;
-            removeLayoutBtn.ImageOptions.SvgImage = (DevExpress.Utils.Svg.SvgImage)resources.GetObject("removeLayoutBtn.ImageOptions.SvgImage");
             removeLayoutBtn.Name = "removeLayoutBtn";
             removeLayoutBtn.ItemClick += RemoveLayoutBtn_ItemClick;
             // 
@@ -582,9 +576,6 @@ namespace SyncPlanLite.view.form
             ClientSize = new System.Drawing.Size(820, 483);
             Controls.Add(mainPanel);
             Controls.Add(buttonPanel);
-            IconOptions.Icon = (System.Drawing.Icon)resources.GetObject("ModifyLayoutForm.IconOptions.Icon");
-            IconOptions.Image = (System.Drawing.Image)resources.GetObject("ModifyLayoutForm.IconOptions.Image");
-            IconOptions.SvgImage = (DevExpress.Utils.Svg.SvgImage)resources.GetObject("ModifyLayoutForm.IconOptions.SvgImage");
             MaximizeBox = false;
             MinimizeBox = false;
             Name = "ModifyLayoutForm";

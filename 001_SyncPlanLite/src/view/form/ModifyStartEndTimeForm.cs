@@ -299,7 +299,6 @@ public class ModifyStartEndTimeForm : EscForm
             ClientSize = new System.Drawing.Size(252, 138);
             Controls.Add(layoutControl);
             Controls.Add(buttonPanel);
-            IconOptions.Image = ((System.Drawing.Image)(resources.GetObject("ModifyStartEndTimeForm.IconOptions.Image")));
             Margin = new System.Windows.Forms.Padding(2);
             MaximizeBox = false;
             MinimizeBox = false;

@@ -343,7 +343,6 @@ public class NewActivityForm : EscForm
         ClientSize = new System.Drawing.Size(401, 161);
         Controls.Add(panelControl1);
         Controls.Add(buttonPanel);
-        IconOptions.Image = (System.Drawing.Image)resources.GetObject("NewActivityForm.IconOptions.Image");
         Margin = new Padding(3, 4, 3, 4);
         Name = "NewActivityForm";
         SizeGripStyle = SizeGripStyle.Hide;

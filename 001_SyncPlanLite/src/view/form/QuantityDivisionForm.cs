@@ -220,7 +220,7 @@ public class QuantityDivisionForm : EscForm
             if (value < 0)
             {
                 object[] data = new [] { spinEdit.Text };
-                _textExtender?.ShowMessageBox("WarningMsgQtyNegative", "Error", buttonStyle: MessageBoxButtons.OK, icon:MessageBoxIcon.Warning, false, data);
+                _textExtender?.ShowMessageBox("WarningMsgQtyNegative", "Error", MessageBoxButtons.OK, icon:MessageBoxIcon.Warning, false, data);
                 // Setting None keeps the dialog open so the user can correct the value. Quantities
                 // then holds only the values read before the negative one.
                 DialogResult = DialogResult.None;
@@ -423,7 +423,6 @@ public class QuantityDivisionForm : EscForm
             this.Controls.Add(this.layoutControl);
             this.Controls.Add(this.buttonPanel);
             this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedDialog;
-            this.IconOptions.Image = ((System.Drawing.Image)(resources.GetObject("QuantityDivisionForm.IconOptions.Image")));
             this.Margin = new System.Windows.Forms.Padding(2);
             this.MaximizeBox = false;
             this.MinimizeBox = false;

@@ -118,7 +118,6 @@ namespace SyncPlanLite.view.form
             this.Controls.Add(this.panelControl);
             this.Controls.Add(this.buttonPanel);
             this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedSingle;
-            this.IconOptions.Image = ((System.Drawing.Image)(resources.GetObject("QuantityEditForm.IconOptions.Image")));
             this.MaximizeBox = false;
             this.MinimizeBox = false;
             this.Name = "QuantityEditForm";

@@ -68,8 +68,6 @@ namespace SyncPlanLite.view.form
             this.ClientSize = new System.Drawing.Size(325, 398);
             this.Controls.Add(this.resourceGrid1);
             this.Controls.Add(this.buttonPanel);
-            this.IconOptions.Icon = ((System.Drawing.Icon)(resources.GetObject("ResourceBreakBatchForm.IconOptions.Icon")));
-            this.IconOptions.Image = ((System.Drawing.Image)(resources.GetObject("ResourceBreakBatchForm.IconOptions.Image")));
             this.MaximizeBox = false;
             this.MinimizeBox = false;
             this.Name = "ResourceBreakBatchForm";

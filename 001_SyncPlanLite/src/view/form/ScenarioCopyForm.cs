@@ -302,7 +302,6 @@ namespace SyncPlanLite.view.form
             this.Controls.Add(this.mainPanel);
             this.Controls.Add(this.buttonPanel);
             this.FormBorderStyle = FormBorderStyle.FixedDialog;
-            this.IconOptions.Image = ((System.Drawing.Image)(resources.GetObject("ScenarioCopyForm.IconOptions.Image")));
             this.Margin = new Padding(2);
             this.MaximizeBox = false;
             this.MinimizeBox = false;
