@@ -1209,7 +1209,7 @@ namespace DevExpress.XtraEditors.DXErrorProvider
     public enum ErrorType { None, Default, Information, Warning, Critical, User1, User2, User3, User4, User5, User6, User7, User8, User9 }
 
     /// <summary>Shows error icons beside controls through a WinForms ErrorProvider.</summary>
-    public class DXErrorProvider : Component
+    public class DXErrorProvider : Component, ISupportInitialize
     {
         private readonly ErrorProvider provider = new ErrorProvider { BlinkStyle = ErrorBlinkStyle.NeverBlink };
         private readonly Dictionary<Control, string> errors = new Dictionary<Control, string>();
@@ -1225,6 +1225,8 @@ namespace DevExpress.XtraEditors.DXErrorProvider
         }
         public string GetError(Control control) => errors.TryGetValue(control, out var e) ? e : "";
         public void ClearErrors() { foreach (var c in errors.Keys.ToList()) provider.SetError(c, ""); errors.Clear(); }
+        public void BeginInit() { }
+        public void EndInit() { }
         protected override void Dispose(bool disposing) { if (disposing) provider.Dispose(); base.Dispose(disposing); }
     }
 }
