@@ -825,7 +825,7 @@ namespace DevExpress.XtraGrid.Views.Base
         {
             if (table == null) return;
             table.AutoResizeColumns(DataGridViewAutoSizeColumnsMode.AllCells);
-            foreach (DataGridViewColumn dc in table.Columns) if (dc.Tag is GridColumn gc) gc.Width = dc.Width;
+            foreach (var dc in table.Columns.Cast<DataGridViewColumn>().ToList()) if (dc.Tag is GridColumn gc) gc.Width = dc.Width;
         }
 
 
