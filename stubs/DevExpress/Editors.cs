@@ -237,9 +237,11 @@ namespace DevExpress.XtraEditors
 
     public delegate void ParseSearchControlTextEventHandler(object sender, ParseSearchControlTextEventArgs e);
 
-    public class ListBoxControl : ListBox
+    public class ListBoxControl : ListBox, ISupportInitialize
     {
         public AppearanceObject Appearance { get; } = new AppearanceObject();
+        public void BeginInit() { }
+        public void EndInit() { }
         public event ParseSearchControlTextEventHandler ParseSearchControlText;
 
         /// <summary>Keeps the items whose text fits the search text (through ParseSearchControlText when handled).</summary>
