@@ -127,7 +127,7 @@ namespace SyncPlanLite.view.form {
         private void SetDateTime(DateTime dateTime) {
             var time = AdjustTime(dateTime);
             dateEdit1.EditValue = time;
-            // The end follows the rounded start, so 12:07 in quarter mode with a 60-minute default
+            // The end follows the rounded start, so 12:08 in quarter mode with a 60-minute default
             // gives 12:15 to 13:15.
             dateEdit2.EditValue = time.AddMinutes(_config.DefaultBreakDuration);
         }
