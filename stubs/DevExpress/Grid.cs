@@ -821,6 +821,9 @@ namespace DevExpress.XtraGrid.Views.Base
             ShowColumns();
         }
 
+        /// <summary>Fits every column to its content (manual widths are not kept, so the flag changes nothing).</summary>
+        public void BestFitColumns(bool forceResize) => BestFitColumns();
+
         public void BestFitColumns()
         {
             if (table == null) return;

@@ -1,4 +1,3 @@
-using SmartGanttConfiguration.info;
 using SmartGanttConfiguration.system;
 using SyncPlanLite.entity;
 using SyncPlanLite.util;

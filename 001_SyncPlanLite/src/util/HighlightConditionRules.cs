@@ -1,4 +1,4 @@
-using SmartGanttConfiguration.info;
+using SmartGanttConfiguration.system;
 
 namespace SyncPlanLite.util;
 

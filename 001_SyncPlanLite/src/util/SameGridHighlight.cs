@@ -1,6 +1,5 @@
 using DevExpress.XtraGrid.Views.Base;
 using DevExpress.XtraGrid.Views.Grid;
-using SmartGanttConfiguration.info;
 using SmartGanttConfiguration.system;
 using System.Drawing;
 

@@ -2,6 +2,7 @@ using DevExpress.XtraGrid.Columns;
 using DevExpress.XtraGrid.Views.Grid;
 using SmartGanttConfiguration;
 using SmartGanttConfiguration.info;
+using SmartGanttConfiguration.system;
 using SyncPlanLite.entity;
 using SyncPlanLite.util;
 using System.Data;

@@ -4,6 +4,7 @@ using DevExpress.XtraGrid.Views.Grid;
 using NETRONIC.XGantt;
 using SmartGanttConfiguration;
 using SmartGanttConfiguration.info;
+using SmartGanttConfiguration.system;
 using SyncPlanLite.entity;
 using SyncPlanLite.util;
 using System.ComponentModel;
