@@ -190,6 +190,8 @@ public static class GanttConstants
     public const string DateTimeFormat = "YYYY-MM-DD hh:mm";
     public const string DoubleOutputFormat = "I.DDD";
     public const int TimeUnitsPerStep = 1;
+    /// <summary>Default row height of the SyncGantt view in pixels; its bars are 26/44 of it.</summary>
+    public const int RowHeight = 44;
 }
 
 public static class ComboConstants

@@ -4,7 +4,6 @@ using DevExpress.XtraBars.Docking;
 using DevExpress.XtraEditors;
 using SmartGanttConfiguration;
 using SmartGanttConfiguration.info;
-using SyncGantt.view.control.sync.normal;
 using SyncPlanLite.entity;
 using SyncPlanLite.modules.property;
 using SyncPlanLite.util;

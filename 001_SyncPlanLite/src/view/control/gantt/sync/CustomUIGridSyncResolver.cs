@@ -2,6 +2,7 @@ using DevExpress.Data.Filtering;
 using DevExpress.XtraGrid;
 using DevExpress.XtraGrid.Columns;
 using DevExpress.XtraGrid.Views.Grid;
+using SmartGanttConfiguration.info;
 using SmartGanttConfiguration.system;
 using System;
 using System.Collections.Generic;

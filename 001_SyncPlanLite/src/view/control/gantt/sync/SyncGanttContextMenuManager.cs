@@ -304,9 +304,9 @@ public sealed class SyncGanttContextMenuManager : IDisposable
 
     public static bool IsMenuVisible(MenuArg menu, SyncGanttVariant variant)
     {
-        // Every variant other than Active, including Unassigned, uses the unassigned visibility
+        // Every variant other than Main, including Unassigned, uses the unassigned visibility
         // flag.
-        return variant == SyncGanttVariant.Active ? menu.MainGanttVisible : menu.UnassignedGanttVisible;
+        return variant == SyncGanttVariant.Main ? menu.MainGanttVisible : menu.UnassignedGanttVisible;
     }
 
     public void Dispose()

@@ -1,7 +1,6 @@
 using System;
 using System.ComponentModel;
 using System.Data;
-using System.Windows.Threading;
 using System.Linq;
 using System.Collections.Generic;
 using System.Drawing;
@@ -29,6 +28,7 @@ using SyncPlanLite.entity;
 using SyncPlanLite.view.control.gantt.abstractions;
 using SyncPlanLite.view.control.gantt.sync.mapper;
 using Point = System.Drawing.Point;
+using WorkCalendar = SyncGantt.Models.WorkCalendar;
 
 namespace SyncPlanLite.view.control.gantt.sync
 {
@@ -101,7 +101,7 @@ namespace SyncPlanLite.view.control.gantt.sync
         private readonly Dictionary<int, GanttTask> _tasksById = new Dictionary<int, GanttTask>();
         private readonly Dictionary<string, int> _resourceIdByCode = new Dictionary<string, int>(StringComparer.Ordinal);
         private readonly Dictionary<int, string> _resourceCodeById = new Dictionary<int, string>();
-        private readonly Dictionary<int, IReadOnlySet<int>> _movableResourceIdsByTask = new Dictionary<int, IReadOnlySet<int>>();
+        private readonly Dictionary<int, HashSet<int>> _movableResourceIdsByTask = new Dictionary<int, HashSet<int>>();
         private readonly Dictionary<long, SKColor> _barColorsByActivityId = new Dictionary<long, SKColor>();
         private readonly Dictionary<string, GuideLine> _guideLinesByName = new Dictionary<string, GuideLine>(StringComparer.Ordinal);
         private ZoomLevel _activeZoom = LoadZoomLevel;
@@ -659,11 +659,11 @@ namespace SyncPlanLite.view.control.gantt.sync
             _gantt.DragPreviewFollowsCalendar = false;
         }
 
-        private void ApplyNonWorkingSegmentDisplay(NonWorkingDisplayMode displayMode)
+        private void ApplyNonWorkingSegmentDisplay(SyncGantt.Models.NonWorkingDisplayMode displayMode)
         {
             // An undefined mode from configuration falls back to the enum default instead of
             // reaching the control.
-            var mode = Enum.IsDefined(displayMode) ? displayMode : default;
+            var mode = Enum.IsDefined(typeof(SyncGantt.Models.NonWorkingDisplayMode), displayMode) ? displayMode : default;
             var style = _gantt.GetNonWorkingSegmentStyle();
             style.DisplayMode = mode;
             _gantt.ApplyNonWorkingSegmentStyle(style);
@@ -1046,7 +1046,7 @@ namespace SyncPlanLite.view.control.gantt.sync
 
         public void SetTableFont(Font tableFont, bool applyToLeftTable = true)
         {
-            ArgumentNullException.ThrowIfNull(tableFont);
+            if (tableFont == null) throw new ArgumentNullException(nameof(tableFont));
             _tableFontName = tableFont.Name;
             _tableFontSize = tableFont.Size;
             _tableFontBold = tableFont.Bold;
@@ -1174,10 +1174,11 @@ namespace SyncPlanLite.view.control.gantt.sync
             {
                 return;
             }
+            using var graphics = _gantt.CreateGraphics();
             _gantt.SetResourceGridColumns(ResourceGridColumnResolver.Resolve(
                 _leftTableConfig,
                 key => _textExtender?.GetString(key),
-                ((Control)_gantt).DeviceDpi));
+                (int)graphics.DpiX));
         }
 
         public void SetHideNonWorking(bool hide)
@@ -1666,6 +1667,8 @@ namespace SyncPlanLite.view.control.gantt.sync
             _gantt.SetZoomFactor(percent);
         }
 
+        void IGanttView.SetZoomFactor(short zoomFactor) => SetZoomFactor((int)zoomFactor);
+
         public int ZoomInFactor()
         {
             return _gantt.ZoomInFactor();
@@ -2052,6 +2055,15 @@ namespace SyncPlanLite.view.control.gantt.sync
             RebuildGuideLines();
         }
 
+        // The selected node's start and end lines, as the legacy chart's date lines of the same names.
+        public void SetNodeStartEndLine(DateTime start, DateTime end, bool visible)
+        {
+            SetGuideLine("NodeStart", start, visible);
+            SetGuideLine("NodeEnd", end, visible);
+        }
+
+        public void ClearNodeDateLine() => SetNodeStartEndLine(DateTime.MinValue, DateTime.MinValue, false);
+
         private (SKColor Color, float StrokeWidth, SyncGantt.Models.GuideLineDashStyle DashStyle) ResolveGuideLineStyle(string guideLineName)
         {
             // Before the date-line configuration is read, lines are gray, one pixel wide and
@@ -2228,12 +2240,12 @@ namespace SyncPlanLite.view.control.gantt.sync
             return _textExtender.GetString(guideLineName + "GuideLine");
         }
 
-        private IReadOnlySet<int> ResolveMovableResources(GanttTask task)
+        private HashSet<int> ResolveMovableResources(GanttTask task)
         {
             return _movableResourceIdsByTask.TryGetValue(task.Id, out var resourceIds) ? resourceIds : null;
         }
 
-        private static IReadOnlySet<int> ResolveBorResourceIds(IEnumerable<entity.Bor> bors, IReadOnlyDictionary<string, int> resourceIdByCode)
+        private static HashSet<int> ResolveBorResourceIds(IEnumerable<entity.Bor> bors, IReadOnlyDictionary<string, int> resourceIdByCode)
         {
             // Null means "no restriction known". The set is created lazily, so BORs with no known
             // resource also return null, never an empty set.
@@ -2262,7 +2274,7 @@ namespace SyncPlanLite.view.control.gantt.sync
                 Name = "소스 기준 달력",
                 TimeZoneId = "Asia/Seoul"
             };
-            foreach (var day in Enum.GetValues<DayOfWeek>())
+            foreach (DayOfWeek day in Enum.GetValues(typeof(DayOfWeek)))
             {
                 calendar.WorkingDayPatterns.Add(new WorkingDayPattern
                 {

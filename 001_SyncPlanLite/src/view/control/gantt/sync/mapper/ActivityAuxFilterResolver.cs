@@ -12,7 +12,7 @@ public static class ActivityAuxFilterResolver
         Activity activity,
         IReadOnlyDictionary<KeyValuePair<string, string>, List<HumanResource>> humanResources)
     {
-        ArgumentNullException.ThrowIfNull(activity);
+        if (activity == null) throw new ArgumentNullException(nameof(activity));
 
         // Bohs that belong to other resources are ignored, so they never add human codes.
         var humanGroupKeys = activity.Bohs

@@ -32,7 +32,7 @@ public class ActivityBarColorMapper
     /// </summary>
     public Dictionary<long, Color> BuildColors(string code, IEnumerable<Activity> activities)
     {
-        ArgumentNullException.ThrowIfNull(activities);
+        if (activities == null) throw new ArgumentNullException(nameof(activities));
         var acts = (activities as IReadOnlyList<Activity>) ?? activities.ToList();
         // An unknown code means every activity gets the empty key, so all of them share one
         // colour.
@@ -125,10 +125,10 @@ public class ActivityBarColorMapper
         => int.TryParse(value, out var v)
             ? (DelayType)v switch
             {
-                DelayType.Indicator0 => GanttColors.Red,
-                DelayType.Indicator1 => GanttColors.Yellow,
-                DelayType.Indicator2 => GanttColors.Blue,
-                DelayType.Indicator3 => GanttColors.Green,
+                DelayType.NotComplete => GanttColors.Red,
+                DelayType.TightComplete => GanttColors.Yellow,
+                DelayType.Complete => GanttColors.Blue,
+                DelayType.EarlyComplete => GanttColors.Green,
                 _ => GanttColors.Blue
             }
             : GanttColors.Blue;

@@ -28,8 +28,8 @@ public sealed class ActivityToGanttTaskMapper
 
     public GanttTask Project(Activity activity, ActivityIdMap idMap)
     {
-        ArgumentNullException.ThrowIfNull(activity);
-        ArgumentNullException.ThrowIfNull(idMap);
+        if (activity == null) throw new ArgumentNullException(nameof(activity));
+        if (idMap == null) throw new ArgumentNullException(nameof(idMap));
         // The same activity always gets the same task ID, which keeps existing chart rows stable.
         var task = new GanttTask { Id = idMap.GetOrCreateTaskId(activity.Id) };
         ApplyProjection(activity, task);
@@ -42,8 +42,8 @@ public sealed class ActivityToGanttTaskMapper
 
     public void ApplyProjection(Activity activity, GanttTask task)
     {
-        ArgumentNullException.ThrowIfNull(activity);
-        ArgumentNullException.ThrowIfNull(task);
+        if (activity == null) throw new ArgumentNullException(nameof(activity));
+        if (task == null) throw new ArgumentNullException(nameof(task));
         task.Name = ResolveName(activity);
         task.Mode = SchedulingMode.ManuallyScheduled;
         task.StartDate = activity.StartTime;
@@ -94,7 +94,7 @@ public sealed class ActivityToGanttTaskMapper
     /// </summary>
     public (TimeSpan Leading, TimeSpan Trailing) GetEnvelopeOffsets(Activity activity)
     {
-        ArgumentNullException.ThrowIfNull(activity);
+        if (activity == null) throw new ArgumentNullException(nameof(activity));
 
         var segments = BuildSegmentWindows(activity, activity.ProcessTime == 0m);
         if (segments == null)

@@ -7,8 +7,8 @@ public sealed class GanttTaskToActivityMapper
 {
     public void ApplyUserEdits(GanttTask task, Activity activity)
     {
-        ArgumentNullException.ThrowIfNull(task);
-        ArgumentNullException.ThrowIfNull(activity);
+        if (task == null) throw new ArgumentNullException(nameof(task));
+        if (activity == null) throw new ArgumentNullException(nameof(activity));
         // Each field is assigned only when it differs, so unchanged values are not written back.
         if (activity.StartTime != task.StartDate)
             activity.StartTime = task.StartDate;

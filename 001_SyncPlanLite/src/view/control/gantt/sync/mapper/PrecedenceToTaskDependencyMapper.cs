@@ -20,8 +20,8 @@ public sealed class PrecedenceToTaskDependencyMapper
     {
         // Null arguments throw, but an id that cannot be resolved returns null instead, so callers
         // can skip that link.
-        ArgumentNullException.ThrowIfNull(precedence);
-        ArgumentNullException.ThrowIfNull(idMap);
+        if (precedence == null) throw new ArgumentNullException(nameof(precedence));
+        if (idMap == null) throw new ArgumentNullException(nameof(idMap));
 
         // ID を解決できない依存は無視する。
         if (!idMap.TryGetTaskId(precedence.PrecedingActivityId, out var predecessorId)
@@ -43,7 +43,7 @@ public sealed class PrecedenceToTaskDependencyMapper
     /// <param name="successorId">汎用ガント側の後続工程 Id（解決済み）。</param>
     public TaskDependency Project(Precedence precedence, int predecessorId, int successorId)
     {
-        ArgumentNullException.ThrowIfNull(precedence);
+        if (precedence == null) throw new ArgumentNullException(nameof(precedence));
         return new TaskDependency
         {
             PredecessorId = predecessorId,

@@ -18,7 +18,7 @@ public static class ResourceGridColumnResolver
         Func<string, string?>? localize = null,
         int dpi = DefaultDpi)
     {
-        ArgumentNullException.ThrowIfNull(config);
+        if (config == null) throw new ArgumentNullException(nameof(config));
         // The call order below sets the left-to-right column order. Capacity 5 covers every
         // possible column.
         var columns = new List<ResourceGridColumn>(5);

@@ -19,8 +19,8 @@ public sealed class ResourceToGanttResourceMapper
     /// <exception cref="ArgumentNullException"><paramref name="resource"/> または <paramref name="idMap"/> が <c>null</c>。</exception>
     public ProvGanttResource Project(SyncPlanLite.entity.Resource resource, ResourceIdMap idMap)
     {
-        ArgumentNullException.ThrowIfNull(resource);
-        ArgumentNullException.ThrowIfNull(idMap);
+        if (resource == null) throw new ArgumentNullException(nameof(resource));
+        if (idMap == null) throw new ArgumentNullException(nameof(idMap));
 
         // Only the id is set here. All display fields come from ApplyProjection, so new and
         // updated resources stay consistent.
@@ -41,8 +41,8 @@ public sealed class ResourceToGanttResourceMapper
     /// <exception cref="ArgumentNullException"><paramref name="resource"/> または <paramref name="ganttResource"/> が <c>null</c>。</exception>
     public void ApplyProjection(SyncPlanLite.entity.Resource resource, ProvGanttResource ganttResource)
     {
-        ArgumentNullException.ThrowIfNull(resource);
-        ArgumentNullException.ThrowIfNull(ganttResource);
+        if (resource == null) throw new ArgumentNullException(nameof(resource));
+        if (ganttResource == null) throw new ArgumentNullException(nameof(ganttResource));
 
         ganttResource.Name = ResolveName(resource);
         // Null code fields become empty strings, so the chart never receives null text.

@@ -1,5 +1,6 @@
 using SyncGantt.Models;
 using SyncPlanLite.entity;
+using WorkCalendar = SyncGantt.Models.WorkCalendar;
 
 namespace SyncPlanLite.view.control.gantt.sync.mapper;
 
@@ -66,7 +67,7 @@ public sealed class WorkCalendarMapper
 
     private static CalendarException ToException(Holiday holiday)
     {
-        ArgumentNullException.ThrowIfNull(holiday);
+        if (holiday == null) throw new ArgumentNullException(nameof(holiday));
         var date = NodaTimeConvert.ToLocalDate(holiday.Date);
         return new CalendarException
         {
