@@ -72,6 +72,7 @@ public class ActivityBarColorMapper
         {
             "DemandCode" => activity.GetDemandCode()!,
             "IsFixed" => activity.GetIsFixed(),
+            "IsDelay" => activity.GetIsDelay(),
             "DisplayLabel0" => activity.DisplayLabel?.Split('\n')[0] ?? string.Empty,
             "DisplayLabel1" => activity.DisplayLabel?.Split('\n') is [_, var plannerNoticeNo, ..] ? plannerNoticeNo : string.Empty,
             "Description" => activity.GetDescription()!,
