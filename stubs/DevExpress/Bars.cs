@@ -404,23 +404,41 @@ namespace DevExpress.XtraBars
         }
     }
 
+    /// <summary>A link as the designer keeps it; once the link exists, BeginGroup is the link's.</summary>
     public class LinkPersistInfo
     {
+        private bool beginGroup;
         public LinkPersistInfo(BarItem item) { Item = item; }
-        public LinkPersistInfo(BarItem item, bool beginGroup) { Item = item; BeginGroup = beginGroup; }
+        public LinkPersistInfo(BarItem item, bool beginGroup) { Item = item; this.beginGroup = beginGroup; }
+        internal LinkPersistInfo(BarItemLink link) { Item = link.Item; Link = link; }
+        internal BarItemLink Link { get; }
         public BarItem Item { get; }
-        public bool BeginGroup { get; }
+        public bool BeginGroup
+        {
+            get => Link?.BeginGroup ?? beginGroup;
+            set { beginGroup = value; if (Link != null) Link.BeginGroup = value; }
+        }
     }
 
+    /// <summary>The persist infos: added ones become links; it follows the links added in code too.</summary>
     public class LinksInfo : Collection<LinkPersistInfo>
     {
         private readonly BarItemLinkCollection links;
-        internal LinksInfo(BarItemLinkCollection links) { this.links = links; }
+        private bool following;
+        internal LinksInfo(BarItemLinkCollection links) { this.links = links; links.Changed += (_, _) => Follow(); }
         public void AddRange(LinkPersistInfo[] infos) { foreach (var i in infos) Add(i); }
         protected override void InsertItem(int index, LinkPersistInfo item)
         {
-            base.InsertItem(index, item);
-            links.Add(item.Item, item.BeginGroup);
+            if (following) base.InsertItem(index, item);
+            else links.Add(item.Item, item.BeginGroup);
+        }
+
+        private void Follow()
+        {
+            following = true;
+            ClearItems();
+            foreach (var link in links) Add(new LinkPersistInfo(link));
+            following = false;
         }
     }
 

@@ -108,7 +108,8 @@ namespace NETRONIC.XGantt
     public enum VcTimeUnit { vcMinute = 0, vcHour = 1, vcDay = 2 }
 
     // Used only as property values that the stand-in keeps.
-    public enum VcNonWorkIntervalShape { vcNonWorkIntervalShapeNone = 0 }
+    /// <summary>Also by the names of the configuration's break display modes (GanttControl reads them by name).</summary>
+    public enum VcNonWorkIntervalShape { vcNonWorkIntervalShapeNone = 0, None = 0, Hatch = 1, Fill = 2 }
     public enum VcSnapTargetNodesSelectionMode { vcSnapTargetNodesAll = 0 }
     public enum VcArrowKeyMode { vcArrowKeyModeNone = 0 }
     public enum VcArrangementType { vcArrangementStandard = 0 }

@@ -42,8 +42,7 @@ namespace NETRONIC.XGantt
             GroupCollection = new VcGroupCollection(this);
             ownNodes = new VcDataTable(this) { Name = "" };
             ownLinks = new VcDataTable(this) { Name = "" };
-            // A new chart has one time scale and one table, as the program expects to find them.
-            TimeScaleCollection.Add("Standard");
+            // A new chart has one table; the program sets up its time scales (BaseGantt).
             TableCollection.Add("Standard");
             InitializeView();
         }

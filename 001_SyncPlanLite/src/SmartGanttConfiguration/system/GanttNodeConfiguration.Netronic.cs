@@ -1,9 +1,10 @@
 using NETRONIC.XGantt;
+using SmartGanttConfiguration.info;
 
 namespace SmartGanttConfiguration.system;
 
 /// <summary>
-/// NETRONIC 간트에 쓰는 글자 정렬과 글꼴. NETRONIC 이 들어올 때까지 빌드 밖 (#5).
+/// NETRONIC 간트에 쓰는 글자 정렬과 글꼴.
 /// </summary>
 public partial class GanttNodeConfiguration
 {

@@ -3,7 +3,6 @@ using DevExpress.XtraGrid.Columns;
 using NETRONIC.XGantt;
 using SmartGanttConfiguration;
 using System.Drawing.Drawing2D;
-using SyncPlanLite.service;
 using SyncPlanLite.util;
 using SyncPlanLite.view.control.gantt.abstractions;
 using SyncPlanLite.view.form;
@@ -555,11 +554,11 @@ namespace SyncPlanLite.view.control.gantt
             // A single click is held back for the system double-click time and then raised from a
             // timer. A double click that comes first disposes the timer, so subscribers get either
             // the click or the double click, not both. The timer is one-shot (period Infinite).
-            // Its callback runs on a thread-pool thread, so VcNodeLeftClicking handlers are not on
-            // the UI thread.
+            // Its callback runs on a thread-pool thread and hands the click to the UI thread, where
+            // VcNodeLeftClicking handlers run.
             _nodeClickTimer = new System.Threading.Timer(_ =>
             {
-                VcNodeLeftClicking?.Invoke(sender, e);
+                if (IsHandleCreated) BeginInvoke(new Action(() => VcNodeLeftClicking?.Invoke(sender, e)));
             }, null, SystemInformation.DoubleClickTime, Timeout.Infinite);
         }
 

@@ -7,7 +7,6 @@ using DevExpress.XtraEditors.Repository;
 using NETRONIC.XGantt;
 using NLog;
 using SyncPlanLite.view.control.gantt.abstractions;
-using ZoomFactor = SyncPlanLite.view.control.gantt.models.ZoomFactor;
 
 #endregion
 

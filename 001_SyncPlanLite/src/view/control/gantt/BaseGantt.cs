@@ -25,7 +25,6 @@ partial class BaseGantt
         // vcGantt
         // 
         vcGantt.AllowDrop = true;
-        vcGantt.ConfigurationStorage = (NETRONIC.XGantt.VcConfigurationStorage)resources.GetObject("vcGantt.ConfigurationStorage");
         vcGantt.Dock = DockStyle.Fill;
         vcGantt.Location = new Point(0, 0);
         vcGantt.Name = "vcGantt";
@@ -239,7 +238,7 @@ partial class BaseGantt
         return (firstVisibleTime, lastVisibleTime);
     }
 
-    (DateTime firstVisibleTime, DateTime lastVisibleTime) SyncPlanLite.view.control.gantt.abstractions.IGanttView.GetCurrentViewDates() =>
+    (DateTime left, DateTime right) SyncPlanLite.view.control.gantt.abstractions.IGanttView.GetCurrentViewDates() =>
         GetCurrentViewDates();
 
     #endregion

@@ -139,10 +139,10 @@ namespace SyncPlanLite.view.control.gantt
             // set so that the index lookups below have columns to search.
             ActivityColumns ??= new GanttDataTableConfiguration().ActivityColumns;
 
-            NodeStartIndex = BaseColumn.FindIndex(ActivityColumns, NodeStartField);
-            NodeEndIndex = BaseColumn.FindIndex(ActivityColumns, NodeEndField);
-            StartTimeIndex = BaseColumn.FindIndex(ActivityColumns, "StartTime");
-            EndTimeIndex = BaseColumn.FindIndex(ActivityColumns, "EndTime");
+            NodeStartIndex = (short)BaseColumn.FindIndex(ActivityColumns, NodeStartField);
+            NodeEndIndex = (short)BaseColumn.FindIndex(ActivityColumns, NodeEndField);
+            StartTimeIndex = (short)BaseColumn.FindIndex(ActivityColumns, "StartTime");
+            EndTimeIndex = (short)BaseColumn.FindIndex(ActivityColumns, "EndTime");
 
             InitializeLeftTableFormat(systemConfig.GanttLeftTable);
             InitializeNode(systemConfig.GanttNode, systemConfig.Ribbon.ColorInfos[0]);
@@ -1656,7 +1656,7 @@ namespace SyncPlanLite.view.control.gantt
                 if (nodes.Count > 0)
                 {
                     // 빈 그룹은 건너뛰고 다음 그룹에서 수평 시작시각이 가장 가까운 노드 선택
-                    return nodes.MinBy(n => Math.Abs((GetNodeStartDateTime(n) - referenceStart).Ticks));
+                    return nodes.OrderBy(n => Math.Abs((GetNodeStartDateTime(n) - referenceStart).Ticks)).First();
                 }
             }
 
@@ -1943,8 +1943,8 @@ namespace SyncPlanLite.view.control.gantt
         {
             // When the style has no colour, gray is used, the same fallback as in
             // UpdateDateLineStyle.
-            AddDateLine(datelineName, style.GetColor(Color.Gray), style.LineThickness, priority,
-                movable, visible, style.LineType);
+            AddDateLine(datelineName, style.GetColor(Color.Gray), (short)style.LineThickness, priority,
+                movable, visible, style.LineType is null or GuideLineDashStyle.Solid ? VcLineType.vcSolid : VcLineType.vcDashed);
         }
 
         public void UpdateDateLineStyle(string datelineName, DateLineStyleInfo style)
@@ -1956,8 +1956,8 @@ namespace SyncPlanLite.view.control.gantt
             }
 
             dateline.LineColor = style.GetColor(Color.Gray);
-            dateline.LineThickness = style.LineThickness;
-            dateline.LineType = style.LineType;
+            dateline.LineThickness = (short)style.LineThickness;
+            dateline.LineType = style.LineType is null or GuideLineDashStyle.Solid ? VcLineType.vcSolid : VcLineType.vcDashed;
         }
 
         public void ClearDateLine()

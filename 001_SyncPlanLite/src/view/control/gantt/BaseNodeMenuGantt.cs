@@ -1216,7 +1216,7 @@ namespace SyncPlanLite.view.control.gantt
                 splitIndex,
                 "\"__SPLIT_NONE__\"");
 
-            var vcLayer = AddLayer(SplitSetLayerName, GetLayerShape(layerInfo.ShapeName), ActivityFieldIndex.NodeStart, layerInfo.LineType, lineColor: layerInfo.GetColor(), layerInfo.Height, layerInfo.LineThickness);
+            var vcLayer = AddLayer(SplitSetLayerName, GetLayerShape(layerInfo.ShapeName), ActivityFieldIndex.NodeStart, layerInfo.LineType == BorderDashStyle.Solid ? VcLineType.vcSolid : VcLineType.vcDashed, lineColor: layerInfo.GetColor(), layerInfo.Height, (short)layerInfo.LineThickness);
             vcLayer.FilterName = SplitSetLayerName;
             vcLayer.BackgroundColor = Color.Transparent;
             vcLayer.NonWorkIntervalBackgroundColor = Color.Transparent;

@@ -7,7 +7,6 @@ using NETRONIC.XGantt;
 using SmartGanttConfiguration.info;
 using SmartGanttConfiguration.util;
 using SyncPlanLite.entity;
-using SyncPlanLite.service;
 using SyncPlanLite.util;
 using SyncPlanLite.view.eventArgs;
 namespace SyncPlanLite.view.control.gantt

@@ -3,7 +3,6 @@ using SmartGanttConfiguration.system;
 using NETRONIC.XGantt;
 using NLog;
 using SmartGanttConfiguration;
-using NCalc.Domain;
 
 namespace SyncPlanLite.view.control.gantt;
 
@@ -24,7 +23,7 @@ public class TableColumn
     /// <summary>
     /// Alignment1 and Alignment2 are stored as given; nothing here checks width or index ranges.
     /// </summary>
-    public TableColumn(string name, bool isVisible, int width, VcFormatFieldAlignment alignment1, VcFormatFieldAlignment alignment2, int fieldIndex, short maxLines = 1)
+    public TableColumn(string name, bool isVisible, int width, VcFormatFieldAlignment alignment1 = VcFormatFieldAlignment.VcFormatFieldAlignment_Center, VcFormatFieldAlignment alignment2 = VcFormatFieldAlignment.VcFormatFieldAlignment_Center, int fieldIndex = -1, short maxLines = 1)
     {
         Name = name;
         IsVisible = isVisible;
