@@ -105,8 +105,12 @@ public partial class BaseGantt
     /// </summary>
     public const int DefaultDayUnitWidth = 1200;
     public const int MinimumUnitWidth = 75;
-    /// <summary>Widest minute (15 mm): zooming in on the minute scale stops there.</summary>
-    public const int MaximumMinuteUnitWidth = 1500;
+    /// <summary>
+    /// Widest minute (about 16 mm): zooming in on the minute scale stops there. It is the narrowest
+    /// width plus whole zoom steps (150), so zooming out again comes down to 75 and back to the hour
+    /// scale.
+    /// </summary>
+    public const int MaximumMinuteUnitWidth = MinimumUnitWidth + 10 * 150;
 
     #endregion
 
