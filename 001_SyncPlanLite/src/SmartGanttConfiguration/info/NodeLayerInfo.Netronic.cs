@@ -3,7 +3,7 @@ using NETRONIC.XGantt;
 namespace SmartGanttConfiguration.info;
 
 /// <summary>
-/// NETRONIC 간트의 채우기 무늬. NETRONIC 이 들어올 때까지 빌드 밖 (#5).
+/// NETRONIC 간트의 채우기 무늬.
 /// </summary>
 public partial class NodeLayerInfo
 {
