@@ -12,7 +12,7 @@ public class ActivityUnassignedCommand : UndoableCommand
     private readonly ActivityTimeSlot? _target;
     private readonly bool _created;
 
-    public ActivityUnassignedCommand(SmartGanttForm form, List<Activity> activities, bool created) : base(form)
+    public ActivityUnassignedCommand(SmartGanttForm form, List<Activity> activities, bool created = false) : base(form)
     {
         _activities = activities;
         _created = created;

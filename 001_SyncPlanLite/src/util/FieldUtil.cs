@@ -57,6 +57,19 @@ public static class FieldUtil
         property.SetValue(obj, ConvertTo(value, property.PropertyType));
     }
 
+    /// <summary>
+    /// As SetPropValue, with the index values of an indexed property (null for a plain property).
+    /// </summary>
+    public static void SetPropValue(object obj, string name, object value, object[] index)
+    {
+        var property = FindProperty(obj, name);
+        if (property == null || !property.CanWrite)
+        {
+            return;
+        }
+        property.SetValue(obj, ConvertTo(value, property.PropertyType), index);
+    }
+
     private static object ConvertTo(object value, Type type)
     {
         var target = Nullable.GetUnderlyingType(type) ?? type;

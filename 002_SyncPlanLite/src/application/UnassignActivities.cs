@@ -11,6 +11,6 @@ namespace SyncPlanLite.application;
 /// <param name="Target"></param>
 public sealed record UnassignActivities(
     List<Activity> Activities,
-    bool Created,
+    bool Created = false,
     ActivityTimeSlot? Target = null
 ) : IUndoableRequest;

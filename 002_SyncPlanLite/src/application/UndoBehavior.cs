@@ -1,6 +1,7 @@
 using System.Diagnostics;
 using System.Runtime.CompilerServices;
 using NLog;
+using SyncPlanLite.command;
 using SyncPlanLite.ports;
 using SyncPlanLite.viewmodel;
 
