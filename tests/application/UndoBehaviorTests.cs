@@ -1,5 +1,4 @@
 using Microsoft.Extensions.DependencyInjection;
-using SmartGanttConfiguration;
 using SyncPlanLite.application;
 using SyncPlanLite.entity;
 using SyncPlanLite.ports;
@@ -32,23 +31,6 @@ public class UndoBehaviorTests
         }
     }
 
-    private sealed class Session : IPlanSession
-    {
-        public Session(GanttModel model, Dialogs dialogs) { Model = model; Dialogs = dialogs; }
-        public GanttModel Model { get; }
-        public SystemConfiguration SystemConfig { get; } = new();
-        public UserConfiguration UserConfig { get; } = new();
-        public INotificationService Notifications => null;
-        public IDialogService Dialogs { get; }
-        public bool IsEditable { get; set; } = true;
-        public bool MonitoringMode => false;
-        public bool AutoFixedOnEdit => false;
-        public bool AutoFixedOnFixStartTime => false;
-        public bool ActivityFixedEndTime => false;
-        public bool Modified;
-        public void SetModified(bool modified) => Modified = modified;
-    }
-
     private sealed class Dialogs : IDialogService
     {
         public readonly List<string> Shown = new();
@@ -70,10 +52,10 @@ public class UndoBehaviorTests
         public void EndRestore(bool activityRestored, bool unassignedCrossed, IEnumerable<Activity> restoredActivities) { }
     }
 
-    private static (CommandDispatcher, Session, UndoHistory, View) Build()
+    private static (CommandDispatcher, PlanSession, UndoHistory, View) Build()
     {
         var model = PlanDatabase.LoadDemo();
-        var session = new Session(model, new Dialogs());
+        var session = new PlanSession(model) { Dialogs = new Dialogs() };
         var history = new UndoHistory();
         var view = new View();
         var services = new ServiceCollection();

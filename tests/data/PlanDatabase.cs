@@ -93,8 +93,8 @@ public sealed class PlanSession : IPlanSession
     public SystemConfiguration SystemConfig { get; } = new();
     public UserConfiguration UserConfig { get; } = new();
     public INotificationService Notifications => null;
-    public IDialogService Dialogs => null;
-    public bool IsEditable => true;
+    public IDialogService Dialogs { get; set; }
+    public bool IsEditable { get; set; } = true;
     public bool MonitoringMode => false;
     public bool AutoFixedOnEdit => false;
     public bool AutoFixedOnFixStartTime => false;

@@ -26,11 +26,7 @@ namespace SyncPlanLite.util
         /// <summary>
         /// One more data set is loaded; for loads that finish one after another.
         /// </summary>
-        public void ReportDatabaseProgress(DatabaseLoadType loadType)
-        {
-            _finished++;
-            Report(LoadingStage.LoadingDatabase, loadType, DatabasePercentage(_finished));
-        }
+        public void ReportDatabaseProgress(DatabaseLoadType loadType) => ReportDatabaseProgressThreadSafe(loadType);
 
         /// <summary>
         /// One more data set is loaded; for loads that finish on several threads at once.

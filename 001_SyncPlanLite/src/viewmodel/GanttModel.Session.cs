@@ -233,10 +233,7 @@ namespace SyncPlanLite.viewmodel
             }
             if (userConfig != null)
             {
-                if (userConfig.IgnoreTaskRelation != UserConfiguration.TriStateSystem)
-                {
-                    IgnoreTaskRelation = userConfig.IgnoreTaskRelation == UserConfiguration.TriStateTrue;
-                }
+                IgnoreTaskRelation = UserConfiguration.ResolveTriState(userConfig.IgnoreTaskRelation, IgnoreTaskRelation);
                 UnassignedSize = userConfig.UnassignedSize ?? UnassignedSize;
             }
         }
