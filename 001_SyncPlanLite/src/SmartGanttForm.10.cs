@@ -13,7 +13,6 @@ using NETRONIC.XGantt;
 using NLog;
 
 using SmartGantt.view.control;
-using SmartGantt.view.form;
 using SyncPlanLite.command;
 using SyncPlanLite.entity;
 using SyncPlanLite.util;

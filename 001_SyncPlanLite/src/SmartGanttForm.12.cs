@@ -16,9 +16,7 @@ using Newtonsoft.Json;
 using NLog;
 using SyncPlanLite.command;
 using SyncPlanLite.entity;
-using SyncPlanLite.enums;
 using SyncPlanLite.model;
-using SyncPlanLite.service;
 using SyncPlanLite.util;
 using SyncPlanLite.util.file;
 using SyncPlanLite.view;
@@ -26,8 +24,6 @@ using SyncPlanLite.view.control.ribbon;
 using SyncPlanLite.view.eventArgs;
 using SyncPlanLite.view.form;
 using SyncPlanLite.viewmodel;
-using ActivityFilterType = SyncPlanLite.view.search.ActivityFilterType;
-using GridColumnInfo = SyncPlanLite.view.control.widget.grid.GridColumnInfo;
 using Timer = System.Threading.Timer;
 
 namespace SyncPlanLite

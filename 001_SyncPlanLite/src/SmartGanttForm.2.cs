@@ -31,7 +31,6 @@ using SyncPlanLite.util;
 using SyncPlanLite.view.control.ribbon;
 using SyncPlanLite.view.eventArgs;
 using SyncPlanLite.view.form;
-using TimeSpanConvert = SyncPlanLite.util.TimeSpanConvert;
 
 namespace SyncPlanLite;
 

@@ -3,7 +3,6 @@ using NETRONIC.XGantt;
 using RestSharp;
 using SyncPlanLite.command;
 using SyncPlanLite.entity;
-using SyncPlanLite.service;
 using SyncPlanLite.util;
 using SyncPlanLite.view.control;
 using SyncPlanLite.view.control.gantt;

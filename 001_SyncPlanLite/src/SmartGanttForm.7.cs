@@ -8,7 +8,6 @@ namespace SyncPlanLite
     using RestSharp;
     using SyncPlanLite.command;
     using SyncPlanLite.entity;
-    using SyncPlanLite.enums;
     using SyncPlanLite.util;
     using SyncPlanLite.view.control;
     using SyncPlanLite.view.control.gantt;
@@ -22,7 +21,6 @@ namespace SyncPlanLite
     using System.Net.NetworkInformation;
     using System.Text.RegularExpressions;
     using System.Windows.Forms;
-    using static SyncPlanLite.util.ExcelControllTool;
     using Image = System.Drawing.Image;
 
 

@@ -5,7 +5,6 @@ using SmartGanttConfiguration.info;
 using SyncPlanLite.view.control.gantt;
 using System.Data;
 using SyncPlanLite.util;
-using TextExtender = SyncPlanLite.util.TextExtender;
 
 namespace SyncPlanLite;
 

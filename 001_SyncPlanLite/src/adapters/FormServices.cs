@@ -4,7 +4,6 @@ using DevExpress.XtraBars.ToastNotifications;
 using DevExpress.XtraEditors;
 using SmartGanttConfiguration;
 using SyncGantt;
-using SyncGantt.Model;
 using SyncPlanLite.application;
 using SyncPlanLite.command;
 using SyncPlanLite.entity;

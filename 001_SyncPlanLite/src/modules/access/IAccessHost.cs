@@ -4,7 +4,6 @@ using DevExpress.XtraEditors.Repository;
 using SmartGantt.view.control;
 using SmartGanttConfiguration;
 using SmartGanttConfiguration.info;
-using SyncGantt.view.control.sync.normal;
 using SyncPlanLite.entity;
 using SyncPlanLite.presentation;
 using SyncPlanLite.util;

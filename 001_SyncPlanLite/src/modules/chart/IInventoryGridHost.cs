@@ -4,7 +4,6 @@ using DevExpress.XtraBars.Ribbon;
 using DevExpress.XtraEditors;
 using SmartGantt.view.control;
 using SmartGanttConfiguration;
-using SyncGantt.view.control.sync.normal;
 using SyncPlanLite.entity;
 using SyncPlanLite.util;
 using SyncPlanLite.util.crash;

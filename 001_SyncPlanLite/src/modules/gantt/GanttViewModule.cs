@@ -17,7 +17,6 @@ using SyncPlanLite.util;
 using SyncPlanLite.view.control;
 using SyncPlanLite.view.form;
 using SyncPlanLite.viewmodel;
-using SyncGantt.Charts.Datas;
 using SyncGantt.Controls;
 using DevExpress.XtraGrid.Columns;
 using DevExpress.Data;

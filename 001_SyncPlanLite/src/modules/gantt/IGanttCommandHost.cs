@@ -2,7 +2,6 @@ using CommunityToolkit.Mvvm.Messaging;
 using DevExpress.XtraBars;
 using DevExpress.XtraBars.Ribbon;
 using SmartGanttConfiguration;
-using SyncGantt.view.control.sync.normal;
 using SyncPlanLite.entity;
 using SyncPlanLite.util;
 using SyncPlanLite.view.control;

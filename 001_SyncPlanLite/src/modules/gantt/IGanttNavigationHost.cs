@@ -1,10 +1,10 @@
 using DevExpress.XtraEditors.Repository;
 using SmartGanttConfiguration;
-using SyncGantt.view.control.sync.normal;
 using SyncPlanLite.util;
 using SyncPlanLite.view.control;
 using SyncPlanLite.view.control.ribbon;
 using SyncPlanLite.viewmodel;
+using SyncPlanLite.view.control.gantt.sync;
 using System;
 
 namespace SyncPlanLite.modules.gantt;

@@ -2,8 +2,6 @@ using CommunityToolkit.Mvvm.Messaging;
 using SmartGantt.view.control;
 using SmartGanttConfiguration;
 using SmartGanttConfiguration.info;
-using SyncGantt.view.control.normal;
-using SyncGantt.view.control.sync.normal;
 using SyncPlanLite.entity;
 using SyncPlanLite.modules.property;
 using SyncPlanLite.presentation;

@@ -6,7 +6,6 @@ using CommunityToolkit.Mvvm.Messaging;
 using SmartGantt.view.control;
 using SmartGanttConfiguration;
 using SmartGanttConfiguration.info;
-using SyncGantt.view.control.sync.normal;
 using SyncPlanLite.entity;
 using SyncPlanLite.presentation;
 using SyncPlanLite.util;

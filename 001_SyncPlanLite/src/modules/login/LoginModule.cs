@@ -2,7 +2,6 @@ using DevExpress.XtraBars;
 using DevExpress.XtraEditors;
 using DevExpress.XtraSplashScreen;
 using SyncPlanLite.entity;
-using SyncPlanLite.service;
 using SyncPlanLite.util;
 using SyncPlanLite.view.form;
 using System;

@@ -1,6 +1,7 @@
 using CommunityToolkit.Mvvm.Messaging;
 using SmartGanttConfiguration;
 using SmartGanttConfiguration.util;
+using SyncPlanLite.ports;
 using SyncPlanLite.command;
 using SyncPlanLite.presentation;
 using SyncPlanLite.util;

@@ -56,7 +56,7 @@ internal interface ISettingsHost
     /// <summary>
     /// Settable so the module can replace the timer that batches dock layout saves.
     /// </summary>
-    Timer DockLayoutSaveTimer { get; set; }
+    System.Windows.Forms.Timer DockLayoutSaveTimer { get; set; }
 
     DockManager DockManager1 { get; }
 

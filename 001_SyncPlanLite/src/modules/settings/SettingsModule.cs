@@ -10,8 +10,6 @@ using RestSharp;
 using SmartGanttConfiguration;
 using SmartGanttConfiguration.reader;
 using SmartGanttConfiguration.system;
-using SyncGantt.contextMenu;
-using SyncPlanLite.control;
 using SyncPlanLite.entity;
 using SyncPlanLite.Properties;
 using SyncPlanLite.util;
