@@ -342,7 +342,7 @@ namespace SyncPlanLite {
             }
         }
 
-        protected ModifyStartEndTimeForm GetModifyStartEndTimeForm(DateTime date) {
+        public ModifyStartEndTimeForm GetModifyStartEndTimeForm(DateTime date) {
             ModifyStartEndTimeForm modifyForm = new ModifyStartEndTimeForm(TextExtender, date) { StartPosition = System.Windows.Forms.FormStartPosition.Manual };
             // The dialog opens one pixel right of and below the pointer. Callers own it and
             // dispose it.
@@ -370,7 +370,7 @@ namespace SyncPlanLite {
             ActivityBatchSelect(activity, menuName!);
         }
 
-        protected void ActivityBatchSelect(Activity activity, string name) {
+        public void ActivityBatchSelect(Activity activity, string name) {
             // Only the reference activity's own selection is cleared here.
             ClearSelectedNodes(activity);
             ClearActivityDataGridSelection(activity);
@@ -411,7 +411,7 @@ namespace SyncPlanLite {
             PopupInformationNotification(msg);
         }
 
-        protected void ClearActivityDataGridSelection(Activity activity) {
+        public void ClearActivityDataGridSelection(Activity activity) {
             // The grid is touched only while its button is checked. The reference activity's row
             // is reselected after the clear.
             if (!gridViewBtn!.Checked) return;

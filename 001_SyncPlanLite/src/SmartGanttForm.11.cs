@@ -301,7 +301,7 @@ public partial class SmartGanttForm : XtraUserControl
 	/// </summary>
 	/// <param name="mergeList">언머지할 활동 목록입니다.</param>
 	/// <param name="acts">원래 활동 목록입니다.</param>
-	protected void CampaignUnMerge(List<Activity> mergeList, List<Activity> acts)
+	public void CampaignUnMerge(List<Activity> mergeList, List<Activity> acts)
 	{
 		// Links the activities in list order. The first keeps its start time and only gets a next
 		// link. Each later one starts at the previous activity's teardown end. For example, a
@@ -732,7 +732,7 @@ public partial class SmartGanttForm : XtraUserControl
 	/// 라이선스 제한 수를 가져옵니다.
 	/// </summary>
 	/// <returns>라이선스 제한 수입니다.</returns>
-	protected int GetLicenseLimit()
+	public int GetLicenseLimit()
 	{
 		if (ApsLicense == null)
 		{

@@ -338,7 +338,7 @@ namespace SyncPlanLite
         /// This is an async void event handler, so exceptions thrown after the await are not
         /// returned to any caller.
         /// </summary>
-        protected async void MonitorRefreshTimer_Tick(object? sender, EventArgs e)
+        public async void MonitorRefreshTimer_Tick(object? sender, EventArgs e)
         {
             if (!Model.LoggedIn())
             {

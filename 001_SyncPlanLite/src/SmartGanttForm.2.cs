@@ -315,7 +315,7 @@ public partial class SmartGanttForm : XtraUserControl
         humanResourceGroup.Enabled = visible;
     }
 
-    protected virtual void ClearFilters()
+    public virtual void ClearFilters()
     {
         ClearMoveWork();
         activityFilterBtn.Checked = false;
@@ -326,13 +326,13 @@ public partial class SmartGanttForm : XtraUserControl
         }
     }
 
-    protected virtual void ClearMoveWork()
+    public virtual void ClearMoveWork()
     {
         moveWorkTextBox.EditValue = string.Empty;
         SearchWorkObj = new SearchWork();
     }
 
-    protected virtual void UpdateRibbon(Permission permission, ControlUseType controlUseType)
+    public virtual void UpdateRibbon(Permission permission, ControlUseType controlUseType)
     {
         // The no-permission notice is shown only right after login, not on later ribbon refreshes.
         if (permission == Permission.None && controlUseType == ControlUseType.Login)
@@ -392,12 +392,12 @@ public partial class SmartGanttForm : XtraUserControl
         }
     }
 
-    protected virtual void UpdateLoginText()
+    public virtual void UpdateLoginText()
     {
         loginIdLabel.Caption = Model.LoggedIn() ? Model.LoginUser?.Name : TextExtender.GetString("LoginUser");
     }
 
-    protected virtual void SetEnabledControl(Permission permission, ControlUseType controlUseType)
+    public virtual void SetEnabledControl(Permission permission, ControlUseType controlUseType)
     {
         var loggedIn = Model.LoggedIn();
         var loaded = Model.Loaded();
@@ -452,7 +452,7 @@ public partial class SmartGanttForm : XtraUserControl
         scenarioPublishBtn.SetEnable(Model.LoginUser?.RolePermission.ScenarioPublished ?? Permission.None, controlUseType);
     }
 
-    protected virtual void SetControlByUserConfig()
+    public virtual void SetControlByUserConfig()
     {
         monitoringModeBtn.Checked = UserConfig.MonitoringMode;
 
@@ -636,7 +636,7 @@ public partial class SmartGanttForm : XtraUserControl
         TextExtender.ShowErrorMessageBox("SavedLoginExpired", "");
     }
 
-    protected void SetHybridViewPermission()
+    public void SetHybridViewPermission()
     {
         var viewNames = Model.GetViewHashSet();
         foreach (RibbonPageGroup group in HybridRibbonPage.Groups)
@@ -729,7 +729,7 @@ public partial class SmartGanttForm : XtraUserControl
         DeleteAutoSave();
     }
 
-    protected virtual void CloseDetailViews()
+    public virtual void CloseDetailViews()
     {
         gridViewBtn.Checked = false;
         histogramBtn.Checked = false;
@@ -943,7 +943,7 @@ public partial class SmartGanttForm : XtraUserControl
         return result == DialogResult.OK;
     }
 
-    protected DateTime GetStartTimeAddDayStartTime(DateTime date)
+    public DateTime GetStartTimeAddDayStartTime(DateTime date)
     {
         var dayStartTime = Model.GetDayStartTime();
         // Builds the plan-day start on the calendar date of `date`, e.g. date 2024-05-02 03:00

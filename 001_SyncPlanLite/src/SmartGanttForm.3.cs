@@ -84,7 +84,7 @@ public partial class SmartGanttForm : XtraUserControl
         }
     }
 
-    protected virtual void UpdateActivityInResourceBreak(string resourceCode, DateTime breakStart)
+    public virtual void UpdateActivityInResourceBreak(string resourceCode, DateTime breakStart)
     {
         // Only the earliest activity on the resource that overlaps the 24 hours from breakStart is
         // updated. Later activities on that day are left to whatever UpdateActivity does.

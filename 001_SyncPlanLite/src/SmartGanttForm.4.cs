@@ -529,7 +529,7 @@ namespace SyncPlanLite
             }
         }
 
-        protected ScheduleForm NewScheduleForm(bool writeLog) => new ScheduleForm(this, writeLog);
+        public ScheduleForm NewScheduleForm(bool writeLog) => new ScheduleForm(this, writeLog);
 
         protected virtual void ScenarioConfirmBtn_ItemClick(object sender, ItemClickEventArgs e)
         {
@@ -647,7 +647,7 @@ namespace SyncPlanLite
             SetViewAll();
         }
 
-        protected virtual void SetViewAll()
+        public virtual void SetViewAll()
         {
             DateTime startTime = Model.ActiveScenario.StartTime;
             DateTime endTime = Model.ActiveScenario.EndTime;

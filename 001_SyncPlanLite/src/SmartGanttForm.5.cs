@@ -204,7 +204,7 @@ namespace SyncPlanLite
             Cursor.Current = Cursors.Default;
         }
 
-        protected void SetInventoryDataGridDataSource(List<InventoryTrend> inventoryTrends)
+        public void SetInventoryDataGridDataSource(List<InventoryTrend> inventoryTrends)
         {
             var dataTable = inventoryDataGrid.DataSource;
             // The horizontal layout replaces the schema with date columns. A missing "startTime"

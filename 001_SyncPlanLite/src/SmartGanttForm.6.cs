@@ -34,7 +34,7 @@ namespace SyncPlanLite
 {
     public partial class SmartGanttForm : DevExpress.XtraEditors.XtraUserControl
     {
-        protected void ShowSettingForm(SettingForm settingForm)
+        public void ShowSettingForm(SettingForm settingForm)
         {
             settingForm.InitializeForm(ApsLicense);
 
@@ -225,7 +225,7 @@ namespace SyncPlanLite
             SaveDockLayoutFlag = true;
         }
 
-        protected bool LoadingHistogram()
+        public bool LoadingHistogram()
         {
             if (_loadingDetailChartData)
             {
@@ -400,7 +400,7 @@ namespace SyncPlanLite
             }
         }
 
-        protected virtual void UncheckDetailChartButtons(BarCheckItem currentBtn)
+        public virtual void UncheckDetailChartButtons(BarCheckItem currentBtn)
         {
             foreach (var item in detailChartRibbonPageGroup.ItemLinks.Cast<BarItemLink>())
             {

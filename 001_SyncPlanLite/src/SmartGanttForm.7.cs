@@ -385,7 +385,7 @@ namespace SyncPlanLite
             _viewHistory.Capture(GetCurrentViewPosition());
         }
 
-        protected void InvalidateViewHistory()
+        public void InvalidateViewHistory()
         {
             _viewHistory.Clear();
         }
@@ -636,7 +636,7 @@ namespace SyncPlanLite
             return isSuccess;
         }
 
-        protected virtual QuantityDivisionForm NewQuantityDivisionForm(string itemCode, List<Activity> activities, decimal refQuantity = 1)
+        public virtual QuantityDivisionForm NewQuantityDivisionForm(string itemCode, List<Activity> activities, decimal refQuantity = 1)
         {
             return new QuantityDivisionForm(TextExtender, itemCode, activities, refQuantity);
         }

@@ -148,7 +148,7 @@ public partial class SmartGanttForm : XtraUserControl
         }
     }
 
-    protected virtual void SetActivityPropertyControl(Activity activity, bool setUpdated = true)
+    public virtual void SetActivityPropertyControl(Activity activity, bool setUpdated = true)
     {
         // The editor is writable only when the form, the resource and the approval status all
         // allow editing.
@@ -440,7 +440,7 @@ public partial class SmartGanttForm : XtraUserControl
         RecalcDetailChartData(currentNode);
     }
 
-    protected bool IsVisibleChart()
+    public bool IsVisibleChart()
     {
         return invChartBtn.Checked || humanChartBtn.Checked || histogramBtn.Checked || subResourceChartBtn.Checked || customChartBtn.Checked;
     }

@@ -194,7 +194,7 @@ public partial class SmartGanttForm : XtraUserControl
 
 
 	/// <summary>자식 클래스에서 Override 하여 프로젝트에 사용되는 편집 화면의 인스턴스를 반환</summary>
-	protected virtual view.form.ActivityEditForm MakeEditForm(SyncPlanLite.entity.Activity clone, Dictionary<string, string> bors, HashSet<string> productVersions, bool accessible, bool showOnlyStartTime=false)
+	public virtual view.form.ActivityEditForm MakeEditForm(SyncPlanLite.entity.Activity clone, Dictionary<string, string> bors, HashSet<string> productVersions, bool accessible, bool showOnlyStartTime=false)
 	{
 		return new view.form.ActivityEditForm(
 										  TextExtender,
@@ -524,7 +524,7 @@ public partial class SmartGanttForm : XtraUserControl
 		return builder.ToString();
 	}
 
-	protected virtual string OxString(bool result) => result ? "O" : "X";
+	public virtual string OxString(bool result) => result ? "O" : "X";
 
 	public virtual string IsAssignable(SyncPlanLite.entity.Activity activity, string resourceCode, DateTime startTime)
 	{

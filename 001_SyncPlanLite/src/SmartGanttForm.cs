@@ -599,7 +599,7 @@ public partial class SmartGanttForm : XtraUserControl
         }
     }
 
-    protected virtual Type GetType(string tableName)
+    public virtual Type GetType(string tableName)
     {
         // Any class name that contains "KeyValuePair" maps to the string-to-object pair type;
         // other names are resolved through Type.GetType.
@@ -740,7 +740,7 @@ public partial class SmartGanttForm : XtraUserControl
         }
     }
 
-    protected virtual void InitializeCustomUiGridPanel()
+    public virtual void InitializeCustomUiGridPanel()
     {
         if (customUIBtn.Checked || multiDataGrid.GetBarToggleSwitchItem1().Checked)
         {
@@ -748,12 +748,12 @@ public partial class SmartGanttForm : XtraUserControl
         }
     }
 
-    protected virtual bool ShouldInitializeCustomUiGridPanelOnToggle()
+    public virtual bool ShouldInitializeCustomUiGridPanelOnToggle()
     {
         return true;
     }
 
-    private void InitHybridView()
+    public void InitHybridView()
     {
         if (ConnectHybridView())
         {
@@ -815,7 +815,7 @@ public partial class SmartGanttForm : XtraUserControl
         resourceProperty.SetInitValue();
     }
 
-    protected virtual void SetResourcePropertyControl(string resourceCode)
+    public virtual void SetResourcePropertyControl(string resourceCode)
     {
         // Returns early when the code is empty or the resource is already shown, which avoids
         // reloading the same resource.

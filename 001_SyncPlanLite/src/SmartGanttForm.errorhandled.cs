@@ -40,7 +40,7 @@ namespace SyncPlanLite
 {
     public partial class SmartGanttForm
     {
-        private void Copy()
+        public void Copy()
         {
             if (mainGantt.IsEmptySelectNodeIds())
                 return;
@@ -128,7 +128,7 @@ namespace SyncPlanLite
             return false;
         }
 
-        protected void ShowErrorMessageBox(bool recoverFileSaved = false)
+        public void ShowErrorMessageBox(bool recoverFileSaved = false)
         {
             string displayString = TextExtender.GetString("UnhandledError");
             if (recoverFileSaved)
@@ -139,7 +139,7 @@ namespace SyncPlanLite
             TextExtender.ShowMessageBox(displayString, "Error", MessageBoxButtons.OK, MessageBoxIcon.Warning, false, null);
         }
 
-        protected DialogResult ShowErrorReportMessageBox(bool recoverFileSaved = false)
+        public DialogResult ShowErrorReportMessageBox(bool recoverFileSaved = false)
         {
             string displayString = TextExtender.GetString("UnhandledError");
             if (recoverFileSaved)
@@ -199,7 +199,7 @@ namespace SyncPlanLite
                 File.Delete("SmartGantt.gsv");
         }
 
-        protected virtual void RecoverAutoSave()
+        public virtual void RecoverAutoSave()
         {
             if (!File.Exists("SmartGantt.gsv"))
                 return;
@@ -304,7 +304,7 @@ namespace SyncPlanLite
                 1000);
         }
 
-        protected bool ExecuteEventActions(SmartGanttConfiguration.info.EventAction[] eventActions, EventArgs e, Activity activity, Resource resource)
+        public bool ExecuteEventActions(SmartGanttConfiguration.info.EventAction[] eventActions, EventArgs e, Activity activity, Resource resource)
         {
             if (eventActions == null)
                 return true;
@@ -330,7 +330,7 @@ namespace SyncPlanLite
             return result;
         }
 
-        protected bool ExecuteEventActionShowMessage(SmartGanttConfiguration.info.ShowMessageArg showMessage, EventArgs e, Activity activity, Resource resource)
+        public bool ExecuteEventActionShowMessage(SmartGanttConfiguration.info.ShowMessageArg showMessage, EventArgs e, Activity activity, Resource resource)
         {
             FieldInfo info = typeof(MessageBoxButtons).GetField(showMessage.Buttons);
 
@@ -365,7 +365,7 @@ namespace SyncPlanLite
             }
         }
 
-        protected bool ExecuteEventActionSql(SmartGanttConfiguration.info.ExecuteSqlArg executeSql, EventArgs e, Activity activity, Resource resource)
+        public bool ExecuteEventActionSql(SmartGanttConfiguration.info.ExecuteSqlArg executeSql, EventArgs e, Activity activity, Resource resource)
         {
             var sql = executeSql.Sql;
             List<object> instances = new List<object> { activity, resource };
@@ -494,7 +494,7 @@ namespace SyncPlanLite
             e.CustomizationForm.FormClosed += new FormClosedEventHandler(CustomizationForm_FormClosed);
         }
 
-        protected void CustomizationForm_FormClosed(object sender, FormClosedEventArgs e)
+        public void CustomizationForm_FormClosed(object sender, FormClosedEventArgs e)
         {
             ExportRibbonSettings();
         }
@@ -521,7 +521,7 @@ namespace SyncPlanLite
                 ShowFailLoadData();
         }
 
-        protected void PerformanceNotifier_Click()
+        public void PerformanceNotifier_Click()
         {
             UserConfig.Gantt.PerformanceReporting = false;
             SetPerformanceConfig();
@@ -578,13 +578,13 @@ namespace SyncPlanLite
             }
         }
 
-        protected int GetHybridCheckedItemCount()
+        public int GetHybridCheckedItemCount()
         {
             return HybridRibbonPage.Groups.Sum(group =>
                 group.ItemLinks.Count(a => a.Item is BarCheckItem item && item.Checked));
         }
 
-        protected void SetHybridRibbonPageGroupEnabled()
+        public void SetHybridRibbonPageGroupEnabled()
         {
             hybridRibbonPageGroup.Enabled = GetHybridCheckedItemCount() > 0;
         }
@@ -693,7 +693,7 @@ namespace SyncPlanLite
             _preHybridPanelVisibilities = null;
         }
 
-        protected virtual void SetHybridViewVisible()
+        public virtual void SetHybridViewVisible()
         {
             SnapshotPreHybridStateIfNeeded();
 
@@ -751,7 +751,7 @@ namespace SyncPlanLite
             SaveDockLayoutFlag = true;
         }
 
-        protected void ClearHybridView()
+        public void ClearHybridView()
         {
             hybridViewPanel.Visible = false;
             ganttPanel.Visible = true;

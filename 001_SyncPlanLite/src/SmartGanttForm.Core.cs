@@ -1,0 +1,602 @@
+using System.ComponentModel;
+using System.Data;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Runtime.InteropServices;
+using CommunityToolkit.Mvvm.Messaging;
+using DevExpress.XtraBars;
+using DevExpress.XtraBars.Docking;
+using DevExpress.XtraBars.Ribbon;
+using DevExpress.XtraBars.ToastNotifications;
+using DevExpress.XtraEditors;
+using DevExpress.XtraEditors.Repository;
+using DevExpress.XtraSplashScreen;
+using Microsoft.Extensions.DependencyInjection;
+using Newtonsoft.Json;
+using SmartGantt.view.control;
+using SmartGanttConfiguration;
+using SmartGanttConfiguration.info;
+using SmartGanttConfiguration.reader;
+using SmartGanttConfiguration.util;
+using NETRONIC.XGantt;
+using SyncPlanLite.adapters;
+using SyncPlanLite.application;
+using SyncPlanLite.command;
+using SyncPlanLite.entity;
+using SyncPlanLite.modules.access;
+using SyncPlanLite.modules.chart;
+using SyncPlanLite.modules.diagnostics;
+using SyncPlanLite.modules.eventaction;
+using SyncPlanLite.modules.gantt;
+using SyncPlanLite.modules.grid;
+using SyncPlanLite.modules.hybrid;
+using SyncPlanLite.modules.login;
+using SyncPlanLite.modules.notification;
+using SyncPlanLite.modules.property;
+using SyncPlanLite.modules.resource;
+using SyncPlanLite.modules.scenario;
+using SyncPlanLite.modules.schedule;
+using SyncPlanLite.modules.settings;
+using SyncPlanLite.modules.shell;
+using SyncPlanLite.ports;
+using SyncPlanLite.presentation;
+using SyncPlanLite.util;
+using SyncPlanLite.util.crash;
+using SyncPlanLite.view.control;
+using SyncPlanLite.view.control.gantt;
+using SyncPlanLite.view.control.gantt.sync;
+using SyncPlanLite.view.control.gantt.sync.mapper;
+using SyncPlanLite.view.control.ribbon;
+using SyncPlanLite.view.form;
+using SyncPlanLite.viewmodel;
+using PerformanceLogManager = SyncPlanLite.util.performance.LogManager;
+
+namespace SyncPlanLite;
+
+/// <summary>
+/// The core part of the window: its constructor, the members every partial and module reads, and the
+/// host interfaces through which the modules reach the form. Each module is created once with the form
+/// as its host; members the partials call and only a module holds forward to that module.
+/// </summary>
+public partial class SmartGanttForm : IAccessHost, IChartHost, IInventoryGridHost, IDiagnosticsHost,
+    IEventActionHost, IGanttCommandHost, IGanttNavigationHost, IGanttViewHost, IActivityGridHost,
+    ICustomUiGridHost, IResourceFilterHost, ISubGridHost, IHybridViewHost, ILoginHost, INotificationHost,
+    IActivityPropertyHost, ICenteredPropertyHost, IResourceHost, IScenarioHost, IScheduleHost, ISettingsHost,
+    IStartupHost, IEditHost
+{
+    /// <summary>The texts resource the captions and messages are read from.</summary>
+    public const string TextResourceName = "SyncPlanLite.Properties.Texts";
+    private const int WM_APPCOMMAND = 0x0319;
+    private const int APPCOMMAND_BROWSER_BACKWARD = 1;
+    private const int APPCOMMAND_BROWSER_FORWARD = 2;
+    private const int MaxToolTipTextLength = 1000;
+    private const int ChangeActivityColorWarningCount = 10000;
+
+    private readonly CommandManager commandManager = new();
+    private readonly AESEncrypt aesEncrypt = new();
+    private readonly GanttViewHistory _viewHistory = new();
+    private bool _restoringView;
+    private bool _ItemClickedFlag;
+    private string _oldMarkedNodeID;
+    private KeyValuePair<Activity?, bool> _unassignedActivityPair;
+    private ServiceProvider _services;
+    private double _activityDataGridHeightRatio;
+    private string _activityFilterValue;
+    private CrashReport _crashReport;
+    private bool _doRecovering;
+    private bool _doSaving;
+    private object _gridOldValue;
+    private double _hybridViewHeightRatio;
+    private bool _isEditable;
+    private bool _loadingDetailChartData;
+    private Activity _mergeCriterionActivity;
+    private List<Activity> _mergeTargetActivities;
+    private List<Action> _preHybridButtonRestoreActions;
+    private Dictionary<DockPanel, DockVisibility> _preHybridPanelVisibilities;
+    private bool _pressCtrlKey;
+    private List<string> _selectedCurves;
+    private List<string> _selectedItems;
+
+    public SmartGanttForm()
+    {
+        InitializeComponent();
+        TextExtender = new ControlTextExtender(TextResourceName);
+        Model = (GanttModel)Activator.CreateInstance(GanttModelClassType);
+        _crashReport = new CrashReport();
+        LogPending = new LogServerPending(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "logs"));
+        ClipBoard = new ClipBoard(SystemConfiguration.DefaultClipBoardSize);
+        RibbonBinder = new RibbonCommandBinder(this);
+        MonitorRefreshTimer = new System.Windows.Forms.Timer(components);
+        MonitorRefreshTimer.Tick += MonitorRefreshTimer_Tick;
+
+        LoginModule = new LoginModule(this);
+        AccessModule = new AccessModule(this);
+        ChartModule = new ChartModule(this);
+        InventoryGridModule = new InventoryGridModule(this);
+        DiagnosticsModule = new DiagnosticsModule(this);
+        EventActionModule = new EventActionModule(this);
+        GanttCommandModule = new GanttCommandModule(this);
+        GanttNavigationModule = new GanttNavigationModule(this);
+        GanttViewModule = new GanttViewModule(this);
+        ActivityGridModule = new ActivityGridModule(this);
+        CustomUiGridModule = new CustomUiGridModule(this);
+        ResourceFilterModule = new ResourceFilterModule(this);
+        SubGridModule = new SubGridModule(this);
+        HybridViewModule = new HybridViewModule(this);
+        NotificationModule = new NotificationModule(this);
+        ActivityPropertyModule = new ActivityPropertyModule(this);
+        ResourceModule = new ResourceModule(this);
+        ScenarioModule = new ScenarioModule(this);
+        ScheduleModule = new ScheduleModule(this);
+        SettingsModule = new SettingsModule(this);
+        StartupModule = new StartupModule(this);
+        ActivityEdit = new ActivityEditService(this);
+        ResourceEdit = new ResourceEditService(this);
+        CenteredProperty = new CenteredActivityProperty(this);
+
+        Session = new FormPlanSession(this);
+        TextService = new TextExtenderTextService(() => TextExtender);
+        var editor = new FormActivityEditor(this);
+        UndoHistory = new UndoHistory();
+        UndoBehavior = new UndoBehavior(Session, () => UndoHistory, new FormUndoView(this));
+        var services = new ServiceCollection()
+            .AddSingleton<IPlanSession>(Session)
+            .AddSingleton<IActivityEditor>(editor)
+            .AddSingleton<IResourceEditor>(editor)
+            .AddSingleton(editor)
+            .AddSingleton(UndoBehavior)
+            .AddSingleton<ICommandBehavior>(new EditGuardBehavior(Session, Session.Dialogs))
+            .AddSingleton<ICommandBehavior>(UndoBehavior)
+            .AddSingleton<ICommandBehavior>(new ModifiedBehavior(Session, RecalcDetailChartData))
+            .AddSingleton<ICommandBehavior>(new UndoStackChangedBehavior(() => UndoHistory, Messenger))
+            .AddSingleton<ICommandHandler<LegacyCommandRequest>>(new LegacyCommandHandler())
+            .AddSingleton<ICommandHandler<PasteActivities>>(sp => new PasteActivitiesHandler(editor, Session, UndoBehavior))
+            .AddSingleton<IAsyncCommandHandler<SavePlan>>(new SavePlanHandler(this))
+            .AddSingleton<IAsyncCommandHandler<SearchPlan>>(new SearchPlanHandler(this))
+            .AddEditHandlers();
+        _services = services.BuildServiceProvider();
+        Dispatcher = new CommandDispatcher(_services);
+
+        GanttSelection = new GanttSelectionViewModel();
+        GanttDisplay = new GanttDisplayViewModel(() => Session, () => new SyncGanttViewport(() => SyncGanttView), () => GanttViewModule, () => GanttViewModule);
+        GanttMode = new GanttModeViewModel(() => new SyncGanttViewport(() => SyncGanttView), () => panningModeBtn.Enabled, () => editModeBtn.Enabled,
+            () => MonitoringMode, () => _isEditable, SetEditMode);
+        EditRibbon = new EditRibbonViewModel(() => Dispatcher, () => UndoHistory);
+        Shell = new ShellViewModel();
+        ActivityGrid = new ActivityGridViewModel();
+        ActivityPropertyViewModel = new ActivityPropertyViewModel();
+        Messenger.RegisterAll(EditRibbon);
+    }
+
+    // The modules, each created once with the form as host.
+    internal LoginModule LoginModule { get; }
+    internal AccessModule AccessModule { get; }
+    internal ChartModule ChartModule { get; }
+    internal InventoryGridModule InventoryGridModule { get; }
+    internal DiagnosticsModule DiagnosticsModule { get; }
+    internal EventActionModule EventActionModule { get; }
+    internal GanttCommandModule GanttCommandModule { get; }
+    internal GanttNavigationModule GanttNavigationModule { get; }
+    internal GanttViewModule GanttViewModule { get; }
+    internal ActivityGridModule ActivityGridModule { get; }
+    internal CustomUiGridModule CustomUiGridModule { get; }
+    internal ResourceFilterModule ResourceFilterModule { get; }
+    internal SubGridModule SubGridModule { get; }
+    internal HybridViewModule HybridViewModule { get; }
+    internal NotificationModule NotificationModule { get; }
+    internal ActivityPropertyModule ActivityPropertyModule { get; }
+    internal ResourceModule ResourceModule { get; }
+    internal ScenarioModule ScenarioModule { get; }
+    internal ScheduleModule ScheduleModule { get; }
+    internal SettingsModule SettingsModule { get; }
+    internal StartupModule StartupModule { get; }
+    internal ActivityEditService ActivityEdit { get; }
+    internal ResourceEditService ResourceEdit { get; }
+    internal CenteredActivityProperty CenteredProperty { get; }
+    CenteredActivityProperty IChartHost.CenteredProperty => CenteredProperty;
+    CenteredActivityProperty IActivityPropertyHost.CenteredProperty => CenteredProperty;
+    CenteredActivityProperty IScenarioHost.CenteredProperty => CenteredProperty;
+    CenteredActivityProperty ISettingsHost.CenteredProperty => CenteredProperty;
+
+    // The request dispatcher with its behaviours (edit guard, undo, modified, undo stack) and handlers.
+    public ICommandDispatcher Dispatcher { get; }
+    public UndoHistory UndoHistory { get; }
+    public UndoBehavior UndoBehavior { get; }
+    public IPlanSession Session { get; }
+    public ITextService TextService { get; }
+    public IMessenger Messenger { get; } = new WeakReferenceMessenger();
+
+    // The view models.
+    public GanttSelectionViewModel GanttSelection { get; }
+    public GanttDisplayViewModel GanttDisplay { get; }
+    public GanttModeViewModel GanttMode { get; }
+    public EditRibbonViewModel EditRibbon { get; }
+    public ShellViewModel Shell { get; }
+    public ActivityGridViewModel ActivityGrid { get; }
+    public ActivityPropertyViewModel ActivityPropertyViewModel { get; }
+
+    // Settings, model and services.
+    public GanttModel Model { get; set; }
+    public ControlTextExtender TextExtender { get; }
+    public SystemConfiguration SystemConfig { get; set; }
+    public UserConfiguration UserConfig { get; set; }
+    public Type GanttModelClassType => typeof(GanttModel);
+    public Type UserConfigurationClassType => typeof(UserConfiguration);
+    public JsonSerializerSettings JsonSerializerSettings { get; } = new() { TypeNameHandling = TypeNameHandling.Auto };
+    public CredentialStore CredentialStore { get; } = new();
+    public LogServerPending LogPending { get; }
+    public PerformanceLogManager PerformanceLog { get; set; }
+    public entity.License ApsLicense { get; set; }
+    public ClipBoard ClipBoard { get; }
+    internal RibbonCommandBinder RibbonBinder { get; }
+    RibbonCommandBinder IAccessHost.RibbonBinder => RibbonBinder;
+    public AESEncrypt AesEncrypt => aesEncrypt;
+    public SmartGanttForm Form => this;
+    public Control Owner => this;
+    public IContainer Components => components;
+    public DockManager DockManager => dockManager1;
+    public SyncGanttView SyncGanttView => syncGanttView;
+    public SyncGanttView SyncGantt => SyncGanttView;
+    public GanttControl MainGantt => mainGantt;
+    public OrderGanttControl OrderGantt { get; set; }
+    public UnassignedGanttControl UnassignedGantt { get; set; }
+    public IPlanLoader PlanLoader => ScenarioModule;
+    public IPlanSaver PlanSaver => ScenarioModule;
+    public ActivityPropertyOptions ActivityPropertyOptions { get; } = new();
+    public IOverlaySplashScreenHandle SplashScreenHandler { get; set; }
+    public System.Windows.Forms.Timer MonitorRefreshTimer { get; }
+    public System.Windows.Forms.Timer DockLayoutSaveTimer { get; set; }
+    public PopupMenu ActivityBatchSelectPopupMenu { get; set; }
+
+    // State the partials and modules share.
+    public bool MonitoringMode { get; set; }
+    public bool SaveDockLayoutFlag { get; set; } = true;
+    public bool AutoFixedOnEdit { get; set; }
+    public bool AutoFixedOnFixStartTime { get; set; }
+    public bool ActivityFixedEndTime { get; set; }
+    public bool IsEditableForSession => _isEditable;
+    public bool FillingFontControl { get; set; }
+    public bool InitResourceFilter { get; set; }
+    public bool LatestVersionFetched { get; set; }
+    public string CachedLatestVersion { get; set; }
+    public bool PreventClose { get; set; }
+    public bool ReplicationSelecting { get; set; }
+    public bool SyncGanttViewInitialized { get; set; }
+    public bool SyncGanttViewLoaded { get; set; }
+    public DateTime? SyncModifyingEditStart { get; set; }
+    public SearchWork SearchWorkObj { get; set; } = new();
+    public PersistableDateRange ScheduleStartEnd { get; set; }
+    public PersistableDateRange ScheduleStartEndExceptReadOnly { get; set; }
+    public Activity LastCustomChartActivity { get; set; }
+    public bool MarkingFromMultiDataGrid2 => false;
+    public DateTime MoveDatePickerValue { get => moveDatePickerItem.EditValue is DateTime date ? date : DateTime.Today; set => moveDatePickerItem.EditValue = value; }
+    public bool IsLogCollectEnabled => UserConfig?.IsErrorTracking() ?? false;
+    public string UpdateServer => SystemConfig?.UpdateServer ?? string.Empty;
+    public int ListHeigth => 20;
+    public int WM_SETREDRAW => 0x000B;
+    public Version FormVersion => GetType().Assembly.GetName().Version;
+    public string BuildDate => File.GetLastWriteTime(GetType().Assembly.Location).ToString("yyyy-MM-dd");
+    public string RibbonSettingXml => Path.Combine(ConfigurationPath, "RibbonSetting.xml");
+
+    // Column sets of the grids, from the system settings.
+    public ActivityDataGridColumn[] ActivityDataGridColumns => SystemConfig?.ActivityDataGrid.Columns;
+    public RecalculationColumn[] EditableColumns => SystemConfig?.EditableColumns;
+    public DataTableColumn[] SmartGanttActivityColumns => SystemConfig?.GanttNode.ActivityColumns;
+    public DataTableColumn[] SmartGanttResourceColumns => SystemConfig?.GanttNode.ResourceColumns;
+    public DataTableColumn[] SmartGanttPrecedenceColumns => SystemConfig?.GanttNode.PrecedenceColumns;
+
+    // Events the host form listens to.
+    public event EventHandler LicenseLoad;
+    public event EventHandler ErrorTrackingCheckedChanged;
+    public event EventHandler ActivityDataGridViewLoad;
+    public event EventHandler<VcNodeClickingEventArgs> NodeLeftClicking;
+    EventHandler IStartupHost.FormAbnormalClose => FormAbnormalClose;
+    EventHandler ILoginHost.LicenseLoad => LicenseLoad;
+    EventHandler IDiagnosticsHost.ErrorTrackingCheckedChanged => ErrorTrackingCheckedChanged;
+    EventHandler IActivityGridHost.ActivityDataGridViewLoad => ActivityDataGridViewLoad;
+    bool IAccessHost.IsWithPermission(object item) => IsWithPermission(item);
+    void IActivityGridHost.SetFieldValue(DataRow row, int index, object value) => SetFieldValue(row, index, value);
+
+    [DllImport("user32.dll")]
+    private static extern IntPtr GetFocus();
+
+    [DllImport("user32.dll")]
+    internal static extern int SendMessage(IntPtr hWnd, int msg, bool wParam, int lParam);
+
+    public PermissionBarButtonItem AccessUserListBtn => accessUserListBtn;
+    public PermissionBarButtonItem ActivityBatchSelectBtn => activityBatchSelectBtn;
+    public ActivityDataGrid ActivityDataGrid => activityDataGrid;
+    public double ActivityDataGridHeightRatio { get => _activityDataGridHeightRatio; set => _activityDataGridHeightRatio = value; }
+    public PermissionBarCheckItem ActivityFilterBtn => activityFilterBtn;
+    public string ActivityFilterValue { get => _activityFilterValue; set => _activityFilterValue = value; }
+    public ActivityProperty ActivityProperty => activityProperty;
+    public BarEditItem BarEditItem1 => barEditItem1;
+    public PermissionBarButtonItem CalcInvBtn => calcInvBtn;
+    public RibbonPage ChartRibbonPage => chartRibbonPage;
+    public PermissionBarEditItem ColorCombo => colorCombo;
+    public CrashReport CrashReport => _crashReport;
+    public PermissionBarStaticItem CurveLabel => curveLabel;
+    public PermissionBarButtonItem CurveRemoveBtn => curveRemoveBtn;
+    public PermissionBarButtonItem CurveSearchBtn => curveSearchBtn;
+    public PermissionBarButtonGroup CurveSearchGroup => curveSearchGroup;
+    public PermissionBarEditItem CurveText => curveText;
+    public PermissionBarCheckItem CustomChartBtn => customChartBtn;
+    public PermissionBarCheckItem CustomUIBtn => customUIBtn;
+    public CustomUIGridPanel CustomUIGridPanel => customUIGridPanel;
+    public PermissionBarButtonItem DataAccessRightBtn => dataAccessRightBtn;
+    public RibbonPageGroup DetailChartRibbonPageGroup => detailChartRibbonPageGroup;
+    public PopupMenu DisplayRibbonPopupMenu => displayRibbonPopupMenu;
+    public RibbonPage DmRibbonPage => dmRibbonPage;
+    public bool DoRecovering { get => _doRecovering; set => _doRecovering = value; }
+    public bool DoSaving { get => _doSaving; set => _doSaving = value; }
+    public DockManager DockManager1 => dockManager1;
+    public PermissionBarCheckItem EditModeBtn => editModeBtn;
+    public PermissionBarStaticItem EditModeStatusLabel => editModeStatusLabel;
+    public BarEditItem FontBarEditItem => fontBarEditItem;
+    public BarEditItem FontSizeBarEditItem => fontSizeBarEditItem;
+    public PanelControl GanttPanel => ganttPanel;
+    public PanelControl GanttPanelControl => ganttPanelControl;
+    public DockPanel GridDockPanel => gridDockPanel;
+    public object GridOldValue => _gridOldValue;
+    public PanelControl GridPanel => gridPanel;
+    public PermissionBarCheckItem GridViewBtn => gridViewBtn;
+    public PermissionBarStaticItem HeaderScenarioNameStaticItem => headerScenarioNameStaticItem;
+    public PermissionBarToggleSwitchItem HighlightToggleSwitchItem => highlightToggleSwitchItem;
+    public PermissionBarCheckItem HistogramBtn => histogramBtn;
+    public PermissionBarCheckItem HumanChartBtn => humanChartBtn;
+    public PermissionBarButtonGroup HumanResourceGroup => humanResourceGroup;
+    public PermissionBarEditItem HumanResourceTextBox => humanResourceTextBox;
+    public PermissionBarToggleSwitchItem HybridBarToggleSwitchItem => hybridBarToggleSwitchItem;
+    public DockPanel HybridDockPanel => hybridDockPanel;
+    public RibbonPage HybridRibbonPage => hybridRibbonPage;
+    public RibbonPageGroup HybridRibbonPageGroup => hybridRibbonPageGroup;
+    public HybridView HybridView => hybridView;
+    public double HybridViewHeightRatio { get => _hybridViewHeightRatio; set => _hybridViewHeightRatio = value; }
+    public PanelControl HybridViewPanel => hybridViewPanel;
+    public BarButtonItem InitFontBarButtonItem => initFontBarButtonItem;
+    public PermissionBarCheckItem InvChartBtn => invChartBtn;
+    public BarToggleSwitchItem InvGridOrientationSwitch { get => invGridOrientationSwitch; set => invGridOrientationSwitch = value; }
+    public BarToggleSwitchItem InvGridShowDetailSwitch { get => invGridShowDetailSwitch; set => invGridShowDetailSwitch = value; }
+    public PermissionBarToggleSwitchItem InvGridToggleSwitch => invGridToggleSwitch;
+    public PermissionBarToggleSwitchItem InvLogScaleToggleSwitchItem => invLogScaleToggleSwitchItem;
+    public ActivityDataGrid InventoryDataGrid => inventoryDataGrid;
+    public bool IsEditable { get => _isEditable; set => _isEditable = value; }
+    public PermissionBarStaticItem LoadLocalConfigStaticLabel => loadLocalConfigStaticLabel;
+    public bool LoadingDetailChartData { get => _loadingDetailChartData; set => _loadingDetailChartData = value; }
+    public PermissionBarButtonItem LoginBtn => loginBtn;
+    public PermissionBarStaticItem LoginIdLabel => loginIdLabel;
+    public PermissionBarButtonItem LogoutBtn => logoutBtn;
+    public Activity MergeCriterionActivity { get => _mergeCriterionActivity; set => _mergeCriterionActivity = value; }
+    public List<Activity> MergeTargetActivities { get => _mergeTargetActivities; set => _mergeTargetActivities = value; }
+    public PermissionBarCheckItem MonitoringModeBtn => monitoringModeBtn;
+    public RepositoryItemDateEdit MoveDatePickerEditor => moveDatePickerEditor;
+    public PermissionBarEditItem MoveWorkCombo => moveWorkCombo;
+    public PermissionBarEditItem MoveWorkTextBox => moveWorkTextBox;
+    public MultiDataGrid MultiDataGrid => multiDataGrid;
+    public PermissionBarCheckItem MultiDataGridBtn => multiDataGridBtn;
+    public SplitContainerControl MultiDataGridSplitContainerControl => multiDataGridSplitContainerControl;
+    public RibbonPage NodeRibbonPage => nodeRibbonPage;
+    public PermissionBarStaticItem OpenLocalConfigStaticItem => openLocalConfigStaticItem;
+    public PermissionBarCheckItem PanningModeBtn => panningModeBtn;
+    public BarEditItem PerformanceProgressItem => performanceProgressItem;
+    public PermissionBarCheckItem PointerModeBtn => pointerModeBtn;
+    public List<Action> PreHybridButtonRestoreActions { get => _preHybridButtonRestoreActions; set => _preHybridButtonRestoreActions = value; }
+    public Dictionary<DockPanel, DockVisibility> PreHybridPanelVisibilities { get => _preHybridPanelVisibilities; set => _preHybridPanelVisibilities = value; }
+    public bool PressCtrlKey { get => _pressCtrlKey; set => _pressCtrlKey = value; }
+    public DockPanel PropertyDockPanel => propertyDockPanel;
+    public PermissionBarCheckItem PropertyViewBtn => propertyViewBtn;
+    BarCheckItem ICenteredPropertyHost.PropertyViewBtn => propertyViewBtn;
+    public RibbonPageGroup RecalcRibbonPageGroup => recalcRibbonPageGroup;
+    public PermissionBarButtonItem RedoBtn => redoBtn;
+    public RepositoryItemGridLookUpEdit RepositoryItemGridLookUpEdit1 => repositoryItemGridLookUpEdit1;
+    public ResourceProperty ResourceProperty => resourceProperty;
+    public DockPanel ResourcePropertyDockPanel => resourcePropertyDockPanel;
+    public PermissionBarCheckItem ResourcePropertyViewBtn => resourcePropertyViewBtn;
+    public PermissionBarCheckItem ResourceUsageGridBtn => resourceUsageGridBtn;
+    public SmartRibbonControl Ribbon => ribbon;
+    public PermissionBarCheckItem RibbonAutoHideBarCheckItem => ribbonAutoHideBarCheckItem;
+    public PermissionBarCheckItem RibbonClassicBarCheckItem => ribbonClassicBarCheckItem;
+    public PermissionBarCheckItem RibbonShowBarCheckItem => ribbonShowBarCheckItem;
+    public PermissionBarCheckItem RibbonSimplifiedBarCheckItem => ribbonSimplifiedBarCheckItem;
+    public RibbonStatusBar RibbonStatusBar => ribbonStatusBar;
+    public PermissionBarCheckItem SCurveChartBtn => sCurveChartBtn;
+    public PermissionBarButtonItem SaveBtn => saveBtn;
+    public PermissionBarButtonItem ScenarioConfirmBtn => scenarioConfirmBtn;
+    public PermissionBarButtonItem ScenarioPublishBtn => scenarioPublishBtn;
+    public PermissionBarButtonItem SelectAlphaVersionButton => selectAlphaVersionButton;
+    public PermissionBarButtonItem SelectScenarioBtn => selectScenarioBtn;
+    public List<string> SelectedCurves { get => _selectedCurves; set => _selectedCurves = value; }
+    public List<string> SelectedItems { get => _selectedItems; set => _selectedItems = value; }
+    public PermissionBarStaticItem StatusMsg => statusMsg;
+    public SubGrid SubGrid => subGrid;
+    public PermissionBarCheckItem SubGridBtn => subGridBtn;
+    public DockPanel SubGridDockPanel => subGridDockPanel;
+    public PermissionBarCheckItem SubResourceChartBtn => subResourceChartBtn;
+    public ToastNotificationsManager ToastNotificationsManager => toastNotificationsManager;
+    public PermissionBarButtonItem UndoBtn => undoBtn;
+    public PermissionBarStaticItem UseAlphaVersionItem => useAlphaVersionItem;
+    public PermissionBarStaticItem UseAlphaVersionNameItem => useAlphaVersionNameItem;
+
+    public void ActivityBatchSelectMenuClickEvent(string selectItem) => GanttCommandModule.ActivityBatchSelectMenuClickEvent(selectItem);
+    public void ApplyDetailGridSelection() => GanttViewModule.ApplyDetailGridSelection();
+    public void ApplyModelConfigSettings() => StartupModule.ApplyModelConfigSettings();
+    public void ApplySyncGanttTaskColors() => GanttViewModule.ApplySyncGanttTaskColors();
+    public void ApplySyncGanttUserTimeScale() => GanttViewModule.ApplySyncGanttUserTimeScale();
+    public void BatchSelectActivityDataGridRow(long activityId) => ActivityGridModule.BatchSelectActivityDataGridRow(activityId);
+    public bool CommitActivityPropertyBeforeSave() => ActivityPropertyModule.CommitActivityPropertyBeforeSave();
+    public void CommitActivityPropertyOnSelectionChange(Activity target) => ActivityPropertyModule.CommitActivityPropertyOnSelectionChange(target);
+    public void DiscardActivityPropertyPendingEdit() => ActivityPropertyModule.DiscardActivityPropertyPendingEdit();
+    public string GetDownloadConfigApi(string updateServerUrl, string version) => SettingsModule.GetDownloadConfigApi(updateServerUrl, version);
+    public DateTime GetFocusDate() => GanttViewModule.GetFocusDate();
+    public string GetFormVersionString() => SettingsModule.GetFormVersionString();
+    public SystemConfiguration GetLatestSystemConfig(string updateServerUrl) => SettingsModule.GetLatestSystemConfig(updateServerUrl);
+    public Activity? GetSelectedSyncActivity() => GanttViewModule.GetSelectedSyncActivity();
+    public Activity GetSyncGanttFirstSelectedActivity() => GanttViewModule.GetSyncGanttFirstSelectedActivity();
+    public List<Activity> GetSyncGanttSelectedActivities() => GanttViewModule.GetSyncGanttSelectedActivities();
+    public Activity? GetSyncGanttSelectedActivity() => GanttViewModule.GetSyncGanttSelectedActivity();
+    public SystemConfiguration GetSystemConfig() => SettingsModule.GetSystemConfig();
+    public List<string> GetTagList() => StartupModule.GetTagList();
+    public void InitActivityProperty() => ActivityPropertyModule.InitActivityProperty();
+    public void InitResourceProperty() => ResourceModule.InitResourceProperty();
+    public void InitializeGantt(bool isReset = true) => GanttViewModule.InitializeGantt(isReset);
+    public bool IsBatchJobRunning(string batchJobName) => ScheduleModule.IsBatchJobRunning(batchJobName);
+    public bool IsInventoryProjectionRestricted() => GanttViewModule.IsInventoryProjectionRestricted();
+    public bool IsPrecedenceShowOnMouseOver() => GanttViewModule.IsPrecedenceShowOnMouseOver();
+    public void LoadDockLayout() => SettingsModule.LoadDockLayout();
+    public void LoadResourceTable() => ResourceModule.LoadResourceTable();
+    public bool NodeUnassigned(Activity activity, bool created, ActivityTimeSlot? target = default) => ActivityEditService.NodeUnassigned(activity, created, target);
+    public void Paste() => GanttCommandModule.Paste();
+    public void RecalcDetailChartData() => ChartModule.RecalcDetailChartData();
+    public void RefreshNode(Activity activity, bool checkViolation = true) => ActivityEditService.RefreshNode(activity, checkViolation);
+    public void RefreshSelectionViews(Activity? selectAct) => GanttViewModule.RefreshSelectionViews(selectAct);
+    public void RefreshSyncGanttAuxChart() => GanttViewModule.RefreshSyncGanttAuxChart();
+    public void RefreshSyncGanttSelectionFilter() => GanttViewModule.RefreshSyncGanttSelectionFilter();
+    public void RefreshSyncGanttTask(Activity activity) => GanttViewModule.RefreshSyncGanttTask(activity);
+    public void RefreshSyncGanttTasks() => GanttViewModule.RefreshSyncGanttTasks();
+    public void RefreshSyncGanttView() => GanttViewModule.RefreshSyncGanttView();
+    public void RefreshSyncGanttViolations(IEnumerable<Activity> activities) => GanttViewModule.RefreshSyncGanttViolations(activities);
+    public void RemoveActivityPrecedences(Activity activity) => ActivityEditService.RemoveActivityPrecedences(activity);
+    public GanttBarWindow? ResolveSyncGanttPreviewPlacement(GanttPreviewPlacementRequest request) => GanttViewModule.ResolveSyncGanttPreviewPlacement(request);
+    public void SaveDockLayout() => SettingsModule.SaveDockLayout();
+    public void ScheduleDockLayoutSave() => SettingsModule.ScheduleDockLayoutSave();
+    public bool SendLogToServer(bool fetchVersion = true) => DiagnosticsModule.SendLogToServer(fetchVersion);
+    public void SetFontRibbonMenuVisible(bool visible) => SettingsModule.SetFontRibbonMenuVisible(visible);
+    public void SetMoveDatePickerDate() => GanttNavigationModule.SetMoveDatePickerDate();
+    public void SetNewFont() => SettingsModule.SetNewFont();
+    public void SetNodesOverlaid(bool nodesOverlaid) => GanttViewModule.SetNodesOverlaid(nodesOverlaid);
+    public void SetPerformanceConfig() => StartupModule.SetPerformanceConfig();
+    public void SetPerformanceProgressBarVisible(bool performanceReporting) => StartupModule.SetPerformanceProgressBarVisible(performanceReporting);
+    public void SetResourceFilter() => ResourceFilterModule.SetResourceFilter();
+    public void SetRibbonMenuVisible(object ribbonConfig) => SettingsModule.SetRibbonMenuVisible(ribbonConfig);
+    public void SetScheduleTime() => ScheduleModule.SetScheduleTime();
+    public void SetSubGridData(Activity act) => SubGridModule.SetSubGridData(act);
+    public void SetVisibleAlphaVersionComponents() => StartupModule.SetVisibleAlphaVersionComponents();
+    public void SetVisibleDmComponents(bool visible) => StartupModule.SetVisibleDmComponents(visible);
+    public void SetVisibleLocalConfigComponents() => StartupModule.SetVisibleLocalConfigComponents();
+    public bool ShowActivityModifyingEditDialog(Activity activity, DateTime proposedStart, DateTime? accessibleStart, bool pressCtrlKey, out DateTime? editedStart) => GanttViewModule.ShowActivityModifyingEditDialog(activity, proposedStart, accessibleStart, pressCtrlKey, out editedStart);
+    public bool ShowEditDialogForClone(Activity activity, Activity clone, bool pressCtrlKey, bool isNodeUpdate, bool isActivityUpdate, bool showOnlyStartTime, out DateTime? modifyingEditedStart) => ActivityEditService.ShowEditDialogForClone(activity, clone, pressCtrlKey, isNodeUpdate, isActivityUpdate, showOnlyStartTime, out modifyingEditedStart);
+    public void SyncClipBoardMovableHighlight() => GanttCommandModule.SyncClipBoardMovableHighlight();
+    public void SyncGanttView_TaskModified(object? sender, GanttTaskModifiedEventArgs e) => GanttViewModule.SyncGanttView_TaskModified(sender, e);
+    public void SyncGanttView_TaskModifying(object? sender, GanttTaskModifyingEventArgs e) => GanttViewModule.SyncGanttView_TaskModifying(sender, e);
+    public void SyncGanttView_TaskSelectionChanged(object? sender, string activityId) => GanttViewModule.SyncGanttView_TaskSelectionChanged(sender, activityId);
+    public void SyncGanttView_UnassignedTaskSelectionChanged(object? sender, string activityId) => GanttViewModule.SyncGanttView_UnassignedTaskSelectionChanged(sender, activityId);
+    public List<string> ToSyncGanttHumanCodes(IEnumerable<KeyValuePair<string, string>> groupKeys) => ChartModule.ToSyncGanttHumanCodes(groupKeys);
+    public bool UpdateActivityByValues(Activity target, Activity source, bool pressCtrlKey = true, string editedReason = "", bool resizeRightX = false) => ActivityEditService.UpdateActivityByValues(target, source, pressCtrlKey, editedReason, resizeRightX);
+    public void UpdateDetailView(Activity? activity) => ChartModule.UpdateDetailView(activity);
+    public void UpdateDivisionColors(List<Resource> resources) => GanttViewModule.UpdateDivisionColors(resources);
+    public void UpdateDockLayoutBegin() => SettingsModule.UpdateDockLayoutBegin();
+    public void UpdateDockLayoutEnd() => SettingsModule.UpdateDockLayoutEnd();
+    public void UpdateGantt() => GanttViewModule.UpdateGantt();
+    public void UpdateLocale(string locale) => SettingsModule.UpdateLocale(locale);
+    public void UpdateLockFixedStartActivity() => StartupModule.UpdateLockFixedStartActivity();
+    public bool UpdateReadOnlyActivityByValues(Activity target, Activity source) => ActivityEditService.UpdateReadOnlyActivityByValues(target, source);
+    public void UpdateRespectFixedStartOnPush() => StartupModule.UpdateRespectFixedStartOnPush();
+    public void UpdateShiftEarlierOptions() => StartupModule.UpdateShiftEarlierOptions();
+    public void UpdateSyncGanttAuxVisibility() => GanttViewModule.UpdateSyncGanttAuxVisibility();
+    public Task<bool> UpdateSystemConfiguration() => SettingsModule.UpdateSystemConfiguration();
+    public void VisibleRibbonPage() => AccessModule.VisibleRibbonPage();
+
+    // Members that only the host can give: ribbon event binding, settings files, the multi grid and
+    // the forms the services open.
+    string IStartupHost.ConfigurationPath => ConfigurationPath;
+    bool ISettingsHost.DesignMode => DesignMode;
+    void ICenteredPropertyHost.SetActivityPropertyControl(Activity activity) => SetActivityPropertyControl(activity);
+
+    internal void BindRibbonEntry(Component item, RibbonEvent kind, string entry)
+    {
+        // The entry is a handler of this form by name, taking (sender, event args).
+        MethodInfo method = GetType().GetMethod(entry, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+        RibbonBinder.BindEvent(item, kind, entry, (sender, e) => method.Invoke(this, new[] { sender, e }));
+    }
+
+    internal void WithoutRibbonEvent(Component item, RibbonEvent kind, Action change) => RibbonBinder.WithoutEvent(item, kind, change);
+    void IAccessHost.BindRibbonEntry(Component item, RibbonEvent kind, string entry) => BindRibbonEntry(item, kind, entry);
+    void IInventoryGridHost.BindRibbonEntry(Component item, RibbonEvent kind, string entry) => BindRibbonEntry(item, kind, entry);
+    void IHybridViewHost.WithoutRibbonEvent(Component item, RibbonEvent kind, Action change) => WithoutRibbonEvent(item, kind, change);
+
+    public void RegisterRibbonAsTopZIndexControl()
+    {
+        if (!dockManager1.TopZIndexControls.Contains(ribbon.Name)) dockManager1.TopZIndexControls.Add(ribbon.Name);
+    }
+
+    public bool ResolveTriStateConfig(string userValue, bool systemValue) => UserConfiguration.ResolveTriState(userValue, systemValue);
+
+    public SystemConfiguration ReadConfigFromLocalFile(string fileName = "SystemConfiguration.json")
+        => JsonConfigurationReader.Import<SystemConfiguration>(Path.Combine(ConfigurationPath, fileName));
+
+    public string GetClientIpAddress()
+        => Dns.GetHostEntry(Dns.GetHostName()).AddressList.FirstOrDefault(a => a.AddressFamily == AddressFamily.InterNetwork)?.ToString() ?? "127.0.0.1";
+
+    public void InitializeForm()
+    {
+        SettingsModule.InitializeRibbonMenu();
+        SettingsModule.InitFont();
+    }
+
+    public void InitializeCombo(PermissionBarEditItem editItem, CodeNameInfo[] columnInfos)
+    {
+        if (editItem.Edit is RepositoryItemLookUpEdit lookUp)
+        {
+            lookUp.DataSource = columnInfos;
+            lookUp.DisplayMember = nameof(CodeNameInfo.Name);
+            lookUp.ValueMember = nameof(CodeNameInfo.Code);
+        }
+        editItem.EditValue = columnInfos.FirstOrDefault()?.Code;
+    }
+
+    public void MarkingSyncGanttNode(string activityId) => SyncGanttView.MarkingNode(activityId);
+
+    public ActivityBarColorMapper NewActivityBarColorMapper()
+        => new(SmartGanttActivityColumns, SystemConfig.DivisionColor);
+
+    public ChangeActivityItemCodeForm NewChangeActivityItemCodeForm(List<Item> items, string currentItemCode = null)
+        => new(TextExtender, items, SystemConfig.ActivityChangeItemCodeForm, currentItemCode);
+
+    public void RefreshSyncGanttAuxData() => GanttViewModule.RefreshSyncGanttAuxChart();
+
+    public void WireSyncGanttContextMenu()
+    {
+        SyncGanttView.InitializeContextMenu(SystemConfig, TextExtender);
+    }
+
+    public void ShowSearchResult() => ((ISearchResultView)ScenarioModule).Show();
+
+    public void StartSearch(bool isSelectPlan) => _ = ScenarioModule.SearchCoreAsync(isSelectPlan);
+
+    public Task<bool> SearchGanttAsync(bool isSelectPlan) => ScenarioModule.SearchGanttAsync(isSelectPlan);
+
+    // The rows of the four detail grids come from the multi-grid module, which the sources do not
+    // hold (README): the host clears the grids, and a search leaves them empty.
+    public void ClearMultiDataGridCache()
+    {
+        multiDataGrid.SetDataGrid1DataSource(new List<IDataGridRowDto>());
+        multiDataGrid.SetDataGrid2DataSource(new List<IDataGridRowDto>());
+        multiDataGrid.SetDataGrid3DataSource(new List<IDataGridRowDto>());
+        multiDataGrid.SetDataGrid4DataSource(new List<IDataGridRowDto>());
+    }
+
+    public void SearchMultiDataGrid(bool withClear = false)
+    {
+        if (withClear) ClearMultiDataGridCache();
+    }
+
+    public void SearchMultiDataGridForActivity(Activity activity, bool showAll = false) => SearchMultiDataGrid(showAll);
+
+    public void ApplyMultiDataGridVisibilities() => multiDataGridSplitContainerControl.Visible = multiDataGridBtn.Checked;
+
+    // Ribbon items whose job only a module holds: the host handler runs the module's body.
+    public void ActivityCopyBtn_ItemClick(object sender, ItemClickEventArgs e) => GanttCommandModule.ActivityCopyBtn_ItemClickBody(sender, e);
+    public void ActivityCutBtn_ItemClick(object sender, ItemClickEventArgs e) => GanttCommandModule.ActivityCutBtn_ItemClickBody(sender, e);
+    public void ActivityPasteBtn_ItemClick(object sender, ItemClickEventArgs e) => GanttCommandModule.ActivityPasteBtn_ItemClickBody(sender, e);
+    public void newActivityBarButtonItem_ItemClick(object sender, ItemClickEventArgs e) => GanttCommandModule.newActivityBarButtonItem_ItemClickBody(sender, e);
+    public void InvLogScaleToggleSwitchItem_CheckedChanged(object sender, ItemClickEventArgs e) => GanttNavigationModule.InvLogScaleToggleSwitchItem_CheckedChangedBody(sender, e);
+    public void LoadLocalConfigButton_ItemClick(object sender, ItemClickEventArgs e) => StartupModule.LoadLocalConfigButton_ItemClickBody(sender, e);
+    public void SelectAlphaVersionButton_ItemClick(object sender, ItemClickEventArgs e) => StartupModule.SelectAlphaVersionButton_ItemClickBody(sender, e);
+    public void ResourcePropertyViewBtn_CheckedChanged(object sender, ItemClickEventArgs e) => ResourceModule.ResourcePropertyViewBtn_CheckedChangedBody(sender, e);
+    public void ResourceUsageGridBtn_CheckedChanged(object sender, ItemClickEventArgs e) => ChartModule.ResourceUsageGridBtn_CheckedChangedBody(sender, e);
+    public void SCurveChartBtn_CheckedChanged(object sender, ItemClickEventArgs e) => ChartModule.SCurveChartBtn_CheckedChangedBody(sender, e);
+    public void initFontBarButtonItem_ItemClick(object sender, ItemClickEventArgs e) => SettingsModule.initFontBarButtonItem_ItemClickBody(sender, e);
+    public void logSendBtn_ItemClick(object sender, ItemClickEventArgs e) => DiagnosticsModule.logSendBtn_ItemClickBody(sender, e);
+    public void subGridBtn_CheckedChanged(object sender, ItemClickEventArgs e) => SubGridModule.subGridBtn_CheckedChangedBody(sender, e);
+}
