@@ -31,10 +31,6 @@ namespace SyncPlanLite
 
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(SmartGanttForm));
             mainGantt.AllowDrop = true;
-            // The stored chart configuration is read from this form's resources under the key
-            // "mainGantt.ConfigurationStorage". The key must match the resource entry exactly. The
-            // cast assumes the stored object is a VcConfigurationStorage.
-            mainGantt.ConfigurationStorage = ((NETRONIC.XGantt.VcConfigurationStorage)(resources.GetObject("mainGantt.ConfigurationStorage")));
             mainGantt.ContextPoint = new System.Drawing.Point(0, 0);
             // With Dock set to Fill, the Location and Size values below are replaced by the panel
             // layout once the chart is added. They only matter before the first layout pass.

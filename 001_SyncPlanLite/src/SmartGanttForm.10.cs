@@ -183,7 +183,7 @@ namespace SyncPlanLite {
         /// </summary>
         protected virtual void Gantt_VcTimeScaleSectionRescaling(object? sender, VcTimeScaleSectionRescalingEventArgs e) {
             DateTime startDate, finishDate;
-            mainGantt.GetCurrentViewDates(out startDate, out finishDate);
+            (startDate, finishDate) = mainGantt.GetCurrentViewDates();
             int unitWidth = mainGantt.LimitMinuteTimeScaleUnitWidth(e.NewBasicUnitWidth);
 
             // Below 75 the section is forced to 75 and the rescale is rejected. All three charts

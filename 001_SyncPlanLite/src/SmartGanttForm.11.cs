@@ -133,7 +133,7 @@ public partial class SmartGanttForm : XtraUserControl
 		// recalculation happened.
 		MarkingNode(mainNode, false);
 		RefreshGrid(actData);
-		RefreshNodes(reloadLayer: true);
+		RefreshNodes(updatedOnly: false);
 		mainGantt.SetFocusNodeId(actData.Id);
 	}
 
@@ -289,7 +289,7 @@ public partial class SmartGanttForm : XtraUserControl
 				Model.RefreshSequences(mainAct.ResourceCode, false);
 				Model.AdjustTimes(mainAct, false, true);
 
-				RefreshNodes(Acts: alts, reloadLayer: true);
+				RefreshNodes(alts);
 			}
 		}
 
@@ -396,7 +396,7 @@ public partial class SmartGanttForm : XtraUserControl
 				}
 			}
 
-			RefreshNodes(Acts: selectedActivities, reloadLayer: true);
+			RefreshNodes(selectedActivities);
 			mainGantt.Update();
 		}
 	}

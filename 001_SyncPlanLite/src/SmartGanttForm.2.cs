@@ -32,6 +32,8 @@ using SyncPlanLite.view.control.ribbon;
 using SyncPlanLite.view.eventArgs;
 using SyncPlanLite.view.form;
 
+using License = SyncPlanLite.entity.License;
+
 namespace SyncPlanLite;
 
 public partial class SmartGanttForm : XtraUserControl
@@ -520,7 +522,7 @@ public partial class SmartGanttForm : XtraUserControl
         {
             if (SystemConfig.ScenarioForm.ShowScenarioFormAfterLogin)
             {
-                Search();
+                Search(false);
             }
             return;
         }
@@ -546,7 +548,7 @@ public partial class SmartGanttForm : XtraUserControl
 
         if (result == DialogResult.OK && SystemConfig.ScenarioForm.ShowScenarioFormAfterLogin)
         {
-            Search();
+            Search(false);
         }
     }
 
@@ -854,13 +856,13 @@ public partial class SmartGanttForm : XtraUserControl
         var releaseDate = activity.GetReleaseDate();
         if (releaseDate != null)
         {
-            OrderGantt?.SetDateline("releaseDateLine", releaseDate.Value);
+            OrderGantt?.SetDateline("releaseDateLine", releaseDate.Value, true);
         }
 
         var dueDate = activity.GetDueDate();
         if (dueDate != null)
         {
-            OrderGantt?.SetDateline("duDateLine", dueDate.Value, true, true);
+            OrderGantt?.SetDateline("duDateLine", dueDate.Value, true);
         }
     }
 

@@ -752,7 +752,7 @@ namespace SyncPlanLite
         protected virtual void RecalcBtn_ItemClick(object sender, ItemClickEventArgs e)
         {
             Recalculate();
-            RefreshNodes(force: true, recalcInv: true);
+            RefreshNodes(updatedOnly: false);
             RefreshGrid(true);
         }
 

@@ -284,7 +284,7 @@ namespace SyncPlanLite
             mainGantt.MarkingNode(node);
 
             if (!node.NodeRowInView())
-                mainGantt.ScrollToNode(node);
+                mainGantt.ScrollToNode(node, VcVerticalAlignment.vcVerticalAlignNotSpecified);
         }
 
         protected virtual void MainGantt_ArrowKeyClick(object sender, GanttArrowDirection direction)
@@ -354,7 +354,7 @@ namespace SyncPlanLite
             mainGantt.ClearSelectNodeIds();
             mainGantt.MarkingNode(tNode);
             if (!tNode.NodeRowInView())
-                mainGantt.ScrollToNode(tNode);
+                mainGantt.ScrollToNode(tNode, VcVerticalAlignment.vcVerticalAlignNotSpecified);
         }
 
         protected virtual void NotifyCustomUISelectedNode(VcNode node)

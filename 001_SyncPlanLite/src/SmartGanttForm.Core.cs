@@ -40,6 +40,7 @@ using SyncPlanLite.modules.schedule;
 using SyncPlanLite.modules.settings;
 using SyncPlanLite.modules.shell;
 using SyncPlanLite.ports;
+using SyncPlanLite.dto.datagrid;
 using SyncPlanLite.presentation;
 using SyncPlanLite.util;
 using SyncPlanLite.util.crash;
@@ -48,6 +49,7 @@ using SyncPlanLite.view.control.gantt;
 using SyncPlanLite.view.control.gantt.sync;
 using SyncPlanLite.view.control.gantt.sync.mapper;
 using SyncPlanLite.view.control.ribbon;
+using SyncPlanLite.view.eventArgs;
 using SyncPlanLite.view.form;
 using SyncPlanLite.viewmodel;
 using PerformanceLogManager = SyncPlanLite.util.performance.LogManager;
@@ -72,6 +74,7 @@ public partial class SmartGanttForm : IAccessHost, IChartHost, IInventoryGridHos
     private const int APPCOMMAND_BROWSER_FORWARD = 2;
     private const int MaxToolTipTextLength = 1000;
     private const int ChangeActivityColorWarningCount = 10000;
+    private const int ClipBoardSize = 1000;
 
     private readonly CommandManager commandManager = new();
     private readonly AESEncrypt aesEncrypt = new();
@@ -105,7 +108,7 @@ public partial class SmartGanttForm : IAccessHost, IChartHost, IInventoryGridHos
         Model = (GanttModel)Activator.CreateInstance(GanttModelClassType);
         _crashReport = new CrashReport();
         LogPending = new LogServerPending(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "logs"));
-        ClipBoard = new ClipBoard(SystemConfiguration.DefaultClipBoardSize);
+        ClipBoard = new ClipBoard(ClipBoardSize);
         RibbonBinder = new RibbonCommandBinder(this);
         MonitorRefreshTimer = new System.Windows.Forms.Timer(components);
         MonitorRefreshTimer.Tick += MonitorRefreshTimer_Tick;
@@ -228,7 +231,7 @@ public partial class SmartGanttForm : IAccessHost, IChartHost, IInventoryGridHos
     public LogServerPending LogPending { get; }
     public PerformanceLogManager PerformanceLog { get; set; }
     public entity.License ApsLicense { get; set; }
-    public ClipBoard ClipBoard { get; }
+    public ClipBoard ClipBoard { get; set; }
     internal RibbonCommandBinder RibbonBinder { get; }
     RibbonCommandBinder IAccessHost.RibbonBinder => RibbonBinder;
     public AESEncrypt AesEncrypt => aesEncrypt;
@@ -272,7 +275,7 @@ public partial class SmartGanttForm : IAccessHost, IChartHost, IInventoryGridHos
     public bool MarkingFromMultiDataGrid2 => false;
     public DateTime MoveDatePickerValue { get => moveDatePickerItem.EditValue is DateTime date ? date : DateTime.Today; set => moveDatePickerItem.EditValue = value; }
     public bool IsLogCollectEnabled => UserConfig?.IsErrorTracking() ?? false;
-    public string UpdateServer => SystemConfig?.UpdateServer ?? string.Empty;
+    public string UpdateServer => JsonConfigurationReader.Import<LauncherConfiguration>(ConfigurationPath, true).UpdateServer;
     public int ListHeigth => 20;
     public int WM_SETREDRAW => 0x000B;
     public Version FormVersion => GetType().Assembly.GetName().Version;
@@ -281,10 +284,10 @@ public partial class SmartGanttForm : IAccessHost, IChartHost, IInventoryGridHos
 
     // Column sets of the grids, from the system settings.
     public ActivityDataGridColumn[] ActivityDataGridColumns => SystemConfig?.ActivityDataGrid.Columns;
-    public RecalculationColumn[] EditableColumns => SystemConfig?.EditableColumns;
-    public DataTableColumn[] SmartGanttActivityColumns => SystemConfig?.GanttNode.ActivityColumns;
-    public DataTableColumn[] SmartGanttResourceColumns => SystemConfig?.GanttNode.ResourceColumns;
-    public DataTableColumn[] SmartGanttPrecedenceColumns => SystemConfig?.GanttNode.PrecedenceColumns;
+    public RecalculationColumn[] EditableColumns => SystemConfig?.ActivityDataGrid.EditableColumns;
+    public DataTableColumn[] SmartGanttActivityColumns => SystemConfig?.GanttDataTable.ActivityColumns;
+    public DataTableColumn[] SmartGanttResourceColumns => SystemConfig?.GanttDataTable.ResourceColumns;
+    public DataTableColumn[] SmartGanttPrecedenceColumns => SystemConfig?.GanttDataTable.PrecedenceColumns;
 
     // Events the host form listens to.
     public event EventHandler LicenseLoad;
@@ -445,10 +448,10 @@ public partial class SmartGanttForm : IAccessHost, IChartHost, IInventoryGridHos
     public bool IsPrecedenceShowOnMouseOver() => GanttViewModule.IsPrecedenceShowOnMouseOver();
     public void LoadDockLayout() => SettingsModule.LoadDockLayout();
     public void LoadResourceTable() => ResourceModule.LoadResourceTable();
-    public bool NodeUnassigned(Activity activity, bool created, ActivityTimeSlot? target = default) => ActivityEditService.NodeUnassigned(activity, created, target);
+    public bool NodeUnassigned(Activity activity, bool created, ActivityTimeSlot? target = default) => ActivityEdit.NodeUnassigned(activity, created, target);
     public void Paste() => GanttCommandModule.Paste();
     public void RecalcDetailChartData() => ChartModule.RecalcDetailChartData();
-    public void RefreshNode(Activity activity, bool checkViolation = true) => ActivityEditService.RefreshNode(activity, checkViolation);
+    public void RefreshNode(Activity activity, bool checkViolation = true) => ActivityEdit.RefreshNode(activity, checkViolation);
     public void RefreshSelectionViews(Activity? selectAct) => GanttViewModule.RefreshSelectionViews(selectAct);
     public void RefreshSyncGanttAuxChart() => GanttViewModule.RefreshSyncGanttAuxChart();
     public void RefreshSyncGanttSelectionFilter() => GanttViewModule.RefreshSyncGanttSelectionFilter();
@@ -456,7 +459,7 @@ public partial class SmartGanttForm : IAccessHost, IChartHost, IInventoryGridHos
     public void RefreshSyncGanttTasks() => GanttViewModule.RefreshSyncGanttTasks();
     public void RefreshSyncGanttView() => GanttViewModule.RefreshSyncGanttView();
     public void RefreshSyncGanttViolations(IEnumerable<Activity> activities) => GanttViewModule.RefreshSyncGanttViolations(activities);
-    public void RemoveActivityPrecedences(Activity activity) => ActivityEditService.RemoveActivityPrecedences(activity);
+    public void RemoveActivityPrecedences(Activity activity) => ActivityEdit.RemoveActivityPrecedences(activity);
     public GanttBarWindow? ResolveSyncGanttPreviewPlacement(GanttPreviewPlacementRequest request) => GanttViewModule.ResolveSyncGanttPreviewPlacement(request);
     public void SaveDockLayout() => SettingsModule.SaveDockLayout();
     public void ScheduleDockLayoutSave() => SettingsModule.ScheduleDockLayoutSave();
@@ -475,14 +478,14 @@ public partial class SmartGanttForm : IAccessHost, IChartHost, IInventoryGridHos
     public void SetVisibleDmComponents(bool visible) => StartupModule.SetVisibleDmComponents(visible);
     public void SetVisibleLocalConfigComponents() => StartupModule.SetVisibleLocalConfigComponents();
     public bool ShowActivityModifyingEditDialog(Activity activity, DateTime proposedStart, DateTime? accessibleStart, bool pressCtrlKey, out DateTime? editedStart) => GanttViewModule.ShowActivityModifyingEditDialog(activity, proposedStart, accessibleStart, pressCtrlKey, out editedStart);
-    public bool ShowEditDialogForClone(Activity activity, Activity clone, bool pressCtrlKey, bool isNodeUpdate, bool isActivityUpdate, bool showOnlyStartTime, out DateTime? modifyingEditedStart) => ActivityEditService.ShowEditDialogForClone(activity, clone, pressCtrlKey, isNodeUpdate, isActivityUpdate, showOnlyStartTime, out modifyingEditedStart);
+    public bool ShowEditDialogForClone(Activity activity, Activity clone, bool pressCtrlKey, bool isNodeUpdate, bool isActivityUpdate, bool showOnlyStartTime, out DateTime? modifyingEditedStart) => ActivityEdit.ShowEditDialogForClone(activity, clone, pressCtrlKey, isNodeUpdate, isActivityUpdate, showOnlyStartTime, out modifyingEditedStart);
     public void SyncClipBoardMovableHighlight() => GanttCommandModule.SyncClipBoardMovableHighlight();
     public void SyncGanttView_TaskModified(object? sender, GanttTaskModifiedEventArgs e) => GanttViewModule.SyncGanttView_TaskModified(sender, e);
     public void SyncGanttView_TaskModifying(object? sender, GanttTaskModifyingEventArgs e) => GanttViewModule.SyncGanttView_TaskModifying(sender, e);
     public void SyncGanttView_TaskSelectionChanged(object? sender, string activityId) => GanttViewModule.SyncGanttView_TaskSelectionChanged(sender, activityId);
     public void SyncGanttView_UnassignedTaskSelectionChanged(object? sender, string activityId) => GanttViewModule.SyncGanttView_UnassignedTaskSelectionChanged(sender, activityId);
     public List<string> ToSyncGanttHumanCodes(IEnumerable<KeyValuePair<string, string>> groupKeys) => ChartModule.ToSyncGanttHumanCodes(groupKeys);
-    public bool UpdateActivityByValues(Activity target, Activity source, bool pressCtrlKey = true, string editedReason = "", bool resizeRightX = false) => ActivityEditService.UpdateActivityByValues(target, source, pressCtrlKey, editedReason, resizeRightX);
+    public bool UpdateActivityByValues(Activity target, Activity source, bool pressCtrlKey = true, string editedReason = "", bool resizeRightX = false) => ActivityEdit.UpdateActivityByValues(target, source, pressCtrlKey, editedReason, resizeRightX);
     public void UpdateDetailView(Activity? activity) => ChartModule.UpdateDetailView(activity);
     public void UpdateDivisionColors(List<Resource> resources) => GanttViewModule.UpdateDivisionColors(resources);
     public void UpdateDockLayoutBegin() => SettingsModule.UpdateDockLayoutBegin();
@@ -490,7 +493,7 @@ public partial class SmartGanttForm : IAccessHost, IChartHost, IInventoryGridHos
     public void UpdateGantt() => GanttViewModule.UpdateGantt();
     public void UpdateLocale(string locale) => SettingsModule.UpdateLocale(locale);
     public void UpdateLockFixedStartActivity() => StartupModule.UpdateLockFixedStartActivity();
-    public bool UpdateReadOnlyActivityByValues(Activity target, Activity source) => ActivityEditService.UpdateReadOnlyActivityByValues(target, source);
+    public bool UpdateReadOnlyActivityByValues(Activity target, Activity source) => ActivityEdit.UpdateReadOnlyActivityByValues(target, source);
     public void UpdateRespectFixedStartOnPush() => StartupModule.UpdateRespectFixedStartOnPush();
     public void UpdateShiftEarlierOptions() => StartupModule.UpdateShiftEarlierOptions();
     public void UpdateSyncGanttAuxVisibility() => GanttViewModule.UpdateSyncGanttAuxVisibility();
@@ -548,7 +551,7 @@ public partial class SmartGanttForm : IAccessHost, IChartHost, IInventoryGridHos
     public void MarkingSyncGanttNode(string activityId) => SyncGanttView.MarkingNode(activityId);
 
     public ActivityBarColorMapper NewActivityBarColorMapper()
-        => new(SmartGanttActivityColumns, SystemConfig.DivisionColor);
+        => new(SmartGanttActivityColumns, UserConfig.Gantt.Colors);
 
     public ChangeActivityItemCodeForm NewChangeActivityItemCodeForm(List<Item> items, string currentItemCode = null)
         => new(TextExtender, items, SystemConfig.ActivityChangeItemCodeForm, currentItemCode);
@@ -599,4 +602,99 @@ public partial class SmartGanttForm : IAccessHost, IChartHost, IInventoryGridHos
     public void initFontBarButtonItem_ItemClick(object sender, ItemClickEventArgs e) => SettingsModule.initFontBarButtonItem_ItemClickBody(sender, e);
     public void logSendBtn_ItemClick(object sender, ItemClickEventArgs e) => DiagnosticsModule.logSendBtn_ItemClickBody(sender, e);
     public void subGridBtn_CheckedChanged(object sender, ItemClickEventArgs e) => SubGridModule.subGridBtn_CheckedChangedBody(sender, e);
+
+    // Chart nodes and their activities: a node's ID is its activity's id.
+    public Activity GetActivity(VcNode node) => node == null ? null : Model.GetActivityById(node.ID);
+
+    public VcNode GetNode(Activity activity) => activity?.GetNode(this);
+
+    public void Save() => _ = ScenarioModule.SaveAsync();
+
+    /// <summary>Runs a request's handler inside a legacy command, which records its own undo.</summary>
+    public bool HandleRequest<TRequest>(TRequest request) where TRequest : IRequest
+        => _services.GetRequiredService<ICommandHandler<TRequest>>().Handle(request) is CommandResult.Executed or CommandResult.Changed;
+
+    public bool AddResourceBreak(Resource resource, DateTime date) => ResourceEdit.AddResourceBreak(resource, date);
+
+    public bool ChangeActivityItemCode(Activity activity) => ActivityEdit.ChangeActivityItemCode(activity);
+
+    public bool SetApprovalStatus(List<Activity> activities) => ActivityEdit.SetApprovalStatus(activities);
+
+    public void UpdateAutoFixedOnEdit() => StartupModule.UpdateAutoFixedOnEdit();
+    public void UpdateAutoFixedOnFixStartTime() => StartupModule.UpdateAutoFixedOnFixStartTime();
+    public void UpdateActivityFixedEndTime() => StartupModule.UpdateActivityFixedEndTime();
+    public void SetDM() => StartupModule.SetDM();
+
+    protected virtual void MainGantt_BreakCalendarAddMenuClick(object sender, BreakCalendarEditMenuEventArgs e)
+    {
+        if (e.GroupName == null) return;
+        ExecuteCommand(new ResourceBreakAddCommand(this, Model.GetResource(e.GroupName), e.StartTime));
+    }
+
+    protected virtual void MainGantt_ActivityChangeItemCodeMenuClick(object sender, ItemClickEventArgs e)
+    {
+        var activity = GetActivity(mainGantt.GetFirstSelectNode());
+        if (activity == null) return;
+        ExecuteCommand(new ActivityChangeItemCodeCommand(this, activity));
+    }
+
+    protected virtual void MainGantt_ActivityApprovalStatusMenuClick(object sender, ItemClickEventArgs e)
+    {
+        var activities = mainGantt.GetSelectNodeIds().Select(Model.GetActivityById).Where(a => a != null).ToList();
+        if (activities.Count == 0) return;
+        ExecuteCommand(new ActivityApprovalStatusCommand(this, activities));
+    }
+
+    // The order and unassigned charts, created when the settings show them.
+    protected virtual void NewOrderGantt()
+    {
+        OrderGantt = new OrderGanttControl { Dock = DockStyle.Fill, Name = "orderGantt" };
+        OrderGantt.VcNodeLeftClicking += OrderGantt_VcNodeLeftClicking;
+        OrderGantt.VcToolTipTextSupplying += OrderGantt_VcToolTipTextSupplying;
+        OrderGantt.ArrowKeyClick += OrderGantt_ArrowKeyClick;
+        OrderGantt.EscapeKeyClick += Gantt_EscapeKeyClick;
+        orderGanttPanel.Controls.Add(OrderGantt);
+    }
+
+    protected virtual void NewUnassignedGantt(bool visible)
+    {
+        UnassignedGantt = new UnassignedGanttControl { Dock = DockStyle.Fill, Name = "unassignedGantt", Visible = visible || SystemConfig.UnassignedGanttVisible };
+        UnassignedGantt.Load += UnassignedGantt_Load;
+        UnassignedGantt.VcNodeCreating += UnassignedGantt_VcNodeCreating;
+        UnassignedGantt.VcNodeDeleting += UnassignedGantt_VcNodeDeleting;
+        UnassignedGantt.VcNodeLeftClicking += UnassignedGantt_VcNodeLeftClicking;
+        UnassignedGantt.VcNodeRightClicking += UnassignedGantt_VcNodeRightClicking;
+        UnassignedGantt.VcNodeModified += UnassignedGantt_VcNodeModified;
+        UnassignedGantt.ArrowKeyClick += UnassignedGantt_ArrowKeyClick;
+        UnassignedGantt.EscapeKeyClick += Gantt_EscapeKeyClick;
+        UnassignedGantt.ActivityEditMenuClick += UnassignedGantt_ActivityEditMenuClick;
+        UnassignedGantt.ActivityDeleteMenuClick += Gantt_ActivityDeleteMenuClick;
+        UnassignedGantt.MouseMove += UnassignedGantt_MouseMove;
+    }
+
+    /// <summary>The order chart's panel follows its chart's height at the current zoom.</summary>
+    protected virtual void SetOrderGanttHeight()
+    {
+        if (OrderGantt != null) orderGanttPanel.Height = Math.Max(orderGanttPanel.MinimumSize.Height, OrderGantt.GetHeight(VcComponentType.vcTimelineView));
+    }
+
+    public virtual void SetUnassignedGanttHeight()
+    {
+        if (UnassignedGantt != null) unassignedPanel.Height = Math.Max(unassignedPanel.MinimumSize.Height, UnassignedGantt.GetHeight(VcComponentType.vcTimelineView));
+    }
+
+    /// <summary>Checks, in the order chart, the resource row of the marked node's activity.</summary>
+    protected virtual void CheckedBorResource(VcNode node)
+    {
+        var activity = GetActivity(node);
+        OrderGantt?.ClearSelectNodeIds(false);
+        if (activity != null) OrderGantt?.MarkingNode(OrderGantt.GetNodeByID(activity.Id));
+    }
+
+    protected virtual void ShowProgress(LoadingProgress progress)
+        => SetStatusMsg(LoadingProgressUtil.GetStageMessage(progress.Stage, progress.LoadType, TextService));
+
+    /// <summary>Colours the chart's bars by the chosen colour code for the resources given.</summary>
+    public virtual void UpdateGanttColorMap(BaseNodeGantt gantt, List<Resource> resources)
+        => SetActivityColorMap(gantt, colorCombo.EditValue?.ToString());
 }

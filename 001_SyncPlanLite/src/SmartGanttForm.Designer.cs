@@ -768,7 +768,7 @@ namespace SyncPlanLite
             this.moveBtn.Caption = "MoveBtn";
             this.moveBtn.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(this.MoveBtn_ItemClick);
             this.colorCombo.Edit = this.colorComboLookUpEdit;
-            this.colorComboLookUpEdit.EditValueChanging += new ChangingEventHandler(this.ColorComboLookUpEdit_EditValueChanged);
+            this.colorComboLookUpEdit.EditValueChanging += new DevExpress.XtraEditors.Controls.ChangingEventHandler(this.ColorComboLookUpEdit_EditValueChanged);
             this.moveWorkCombo.Edit = this.moveWorkComboLookUpEdit;
             this.moveWorkTextBox.Edit = this.moveWorkTextEdit;
             this.moveWorkTextEdit.KeyDown += new KeyEventHandler(this.MoveWorkTextBox_KeyDown);

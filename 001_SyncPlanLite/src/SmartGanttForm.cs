@@ -641,7 +641,7 @@ public partial class SmartGanttForm : XtraUserControl
         if (activity != null)
         {
             SetModifyMode(true);
-            Model.AdjustTimes(activity, calcResources: false, calcPrecedences: true);
+            Model.AdjustTimes(activity);
             RefreshNodes();
             ShowOrderGanttNode(firstSelectNode);
         }
@@ -665,8 +665,8 @@ public partial class SmartGanttForm : XtraUserControl
 
     protected void PrepareForSearch()
     {
-        mainGantt.ClearSelectNodeIds(gotMessage: false);
-        UnassignedGantt?.ClearSelectNodeIds(gotMessage: false);
+        mainGantt.ClearSelectNodeIds(false);
+        UnassignedGantt?.ClearSelectNodeIds(false);
         SetEnabledControl(Model.LoginUser?.RolePermission.SmartGantt ?? Permission.NONE, ControlUseType.None);
     }
 

@@ -213,7 +213,7 @@ namespace SyncPlanLite
             ShowAutoSaveTooltip();
 
             _doRecovering = true;
-            ClearAllData(withModel: false);
+            ClearAllData(false);
 
             // auto save file read
             GanttModel recoverModel = null;

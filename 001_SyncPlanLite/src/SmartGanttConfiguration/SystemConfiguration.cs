@@ -36,6 +36,7 @@ public class SystemConfiguration
     public ResourcePropertyConfiguration ResourceProperty { get; set; } = new();
     public EditFormConfiguration EditForm { get; set; } = new();
     public BreakAddFormConfiguration BreakAddForm { get; set; } = new();
+    public ActivityChangeItemCodeFormConfiguration ActivityChangeItemCodeForm { get; set; } = new();
     public ScenarioFormConfiguration ScenarioForm { get; set; } = new();
     public SettingFormConfiguration SettingForm { get; set; } = new();
     public AccessRightFormConfiguration AccessRightForm { get; set; } = new();

@@ -24,7 +24,7 @@ public class ActivityMoveCommand : UndoableCommand
         var ret = GanttForm.UpdateActivity(_activity, _pressCtrl, "Move");
         if (_refresh)
         {
-            GanttForm.RefreshNodes(refreshShift: true, refreshActivityTable: true);
+            GanttForm.RefreshNodes();
         }
         return ret;
     }

@@ -24,7 +24,7 @@ public class ReadOnlyActivityMoveCommand : UndoableCommand
         var ret = GanttForm.UpdateReadOnlyActivity(_activity, _pressCtrl);
         if (_refresh)
         {
-            GanttForm.RefreshNodes(refreshShift: true, refreshActivityTable: true);
+            GanttForm.RefreshNodes();
         }
         return ret;
     }

@@ -9,4 +9,5 @@ public class ActivityDataGridConfiguration
 {
     public int HeightRatio { get; set; } = 30;
     public ActivityDataGridColumn[] Columns { get; set; } = [];
+    public RecalculationColumn[] EditableColumns { get; set; } = [];
 }

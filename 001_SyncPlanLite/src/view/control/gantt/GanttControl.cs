@@ -887,6 +887,16 @@ namespace SyncPlanLite.view.control.gantt
             vcGantt.Update();
         }
         
+        /// <summary>The user's colours of the break and holiday calendars; an empty setting keeps the current one.</summary>
+        public System.Drawing.Color BreakCalendarColor { get; private set; } = GanttColors.LightRed;
+        public System.Drawing.Color HolidayCalendarColor { get; private set; } = GanttColors.LightRed;
+
+        public virtual void SetCalendarColor(string breakCalendarColor, string holidayCalendarColor)
+        {
+            BreakCalendarColor = ColorUtil.GetColor(breakCalendarColor, BreakCalendarColor);
+            HolidayCalendarColor = ColorUtil.GetColor(holidayCalendarColor, HolidayCalendarColor);
+        }
+
         public virtual void ResetCalendar()
         {
             var calendarCollection = vcGantt.CalendarCollection;
