@@ -697,4 +697,33 @@ public partial class SmartGanttForm : IAccessHost, IChartHost, IInventoryGridHos
     /// <summary>Colours the chart's bars by the chosen colour code for the resources given.</summary>
     public virtual void UpdateGanttColorMap(BaseNodeGantt gantt, List<Resource> resources)
         => SetActivityColorMap(gantt, colorCombo.EditValue?.ToString());
+
+    // The start: settings, the charts, the ribbon, dock layout and fonts, the connection, then the log-in
+    // and, after it, the scenario chooser and the load.
+    protected override async void OnLoad(EventArgs e)
+    {
+        base.OnLoad(e);
+        if (DesignMode) return;
+        if (await StartAsync()) Login();
+    }
+
+    /// <summary>Reads the settings and connects; false when the system settings are not valid.</summary>
+    public virtual async Task<bool> StartAsync()
+    {
+        UserConfig = (UserConfiguration)GetUserConfiguration();
+        TextExtender.SetLocale(UserConfig.Locale);
+        SystemConfig = SettingsModule.GetSystemConfig();
+        ConfigureMainGantt();
+        GanttViewModule.InitSyncGanttView();
+        SettingsModule.InitDockLayout();
+        SettingsModule.InitFontControl();
+        StartupModule.SetPerformanceConfig();
+        StartupModule.SetDM();
+        StartupModule.ApplyModelConfigSettings();
+        UpdateAutoFixedOnEdit();
+        UpdateAutoFixedOnFixStartTime();
+        UpdateActivityFixedEndTime();
+        return await SettingsModule.UpdateSystemConfiguration();
+    }
+
 }

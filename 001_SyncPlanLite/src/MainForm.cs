@@ -1,0 +1,25 @@
+using System;
+using System.Windows.Forms;
+using DevExpress.XtraEditors;
+
+namespace SyncPlanLite
+{
+    /// <summary>
+    /// The host window: it holds the planning form, takes its title and closes when the form reports
+    /// an abnormal end.
+    /// </summary>
+    public class MainForm : XtraForm
+    {
+        public MainForm()
+        {
+            SmartGantt = new SmartGanttForm { Dock = DockStyle.Fill };
+            Controls.Add(SmartGantt);
+            ClientSize = new System.Drawing.Size(1600, 1000);
+            Text = SmartGantt.GetTitle();
+            SmartGantt.LicenseLoad += (sender, e) => Text = SmartGantt.GetLicenseTitle();
+            SmartGantt.FormAbnormalClose += (sender, e) => Close();
+        }
+
+        public SmartGanttForm SmartGantt { get; }
+    }
+}
