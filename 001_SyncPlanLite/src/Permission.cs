@@ -9,5 +9,11 @@ namespace SyncPlanLite
         Read,
         Write,
         Execute,
+
+        // The same rights under the names other copies of the callers use (modules/*, SmartGanttForm.cs).
+        NONE = None,
+        Disable = None,
+        READ_WRITE = Write,
+        GRANT = Execute,
     }
 }

@@ -187,12 +187,12 @@ internal sealed class ResourceEditService
                 if (resource != null)
                 {
                     var addResult = _host.Model.AddResourceBreak(resource, startTime, endTime, "Rest");
-                    if (addResult.Status == ResourceBreakAddStatus.Duplicate)
+                    if (addResult.Status == ResourceBreakAddStatus.Duplicated)
                     {
                         XtraMessageBox.Show("이미 동일한 휴식 시간이 등록되어 있습니다.", "중복 알림", MessageBoxButtons.OK, MessageBoxIcon.Information);
                         return false;
                     }
-                    if (addResult.Status == ResourceBreakAddStatus.Covered)
+                    if (addResult.Status == ResourceBreakAddStatus.Contained)
                     {
                         XtraMessageBox.Show("입력한 시간은 이미 등록된 휴식 시간에 포함됩니다.", "알림", MessageBoxButtons.OK, MessageBoxIcon.Information);
                         return false;

@@ -9,6 +9,8 @@ public class SearchCommand : Command
 {
     private readonly bool _isSelectPlan;
 
+    public bool IsSelectPlan => _isSelectPlan;
+
     public SearchCommand(SmartGanttForm form, bool isSelectPlan = false) : base(form)
     {
         _isSelectPlan = isSelectPlan;

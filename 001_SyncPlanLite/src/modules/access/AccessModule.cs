@@ -44,9 +44,9 @@ internal sealed class AccessModule
     /// </summary>
     public void UpdateRibbon(Permission permission, ControlUseType controlUseType)
     {
-        // The no-permission notice is shown only for READ_WRITE use, so other use types stay
+        // The no-permission notice is shown only for Login use, so other use types stay
         // silent even without permission.
-        if (permission == Permission.NONE && controlUseType == ControlUseType.READ_WRITE) _host.PopupInformationNotification(nameof(SyncPlanLite.Properties.Strings.NoSmartGanttPermission));
+        if (permission == Permission.NONE && controlUseType == ControlUseType.Login) _host.PopupInformationNotification(nameof(SyncPlanLite.Properties.Strings.NoSmartGanttPermission));
 
         SetRibbonMinimizeButton();
         SetRibbonLayoutButton();
@@ -55,7 +55,7 @@ internal sealed class AccessModule
         _host.UpdateLoginText();
         InitScenarioButtons(controlUseType);
 
-        if (controlUseType == ControlUseType.WRITE_ONLY) _host.SetMoveDatePickerDate();
+        if (controlUseType == ControlUseType.Search) _host.SetMoveDatePickerDate();
 
         // In monitoring mode edit mode is left untouched; otherwise GRANT always allows editing
         // and any other permission allows it only for an admin, with no login user counting as not
@@ -400,7 +400,7 @@ internal sealed class AccessModule
             foreach (ViewArg view in item.Views)
             {
                 // Hidden views get no button; new buttons start disabled and need READ_WRITE with
-                // WRITE_ONLY use.
+                // Search use.
                 if (!view.Visible) continue;
 
                 PermissionBarCheckItem hybridViewBarCheckItem = new PermissionBarCheckItem
@@ -408,7 +408,7 @@ internal sealed class AccessModule
                     Name = view.Code,
                     Caption = view.Name,
                     MinimumPermission = Permission.READ_WRITE,
-                    MinimumUseType = ControlUseType.WRITE_ONLY,
+                    MinimumUseType = ControlUseType.Search,
                     Enabled = false
                 };
                 hybridViewBarCheckItem.ImageOptions.SvgImage = resources.GetObject("gridViewBtn.ImageOptions.SvgImage") as DevExpress.Utils.Svg.SvgImage;

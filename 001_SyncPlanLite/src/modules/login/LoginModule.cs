@@ -156,7 +156,7 @@ namespace SyncPlanLite.modules.login
             _log.Warn($"자동 로그인 실패 : {errorCode}");
             // Errors classed as retryable keep the credential silently; every other code clears it
             // and tells the user.
-            if (AutoLoginPolicy.Classify(errorCode) == AutoLoginFailure.KeepCredentialRetry)
+            if (AutoLoginPolicy.Classify(errorCode) == AutoLoginFailure.ConnectionFailed)
             {
                 return;
             }

@@ -68,7 +68,7 @@ internal sealed partial class ScenarioModule : ISearchResultView, IPlanLoader, I
     {
         _host.SyncGanttView.ClearSelectNodeIds(true);
         // Without a logged-in user, controls are set for view-only permission.
-        _host.SetEnabledControl(_host.Model.LoginUser?.RolePermission.SmartGantt ?? Permission.View);
+        _host.SetEnabledControl(_host.Model.LoginUser?.RolePermission.SmartGantt ?? Permission.None);
     }
     
     // 스케줄 로드 (PlanLoader 위임)
@@ -123,15 +123,15 @@ internal sealed partial class ScenarioModule : ISearchResultView, IPlanLoader, I
                     // before anything is saved.
                     if (!_host.CommitActivityPropertyBeforeSave())
                     {
-                        _host.UpdateRibbon(_host.Model.LoginUser?.RolePermission.SmartGantt ?? Permission.View,
-                            ControlUseType.Schedule);
+                        _host.UpdateRibbon(_host.Model.LoginUser?.RolePermission.SmartGantt ?? Permission.None,
+                            ControlUseType.Search);
                         return false;
                     }
                     _host.ExecuteCommand(new SaveCommand(_host.Form));
                     break;
                 case DialogResult.Cancel:
-                    _host.UpdateRibbon(_host.Model.LoginUser?.RolePermission.SmartGantt ?? Permission.View,
-                        ControlUseType.Schedule);
+                    _host.UpdateRibbon(_host.Model.LoginUser?.RolePermission.SmartGantt ?? Permission.None,
+                        ControlUseType.Search);
                     return false;
             }
         }
@@ -142,8 +142,8 @@ internal sealed partial class ScenarioModule : ISearchResultView, IPlanLoader, I
         {
             if (!SelectPlanInfo())
             {
-                _host.UpdateRibbon(_host.Model.LoginUser?.RolePermission.SmartGantt ?? Permission.View,
-                    ControlUseType.Schedule);
+                _host.UpdateRibbon(_host.Model.LoginUser?.RolePermission.SmartGantt ?? Permission.None,
+                    ControlUseType.Search);
                 return false;
             }
         }
@@ -199,7 +199,7 @@ internal sealed partial class ScenarioModule : ISearchResultView, IPlanLoader, I
             _host.PopupWarningNotification("FailLoadData", loadSpecifics);
         }
 
-        _host.UpdateRibbon(_host.Model.GetScenarioAccess(), ControlUseType.Schedule);
+        _host.UpdateRibbon(_host.Model.GetScenarioAccess(), ControlUseType.Search);
         _host.UpdateGantt();
         return true;
     }
@@ -240,7 +240,7 @@ internal sealed partial class ScenarioModule : ISearchResultView, IPlanLoader, I
         if (_host.PerformanceLog != null)
         {
             // Elapsed seconds are rounded to two decimals, e.g. 12.3456 s is logged as 12.35.
-            _host.PerformanceLog.Log(LogLevel.Performance, 
+            _host.PerformanceLog.Log(LogLevel.Info, 
                 $"LoadData 로드 총 소요시간 : {Math.Round(stopwatch.Elapsed.TotalSeconds, 2):0.00}초");
             _host.PerformanceLog.Log(_host.Model.GetSyncPlanContext());
         }
@@ -357,8 +357,8 @@ internal sealed partial class ScenarioModule : ISearchResultView, IPlanLoader, I
             // The ribbon is reset to the new/open state only when no scenario remains loaded.
             if (!_host.Model.Loaded())
             {
-                _host.UpdateRibbon(_host.Model.LoginUser?.RolePermission.SmartGantt ?? Permission.View,
-                    ControlUseType.NewOpen);
+                _host.UpdateRibbon(_host.Model.LoginUser?.RolePermission.SmartGantt ?? Permission.None,
+                    ControlUseType.Login);
             }
         }
         catch (Exception ex)
@@ -448,7 +448,7 @@ internal sealed partial class ScenarioModule : ISearchResultView, IPlanLoader, I
         SplashScreenManager.CloseOverlayForm(saveSplashScreenHandler);
         _host.SetStatusMsg(string.Empty);
 
-        _host.UpdateRibbon(_host.Model.GetScenarioAccess(), ControlUseType.Schedule);
+        _host.UpdateRibbon(_host.Model.GetScenarioAccess(), ControlUseType.Search);
 
         _host.DoSaving = false;
         _host.SetModifyMode(_host.Model.Dirty);
@@ -682,7 +682,7 @@ internal sealed partial class ScenarioModule : ISearchResultView, IPlanLoader, I
             _host.ApplyModelConfigSettings();
             _host.InitializeGantt(true);
             _host.UpdateGantt();
-            _host.UpdateRibbon(_host.Model.GetScenarioAccess(), ControlUseType.Schedule);
+            _host.UpdateRibbon(_host.Model.GetScenarioAccess(), ControlUseType.Search);
             _host.InitHybridView();
 
             _host.EditRibbon.SetSaveAvailable(true);

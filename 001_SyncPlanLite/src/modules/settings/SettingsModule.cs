@@ -96,7 +96,7 @@ internal sealed class SettingsModule
             _log.Info("Clear : SetActiveScenario");
             _host.Model.SetActiveScenario(new Scenario());
             _host.SetModifyMode(false);
-            _host.UpdateRibbon(_host.Model.LoginUser?.RolePermission.SmartGantt ?? Permission.READ, _host.Model.LoggedIn() ? ControlUseType.FULL : ControlUseType.READ);
+            _host.UpdateRibbon(_host.Model.LoginUser?.RolePermission.SmartGantt ?? Permission.None, _host.Model.LoggedIn() ? ControlUseType.Login : ControlUseType.None);
             // HybridView 연결
             if (_host.ConnectHybridView())
             {

@@ -13,7 +13,7 @@ namespace SyncPlanLite.view.control.ribbon
     [DevExpress.Utils.Design.SmartTagAction(typeof(DevExpress.XtraBars.BarButtonItemActionsProvider), nameof(DevExpress.XtraBars.BarButtonItemActionsProvider.AddDropDownMenu), "Add Dropdown Menu", DevExpress.Utils.Design.SmartTagActionType.OpensDialog)]
     [DevExpress.Utils.Design.SmartTagAction(typeof(DevExpress.XtraBars.BarButtonItemActionsProvider), nameof(DevExpress.XtraBars.BarButtonItemActionsProvider.AddDropDownPopupControlContainer), "Add Dropdown PopupControlContainer", DevExpress.Utils.Design.SmartTagActionType.OpensDialog)]
     [DevExpress.Utils.Design.SmartTagAction(typeof(DevExpress.XtraBars.BarButtonItemActionsProvider), nameof(DevExpress.XtraBars.BarButtonItemActionsProvider.AddGalleryDropDown), "Add Dropdown Gallery", DevExpress.Utils.Design.SmartTagActionType.OpensDialog)]
-    public class PermissionBarButtonItem : BarButtonItem
+    public class PermissionBarButtonItem : BarButtonItem, IPermissionBarItem
     {
         // 버튼 / 컨테인에 권한 프로퍼티
         #region 버튼 / 컨테인에 권한 프로퍼티
@@ -39,6 +39,12 @@ namespace SyncPlanLite.view.control.ribbon
 
         [DefaultValue(ControlUseType.Login), Description("버튼이 가지는 최소 권한 정보를 설정합니다. (현재 사용자가 해당 권한보다 낮은 권한을 가지고 있다면 사용 불가능)")]
         public ControlUseType MinimumUseType { get; set; } = ControlUseType.Login;
+
+        /// <summary>
+        /// The rule SetEnable applies, as a value (for the ribbon binder and the save button).
+        /// </summary>
+        public bool IsEnabledFor(Permission permission, ControlUseType useType)
+            => SyncPlanLite.presentation.RibbonPermission.IsEnabled(Visibility == BarItemVisibility.Never, MinimumPermission, MinimumUseType, permission, useType);
 
         /// <summary>
         /// Call this again after changing Visible or the minimums; Enabled is not recomputed on its

@@ -4,7 +4,7 @@ using System.ComponentModel;
 namespace SyncPlanLite.view.control.ribbon
 {
     // 권한 설정 추가
-    public class PermissionBarEditItem : BarEditItem
+    public class PermissionBarEditItem : BarEditItem, IPermissionBarItem
     {
         // 버튼 / 컨테인에 권한 프로퍼티
         #region 버튼 / 컨테인에 권한 프로퍼티
@@ -28,6 +28,12 @@ namespace SyncPlanLite.view.control.ribbon
 
         [DefaultValue(ControlUseType.Login), Description("버튼이 가지는 최소 권한 정보를 설정합니다. (현재 사용자가 해당 권한보다 낮은 권한을 가지고 있다면 사용 불가능)")]
         public ControlUseType MinimumUseType { get; set; } = ControlUseType.Login;
+
+        /// <summary>
+        /// The rule SetEnable applies, as a value (for the ribbon binder and the save button).
+        /// </summary>
+        public bool IsEnabledFor(Permission permission, ControlUseType useType)
+            => SyncPlanLite.presentation.RibbonPermission.IsEnabled(Visibility == BarItemVisibility.Never, MinimumPermission, MinimumUseType, permission, useType);
 
         /// <summary>
         /// Disabling the edit item leaves its EditValue unchanged; only interaction is blocked.
