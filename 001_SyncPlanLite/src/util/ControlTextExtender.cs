@@ -227,6 +227,14 @@ public partial class ControlTextExtender
       }
    }
 
+   /// <summary>
+   /// The short form the form and the modules call for a notice: OK button, information icon.
+   /// </summary>
+   public DialogResult ShowMessageBox(string textId, string captionId = "Information")
+   {
+      return ShowMessageBox(textId, captionId, MessageBoxButtons.OK, MessageBoxIcon.Information);
+   }
+
    public virtual DialogResult ShowMessageBox(string textId, string captionId,
       MessageBoxButtons button, MessageBoxIcon icon, bool doNotShowCheckbox = false, object[] args = null)
    {

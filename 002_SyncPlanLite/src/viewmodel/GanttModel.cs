@@ -290,7 +290,7 @@ public partial class GanttModel
         }
     }
 
-    public virtual void RecalcDuration(Activity activity, bool resourceChange, bool keepStartTime = false)
+    public virtual void RecalcDuration(Activity activity, bool resourceChange = false, bool keepStartTime = false)
     {
         if (activity == null)
         {

@@ -46,7 +46,7 @@ internal sealed class AccessModule
     {
         // The no-permission notice is shown only for Login use, so other use types stay
         // silent even without permission.
-        if (permission == Permission.NONE && controlUseType == ControlUseType.Login) _host.PopupInformationNotification(nameof(SyncPlanLite.Properties.Strings.NoSmartGanttPermission));
+        if (permission == Permission.NONE && controlUseType == ControlUseType.Login) _host.PopupInformationNotification("NoSmartGanttPermission");
 
         SetRibbonMinimizeButton();
         SetRibbonLayoutButton();
@@ -123,7 +123,7 @@ internal sealed class AccessModule
     {
         // Captions are refreshed even when logged out, so an unloaded model shows the prompt text
         // and an empty header.
-        _host.SelectScenarioBtn.Caption = _host.Model.Loaded() ? _host.Model.ActiveScenario.GetLabel() : _host.TextExtender.GetString(nameof(Strings.SelectScenario));
+        _host.SelectScenarioBtn.Caption = _host.Model.Loaded() ? _host.Model.ActiveScenario.GetLabel() : _host.TextExtender.GetString("SelectScenario");
         _host.HeaderScenarioNameStaticItem.Caption = _host.Model.Loaded() ? _host.Model.ActiveScenario.GetLabel() : string.Empty;
 
         // Confirm and publish buttons are only touched when logged in and connected; otherwise
@@ -190,8 +190,8 @@ internal sealed class AccessModule
     {
         _host.IsEditable = editable;
         if (editable) _host.GanttMode.ShowEditing();
-        else if (_host.MonitoringMode) _host.EditModeStatusLabel.Caption = _host.TextExtender.GetString(nameof(Strings.MonitoringModeNotEditing));
-        else _host.EditModeStatusLabel.Caption = _host.TextExtender.GetString(nameof(Strings.NotEditableMsg));
+        else if (_host.MonitoringMode) _host.EditModeStatusLabel.Caption = _host.TextExtender.GetString("MonitoringModeNotEditing");
+        else _host.EditModeStatusLabel.Caption = _host.TextExtender.GetString("NotEditableMsg");
         _host.EditModeStatusLabel.Visible = !editable;
 
         _host.SyncGanttView.SetEditable(editable);
@@ -269,7 +269,7 @@ internal sealed class AccessModule
                 msg += $" : {monitoringModeConfig.ScenarioName} ({monitoringModeConfig.ScenarioVersion})";
                 break;
             case MonitorScenarioCriteria.SEGMENT:
-                msg += "\n* " + _host.TextExtender.GetString(nameof(Strings.Segment)) + " : " + monitoringModeConfig.Segment;
+                msg += "\n* " + _host.TextExtender.GetString("Segment") + " : " + monitoringModeConfig.Segment;
                 break;
         }
 
@@ -370,7 +370,7 @@ internal sealed class AccessModule
 
     public void Ribbon_CommandLayoutChanged(object sender, CommandLayoutChangedEventArgs e)
     {
-        _host.UserConfig.Ribbon.CommandLayout = _host.Ribbon.CommandLayout;
+        _host.UserConfig.Ribbon.CommandLayout = (RibbonConfiguration.RibbonLayout)_host.Ribbon.CommandLayout;
         SetRibbonLayoutButton();
     }
 
@@ -442,7 +442,7 @@ internal sealed class AccessModule
         catch (Exception ex)
         {
             _log.Error($"AccessUserList Exception : {ex}");
-            _host.PopupErrorNotification(nameof(Strings.FailAccessList));
+            _host.PopupErrorNotification("FailAccessList");
         }
     }
 
@@ -462,7 +462,7 @@ internal sealed class AccessModule
             DateTime moveDate = _host.Model.GetAccessibleDate(activity, violator);
             string msg = $"위반되지 않는 시간으로 이동{Environment.NewLine}{moveDate:HH:mm yyyy-MM-dd}";
 
-            using MessageForm messageForm = new MessageForm(_host.TextExtender.GetString(nameof(Strings.InaccessMoveMsg)), MessageForm.Question, "이동", "취소", msg);
+            using MessageForm messageForm = new MessageForm(_host.TextExtender.GetString("InaccessMoveMsg"), MessageForm.Question, "이동", "취소", msg);
             dialogResult = messageForm.ShowDialog();
             if (dialogResult == DialogResult.Yes) resultDate = moveDate;
         }

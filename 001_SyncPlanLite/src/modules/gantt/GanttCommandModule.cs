@@ -298,9 +298,9 @@ internal sealed class GanttCommandModule
             return;
         }
 
-        // Marks from an earlier cut or copy are cleared before new ones are set, so only one
+        // Cut marks from an earlier cut are cleared (ClipBoard.CutClear) before new ones are set, so only one
         // clipboard set is marked at a time.
-        _host.ClipBoard.ClearMarks(_host.Form);
+        _host.ClipBoard.CutClear(_host.Form);
         
         List<long> ids = new();
         foreach (var activity in targets)
@@ -325,7 +325,7 @@ internal sealed class GanttCommandModule
             return;
         }
 
-        _host.ClipBoard.ClearMarks(_host.Form);
+        _host.ClipBoard.CutClear(_host.Form);
         
         List<long> ids = [];
         foreach (var activity in activities)
