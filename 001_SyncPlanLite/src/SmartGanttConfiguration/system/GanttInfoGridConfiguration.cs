@@ -6,4 +6,6 @@ namespace SmartGanttConfiguration.system;
 public class GanttInfoGridConfiguration
 {
     public Dictionary<string, GridSettings> GridSettings { get; set; } = new();
+    public List<FilterConditionInfo> FilterSettings { get; set; } = new();
+    public List<HighlightConditionInfo> HighlightSettings { get; set; } = new();
 }

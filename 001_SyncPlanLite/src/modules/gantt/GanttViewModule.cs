@@ -67,12 +67,12 @@ internal sealed partial class GanttViewModule : IGanttColoring, IGanttTaskSelect
         {
             // A saved level is used only if the view accepts it. Otherwise the named time scale is
             // used.
-            if (!string.IsNullOrEmpty(level) && _host.SyncGanttView.ApplyTimeScale(level, pixels))
+            if (!string.IsNullOrEmpty(level) && _host.SyncGanttView.ApplyTimeScale(level, (int)pixels))
             {
                 return;
             }
 
-            _host.SyncGanttView.SetActiveTimeScale(timeScaleName);
+            _host.SyncGanttView.SetActiveTimeScale(timeScaleName, 0, 0);
         });
     }
 
@@ -725,7 +725,7 @@ internal sealed partial class GanttViewModule : IGanttColoring, IGanttTaskSelect
         if (!string.IsNullOrWhiteSpace(notAssignableMessage))
         {
             _host.TextExtender.ShowErrorMessageBox(
-                string.Empty, notAssignableMessage, constName: "NotAssignable");
+                string.Empty, notAssignableMessage, captionId: "NotAssignable");
             e.Cancel = true;
             return;
         }
@@ -847,7 +847,7 @@ internal sealed partial class GanttViewModule : IGanttColoring, IGanttTaskSelect
             _host.SelectActivityDataGridRow(activityId);
         }
 
-        _host.CustomUIGridPanel.ApplyActivitySelection(activity);
+        _host.CustomUIGridPanel.ApplySelectedActivity(activity);
 
         // Skipped when the selection came from the multi data grid itself, which would otherwise
         // trigger a new search.

@@ -89,7 +89,7 @@ namespace SyncPlanLite.modules.grid {
                 if (_host.ShouldInitializeCustomUiGridPanelOnToggle()) {
                     _host.CustomUIGridPanel.Initialize(_host.Form);
                 }
-                _host.CustomUIGridPanel.ApplyActivitySelection(_host.GetSelectedSyncActivity());
+                _host.CustomUIGridPanel.ApplySelectedActivity(_host.GetSelectedSyncActivity());
 
                 _host.HistogramBtn.Checked = !hyb.Checked;
                 _host.HumanChartBtn.Checked = !hyb.Checked;
