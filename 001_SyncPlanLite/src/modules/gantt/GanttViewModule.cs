@@ -949,6 +949,23 @@ internal sealed partial class GanttViewModule : IGanttColoring, IGanttTaskSelect
         }
     }
 
+    /// <summary>
+    /// Hands the model's detail chart data (human resources and their capacities, inventory trends
+    /// limited as for the current selection, sub-resource usage) to the SyncGantt view and shows the
+    /// aux chart in the given mode.
+    /// </summary>
+    public void LoadSyncGanttAuxData(SyncGantt.Controls.AuxChartMode mode)
+    {
+        _host.SyncGanttView.LoadAuxData(
+            _host.Model.HumanResources,
+            _host.Model.HumanResourceCapacities,
+            _host.Model.InventoryTrends,
+            _host.Model.SubResourceUsageData,
+            _host.Model.GetResource,
+            mode,
+            ResolveInventoryProjectionItemsOfCurrentSelection());
+    }
+
     public void RefreshSyncGanttSelectionFilter()
     {
         if (_host.SyncGanttView == null)

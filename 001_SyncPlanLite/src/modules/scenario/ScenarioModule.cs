@@ -68,7 +68,7 @@ internal sealed partial class ScenarioModule : ISearchResultView, IPlanLoader, I
     {
         _host.SyncGanttView.ClearSelectNodeIds(true);
         // Without a logged-in user, controls are set for view-only permission.
-        _host.SetEnabledControl(_host.Model.LoginUser?.RolePermission.SmartGantt ?? Permission.None);
+        _host.SetEnabledControl(_host.Model.LoginUser?.RolePermission.SmartGantt ?? Permission.None, ControlUseType.None);
     }
     
     // 스케줄 로드 (PlanLoader 위임)
@@ -366,6 +366,24 @@ internal sealed partial class ScenarioModule : ISearchResultView, IPlanLoader, I
             _log.Error($"Error in OnSearchFailure: {ex}");
         }
     }
+
+    /// <summary>
+    /// 상세 차트 데이터 계산 (the form's LoadDetailChartData, with the host's loading flag)
+    /// </summary>
+    public async Task LoadDetailChartData()
+    {
+        try
+        {
+            // If the calculation throws, the loading flag stays true.
+            _host.LoadingDetailChartData = true;
+            await Task.Run(_host.Model.CalcDetailChartData);
+            _host.LoadingDetailChartData = false;
+        }
+        catch (Exception ex)
+        {
+            _log.Error($"Error in LoadDetailChartData: {ex}");
+        }
+    }
     #endregion
 
     /// <summary>
@@ -559,12 +577,13 @@ internal sealed partial class ScenarioModule : ISearchResultView, IPlanLoader, I
             // all.
             _host.DeleteAutoSave();
             // 부분 write 이 발생했을 때 정상 복구 파일을 보호하기 위해 임시 파일에 쓴 뒤 atomic rename
-            var tempPath = $"{"SmartGantt.gsv"}.{Environment.ProcessId}.tmp";
+            var tempPath = $"{"SmartGantt.gsv"}.{Process.GetCurrentProcess().Id}.tmp";
 
             try
             {
                 EncryptedJsonFile.Write(tempPath, _host.Model, _host.AesEncrypt);
-                File.Move(tempPath, "SmartGantt.gsv", overwrite: true);
+                // DeleteAutoSave above removed the old file, so a plain move (Mono has no overwrite overload) still renames in one step.
+                File.Move(tempPath, "SmartGantt.gsv");
             }
             finally
             {
