@@ -47,7 +47,7 @@ public static class FieldUtil
     /// 속성에 값을 넣는다. 값은 속성 자료형으로 바꾼다 (문자열 → 숫자, 날짜, 열거형 등).
     /// 쓸 수 있는 속성이 없으면 아무것도 하지 않는다.
     /// </summary>
-    public static void SetPropValue(object obj, string name, object value) => SetPropValue(obj, name, value, null);
+    public static void SetPropValue(this object obj, string name, object value) => SetPropValue(obj, name, value, null);
 
     /// <summary>
     /// As SetPropValue, with the index values of an indexed property (null for a plain property).

@@ -64,7 +64,7 @@ namespace SyncPlanLite.util
         /// <summary>
         /// 인자가 없는 메소드 중 반환 타입이 일치하는 메소드 매칭 실행 메소드
         /// </summary>
-        public static object InvokeMethod(object src, Type returnType)
+        public static object InvokeMethod(this object src, Type returnType)
         {
             return src.GetType()
                 .GetMethods()

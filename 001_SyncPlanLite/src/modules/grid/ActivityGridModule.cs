@@ -665,7 +665,7 @@ internal sealed class ActivityGridModule
         // themselves, which set that state directly.
         if(_host.AutoFixedOnEdit && columnName is not ("IsFixed" or "ApplyFixStartTime"))
         {
-            activity.SetFixed();
+            activity.SetFixed(true);
         }
 
         if (columnName is "FixStartTime")

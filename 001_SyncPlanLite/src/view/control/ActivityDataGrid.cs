@@ -852,7 +852,7 @@ namespace SyncPlanLite.view.control
         /// 각 컬럼의 너비를 자동으로 조정합니다.
         /// forceResize: 수동 조정된 컬럼 너비를 무시하고 강제로 재조정할지 여부
         /// </summary>
-        public void BestFitColumns(bool forceResize)
+        public void BestFitColumns(bool forceResize = false)
         {
             gridView.BestFitColumns(forceResize);
         }

@@ -592,8 +592,8 @@ namespace SyncPlanLite.view.control
             obj.SetPropValue(code, value ?? "");
             switch (code)
             {
-                case nameof(Activity.MoQuantity):
-                case nameof(Activity.MoMakeQuantity):
+                case EntityConstants.MoQuantity:
+                case EntityConstants.MoMakeQuantity:
                 case nameof(Activity.MoDescription):
                     Activity.SetMoUpdated(true);
                     break;
