@@ -50,7 +50,7 @@ namespace SyncPlanLite.view.control
             foreach (var key in gridSettings.Keys)
             {
                 var gridControl = new GanttInfoGridControl() { Dock = System.Windows.Forms.DockStyle.Fill };
-                gridControl.Initialize(form, form.Model.NativeQueryResult[i++], gridSettings[key]);
+                gridControl.Initialize(form, form.Model.NativeQueryResult[i++].Cast<object[]>().ToList(), gridSettings[key]);
                 // Target grids are looked up by this name, that is the settings key. Criterion
                 // grids are matched through GetGridId, which is settings.Id.
                 gridControl.Name = key;
