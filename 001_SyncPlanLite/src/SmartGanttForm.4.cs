@@ -814,7 +814,7 @@ namespace SyncPlanLite
             else
                 HideInvGridPanel();
         }
-        protected void InvGridOrientationSwitch_CheckedChanged(object sender, ItemClickEventArgs e)
+        public void InvGridOrientationSwitch_CheckedChanged(object sender, ItemClickEventArgs e)
         {
             if (invGridOrientationSwitch == null) return;
 
@@ -832,7 +832,7 @@ namespace SyncPlanLite
                 SearchInvGrid();
         }
 
-        protected void InvGridShowDetailSwitch_CheckedChanged(object sender, ItemClickEventArgs e)
+        public void InvGridShowDetailSwitch_CheckedChanged(object sender, ItemClickEventArgs e)
         {
             if (invGridOrientationSwitch?.Checked == true && invGridToggleSwitch.Checked)
                 SearchInvGrid();

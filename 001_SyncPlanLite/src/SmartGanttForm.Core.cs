@@ -105,6 +105,13 @@ public partial class SmartGanttForm : IAccessHost, IChartHost, IInventoryGridHos
     {
         InitializeComponent();
         TextExtender = new ControlTextExtender(TextResourceName);
+        // The designer's captions are the text ids: the extender registers them and shows their texts.
+        foreach (BarItem item in ribbon.Items) TextExtender.UpdateControl(item, item.Caption);
+        foreach (RibbonPage page in ribbon.Pages)
+        {
+            TextExtender.UpdateControl(page, page.Text);
+            foreach (RibbonPageGroup group in page.Groups) TextExtender.UpdateControl(group, group.Text);
+        }
         Model = (GanttModel)Activator.CreateInstance(GanttModelClassType);
         _crashReport = new CrashReport();
         LogPending = new LogServerPending(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "logs"));
@@ -624,6 +631,7 @@ public partial class SmartGanttForm : IAccessHost, IChartHost, IInventoryGridHos
     public void UpdateAutoFixedOnFixStartTime() => StartupModule.UpdateAutoFixedOnFixStartTime();
     public void UpdateActivityFixedEndTime() => StartupModule.UpdateActivityFixedEndTime();
     public void SetDM() => StartupModule.SetDM();
+    public void NotifyActivityPropertyEditorInput() => ActivityPropertyModule.NotifyActivityPropertyEditorInput();
 
     protected virtual void MainGantt_BreakCalendarAddMenuClick(object sender, BreakCalendarEditMenuEventArgs e)
     {

@@ -167,11 +167,11 @@ namespace SyncPlanLite
             try
             {
                 DeleteAutoSave();
-                string tempFilename = $"{"SmartGantt.gsv"}.{Environment.ProcessId}.tmp";
+                string tempFilename = $"{"SmartGantt.gsv"}.{System.Diagnostics.Process.GetCurrentProcess().Id}.tmp";
                 try
                 {
                     EncryptedJsonFile.Write(tempFilename, Model, aesEncrypt);
-                    File.Move(tempFilename, "SmartGantt.gsv", overwrite: true);
+                    File.Move(tempFilename, "SmartGantt.gsv");
                 }
                 finally
                 {
@@ -485,7 +485,7 @@ namespace SyncPlanLite
 
         protected void Ribbon_CommandLayoutChanged(object sender, CommandLayoutChangedEventArgs e)
         {
-            UserConfig.Ribbon.CommandLayout = ribbon.CommandLayout;
+            UserConfig.Ribbon.CommandLayout = (SmartGanttConfiguration.user.RibbonConfiguration.RibbonLayout)ribbon.CommandLayout;
             SetRibbonLayoutButton();
         }
 
@@ -548,7 +548,7 @@ namespace SyncPlanLite
             form.ShowDialog();
         }
 
-        protected virtual void HybridViewBtn_CheckedChanged(object sender, ItemClickEventArgs e)
+        public virtual void HybridViewBtn_CheckedChanged(object sender, ItemClickEventArgs e)
         {
             if (!(sender is PermissionBarCheckItem item))
                 return;

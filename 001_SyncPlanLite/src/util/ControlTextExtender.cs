@@ -236,7 +236,7 @@ public partial class ControlTextExtender
    }
 
    public virtual DialogResult ShowMessageBox(string textId, string captionId,
-      MessageBoxButtons button, MessageBoxIcon icon, bool doNotShowCheckbox = false, object[] args = null)
+      MessageBoxButtons button, MessageBoxIcon icon, bool doNotShowCheckbox = false, params object[] args)
    {
       string text = GetString(textId);
       if (args != null)

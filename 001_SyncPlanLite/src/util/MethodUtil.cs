@@ -32,7 +32,7 @@ namespace SyncPlanLite.util
         /// <summary>
         /// 객체의 멤버 메소드 (오버로드 아닌 단일 건)
         /// </summary>
-        public static object InvokeMethod(object src, string methodName, BindingFlags bindingFlags, object[] methodParams = null)
+        public static object InvokeMethod(this object src, string methodName, BindingFlags bindingFlags, params object[] methodParams)
         {
             MethodInfo methodInfo = src.GetType().GetMethod(methodName, bindingFlags);
 
@@ -105,7 +105,7 @@ namespace SyncPlanLite.util
         /// 이 것이 필요 할 정도의 복잡성이면 Class나 struct로 Mapper 패턴을 구현하기를 권장드립니다.
         /// 리플렉션을 통한 실행이 조금 느리기는 하지만 미리 캐싱을 해 주는 방법으로 보완을 할 수 있습니다.
         /// </summary>
-        public static object InvokeGenericMethod(object src, string methodName, Type type, object[] methodParams = null)
+        public static object InvokeGenericMethod(object src, string methodName, Type type, params object[] methodParams)
         {
             // Lookup without binding flags sees only public methods and throws
             // AmbiguousMatchException if the name is overloaded.
