@@ -538,8 +538,11 @@ public partial class SmartGanttForm : IAccessHost, IChartHost, IInventoryGridHos
     public string GetClientIpAddress()
         => Dns.GetHostEntry(Dns.GetHostName()).AddressList.FirstOrDefault(a => a.AddressFamily == AddressFamily.InterNetwork)?.ToString() ?? "127.0.0.1";
 
+    /// <summary>Sets up the form for the system settings: the main chart, the ribbon's menus and the fonts.</summary>
     public void InitializeForm()
     {
+        mainGantt.SetTextExtender(TextExtender);
+        mainGantt.Initialize(SystemConfig);
         SettingsModule.InitializeRibbonMenu();
         SettingsModule.InitFont();
     }
@@ -731,7 +734,10 @@ public partial class SmartGanttForm : IAccessHost, IChartHost, IInventoryGridHos
         UpdateAutoFixedOnEdit();
         UpdateAutoFixedOnFixStartTime();
         UpdateActivityFixedEndTime();
-        return await SettingsModule.UpdateSystemConfiguration();
+        if (!await SettingsModule.UpdateSystemConfiguration()) return false;
+        // The chart behind the SyncGantt view takes the settings too: the partials' view commands work on it.
+        mainGantt.UpdateSystemConfiguration(SystemConfig);
+        return true;
     }
 
 }

@@ -299,7 +299,8 @@ namespace DevExpress.XtraBars
             {
                 if (Equals(editValue, value)) return;
                 editValue = value;
-                foreach (var e in editors) e.EditValue = value;
+                // The in-ribbon editors only show a value set in code; their Changing event is for user edits.
+                foreach (var e in editors) e.ShowEditValue(value);
                 EditValueChanged?.Invoke(this, EventArgs.Empty);
             }
         }

@@ -334,6 +334,12 @@ namespace DevExpress.XtraEditors
         public event ChangingEventHandler EditValueChanging;
         public event EventHandler EditValueChanged;
 
+        internal void ShowEditValue(object value)
+        {
+            editValue = value;
+            ShowValue();
+        }
+
         protected virtual void OnEditValueChanged()
         {
             EditValueChanged?.Invoke(this, EventArgs.Empty);

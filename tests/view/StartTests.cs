@@ -1,0 +1,83 @@
+using SmartGanttConfiguration;
+using SyncPlanLite.Tests.data;
+using SyncPlanLite.util;
+using SyncPlanLite.view.form;
+using Xunit;
+
+namespace SyncPlanLite.Tests.view;
+
+/// <summary>
+/// The program's start: the host window with its SmartGanttForm, on the demo database the program's
+/// own settings point at (configuration/SystemConfiguration.json).
+/// </summary>
+[Collection(PlanDatabaseCollection.Name)]
+public class StartTests
+{
+    /// <summary>The texts of the messages the log-in shows, instead of the message box.</summary>
+    private sealed class Messages : ControlTextExtender
+    {
+        public Messages() : base(SmartGanttForm.TextResourceName) { }
+        public List<string> Shown { get; } = new();
+
+        public override DialogResult ShowErrorMessageBox(string textId, string exceptionMessage = "", string captionId = "Error", bool doNotShowCheckbox = false)
+        {
+            Shown.Add(textId);
+            return DialogResult.OK;
+        }
+    }
+
+    /// <summary>The log-in dialog as LoginModule opens it, with the ID and password typed in.</summary>
+    private sealed class Typed : LoginForm
+    {
+        public Typed(SmartGanttForm form, ControlTextExtender texts)
+            : base(texts, form.Model, form.UserConfig, form.SystemConfig, form.CredentialStore) { }
+
+        public bool Type(string id, string password)
+        {
+            IdTextEdit.Text = id;
+            PasswordTextEdit.Text = password;
+            return Login(id, password);
+        }
+    }
+
+    /// <summary>Waits for a task of the window as its message loop would: continuations come back to this thread.</summary>
+    private static T Pump<T>(Task<T> task)
+    {
+        while (!task.IsCompleted) Application.DoEvents();
+        return task.Result;
+    }
+
+    [Fact]
+    public void The_window_starts_logs_in_and_opens_the_demo_scenario_on_its_resource_rows()
+    {
+        // The window's awaits come back through its own message loop, as under Application.Run.
+        SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+        using var main = new MainForm();
+        var form = main.SmartGantt;
+
+        Assert.True(Pump(form.StartAsync()));
+        Assert.Contains(form.Ribbon.Pages.Cast<DevExpress.XtraBars.Ribbon.RibbonPage>(), p => p.Name == "homeRibbonPage");
+        Assert.Contains(form.LoginBtn, form.Ribbon.Items);
+        Assert.True(form.SystemConfig.DB.IsConnected());
+
+        var texts = new Messages();
+        using (var refused = new Typed(form, texts))
+        {
+            Assert.False(refused.Type("planner", "wrong"));
+            Assert.Equal(new[] { "LoginFailed" }, texts.Shown);
+        }
+        using (var login = new Typed(form, texts))
+        {
+            Assert.True(login.Type("planner", "planner123"));
+            Assert.True(form.LoginModule.ApplyLoginSuccess(login.LoginUser, login.Locale, false));
+        }
+        Assert.Equal("planner", form.Model.LoginUser.LoginId);
+
+        form.Model.SetActiveScenario(form.Model.GetScenario("DEMO", "V1"));
+        Assert.True(Pump(form.SearchGanttAsync(false)));
+
+        Assert.NotEmpty(form.Model.Activities);
+        foreach (var activity in form.Model.Activities.Where(a => !a.IsUnassigned()))
+            Assert.Equal(activity.ResourceCode, form.SyncGanttView.GetTaskResourceCode(activity.Id.ToString()));
+    }
+}
