@@ -99,13 +99,16 @@ namespace SyncPlanLite.view.form
 
         /// <summary>
         /// Adds a break of the configured default length after the last listed one, or at the day
-        /// start when none is listed or the last one ends after the day.
+        /// start when none is listed or the last one ends after the day (not before the scenario's
+        /// start).
         /// </summary>
         private void AddButton_Click(object sender, EventArgs e)
         {
             breakGridView.CloseEditor();
             var lastEnd = _rows.Count > 0 ? _rows.Max(r => r.EndTime) : _startTime;
             var start = lastEnd < _endTime ? lastEnd : _startTime;
+            // Breaks lie within the scenario's period.
+            if (start < _limitStart) start = _limitStart;
             _rows.Add(new BreakRow
             {
                 StartTime = start,
