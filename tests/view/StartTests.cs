@@ -1,4 +1,5 @@
 using SmartGanttConfiguration;
+using SyncPlanLite.entity;
 using SyncPlanLite.Tests.data;
 using SyncPlanLite.util;
 using SyncPlanLite.view.form;
@@ -40,6 +41,13 @@ public class StartTests
         }
     }
 
+    /// <summary>The scenario chooser as the search opens it, shown without blocking.</summary>
+    private sealed class Chooser : ScenarioForm
+    {
+        public Chooser(SmartGanttForm form) : base(form.Model, form.TextExtender, form.SystemConfig) { }
+        public List<Scenario> Listed => _scenarios;
+    }
+
     /// <summary>Waits for a task of the window as its message loop would: continuations come back to this thread.</summary>
     private static T Pump<T>(Task<T> task)
     {
@@ -73,7 +81,14 @@ public class StartTests
         }
         Assert.Equal("planner", form.Model.LoginUser.LoginId);
 
-        form.Model.SetActiveScenario(form.Model.GetScenario("DEMO", "V1"));
+        using (var chooser = new Chooser(form))
+        {
+            chooser.Show();
+            Assert.Contains(chooser.Listed, s => s.Name == "DEMO");
+            ((IButtonControl)chooser.AcceptButton).PerformClick();
+            Assert.Equal(("DEMO", "V1"), (chooser.SelectScenario.Name, chooser.SelectScenario.Version));
+            form.Model.SetActiveScenario(chooser.SelectScenario);
+        }
         Assert.True(Pump(form.SearchGanttAsync(false)));
 
         Assert.NotEmpty(form.Model.Activities);
