@@ -48,22 +48,35 @@ public class StartTests
         public List<Scenario> Listed => _scenarios;
     }
 
-    /// <summary>Waits for a task of the window as its message loop would: continuations come back to this thread.</summary>
-    private static T Pump<T>(Task<T> task)
+    /// <summary>The window's message loop for the test thread: the awaits of the window come back here.</summary>
+    private sealed class Loop : SynchronizationContext
     {
-        while (!task.IsCompleted) Application.DoEvents();
-        return task.Result;
+        private readonly System.Collections.Concurrent.ConcurrentQueue<(SendOrPostCallback, object)> _posted = new();
+
+        public override void Post(SendOrPostCallback d, object state) => _posted.Enqueue((d, state));
+
+        public T Run<T>(Task<T> task)
+        {
+            while (!task.IsCompleted)
+            {
+                Application.DoEvents();
+                while (_posted.TryDequeue(out var item)) item.Item1(item.Item2);
+            }
+            return task.Result;
+        }
     }
 
     [Fact]
     public void The_window_starts_logs_in_and_opens_the_demo_scenario_on_its_resource_rows()
     {
-        // The window's awaits come back through its own message loop, as under Application.Run.
-        SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+        // Mono's own context would post to the thread of the first window any test made.
+        WindowsFormsSynchronizationContext.AutoInstall = false;
+        var loop = new Loop();
+        SynchronizationContext.SetSynchronizationContext(loop);
         using var main = new MainForm();
         var form = main.SmartGantt;
 
-        Assert.True(Pump(form.StartAsync()));
+        Assert.True(loop.Run(form.StartAsync()));
         Assert.Contains(form.Ribbon.Pages.Cast<DevExpress.XtraBars.Ribbon.RibbonPage>(), p => p.Name == "homeRibbonPage");
         Assert.Contains(form.LoginBtn, form.Ribbon.Items);
         Assert.True(form.SystemConfig.DB.IsConnected());
@@ -89,7 +102,7 @@ public class StartTests
             Assert.Equal(("DEMO", "V1"), (chooser.SelectScenario.Name, chooser.SelectScenario.Version));
             form.Model.SetActiveScenario(chooser.SelectScenario);
         }
-        Assert.True(Pump(form.SearchGanttAsync(false)));
+        Assert.True(loop.Run(form.SearchGanttAsync(false)));
 
         Assert.NotEmpty(form.Model.Activities);
         foreach (var activity in form.Model.Activities.Where(a => !a.IsUnassigned()))
