@@ -2,20 +2,7 @@
 # Installs what this machine lacks (Debian packages), builds the program and runs all the tests.
 set -e
 cd "$(dirname "$0")"
-
-SUDO=""; [ "$(id -u)" -eq 0 ] || SUDO=sudo
-missing=""
-command -v mono >/dev/null 2>&1 || missing="$missing mono-complete"
-command -v xvfb-run >/dev/null 2>&1 || missing="$missing xvfb xauth"
-command -v mariadbd >/dev/null 2>&1 || [ -x /usr/sbin/mariadbd ] || missing="$missing mariadb-server"
-if [ -n "$missing" ]; then
-    $SUDO apt-get update
-    DEBIAN_FRONTEND=noninteractive $SUDO apt-get install -y --no-install-recommends $missing
-fi
-
-# The planning database (db/): syncplan for the program, syncplan_test rebuilt by the tests.
-$SUDO sh db/create-database.sh --if-missing
-$SUDO sh db/create-database.sh --grant syncplan_test
+sh ./setup.sh
 
 dotnet build SyncPlanLite.csproj
 xvfb-run -a dotnet test tests/SyncPlanLite.Tests.csproj

@@ -571,6 +571,19 @@ public partial class SmartGanttForm : IAccessHost, IChartHost, IInventoryGridHos
     public void WireSyncGanttContextMenu()
     {
         SyncGanttView.InitializeContextMenu(SystemConfig, TextExtender);
+        SyncGanttView.MenuItemClicked += SyncGanttView_MenuItemClicked;
+    }
+
+    /// <summary>The SyncGantt context menu's items run the module bodies of the same menus.</summary>
+    protected virtual void SyncGanttView_MenuItemClicked(object sender, SyncGanttMenuItemClickedEventArgs e)
+    {
+        switch (e.MenuName)
+        {
+            case "ActivityBatchSelectMenu": GanttCommandModule.ActivityBatchSelectMenuClickEvent(e.SubItemName); break;
+            case "ActivityCampaignDivisionMenu": GanttCommandModule.ActivityCampaignDivisionMenuClickEvent(); break;
+            case "ActivityCampaignMergeMenu": GanttCommandModule.ActivityCampaignMergeMenuClickEvent(); break;
+            case "ResourceFilterMenu": ResourceFilterModule.ResourceFilterMenuClickEvent(); break;
+        }
     }
 
     public void ShowSearchResult() => ((ISearchResultView)ScenarioModule).Show();
