@@ -5,6 +5,10 @@ using SyncPlanLite.util;
 using SyncPlanLite.view.form;
 using Xunit;
 
+// Windows Forms under Mono is not safe on parallel threads: two tests building windows at the
+// same time can stop both, so the tests run one after another.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace SyncPlanLite.Tests.view;
 
 /// <summary>

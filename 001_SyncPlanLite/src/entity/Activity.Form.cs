@@ -523,46 +523,11 @@ namespace SyncPlanLite.entity
             }
         }
 
-        public void UpdateProductVersions(Activity activity, SmartGanttForm form)
-        {
-            UpdateOwnProductVersion(activity, form);
-            UpdateSiblingProductVersions(activity, form);
-        }
+        // The chart's paste path takes the same product-version rules as the session's edits.
+        public void UpdateProductVersions(Activity activity, SmartGanttForm form) => UpdateProductVersions(activity, form.Session);
 
-        public void UpdateOwnProductVersion(Activity activity, SmartGanttForm form)
-        {
-            GanttModel model = form.Model;
+        public void UpdateOwnProductVersion(Activity activity, SmartGanttForm form) => UpdateOwnProductVersion(activity, form.Session);
 
-            MfgOrderData.UpdateProductVersion(activity);
-
-            RoutingVer = model.GetRoutingVer(activity);
-
-            UpdateBors(this, model);
-
-            Updated = true;
-        }
-
-        public void UpdateSiblingProductVersions(Activity activity, SmartGanttForm form)
-        {
-            GanttModel model = form.Model;
-
-            string routingVer = RoutingVer;
-
-            // 동일 MO에 대한 다른 오퍼레이션(Activity)도 Product Version 동일하므로 여기서 연산
-            var activities = model.Activities.FindAll(a => a.MoCode == MoCode && a.Id != Id && a.OperationStatus != 9);
-            foreach (Activity act in activities)
-            {
-                act.RoutingVer = routingVer;
-
-                act.MfgOrderData.UpdateProductVersion(activity);
-
-                UpdateBors(act, model);
-
-                act.Updated = true;
-
-                model.RecalcDuration(act);
-                model.AdjustTimes(act, false, true);
-            }
-        }
+        public void UpdateSiblingProductVersions(Activity activity, SmartGanttForm form) => UpdateSiblingProductVersions(activity, form.Session);
     }
 }
