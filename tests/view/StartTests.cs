@@ -5,10 +5,6 @@ using SyncPlanLite.util;
 using SyncPlanLite.view.form;
 using Xunit;
 
-// Windows Forms under Mono is not safe on parallel threads: two tests building windows at the
-// same time can stop both, so the tests run one after another.
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
-
 namespace SyncPlanLite.Tests.view;
 
 /// <summary>
@@ -73,6 +69,10 @@ public class StartTests
     [Fact]
     public void The_window_starts_logs_in_and_opens_the_demo_scenario_on_its_resource_rows()
     {
+        // A first start tells in a message box that it made the user settings: here they are made before.
+        var baseDir = AppDomain.CurrentDomain.BaseDirectory;
+        var userSettings = SmartGanttConfiguration.reader.YamlConfigurationReader.GetConfigFilePath(baseDir);
+        if (!File.Exists(userSettings)) File.Copy(SmartGanttConfiguration.reader.YamlConfigurationReader.GetConfigDistFilePath(baseDir), userSettings);
         // Mono's own context would post to the thread of the first window any test made.
         WindowsFormsSynchronizationContext.AutoInstall = false;
         var loop = new Loop();
