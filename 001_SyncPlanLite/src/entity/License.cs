@@ -85,25 +85,6 @@ namespace SyncPlanLite.entity
             return difference >= 0 && difference <= LoginNotPossible;
         }
 
-        /// <summary>
-        /// The expiry notice with the texts of the text service (keys AfterExpirationMsg,
-        /// LoginNotPossibleMsg, BeforeExpirationMsg), as the ControlTextExtender overload words it.
-        /// </summary>
-        public string GetNotificationMessage(ports.ITextService textService)
-        {
-            if (IsAfterExpiration())
-            {
-                return textService.Format("AfterExpirationMsg", GetStringExpireDate(), GetStringDaysAfterExpiration());
-            }
-
-            if (IsLoginNotPossible())
-            {
-                return textService.Format("LoginNotPossibleMsg", GetStringDaysAfterExpiration());
-            }
-
-            return textService.Format("BeforeExpirationMsg", GetStringExpireDate());
-        }
-
         private string GetStringDaysAfterExpiration()
         {
             // The last day login still works, for example an expiry of 1 March plus 30 days gives

@@ -182,7 +182,7 @@ namespace SyncPlanLite.modules.login
 
             if (license.IsLoginNotPossible())
             {
-                string msg = license.GetNotificationMessage(_host.TextService);
+                string msg = license.GetNotificationMessage(_host.TextExtender);
                 _host.TextExtender.ShowErrorMessageBox(msg);
                 _log.Error("License Invalid");
                 return false;
@@ -208,7 +208,7 @@ namespace SyncPlanLite.modules.login
             }
             if (_host.ApsLicense.IsNotifyExpiration())
             {
-                string msg = _host.ApsLicense.GetNotificationMessage(_host.TextService);
+                string msg = _host.ApsLicense.GetNotificationMessage(_host.TextExtender);
                 _host.TextExtender.ShowMessageBox(msg, "Information", MessageBoxButtons.OK, MessageBoxIcon.Information);
             }
         }
