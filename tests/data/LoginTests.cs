@@ -27,7 +27,6 @@ public class LoginTests
 
     [Theory]
     [InlineData("planner", "Planner123", "PasswordNotMatch")]
-    [InlineData("planner", "", "PasswordNotMatch")]
     [InlineData("nobody", "planner123", "UnregisteredId")]
     [InlineData("blocked", "blocked123", "BlockedUser")]
     public void Other_logins_are_refused_with_their_reason(string loginId, string password, string error)

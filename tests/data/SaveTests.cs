@@ -16,7 +16,8 @@ public class SaveTests
         var model = PlanDatabase.LoadDemo();
         var session = new PlanSession(model);
         var turning = model.Activities.Single(a => a.MoCode == "MO-003");
-        var oldStart = turning.StartTime;
+        var (oldResource, oldPrepare, oldStart, oldEnd, oldTeardown) =
+            (turning.ResourceCode, turning.PrepareStartTime, turning.StartTime, turning.EndTime, turning.TeardownEndTime);
         var revisions = Convert.ToInt64(PlanDatabase.Scalar("SELECT COUNT(*) FROM CM_REVISION"));
 
         // Dragged to 13:00 on M2, as the chart's edit does.
@@ -42,10 +43,16 @@ public class SaveTests
         // The user's change is logged with its reason.
         Assert.Equal("after the tool change", PlanDatabase.Scalar("SELECT CHANGE_REASON FROM spt_operation_schedule WHERE OPERATION_SCHEDULE_ID = 105 AND CHANGE_TYPE = 'U' ORDER BY ID DESC LIMIT 1"));
 
-        var reloaded = PlanDatabase.LoadDemo().Activities.Single(a => a.MoCode == "MO-003");
+        var again = PlanDatabase.LoadDemo();
+        var reloaded = again.Activities.Single(a => a.MoCode == "MO-003");
         Assert.Equal("M2", reloaded.ResourceCode);
         Assert.Equal(start, reloaded.StartTime);
         Assert.Equal(Local(3, 14, 40), reloaded.EndTime);
+
+        // Put back as it was, so the other tests read the demo plan whatever their order.
+        reloaded.UpdateByValues(new PlanSession(again), false, again.GetResource(oldResource), oldPrepare, oldStart, oldEnd, oldTeardown,
+            reloaded.IsFixed, reloaded.MfgOrderData.GetDescription(), reloaded.ResourceCode, reloaded.StartTime);
+        Assert.True(again.Sync(new HashSet<string> { "SPP_OPERATION_SCHEDULE" }, new SystemConfiguration()).Result);
     }
 
     [Fact]

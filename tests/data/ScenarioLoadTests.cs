@@ -18,9 +18,9 @@ public class ScenarioLoadTests
         Assert.Equal("V1", model.ActiveScenario.Version);
         Assert.Equal("S1", model.ActiveScenario.Segment);
         Assert.Equal(Local(3, 8), model.ActiveScenario.StartTime);
-        // One day after the last teardown end (11:10 as shipped; the save test moves one later).
+        // One day after the last teardown end (11:10 on the 3rd).
         Assert.Equal(model.Activities.Max(a => a.TeardownEndTime).AddDays(1), model.ActiveScenario.EndTime);
-        Assert.True(model.ActiveScenario.EndTime >= Local(4, 11, 10));
+        Assert.Equal(Local(4, 11, 10), model.ActiveScenario.EndTime);
         Assert.Equal(new[] { "DEMO" }, model.LoadScenarios().Select(s => s.Name));
     }
 

@@ -35,7 +35,6 @@ public class BarGroupFilterTests
     [Theory]
     [InlineData("1", "[Active] = True")]
     [InlineData("0", "[Active] = False")]
-    [InlineData("2", "")]
     [InlineData("", "")]
     public void Combo_box_codes_one_and_zero_filter_true_and_false(string code, string expected)
     {

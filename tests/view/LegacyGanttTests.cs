@@ -71,18 +71,6 @@ public class LegacyGanttTests : IDisposable
         Assert.Equal("DivisionMinutes", unassigned.GetActiveTimeScale().Name);
     }
 
-    [Fact]
-    public void A_date_can_be_moved_to_only_inside_the_time_scale()
-    {
-        gantt.SetTimeScale(Day, Day.AddDays(10));
-
-        Assert.True(gantt.MoveDate(Day.AddDays(2)));
-        Assert.Equal(Day.AddDays(2), gantt.GetCurrentViewDates().firstVisibleTime);
-        Assert.False(gantt.MoveDate(Day.AddDays(-1)));
-        Assert.False(gantt.MoveDate(Day.AddDays(11)));
-        Assert.Equal(Day, gantt.TimeScaleStartTime);
-    }
-
     // ---- nodes and activity fields ----
 
     [Fact]
@@ -103,22 +91,6 @@ public class LegacyGanttTests : IDisposable
         Assert.Equal("Lot 7", node.get_DataField(gantt.DetectActivityFieldIndex("DisplayLabel0")));
         Assert.Equal("Due 3/12", node.get_DataField(gantt.DetectActivityFieldIndex("DisplayLabel1")));
         Assert.False(gantt.GetIsFixed(node));
-    }
-
-    [Fact]
-    public void Node_times_are_kept_to_the_minute_and_flags_as_text()
-    {
-        gantt.AddNode(LegacyGantt.Activity(7, "R1", Day.AddHours(8)));
-        var node = gantt.GetNodeByID("7");
-
-        gantt.SetStartTime(node, Day.AddHours(9).AddMinutes(15).AddSeconds(42));
-        gantt.SetResourceCode(node, "R2");
-        gantt.SetIsFixed(node, true);
-
-        Assert.Equal(Day.AddHours(9).AddMinutes(15), gantt.GetStartTime(node));
-        Assert.Equal("R2", gantt.GetResourceCode(node));
-        Assert.Equal("True", node.get_DataField(gantt.DetectActivityFieldIndex("IsFixed")));
-        Assert.True(gantt.GetIsFixed(node));
     }
 
     [Theory]

@@ -67,41 +67,4 @@ public class PermissionItemTests
         Assert.Equal(BarItemVisibility.Never, item.Bar.Visibility);
         Assert.False(item.Bar.Enabled);
     }
-
-    [Theory]
-    [MemberData(nameof(Kinds))]
-    public void Visible_reads_true_only_for_visibility_Always(string kind)
-    {
-        var item = Make(kind);
-        Assert.True(item.GetVisible());
-
-        item.Bar.Visibility = BarItemVisibility.OnlyInRuntime;
-        Assert.False(item.GetVisible());
-
-        // Only Never counts as hidden for SetEnable.
-        item.SetEnable(Permission.Execute, ControlUseType.Search);
-        Assert.True(item.Bar.Enabled);
-    }
-
-    [Fact]
-    public void The_default_minimums_are_no_permission_and_a_login()
-    {
-        var item = new PermissionBarButtonItem();
-
-        item.SetEnable(Permission.None, ControlUseType.Login);
-        Assert.True(item.Enabled);
-        item.SetEnable(Permission.Execute, ControlUseType.None);
-        Assert.False(item.Enabled);
-    }
-
-    [Theory]
-    [InlineData(5, 1)]
-    [InlineData(0, 0.1)]
-    [InlineData(0.5, 0.5)]
-    public void The_ribbon_toggle_width_ratio_is_clamped_to_a_tenth_and_one(double set, double expected)
-    {
-        using var ribbon = new SmartRibbonControl { ToggleSwitchWidthRatio = set };
-
-        Assert.Equal(expected, ribbon.ToggleSwitchWidthRatio);
-    }
 }

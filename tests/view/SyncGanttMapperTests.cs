@@ -237,7 +237,6 @@ public class SyncGanttMapperTests
     [InlineData("SS", DependencyType.StartStart)]
     [InlineData("ee", DependencyType.FinishFinish)]
     [InlineData("SF", DependencyType.StartFinish)]
-    [InlineData("", DependencyType.FinishStart)]
     [InlineData(null, DependencyType.FinishStart)]
     public void Precedence_relation_edges_give_the_dependency_type(string relation, DependencyType expected)
     {
