@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -14,42 +15,40 @@ public class CommandManager
     public bool ExecuteCommand(Command cmd)
     {
         var ret = cmd.Execute();
+        Stack(cmd, command =>
+        {
+            undoList.Add(command);
+            redoList.Clear();
+        }, () =>
+        {
+            undoList.Clear();
+            redoList.Clear();
+        });
+        return ret;
+    }
+
+    /// <summary>
+    /// The stacking rule of a command that ran: an undoable one is stacked only when it saved prior
+    /// state (redo is then cleared; otherwise both stay as they were), and any non-undoable command,
+    /// Save or Search for example, wipes the histories.
+    /// </summary>
+    private static void Stack(Command cmd, Action<UndoableCommand> push, Action clear)
+    {
         if (cmd is UndoableCommand command)
         {
-            // A command that saved no prior state is not stacked, and redo is left as it was.
-            if (command.PrevState.Count > 0)
-            {
-                undoList.Add(command);
-                redoList.Clear();
-
-                return ret;
-            }
+            if (command.PrevState.Count > 0) push(command);
         }
         else
         {
-            // Any non-undoable command, Save or Search for example, wipes both histories.
-            undoList.Clear();
-            redoList.Clear();
+            clear();
         }
-
-        return ret;
     }
 
     /// <summary>
     /// Records a command that ran through the dispatcher into its undo history, as ExecuteCommand
     /// does into this manager's stacks.
     /// </summary>
-    public static void Record(Command cmd, application.UndoHistory history)
-    {
-        if (cmd is UndoableCommand command)
-        {
-            if (command.PrevState.Count > 0) history.Push(command);
-        }
-        else
-        {
-            history.Clear();
-        }
-    }
+    public static void Record(Command cmd, application.UndoHistory history) => Stack(cmd, history.Push, history.Clear);
 
     /// <summary>
     /// The command moves onto the redo stack before its Undo runs.

@@ -1944,8 +1944,11 @@ namespace SyncPlanLite.view.control.gantt
             // When the style has no colour, gray is used, the same fallback as in
             // UpdateDateLineStyle.
             AddDateLine(datelineName, style.GetColor(Color.Gray), (short)style.LineThickness, priority,
-                movable, visible, style.LineType is null or GuideLineDashStyle.Solid ? VcLineType.vcSolid : VcLineType.vcDashed);
+                movable, visible, LineTypeOf(style));
         }
+
+        private static VcLineType LineTypeOf(DateLineStyleInfo style) =>
+            style.LineType is null or GuideLineDashStyle.Solid ? VcLineType.vcSolid : VcLineType.vcDashed;
 
         public void UpdateDateLineStyle(string datelineName, DateLineStyleInfo style)
         {
@@ -1957,7 +1960,7 @@ namespace SyncPlanLite.view.control.gantt
 
             dateline.LineColor = style.GetColor(Color.Gray);
             dateline.LineThickness = (short)style.LineThickness;
-            dateline.LineType = style.LineType is null or GuideLineDashStyle.Solid ? VcLineType.vcSolid : VcLineType.vcDashed;
+            dateline.LineType = LineTypeOf(style);
         }
 
         public void ClearDateLine()
