@@ -719,7 +719,7 @@ public partial class SmartGanttForm : XtraUserControl
         // the login button.
         Model.Logout();
         LogPending.UpdateSessionUser(_crashReport.GetLogPath(), "");
-        ClearAllData();
+        ClearAllData(true);
         SetModifyMode(false);
         UpdateRibbon(Permission.None, ControlUseType.None);
         if (ConnectHybridView())

@@ -1,6 +1,7 @@
 using System.Reflection;
 using SyncPlanLite.Tests.data;
 using SyncPlanLite.view.form;
+using SyncPlanLite;
 using Xunit;
 
 namespace SyncPlanLite.Tests.view;
@@ -61,5 +62,100 @@ public class ShellJobTests
         Assert.Equal(("DEMO", "V1"), (form.Model.ActiveScenario.Name, form.Model.ActiveScenario.Version));
         foreach (var activity in form.Model.Activities.Where(a => !a.IsUnassigned()))
             Assert.Equal(activity.ResourceCode, form.SyncGanttView.GetTaskResourceCode(activity.Id.ToString()));
+    }
+
+    /// <summary>The window started as the program starts it, on the test database, planner logged in, DEMO / V1 loaded.</summary>
+    private static (MainForm Main, Window.Loop Loop) StartOnTestDatabase()
+    {
+        var (main, loop) = Window.Start();
+        var form = main.SmartGantt;
+        form.SystemConfig.DB = PlanDatabase.Settings();
+        Assert.True(loop.Run(form.Model.SetDatabaseConnection(PlanDatabase.Settings())));
+        using (var login = new Window.Typed(form, form.TextExtender))
+        {
+            Assert.True(login.Type("planner", "planner123"));
+            Assert.True(form.LoginModule.ApplyLoginSuccess(login.LoginUser, login.Locale, false));
+        }
+        form.Model.SetActiveScenario(form.Model.GetScenario("DEMO", "V1"));
+        Assert.True(loop.Run(form.SearchGanttAsync(false)));
+        return (main, loop);
+    }
+
+    private static SyncPlanLite.entity.Activity Move(SmartGanttForm form, string moCode, string resourceCode, DateTime start, int minutes)
+    {
+        var activity = form.Model.Activities.Single(a => a.MoCode == moCode);
+        activity.UpdateByValues(form.Session, false, form.Model.GetResource(resourceCode), start, start, start.AddMinutes(minutes), start.AddMinutes(minutes),
+            activity.IsFixed, activity.MfgOrderData.GetDescription(), activity.ResourceCode, activity.StartTime);
+        // What an edit of the chart does after it changes the plan.
+        form.SetModifyMode(true);
+        return activity;
+    }
+
+    [Fact]
+    public void Save_from_the_button_and_from_Ctrl_S_writes_the_plan_to_the_database()
+    {
+        var (main, loop) = StartOnTestDatabase();
+        using var _ = main;
+        var form = main.SmartGantt;
+        var activity = form.Model.Activities.Single(a => a.MoCode == "MO-003");
+        var (oldResource, oldStart, minutes) = (activity.ResourceCode, activity.StartTime, (int)(activity.EndTime - activity.StartTime).TotalMinutes);
+        var storedStart = PlanDatabase.Scalar("SELECT START_TIME FROM spp_operation_schedule WHERE ID = 105");
+
+        // 13:00 local on M2 is stored as 04:00 UTC.
+        Move(form, "MO-003", "M2", new DateTime(2025, 3, 3, 13, 0, 0), 100);
+        Assert.True(form.SaveBtn.Enabled);
+        form.SaveBtn.PerformClick();
+        Until(loop, () => !form.DoSaving);
+        Assert.False(form.Model.Dirty);
+        Assert.Equal(new DateTime(2025, 3, 3, 4, 0, 0), (DateTime)PlanDatabase.Scalar("SELECT START_TIME FROM spp_operation_schedule WHERE ID = 105"));
+
+        // Put back where it was, saved with Ctrl+S.
+        Move(form, "MO-003", oldResource, oldStart, minutes);
+        var message = new Message();
+        var processCmdKey = typeof(Control).GetMethod("ProcessCmdKey", BindingFlags.Instance | BindingFlags.NonPublic);
+        processCmdKey.Invoke(form, new object[] { message, Keys.Control | Keys.S });
+        Until(loop, () => !form.DoSaving);
+        Assert.False(form.Model.Dirty);
+        Assert.Equal(storedStart, PlanDatabase.Scalar("SELECT START_TIME FROM spp_operation_schedule WHERE ID = 105"));
+        Assert.Equal(oldResource, PlanDatabase.Scalar("SELECT RESOURCE_CODE FROM spp_operation_schedule WHERE ID = 105"));
+    }
+
+    [Fact]
+    public void Open_latest_scenario_loads_the_newest_scenario_onto_the_chart()
+    {
+        var (main, loop) = Window.StartWithDemo();
+        using var _ = main;
+        var form = main.SmartGantt;
+        var latest = (SyncPlanLite.entity.Scenario)form.Model.GetLatestScenario().ResultObject;
+        Assert.NotNull(latest);
+
+        form.ClearAllData();
+        form.Ribbon.Items.Cast<DevExpress.XtraBars.BarItem>().Single(i => i.Name == "openLatestScenarioBtn").PerformClick();
+        Until(loop, () => !form.Model.LoadingData && form.Model.Activities.Count > 0);
+
+        Assert.Equal((latest.Name, latest.Version), (form.Model.ActiveScenario.Name, form.Model.ActiveScenario.Version));
+        foreach (var activity in form.Model.Activities.Where(a => !a.IsUnassigned()))
+            Assert.Equal(activity.ResourceCode, form.SyncGanttView.GetTaskResourceCode(activity.Id.ToString()));
+    }
+
+    [Fact]
+    public void Monitoring_mode_reloads_the_designated_scenario_and_stops_when_switched_off()
+    {
+        var (main, loop) = Window.StartWithDemo();
+        using var _ = main;
+        var form = main.SmartGantt;
+        form.SystemConfig.MonitoringMode.MonitorScenarioCriteria = SmartGanttConfiguration.system.MonitorScenarioCriteria.Designated;
+        form.SystemConfig.MonitoringMode.ScenarioName = "DEMO";
+        form.SystemConfig.MonitoringMode.ScenarioVersion = "V1";
+
+        form.MonitoringModeBtn.Checked = true;
+        Assert.True(form.MonitoringMode);
+        Assert.True(form.MonitorRefreshTimer.Enabled);
+        Until(loop, () => !form.Model.LoadingData && form.Model.Activities.Count > 0);
+        Assert.Equal(("DEMO", "V1"), (form.Model.ActiveScenario.Name, form.Model.ActiveScenario.Version));
+
+        form.MonitoringModeBtn.Checked = false;
+        Assert.False(form.MonitoringMode);
+        Assert.False(form.MonitorRefreshTimer.Enabled);
     }
 }
