@@ -747,7 +747,12 @@ public partial class SmartGanttForm : IAccessHost, IChartHost, IInventoryGridHos
         UpdateAutoFixedOnEdit();
         UpdateAutoFixedOnFixStartTime();
         UpdateActivityFixedEndTime();
-        if (!await SettingsModule.UpdateSystemConfiguration()) return false;
+        // The start applies the settings and connects as UpdateSystemConfiguration does, without the reset
+        // of a settings change: that deletes the auto-save file the log-in recovers.
+        if (!SettingsModule.ApplySystemConfiguration()) return false;
+        await ModifyDbConfig(false);
+        InternalServerTrust.UsePrivateCertificate = SystemConfig.Web.UseCertificate;
+        if (SystemConfig.Web.IsConnected) Model.SetApiProxy(SystemConfig.Web.Url, SystemConfig.Apis, SystemConfig.Web.UseApi);
         // The chart behind the SyncGantt view takes the settings too: the partials' view commands work on it.
         mainGantt.UpdateSystemConfiguration(SystemConfig);
         return true;

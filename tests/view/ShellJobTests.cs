@@ -158,4 +158,57 @@ public class ShellJobTests
         Assert.False(form.MonitoringMode);
         Assert.False(form.MonitorRefreshTimer.Enabled);
     }
+
+    /// <summary>Answers the message boxes the window opens while the timer runs (their modal loop ticks it).</summary>
+    private static System.Windows.Forms.Timer Answer(List<string> shown, params DialogResult[] answers)
+    {
+        var next = 0;
+        var timer = new System.Windows.Forms.Timer { Interval = 100 };
+        timer.Tick += (_, _) =>
+        {
+            foreach (var box in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
+            {
+                shown.Add(box.Text);
+                box.DialogResult = answers[Math.Min(next++, answers.Length - 1)];
+            }
+        };
+        timer.Start();
+        return timer;
+    }
+
+    [Fact]
+    public void Auto_save_writes_the_changed_plan_and_the_next_log_in_recovers_it_onto_the_chart()
+    {
+        var (main, loop) = Window.StartWithDemo();
+        var form = main.SmartGantt;
+        form.DeleteAutoSave();
+        var moved = new DateTime(2025, 3, 3, 13, 0, 0);
+        var activity = Move(form, "MO-003", "M2", moved, 100);
+
+        Assert.True(form.AutoSave());
+        Assert.True(File.Exists("SmartGantt.gsv"));
+        // The window goes away without a log-out (a log-out deletes the file), as when it fails.
+        main.Dispose();
+
+        Assert.True(File.Exists("SmartGantt.gsv"), "after dispose");
+        (main, loop) = Window.Start();
+        using var _ = main;
+        form = main.SmartGantt;
+        Assert.True(File.Exists("SmartGantt.gsv"), "after start");
+        var shown = new List<string>();
+        using (var login = new Window.Typed(form, form.TextExtender))
+        using (Answer(shown, DialogResult.Yes, DialogResult.OK))
+        {
+            Assert.True(login.Type("planner", "planner123"));
+            Assert.True(form.LoginModule.ApplyLoginSuccess(login.LoginUser, login.Locale, false));
+        }
+
+        Assert.Equal(2, shown.Count);
+        Assert.False(File.Exists("SmartGantt.gsv"));
+        Assert.Equal(("DEMO", "V1"), (form.Model.ActiveScenario.Name, form.Model.ActiveScenario.Version));
+        var recovered = form.Model.Activities.Single(a => a.Id == activity.Id);
+        Assert.Equal((moved, "M2"), (recovered.StartTime, recovered.ResourceCode));
+        Assert.Equal("M2", form.SyncGanttView.GetTaskResourceCode(recovered.Id.ToString()));
+        Assert.True(form.SaveBtn.Enabled);
+    }
 }
