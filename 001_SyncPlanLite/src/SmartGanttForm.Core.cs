@@ -625,6 +625,8 @@ public partial class SmartGanttForm : IAccessHost, IChartHost, IInventoryGridHos
     public void initFontBarButtonItem_ItemClick(object sender, ItemClickEventArgs e) => SettingsModule.initFontBarButtonItem_ItemClickBody(sender, e);
     public void logSendBtn_ItemClick(object sender, ItemClickEventArgs e) => DiagnosticsModule.logSendBtn_ItemClickBody(sender, e);
     public void subGridBtn_CheckedChanged(object sender, ItemClickEventArgs e) => SubGridModule.subGridBtn_CheckedChangedBody(sender, e);
+    // Monitoring mode has a body in a partial (on mainGantt) and in the module (also on the SyncGantt view's left table): the item runs the module's.
+    public void MonitoringModeBtn_CheckedChangedHost(object sender, ItemClickEventArgs e) => AccessModule.MonitoringModeBtn_CheckedChangedBody(sender, e);
 
     // Chart nodes and their activities: a node's ID is its activity's id.
     public Activity GetActivity(VcNode node) => node == null ? null : Model.GetActivityById(node.ID);

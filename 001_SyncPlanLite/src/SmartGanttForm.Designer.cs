@@ -503,7 +503,7 @@ namespace SyncPlanLite
             this.panningModeBtn.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(this.PanningModeBtn_ItemClick);
             this.monitoringModeBtn.Name = "monitoringModeBtn";
             this.monitoringModeBtn.Caption = "MonitoringModeBtn";
-            this.monitoringModeBtn.CheckedChanged += new DevExpress.XtraBars.ItemClickEventHandler(this.MonitoringModeBtn_CheckedChanged);
+            this.monitoringModeBtn.CheckedChanged += new DevExpress.XtraBars.ItemClickEventHandler(this.MonitoringModeBtn_CheckedChangedHost);
             this.gridViewBtn.Name = "gridViewBtn";
             this.gridViewBtn.Caption = "GridViewBtn";
             this.gridViewBtn.CheckedChanged += new DevExpress.XtraBars.ItemClickEventHandler(this.GridViewBtn_CheckedChanged);
