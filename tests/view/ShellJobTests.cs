@@ -49,6 +49,35 @@ public class ShellJobTests
     }
 
     [Fact]
+    public void The_login_button_logs_in_again_with_the_saved_log_in_and_reloads_the_scenario()
+    {
+        var (main, loop) = Window.StartWithDemo();
+        using var _ = main;
+        var form = main.SmartGantt;
+        form.LogoutBtn.PerformClick();
+        Assert.False(form.Model.LoggedIn());
+
+        // The button's path that opens no dialog: the saved log-in, with auto log-in switched on.
+        form.SystemConfig.Login.AutoLoginEnabled = true;
+        form.CredentialStore.Save("planner", "planner123");
+        try
+        {
+            form.LoginBtn.PerformClick();
+            Until(loop, () => !form.Model.LoadingData && form.Model.Activities.Count > 0);
+        }
+        finally
+        {
+            form.CredentialStore.Clear();
+        }
+
+        Assert.Equal("planner", form.Model.LoginUser.LoginId);
+        Assert.True(form.LogoutBtn.Visible);
+        Assert.Equal(("DEMO", "V1"), (form.Model.ActiveScenario.Name, form.Model.ActiveScenario.Version));
+        foreach (var activity in form.Model.Activities.Where(a => !a.IsUnassigned()))
+            Assert.Equal(activity.ResourceCode, form.SyncGanttView.GetTaskResourceCode(activity.Id.ToString()));
+    }
+
+    [Fact]
     public void Search_reloads_the_current_scenario_onto_the_chart()
     {
         var (main, loop) = Window.StartWithDemo();
