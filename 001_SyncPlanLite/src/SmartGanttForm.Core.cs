@@ -625,6 +625,8 @@ public partial class SmartGanttForm : IAccessHost, IChartHost, IInventoryGridHos
     public void initFontBarButtonItem_ItemClick(object sender, ItemClickEventArgs e) => SettingsModule.initFontBarButtonItem_ItemClickBody(sender, e);
     public void logSendBtn_ItemClick(object sender, ItemClickEventArgs e) => DiagnosticsModule.logSendBtn_ItemClickBody(sender, e);
     public void subGridBtn_CheckedChanged(object sender, ItemClickEventArgs e) => SubGridModule.subGridBtn_CheckedChangedBody(sender, e);
+    // Monitoring mode has a body in a partial (on mainGantt) and in the module (also on the SyncGantt view's left table): the item runs the module's.
+    public void MonitoringModeBtn_CheckedChangedHost(object sender, ItemClickEventArgs e) => AccessModule.MonitoringModeBtn_CheckedChangedBody(sender, e);
 
     // Chart nodes and their activities: a node's ID is its activity's id.
     public Activity GetActivity(VcNode node) => node == null ? null : Model.GetActivityById(node.ID);
@@ -747,7 +749,12 @@ public partial class SmartGanttForm : IAccessHost, IChartHost, IInventoryGridHos
         UpdateAutoFixedOnEdit();
         UpdateAutoFixedOnFixStartTime();
         UpdateActivityFixedEndTime();
-        if (!await SettingsModule.UpdateSystemConfiguration()) return false;
+        // The start applies the settings and connects as UpdateSystemConfiguration does, without the reset
+        // of a settings change: that deletes the auto-save file the log-in recovers.
+        if (!SettingsModule.ApplySystemConfiguration()) return false;
+        await ModifyDbConfig(false);
+        InternalServerTrust.UsePrivateCertificate = SystemConfig.Web.UseCertificate;
+        if (SystemConfig.Web.IsConnected) Model.SetApiProxy(SystemConfig.Web.Url, SystemConfig.Apis, SystemConfig.Web.UseApi);
         // The chart behind the SyncGantt view takes the settings too: the partials' view commands work on it.
         mainGantt.UpdateSystemConfiguration(SystemConfig);
         return true;

@@ -1,0 +1,243 @@
+using System.Reflection;
+using SyncPlanLite.Tests.data;
+using SyncPlanLite.view.form;
+using SyncPlanLite;
+using Xunit;
+
+namespace SyncPlanLite.Tests.view;
+
+/// <summary>
+/// The shell's jobs from the ribbon: log-out and log-in, reload, the latest scenario, save (button
+/// and Ctrl+S), auto-save and its recovery at log-in, monitoring mode.
+/// </summary>
+[Collection(PlanDatabaseCollection.Name)]
+public class ShellJobTests
+{
+    /// <summary>Pumps the window's loop until the condition holds (the window's awaits come back here).</summary>
+    private static void Until(Window.Loop loop, Func<bool> done)
+    {
+        var end = DateTime.UtcNow.AddSeconds(60);
+        while (!done())
+        {
+            Assert.True(DateTime.UtcNow < end, "timed out");
+            loop.Run(Task.Delay(20).ContinueWith(_ => 0));
+        }
+    }
+
+    [Fact]
+    public void Log_out_clears_the_plan_and_logging_in_again_through_the_dialog_opens_the_ribbon()
+    {
+        var (main, loop) = Window.StartWithDemo();
+        using var _ = main;
+        var form = main.SmartGantt;
+
+        form.LogoutBtn.PerformClick();
+        Assert.False(form.Model.LoggedIn());
+        Assert.Empty(form.Model.Activities);
+        Assert.True(form.LoginBtn.Visible);
+        Assert.False(form.LogoutBtn.Visible);
+
+        // What the dialog's OK runs, then what the window does after an OK.
+        using (var login = new Window.Typed(form, form.TextExtender))
+        {
+            Assert.True(login.Type("planner", "planner123"));
+            Assert.True(form.LoginModule.ApplyLoginSuccess(login.LoginUser, login.Locale, false));
+        }
+        Assert.Equal("planner", form.Model.LoginUser.LoginId);
+        Assert.True(form.LogoutBtn.Visible);
+        Assert.False(form.LoginBtn.Visible);
+    }
+
+    [Fact]
+    public void The_login_button_logs_in_again_with_the_saved_log_in_and_reloads_the_scenario()
+    {
+        var (main, loop) = Window.StartWithDemo();
+        using var _ = main;
+        var form = main.SmartGantt;
+        form.LogoutBtn.PerformClick();
+        Assert.False(form.Model.LoggedIn());
+
+        // The button's path that opens no dialog: the saved log-in, with auto log-in switched on.
+        form.SystemConfig.Login.AutoLoginEnabled = true;
+        form.CredentialStore.Save("planner", "planner123");
+        try
+        {
+            form.LoginBtn.PerformClick();
+            Until(loop, () => !form.Model.LoadingData && form.Model.Activities.Count > 0);
+        }
+        finally
+        {
+            form.CredentialStore.Clear();
+        }
+
+        Assert.Equal("planner", form.Model.LoginUser.LoginId);
+        Assert.True(form.LogoutBtn.Visible);
+        Assert.Equal(("DEMO", "V1"), (form.Model.ActiveScenario.Name, form.Model.ActiveScenario.Version));
+        foreach (var activity in form.Model.Activities.Where(a => !a.IsUnassigned()))
+            Assert.Equal(activity.ResourceCode, form.SyncGanttView.GetTaskResourceCode(activity.Id.ToString()));
+    }
+
+    [Fact]
+    public void Search_reloads_the_current_scenario_onto_the_chart()
+    {
+        var (main, loop) = Window.StartWithDemo();
+        using var _ = main;
+        var form = main.SmartGantt;
+        var count = form.Model.Activities.Count;
+
+        form.Ribbon.Items.Cast<DevExpress.XtraBars.BarItem>().Single(i => i.Name == "searchBtn").PerformClick();
+        Until(loop, () => !form.Model.LoadingData && form.Model.Activities.Count == count && form.SyncGanttView.GetTaskResourceCode(form.Model.Activities.First(a => !a.IsUnassigned()).Id.ToString()) != null);
+
+        Assert.Equal(("DEMO", "V1"), (form.Model.ActiveScenario.Name, form.Model.ActiveScenario.Version));
+        foreach (var activity in form.Model.Activities.Where(a => !a.IsUnassigned()))
+            Assert.Equal(activity.ResourceCode, form.SyncGanttView.GetTaskResourceCode(activity.Id.ToString()));
+    }
+
+    /// <summary>The window started as the program starts it, on the test database, planner logged in, DEMO / V1 loaded.</summary>
+    private static (MainForm Main, Window.Loop Loop) StartOnTestDatabase()
+    {
+        var (main, loop) = Window.Start();
+        var form = main.SmartGantt;
+        form.SystemConfig.DB = PlanDatabase.Settings();
+        Assert.True(loop.Run(form.Model.SetDatabaseConnection(PlanDatabase.Settings())));
+        using (var login = new Window.Typed(form, form.TextExtender))
+        {
+            Assert.True(login.Type("planner", "planner123"));
+            Assert.True(form.LoginModule.ApplyLoginSuccess(login.LoginUser, login.Locale, false));
+        }
+        form.Model.SetActiveScenario(form.Model.GetScenario("DEMO", "V1"));
+        Assert.True(loop.Run(form.SearchGanttAsync(false)));
+        return (main, loop);
+    }
+
+    private static SyncPlanLite.entity.Activity Move(SmartGanttForm form, string moCode, string resourceCode, DateTime start, int minutes)
+    {
+        var activity = form.Model.Activities.Single(a => a.MoCode == moCode);
+        activity.UpdateByValues(form.Session, false, form.Model.GetResource(resourceCode), start, start, start.AddMinutes(minutes), start.AddMinutes(minutes),
+            activity.IsFixed, activity.MfgOrderData.GetDescription(), activity.ResourceCode, activity.StartTime);
+        // What an edit of the chart does after it changes the plan.
+        form.SetModifyMode(true);
+        return activity;
+    }
+
+    [Fact]
+    public void Save_from_the_button_and_from_Ctrl_S_writes_the_plan_to_the_database()
+    {
+        var (main, loop) = StartOnTestDatabase();
+        using var _ = main;
+        var form = main.SmartGantt;
+        var activity = form.Model.Activities.Single(a => a.MoCode == "MO-003");
+        var (oldResource, oldStart, minutes) = (activity.ResourceCode, activity.StartTime, (int)(activity.EndTime - activity.StartTime).TotalMinutes);
+        var storedStart = PlanDatabase.Scalar("SELECT START_TIME FROM spp_operation_schedule WHERE ID = 105");
+
+        // 13:00 local on M2 is stored as 04:00 UTC.
+        Move(form, "MO-003", "M2", new DateTime(2025, 3, 3, 13, 0, 0), 100);
+        Assert.True(form.SaveBtn.Enabled);
+        form.SaveBtn.PerformClick();
+        Until(loop, () => !form.DoSaving);
+        Assert.False(form.Model.Dirty);
+        Assert.Equal(new DateTime(2025, 3, 3, 4, 0, 0), (DateTime)PlanDatabase.Scalar("SELECT START_TIME FROM spp_operation_schedule WHERE ID = 105"));
+
+        // Put back where it was, saved with Ctrl+S.
+        Move(form, "MO-003", oldResource, oldStart, minutes);
+        var message = new Message();
+        var processCmdKey = typeof(Control).GetMethod("ProcessCmdKey", BindingFlags.Instance | BindingFlags.NonPublic);
+        processCmdKey.Invoke(form, new object[] { message, Keys.Control | Keys.S });
+        Until(loop, () => !form.DoSaving);
+        Assert.False(form.Model.Dirty);
+        Assert.Equal(storedStart, PlanDatabase.Scalar("SELECT START_TIME FROM spp_operation_schedule WHERE ID = 105"));
+        Assert.Equal(oldResource, PlanDatabase.Scalar("SELECT RESOURCE_CODE FROM spp_operation_schedule WHERE ID = 105"));
+    }
+
+    [Fact]
+    public void Open_latest_scenario_loads_the_newest_scenario_onto_the_chart()
+    {
+        var (main, loop) = Window.StartWithDemo();
+        using var _ = main;
+        var form = main.SmartGantt;
+        var latest = (SyncPlanLite.entity.Scenario)form.Model.GetLatestScenario().ResultObject;
+        Assert.NotNull(latest);
+
+        form.ClearAllData();
+        form.Ribbon.Items.Cast<DevExpress.XtraBars.BarItem>().Single(i => i.Name == "openLatestScenarioBtn").PerformClick();
+        Until(loop, () => !form.Model.LoadingData && form.Model.Activities.Count > 0);
+
+        Assert.Equal((latest.Name, latest.Version), (form.Model.ActiveScenario.Name, form.Model.ActiveScenario.Version));
+        foreach (var activity in form.Model.Activities.Where(a => !a.IsUnassigned()))
+            Assert.Equal(activity.ResourceCode, form.SyncGanttView.GetTaskResourceCode(activity.Id.ToString()));
+    }
+
+    [Fact]
+    public void Monitoring_mode_reloads_the_designated_scenario_and_stops_when_switched_off()
+    {
+        var (main, loop) = Window.StartWithDemo();
+        using var _ = main;
+        var form = main.SmartGantt;
+        form.SystemConfig.MonitoringMode.MonitorScenarioCriteria = SmartGanttConfiguration.system.MonitorScenarioCriteria.Designated;
+        form.SystemConfig.MonitoringMode.ScenarioName = "DEMO";
+        form.SystemConfig.MonitoringMode.ScenarioVersion = "V1";
+
+        form.MonitoringModeBtn.Checked = true;
+        Assert.True(form.MonitoringMode);
+        Assert.True(form.MonitorRefreshTimer.Enabled);
+        Until(loop, () => !form.Model.LoadingData && form.Model.Activities.Count > 0);
+        Assert.Equal(("DEMO", "V1"), (form.Model.ActiveScenario.Name, form.Model.ActiveScenario.Version));
+
+        form.MonitoringModeBtn.Checked = false;
+        Assert.False(form.MonitoringMode);
+        Assert.False(form.MonitorRefreshTimer.Enabled);
+    }
+
+    /// <summary>Answers the message boxes the window opens while the timer runs (their modal loop ticks it).</summary>
+    private static System.Windows.Forms.Timer Answer(List<string> shown, params DialogResult[] answers)
+    {
+        var next = 0;
+        var timer = new System.Windows.Forms.Timer { Interval = 100 };
+        timer.Tick += (_, _) =>
+        {
+            foreach (var box in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
+            {
+                shown.Add(box.Text);
+                box.DialogResult = answers[Math.Min(next++, answers.Length - 1)];
+            }
+        };
+        timer.Start();
+        return timer;
+    }
+
+    [Fact]
+    public void Auto_save_writes_the_changed_plan_and_the_next_log_in_recovers_it_onto_the_chart()
+    {
+        var (main, loop) = Window.StartWithDemo();
+        var form = main.SmartGantt;
+        form.DeleteAutoSave();
+        var moved = new DateTime(2025, 3, 3, 13, 0, 0);
+        var activity = Move(form, "MO-003", "M2", moved, 100);
+
+        Assert.True(form.AutoSave());
+        Assert.True(File.Exists("SmartGantt.gsv"));
+        // The window goes away without a log-out (a log-out deletes the file), as when it fails.
+        main.Dispose();
+
+        Assert.True(File.Exists("SmartGantt.gsv"), "after dispose");
+        (main, loop) = Window.Start();
+        using var _ = main;
+        form = main.SmartGantt;
+        Assert.True(File.Exists("SmartGantt.gsv"), "after start");
+        var shown = new List<string>();
+        using (var login = new Window.Typed(form, form.TextExtender))
+        using (Answer(shown, DialogResult.Yes, DialogResult.OK))
+        {
+            Assert.True(login.Type("planner", "planner123"));
+            Assert.True(form.LoginModule.ApplyLoginSuccess(login.LoginUser, login.Locale, false));
+        }
+
+        Assert.Equal(2, shown.Count);
+        Assert.False(File.Exists("SmartGantt.gsv"));
+        Assert.Equal(("DEMO", "V1"), (form.Model.ActiveScenario.Name, form.Model.ActiveScenario.Version));
+        var recovered = form.Model.Activities.Single(a => a.Id == activity.Id);
+        Assert.Equal((moved, "M2"), (recovered.StartTime, recovered.ResourceCode));
+        Assert.Equal("M2", form.SyncGanttView.GetTaskResourceCode(recovered.Id.ToString()));
+        Assert.True(form.SaveBtn.Enabled);
+    }
+}
