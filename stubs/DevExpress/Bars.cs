@@ -16,8 +16,8 @@ namespace DevExpress.XtraBars
     public enum BarDockStyle { None, Left, Top, Right, Bottom, Standalone }
     public enum BarCanDockStyle { None = 0, Floating = 1, Left = 2, Top = 4, Right = 8, Bottom = 16, Standalone = 32, All = 63 }
     public enum BarButtonStyle { Default, Check, DropDown, CheckDropDown }
-    public enum CheckBoxVisibility { None, BeforeText, AfterText }
-    public enum BarStaticItemSize { None, Content, Spring }
+    public enum CheckBoxVisibility { None, BeforeText }
+    public enum BarStaticItemSize { None, Content }
 
     [AttributeUsage(AttributeTargets.Class)]
     public sealed class DXToolboxItemAttribute : Attribute
@@ -61,8 +61,6 @@ namespace DevExpress.XtraBars
     public class BarItemAppearance
     {
         public AppearanceObject Normal { get; } = new AppearanceObject();
-        public AppearanceObject Hovered { get; } = new AppearanceObject();
-        public AppearanceObject Pressed { get; } = new AppearanceObject();
         public AppearanceObject Disabled { get; } = new AppearanceObject();
     }
 
@@ -92,7 +90,6 @@ namespace DevExpress.XtraBars
         public BarItemLinkAlignment Alignment { get; set; }
         public BarItemImageOptions ImageOptions { get; } = new BarItemImageOptions();
         public BarItemAppearance ItemAppearance { get; } = new BarItemAppearance();
-        public DevExpress.XtraBars.Ribbon.RibbonItemStyles RibbonStyle { get; set; } = DevExpress.XtraBars.Ribbon.RibbonItemStyles.All;
         public BarManager Manager { get; set; }
         public List<BarItemLink> Links { get; } = new List<BarItemLink>();
 
@@ -267,8 +264,6 @@ namespace DevExpress.XtraBars
     {
         public BarStaticItemSize AutoSize { get; set; } = BarStaticItemSize.Content;
         public int Width { get; set; }
-        public StringAlignment TextAlignment { get; set; }
-        public bool ShowImageInToolbar { get; set; }
 
         protected override IEnumerable<ToolStripItem> CreateViewsCore(BarItemLink link)
         {
@@ -626,14 +621,12 @@ namespace DevExpress.XtraBars
         public BarItemLinkCollection ItemLinks { get; }
         public LinksInfo LinksPersistInfo { get; }
         public string Name { get; set; }
-        public bool Opened => shown != null && shown.Visible;
         public event CancelEventHandler BeforePopup;
         public event EventHandler Popup;
         public event EventHandler CloseUp;
 
         public BarItemLink AddItem(BarItem item) => ItemLinks.Add(item);
         public void AddItems(BarItem[] items) { foreach (var i in items) ItemLinks.Add(i); }
-        public void ClearLinks() => ItemLinks.Clear();
 
         internal bool RaiseBeforePopup()
         {

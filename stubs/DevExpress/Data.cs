@@ -25,7 +25,7 @@ namespace DevExpress.Data
 namespace DevExpress.Data.Filtering
 {
     public enum GroupOperatorType { And, Or }
-    public enum UnaryOperatorType { Not, IsNull, Minus, Plus, BitwiseNot }
+    public enum UnaryOperatorType { Not, IsNull, Minus, Plus }
     public enum BinaryOperatorType { Equal, NotEqual, Greater, Less, LessOrEqual, GreaterOrEqual, Like }
     public enum FunctionOperatorType { Contains, StartsWith, EndsWith, IsNullOrEmpty, Lower, Upper }
 

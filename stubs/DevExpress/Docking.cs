@@ -13,16 +13,11 @@ using DevExpress.XtraBars.Docking2010;
 namespace DevExpress.XtraBars.Docking
 {
     public enum DockingStyle { Float, Top, Bottom, Left, Right, Fill }
-    public enum DockVisibility { Visible, Hidden, AutoHide }
+    public enum DockVisibility { Visible, Hidden }
 
     public class DockPanelOptions
     {
         public bool ShowCloseButton { get; set; } = true;
-        public bool ShowMaximizeButton { get; set; } = true;
-        public bool ShowAutoHideButton { get; set; } = true;
-        public bool AllowFloating { get; set; } = true;
-        public bool AllowDockFill { get; set; } = true;
-        public bool FloatOnDblClick { get; set; } = true;
     }
 
     public class DockPanelCancelEventArgs : CancelEventArgs
@@ -73,15 +68,10 @@ namespace DevExpress.XtraBars.Docking
         public ButtonCollection CustomHeaderButtons { get; }
         public Size FloatSize { get; set; } = new Size(400, 300);
         public Point FloatLocation { get; set; }
-        public Size OriginalSize { get; set; }
         public DockingStyle SavedDock { get; set; } = DockingStyle.Left;
-        public int SavedIndex { get; set; }
-        public string TabText { get; set; }
         public string Hint { get; set; }
         public DevExpress.Utils.ImageOptions ImageOptions { get; } = new DevExpress.Utils.ImageOptions();
         public Form FloatForm => floatForm;
-        public DockPanel ParentPanel => null;
-        public bool IsDocked => dock != DockingStyle.Float;
 
         public event ButtonEventHandler CustomButtonClick;
         public event DockPanelCancelEventHandler ClosingPanel;
@@ -240,9 +230,7 @@ namespace DevExpress.XtraBars.Docking
 
         public ContainerControl Form { get => form; set { form = value; foreach (var p in Panels) p.Place(); } }
         public DockPanelCollection Panels { get; } = new DockPanelCollection();
-        public IEnumerable<DockPanel> RootPanels => Panels;
         public StringCollection TopZIndexControls { get; } = new StringCollection();
-        public DockPanel ActivePanel { get; set; }
         public event DockPanelCancelEventHandler ClosingPanel;
         public event DockPanelEventHandler ClosedPanel;
         public event EventHandler EndDocking;
@@ -323,7 +311,7 @@ namespace DevExpress.XtraBars.Docking
 
 namespace DevExpress.XtraBars.Docking2010
 {
-    public enum ButtonStyle { PushButton, CheckButton }
+    public enum ButtonStyle { PushButton }
 
     public interface IButton
     {

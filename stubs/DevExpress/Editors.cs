@@ -26,7 +26,6 @@ namespace DevExpress.XtraEditors
         public DevExpress.Utils.Svg.SvgImage SvgImage { get; set; }
         public Image Image { get; set; }
         public Icon Icon { get; set; }
-        public bool ShowIcon { get; set; } = true;
     }
 
     public class XtraForm : Form
@@ -119,7 +118,6 @@ namespace DevExpress.XtraEditors
         public SimpleButtonImageOptions ImageOptions { get; }
         public AppearanceObject Appearance { get; } = new AppearanceObject();
         public DevExpress.LookAndFeel.UserLookAndFeel LookAndFeel { get; } = new DevExpress.LookAndFeel.UserLookAndFeel();
-        public bool AllowFocus { get; set; } = true;
         public bool AutoWidthInLayoutControl { get; set; }
         public IStyleController StyleController { get; set; }
 
@@ -382,15 +380,12 @@ namespace DevExpress.XtraEditors
         public bool ReadOnly { get => properties.ReadOnly; set => properties.ReadOnly = value; }
         public bool IsModified { get; set; }
         public string ErrorText { get; set; }
-        public bool IsEditorActive => ContainsFocus;
         public AppearanceObject Appearance => properties.Appearance;
         public BorderStyles BorderStyle { get => properties.BorderStyle; set => properties.BorderStyle = value; }
         public DevExpress.LookAndFeel.UserLookAndFeel LookAndFeel { get; } = new DevExpress.LookAndFeel.UserLookAndFeel();
         public object ToolTipController { get; set; }
         public string ToolTip { get; set; }
-        public bool EnterMoveNextControl { get; set; }
         public IStyleController StyleController { get; set; }
-        public bool CausesValidationOnly { get; set; }
 
         public virtual bool DoValidate()
         {
@@ -402,7 +397,6 @@ namespace DevExpress.XtraEditors
 
         public void SelectAll() { if (Inner is TextBoxBase t) t.SelectAll(); }
         public void ShowPopup() { if (Inner is ComboBox c) c.DroppedDown = true; }
-        public void ClosePopup() { if (Inner is ComboBox c) c.DroppedDown = false; }
         public void Reset() => EditValue = null;
 
         protected override void OnEnabledChanged(EventArgs e) { base.OnEnabledChanged(e); ApplyProperties(); }
@@ -899,7 +893,6 @@ namespace DevExpress.XtraEditors
             set => EditValue = Math.Max(Properties.Minimum, Math.Min(Properties.Maximum, value));
         }
 
-        public void PerformStep() => Position += Properties.Step;
         public void Increment(int value) => Position += value;
         protected override void ShowValueCore() => bar.Value = Math.Max(bar.Minimum, Math.Min(bar.Maximum, Position));
         protected override void ApplyProperties()
@@ -929,7 +922,6 @@ namespace DevExpress.XtraEditors
         public bool DoNotShowAgainCheckBoxVisible { get; set; }
         public string DoNotShowAgainCheckBoxText { get; set; } = "Do not show this message again";
         public DefaultBoolean AllowHtmlText { get; set; }
-        public int AutoCloseOptions { get; set; }
         public event EventHandler<XtraMessageShowingArgs> Showing;
         public event EventHandler<XtraMessageBoxLoadArgs> Load;
         public event EventHandler<XtraMessageBoxClosedArgs> Closed;
@@ -997,7 +989,6 @@ namespace DevExpress.XtraEditors
     {
         internal const string RegistryPath = @"Software\SyncPlanLite\MessageBox";
         public static DefaultBoolean AllowHtmlText { get; set; }
-        public static bool SmartTextWrap { get; set; }
 
         public static DialogResult Show(string text) => MessageBox.Show(text);
         public static DialogResult Show(string text, string caption) => MessageBox.Show(text, caption);
@@ -1062,11 +1053,11 @@ namespace DevExpress.XtraEditors
 
 namespace DevExpress.XtraEditors.Controls
 {
-    public enum BorderStyles { Default, NoBorder, Simple, Flat, HotFlat, UltraFlat, Style3D, Office2003 }
-    public enum ButtonPredefines { Glyph, Ellipsis, Close, Right, Left, Up, Down, OK, Plus, Minus, Redo, Undo, Delete, Search, Clear, Separator, Combo, DropDown, SpinUp, SpinDown, SpinRight, SpinLeft }
-    public enum BestFitMode { None, BestFit, BestFitResizePopup }
-    public enum PictureSizeMode { Clip, Stretch, Zoom, StretchHorizontal, StretchVertical, Squeeze }
-    public enum TextEditStyles { Standard, DisableTextEditor, HideTextEditor }
+    public enum BorderStyles { Default, NoBorder, Simple, Flat }
+    public enum ButtonPredefines { Ellipsis, Close, Right, Left, Up, Down, OK, Plus, Minus, Redo, Undo, Delete, Search, Clear, Separator, Combo, DropDown }
+    public enum BestFitMode { None, BestFit }
+    public enum PictureSizeMode { Clip, Stretch, Zoom }
+    public enum TextEditStyles { Standard, DisableTextEditor }
 
     public class EditorButton
     {
@@ -1175,7 +1166,7 @@ namespace DevExpress.XtraEditors.Controls
 
 namespace DevExpress.XtraEditors.Mask
 {
-    public enum MaskType { None, DateTime, DateTimeAdvancingCaret, Numeric, RegEx, Regular, Simple, Custom }
+    public enum MaskType { None, DateTime, Numeric, Regular, Simple, Custom }
 
     /// <summary>Mask settings kept as name/value pairs ("mask" is the edit mask, also used as the display format).</summary>
     public class MaskSettings
@@ -1207,14 +1198,13 @@ namespace DevExpress.XtraEditors.Mask
         public class Numeric : MaskSettings
         {
             public bool AutoHideDecimalSeparator { get; set; }
-            public bool HideInsignificantZeros { get; set; }
         }
     }
 }
 
 namespace DevExpress.XtraEditors.DXErrorProvider
 {
-    public enum ErrorType { None, Default, Information, Warning, Critical, User1, User2, User3, User4, User5, User6, User7, User8, User9 }
+    public enum ErrorType { None, Default, Information, Warning, Critical }
 
     /// <summary>Shows error icons beside controls through a WinForms ErrorProvider.</summary>
     public class DXErrorProvider : Component, ISupportInitialize
@@ -1224,15 +1214,12 @@ namespace DevExpress.XtraEditors.DXErrorProvider
         public DXErrorProvider() { }
         public DXErrorProvider(IContainer container) { container?.Add(this); }
         public ContainerControl ContainerControl { get => provider.ContainerControl; set => provider.ContainerControl = value; }
-        public bool HasErrors => errors.Values.Any(e => !string.IsNullOrEmpty(e));
         public void SetError(Control control, string errorText) => SetError(control, errorText, ErrorType.Default);
         public void SetError(Control control, string errorText, ErrorType errorType)
         {
             errors[control] = errorText;
             provider.SetError(control, errorText ?? "");
         }
-        public string GetError(Control control) => errors.TryGetValue(control, out var e) ? e : "";
-        public void ClearErrors() { foreach (var c in errors.Keys.ToList()) provider.SetError(c, ""); errors.Clear(); }
         public void BeginInit() { }
         public void EndInit() { }
         protected override void Dispose(bool disposing) { if (disposing) provider.Dispose(); base.Dispose(disposing); }

@@ -53,7 +53,6 @@ namespace DevExpress.XtraGrid
         public string FieldName { get; set; }
         public string DisplayFormat { get; set; }
         public object Tag { get; set; }
-        public object SummaryValue { get; internal set; }
     }
 
     public class GridColumnSummaryItemCollection : List<GridColumnSummaryItem>
@@ -81,7 +80,6 @@ namespace DevExpress.XtraGrid
     {
         public const int InvalidRowHandle = int.MinValue;
         public const int AutoFilterRowHandle = -2147483646;
-        public const int NewItemRowHandle = -2147483647;
 
         private object dataSource;
         private BaseView mainView;
@@ -409,7 +407,6 @@ namespace DevExpress.XtraGrid.Views.Base
         public object Row { get; }
         public object Value { get; set; }
         public bool IsGetData { get; }
-        public bool IsSetData => !IsGetData;
     }
 
     public delegate void CustomColumnDataEventHandler(object sender, CustomColumnDataEventArgs e);
@@ -1162,6 +1159,5 @@ namespace DevExpress.XtraGrid.Views.Base
         protected virtual void OnCellMouseClick(object sender, DataGridViewCellMouseEventArgs e) { }
         protected virtual void OnRowPostPaint(object sender, DataGridViewRowPostPaintEventArgs e) { }
         protected virtual void OnCellBeginEdit(object sender, DataGridViewCellCancelEventArgs e) { }
-        protected void RaiseColumnChanged() => ColumnChanged?.Invoke(this, EventArgs.Empty);
     }
 }

@@ -12,8 +12,8 @@ using DevExpress.XtraGrid.Views.Grid.ViewInfo;
 
 namespace DevExpress.XtraGrid.Views.Grid
 {
-    public enum GridMultiSelectMode { RowSelect, CellSelect, CheckBoxRowSelect }
-    public enum GridRowCellState { Default = 0, Focused = 1, Selected = 2, FocusedCell = 4 }
+    public enum GridMultiSelectMode { CellSelect, CheckBoxRowSelect }
+    public enum GridRowCellState { Default = 0, Focused = 1, Selected = 2 }
 
     public class GridOptionsView : ColumnViewOptionsView
     {
@@ -74,7 +74,6 @@ namespace DevExpress.XtraGrid.Views.Grid
         public int RowHandle { get; }
         public AppearanceObject Appearance { get; }
         public GridRowCellState State { get; }
-        public bool HighPriority { get; set; }
     }
 
     public delegate void RowStyleEventHandler(object sender, RowStyleEventArgs e);
@@ -425,7 +424,7 @@ namespace DevExpress.XtraGrid.Views.Grid
 
 namespace DevExpress.XtraGrid.Views.Grid.ViewInfo
 {
-    public enum GridHitTest { None, Row, RowCell, RowIndicator, Column, ColumnButton, ColumnFilterButton, ColumnPanel, EmptyRow, Footer, GroupPanel, RowGroupButton, FilterPanel, VScrollBar, HScrollBar }
+    public enum GridHitTest { None, Row, RowCell, RowIndicator, Column, ColumnButton, ColumnFilterButton, ColumnPanel, EmptyRow, Footer, VScrollBar, HScrollBar }
 
     public class GridHitInfo
     {
@@ -436,11 +435,8 @@ namespace DevExpress.XtraGrid.Views.Grid.ViewInfo
         public GridView View { get; set; }
         public bool InRow => HitTest == GridHitTest.Row || HitTest == GridHitTest.RowCell || HitTest == GridHitTest.RowIndicator;
         public bool InRowCell => HitTest == GridHitTest.RowCell;
-        public bool InDataRow => InRow && RowHandle >= 0;
         public bool InGroupRow => false;
         public bool InColumn => HitTest == GridHitTest.Column || HitTest == GridHitTest.ColumnButton || HitTest == GridHitTest.ColumnFilterButton;
-        public bool InColumnPanel => InColumn || HitTest == GridHitTest.ColumnPanel;
-        public bool InFooter => HitTest == GridHitTest.Footer;
         public bool IsValid => HitTest != GridHitTest.None;
     }
 }

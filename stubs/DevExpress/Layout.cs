@@ -11,7 +11,7 @@ using DevExpress.XtraLayout.Utils;
 
 namespace DevExpress.XtraLayout.Utils
 {
-    public enum LayoutVisibility { Always, Never, OnlyInCustomization, OnlyInRuntime }
+    public enum LayoutVisibility { Always, Never, OnlyInRuntime }
     public enum InsertType { Left, Right, Top, Bottom }
     public enum LayoutMode { Regular, Flow, Table }
 
@@ -33,18 +33,15 @@ namespace DevExpress.XtraLayout.Utils
 
 namespace DevExpress.XtraLayout
 {
-    public enum SizeConstraintsType { Default, SupportHorzAlignment, Custom }
+    public enum SizeConstraintsType { Default, Custom }
 
     public class OptionsCustomizationForm
     {
         public Rectangle DesignTimeCustomizationFormPositionAndSize { get; set; }
-        public bool ShowPropertyGrid { get; set; }
     }
 
     public class OptionsView
     {
-        public bool UseDefaultDragAndDropRendering { get; set; }
-        public bool AlwaysScrollActiveControlIntoView { get; set; }
     }
 
     public abstract class BaseLayoutItem : Component, ISupportInitialize
@@ -62,16 +59,13 @@ namespace DevExpress.XtraLayout
         public bool TextVisible { get; set; } = true;
         public Size TextSize { get; set; }
         public Locations TextLocation { get; set; }
-        public string CustomizationFormText { get; set; }
         public Size MinSize { get; set; }
         public Size MaxSize { get; set; }
         public SizeConstraintsType SizeConstraintsType { get; set; }
         public HorzAlignment ContentHorzAlignment { get; set; }
-        public VertAlignment ContentVertAlignment { get; set; }
         public bool AllowHotTrack { get; set; }
         public Utils.Padding Padding { get; set; } = new Utils.Padding(5);
         public Utils.Padding Spacing { get; set; }
-        public AppearanceObject AppearanceItemCaption { get; } = new AppearanceObject();
         public LayoutControlGroup Parent { get; internal set; }
         public LayoutControl Owner => Parent?.Owner ?? (this as LayoutControlGroup)?.OwnerControl;
 
@@ -258,8 +252,6 @@ namespace DevExpress.XtraLayout
         public DefaultBoolean EnableIndentsWithoutBorders { get; set; }
         public AppearanceObject AppearanceGroup { get; } = new AppearanceObject();
         public LayoutMode LayoutMode { get; set; }
-        public bool ExpandButtonVisible { get; set; }
-        public bool Expanded { get; set; } = true;
 
         public void AddRange(BaseLayoutItem[] items) { foreach (var i in items) Add(i); }
 
@@ -276,7 +268,6 @@ namespace DevExpress.XtraLayout
         public BaseLayoutItem AddItem(BaseLayoutItem item) { Add(item); return item; }
         public LayoutControlItem AddItem() => (LayoutControlItem)AddItem(new LayoutControlItem());
         public LayoutControlItem AddItem(string text, Control control) => (LayoutControlItem)AddItem(new LayoutControlItem { Text = text, Control = control });
-        public LayoutControlGroup AddGroup(string text = "") => (LayoutControlGroup)AddItem(new LayoutControlGroup { Text = text });
 
         public void Remove(BaseLayoutItem item)
         {

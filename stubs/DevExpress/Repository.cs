@@ -39,11 +39,7 @@ namespace DevExpress.XtraEditors.Repository
         public string NullText { get; set; } = "";
         public DefaultBoolean AllowNullInput { get; set; }
         public AppearanceObject Appearance { get; } = new AppearanceObject();
-        public AppearanceObject AppearanceReadOnly { get; } = new AppearanceObject();
-        public AppearanceObject AppearanceDisabled { get; } = new AppearanceObject();
-        public AppearanceObject AppearanceFocused { get; } = new AppearanceObject();
         public DevExpress.LookAndFeel.UserLookAndFeel LookAndFeel { get; } = new DevExpress.LookAndFeel.UserLookAndFeel();
-        public bool AllowFocused { get; set; } = true;
 
         public event EventHandler EditValueChanged;
         public event ChangingEventHandler EditValueChanging;
@@ -110,8 +106,6 @@ namespace DevExpress.XtraEditors.Repository
     public class AdvancedModeOptions
     {
         public string Label { get; set; }
-        public DefaultBoolean AllowCaretAnimation { get; set; }
-        public DefaultBoolean AllowSelectionAnimation { get; set; }
     }
 
     public class RepositoryItemTextEdit : RepositoryItem
@@ -126,8 +120,6 @@ namespace DevExpress.XtraEditors.Repository
         public bool UseSystemPasswordChar { get; set; }
         public int MaxLength { get; set; }
         public CharacterCasing CharacterCasing { get; set; }
-        public string NullValuePrompt { get; set; }
-        public bool UseAdvancedMode { get; set; }
         public AdvancedModeOptions AdvancedModeOptions { get; } = new AdvancedModeOptions();
         public ImageOptions ContextImageOptions { get; } = new ImageOptions();
 
@@ -196,7 +188,6 @@ namespace DevExpress.XtraEditors.Repository
 
     public class RepositoryItemTimeEdit : RepositoryItemButtonEdit
     {
-        public DefaultBoolean TimeEditStyle { get; set; }
     }
 
     public class RepositoryItemDateEdit : RepositoryItemButtonEdit
@@ -207,8 +198,6 @@ namespace DevExpress.XtraEditors.Repository
         public bool CalendarDateEditing { get; set; }
         public DateTime MinValue { get; set; }
         public DateTime MaxValue { get; set; }
-        public DefaultBoolean VistaDisplayMode { get; set; }
-        public DefaultBoolean ShowClear { get; set; }
 
         /// <summary>The date format shown: the mask, else DisplayFormat, else the short date and time.</summary>
         internal string DateFormat
@@ -236,7 +225,6 @@ namespace DevExpress.XtraEditors.Repository
         }
         public ComboBoxItemCollection Items { get; } = new ComboBoxItemCollection();
         public int DropDownRows { get; set; } = 7;
-        public bool ImmediatePopup { get; set; }
         protected override BaseEdit CreateEditorCore() => new ComboBoxEdit();
     }
 
@@ -244,9 +232,6 @@ namespace DevExpress.XtraEditors.Repository
     {
         private string caption = "";
         public string Caption { get => caption; set { caption = value ?? ""; OnChanged(); } }
-        public object ValueChecked { get; set; } = true;
-        public object ValueUnchecked { get; set; } = false;
-        public HorzAlignment GlyphAlignment { get; set; }
         public bool AutoWidth { get; set; }
         public event EventHandler CheckedChanged;
         internal void RaiseCheckedChanged(object editor) => CheckedChanged?.Invoke(editor, EventArgs.Empty);
@@ -327,7 +312,6 @@ namespace DevExpress.XtraEditors.Repository
     public class RepositoryItemLookUpEdit : RepositoryItemLookUpEditBase
     {
         public LookUpColumnInfoCollection Columns { get; } = new LookUpColumnInfoCollection();
-        public bool ShowHeader { get; set; } = true;
         public bool ShowFooter { get; set; }
         protected override BaseEdit CreateEditorCore() => new LookUpEdit();
     }
@@ -360,7 +344,6 @@ namespace DevExpress.XtraEditors.Repository
         private PictureSizeMode sizeMode;
         public PictureSizeMode SizeMode { get => sizeMode; set { sizeMode = value; OnChanged(); } }
         public DefaultBoolean ShowMenu { get; set; }
-        public bool ShowZoomSubMenu { get; set; }
         protected override BaseEdit CreateEditorCore() => new PictureEdit();
     }
 

@@ -11,7 +11,7 @@ using System.ComponentModel;
 namespace DevExpress.XtraBars.Ribbon
 {
     [Flags]
-    public enum RibbonItemStyles { Default = 0, Large = 1, SmallWithText = 2, SmallWithoutText = 4, All = 7 }
+    public enum RibbonItemStyles { Default = 0, All = 7 }
     public enum CommandLayout { Classic, Simplified }
 
     public class CommandLayoutChangedEventArgs : EventArgs
@@ -37,10 +37,8 @@ namespace DevExpress.XtraBars.Ribbon
         public string Name { get; set; }
         public object Tag { get; set; }
         public bool Visible { get => visible; set { visible = value; Page?.Ribbon?.Rebuild(); } }
-        public bool AllowTextClipping { get; set; } = true;
         private bool enabled = true;
         public bool Enabled { get => enabled; set { enabled = value; Page?.Ribbon?.Rebuild(); } }
-        public bool ShowCaptionButton { get; set; } = true;
         public DevExpress.Utils.ImageOptions ImageOptions { get; } = new DevExpress.Utils.ImageOptions();
         public BarItemLinkCollection ItemLinks { get; }
         public RibbonPage Page { get; internal set; }
@@ -53,7 +51,6 @@ namespace DevExpress.XtraBars.Ribbon
         private readonly RibbonPage page;
         internal RibbonPageGroupCollection(RibbonPage page) { this.page = page; }
         public void AddRange(RibbonPageGroup[] groups) { foreach (var g in groups) Add(g); }
-        public RibbonPageGroup GetGroupByName(string name) => this.FirstOrDefault(g => g.Name == name);
         protected override void InsertItem(int index, RibbonPageGroup item) { base.InsertItem(index, item); item.Page = page; page.Ribbon?.Rebuild(); }
         protected override void RemoveItem(int index) { base.RemoveItem(index); page.Ribbon?.Rebuild(); }
     }
@@ -293,9 +290,7 @@ namespace DevExpress.XtraBars.Ribbon
 
     public class RibbonViewInfo : BaseRibbonViewInfo
     {
-        private RibbonItemViewInfoCalculator calculator;
         public RibbonViewInfo(RibbonControl ribbon) : base(ribbon) { }
-        public RibbonItemViewInfoCalculator ItemCalculator => calculator ??= CreateItemCalculator();
         protected virtual RibbonItemViewInfoCalculator CreateItemCalculator() => new RibbonItemViewInfoCalculator(this);
     }
 }

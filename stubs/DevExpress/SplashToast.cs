@@ -9,7 +9,7 @@ using DevExpress.Utils;
 
 namespace DevExpress.XtraSplashScreen
 {
-    public enum FluentLoadingIndicatorType { Dots, Ring }
+    public enum FluentLoadingIndicatorType { Ring }
 
     public interface IOverlaySplashScreenHandle
     {
@@ -62,8 +62,6 @@ namespace DevExpress.XtraSplashScreen
         public Color OpacityColor { get; set; }
         public int Opacity { get; set; }
         public AppearanceObject AppearanceTitle { get; } = new AppearanceObject();
-        public AppearanceObject AppearanceSubtitle { get; } = new AppearanceObject();
-        public AppearanceObject AppearanceLeftFooter { get; } = new AppearanceObject();
         public AppearanceObject AppearanceRightFooter { get; } = new AppearanceObject();
         public ImageOptions LogoImageOptions { get; } = new ImageOptions();
     }
@@ -71,7 +69,7 @@ namespace DevExpress.XtraSplashScreen
 
 namespace DevExpress.XtraBars.ToastNotifications
 {
-    public enum ToastNotificationTemplate { Text01, Text02, Text03, Text04, ImageAndText01, ImageAndText02, ImageAndText03, ImageAndText04, Generic }
+    public enum ToastNotificationTemplate { Text03, Text04, ImageAndText03, ImageAndText04, Generic }
 
     public interface IToastNotificationProperties
     {
@@ -117,8 +115,6 @@ namespace DevExpress.XtraBars.ToastNotifications
         public ToastNotificationsManager(IContainer container) { container?.Add(this); }
 
         public List<IToastNotificationProperties> Notifications { get; } = new List<IToastNotificationProperties>();
-        public string ApplicationId { get; set; }
-        public string ApplicationName { get; set; }
         public event ToastNotificationEventHandler Activated;
         public event ToastNotificationEventHandler Hidden;
 

@@ -129,7 +129,6 @@ namespace DevExpress.Utils
         public ToolTipController(IContainer container) { container?.Add(this); }
         public bool AllowHtmlText { get; set; }
         public void SetToolTip(Control control, string text) => tip.SetToolTip(control, text);
-        public void SetSuperTip(Control control, SuperToolTip superTip) => tip.SetToolTip(control, superTip?.Text);
         protected override void Dispose(bool disposing) { if (disposing) tip.Dispose(); base.Dispose(disposing); }
     }
 
@@ -155,7 +154,6 @@ namespace DevExpress.Utils.Svg
             return new SvgImage(reader.ReadToEnd());
         }
 
-        public static SvgImage FromFile(string path) => new SvgImage(File.ReadAllText(path));
 
         public static SvgImage FromResources(string name, System.Reflection.Assembly assembly)
         {
@@ -182,7 +180,7 @@ namespace DevExpress.Utils.Svg
 
 namespace DevExpress.Utils.Design
 {
-    public enum SmartTagActionType { None, CloseAfterExecute, RefreshAfterExecute, RefreshBoundsAfterExecute, OpensDialog }
+    public enum SmartTagActionType { None, OpensDialog }
 
     [AttributeUsage(AttributeTargets.Class)]
     public sealed class SmartTagFilterAttribute : Attribute
@@ -321,7 +319,6 @@ namespace DevExpress.Utils.Layout
         public bool UseSkinIndents { get; set; }
         public DevExpress.XtraEditors.Controls.BorderStyles BorderStyle { get; set; }
         public AppearanceObject Appearance { get; } = new AppearanceObject();
-        public bool ShowGrid { get; set; }
 
         internal void ApplyStyles()
         {
@@ -389,7 +386,7 @@ namespace DevExpress.LookAndFeel
 
 namespace DevExpress.Export
 {
-    public enum ClipboardMode { Default, PlainText, Formatted }
+    public enum ClipboardMode { Default, Formatted }
 }
 
 namespace DevExpress.Mvvm.Native

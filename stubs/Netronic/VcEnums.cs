@@ -80,10 +80,10 @@ namespace NETRONIC.XGantt
     [System.Flags]
     public enum VcFormatFieldAlignment
     {
-        vcFormatFieldAlignLeft = 1, vcFormatFieldAlignRight = 2, vcFormatFieldAlignCenter = 4,
+        vcFormatFieldAlignLeft = 1, vcFormatFieldAlignRight = 2,
         vcFormatFieldAlignMiddle = 32,
         // The names the configuration gives (prefix plus "Left"/"Center"/"Right").
-        VcFormatFieldAlignment_Left = 33, VcFormatFieldAlignment_Center = 36, VcFormatFieldAlignment_Right = 34
+        VcFormatFieldAlignment_Center = 36
     }
 
     public enum VcFormatFieldType { Text = 0, Bitmap = 1 }
@@ -109,7 +109,7 @@ namespace NETRONIC.XGantt
 
     // Used only as property values that the stand-in keeps.
     /// <summary>Also by the names of the configuration's break display modes (GanttControl reads them by name).</summary>
-    public enum VcNonWorkIntervalShape { vcNonWorkIntervalShapeNone = 0, None = 0, Hatch = 1, Fill = 2 }
+    public enum VcNonWorkIntervalShape { None = 0, Hatch = 1, Fill = 2 }
     public enum VcSnapTargetNodesSelectionMode { vcSnapTargetNodesAll = 0 }
     public enum VcArrowKeyMode { vcArrowKeyModeNone = 0 }
     public enum VcArrangementType { vcArrangementStandard = 0 }

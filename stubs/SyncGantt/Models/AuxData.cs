@@ -32,7 +32,6 @@ public class HumanResourceCapacityPoint
 public enum InventoryItemType
 {
     Material = 0,
-    SemiFinished = 1,
     Product = 2,
 }
 

@@ -25,7 +25,6 @@ public enum ZoomLevel
 public enum SchedulingMode
 {
     ManuallyScheduled,
-    AutoScheduled,
 }
 
 /// <summary>A bar of the chart. Its row is the first resource of its allocations.</summary>
