@@ -14,8 +14,8 @@ namespace DevExpress.XtraBars
     public enum BarItemVisibility { Always, Never, OnlyInCustomizing, OnlyInRuntime }
     public enum BarItemLinkAlignment { Default, Left, Right }
     public enum BarDockStyle { None, Left, Top, Right, Bottom, Standalone }
-    public enum BarCanDockStyle { None = 0, Floating = 1, Left = 2, Top = 4, Right = 8, Bottom = 16, Standalone = 32, All = 63 }
-    public enum BarButtonStyle { Default, Check, DropDown, CheckDropDown }
+    public enum BarCanDockStyle { None = 0, Floating = 1, Left = 2, Top = 4, Right = 8, Bottom = 16, All = 63 }
+    public enum BarButtonStyle { Default, Check, DropDown }
     public enum CheckBoxVisibility { None, BeforeText }
     public enum BarStaticItemSize { None, Content }
 
@@ -94,7 +94,6 @@ namespace DevExpress.XtraBars
         public List<BarItemLink> Links { get; } = new List<BarItemLink>();
 
         public event ItemClickEventHandler ItemClick;
-        public event ItemClickEventHandler ItemPress;
 
         /// <summary>Raises ItemClick as a click on the item would.</summary>
         public void PerformClick() => PerformClick(Links.FirstOrDefault());
@@ -103,7 +102,6 @@ namespace DevExpress.XtraBars
         {
             if (!Enabled) return;
             var e = new ItemClickEventArgs(this, link);
-            ItemPress?.Invoke(this, e);
             ItemClick?.Invoke(this, e);
             Manager?.RaiseItemClick(e);
             link?.Ribbon?.RaiseItemClick(e);
@@ -161,7 +159,7 @@ namespace DevExpress.XtraBars
 
         public override void PerformClick(BarItemLink link)
         {
-            if (ButtonStyle == BarButtonStyle.Check || ButtonStyle == BarButtonStyle.CheckDropDown) Down = !Down;
+            if (ButtonStyle == BarButtonStyle.Check) Down = !Down;
             if (ActAsDropDown && DropDownControl != null)
             {
                 DropDownControl.ShowPopup(Cursor.Position);
@@ -185,7 +183,6 @@ namespace DevExpress.XtraBars
             item.DropDownOpening += (s, e) =>
             {
                 item.DropDownItems.Clear();
-                DropDownControl.RaiseBeforePopup();
                 foreach (var l in DropDownControl.ItemLinks) PopupMenu.AddViews(item.DropDownItems, l);
             };
             item.DropDownItems.Add(new ToolStripMenuItem(" "));
@@ -621,29 +618,18 @@ namespace DevExpress.XtraBars
         public BarItemLinkCollection ItemLinks { get; }
         public LinksInfo LinksPersistInfo { get; }
         public string Name { get; set; }
-        public event CancelEventHandler BeforePopup;
         public event EventHandler Popup;
-        public event EventHandler CloseUp;
 
         public BarItemLink AddItem(BarItem item) => ItemLinks.Add(item);
         public void AddItems(BarItem[] items) { foreach (var i in items) ItemLinks.Add(i); }
 
-        internal bool RaiseBeforePopup()
-        {
-            var e = new CancelEventArgs();
-            BeforePopup?.Invoke(this, e);
-            return !e.Cancel;
-        }
-
         public void ShowPopup(Point screenPoint)
         {
-            if (!RaiseBeforePopup()) return;
             HidePopup();
             var strip = new ContextMenuStrip();
             foreach (var link in ItemLinks) AddViews(strip.Items, link);
             strip.Closed += (s, e) =>
             {
-                CloseUp?.Invoke(this, EventArgs.Empty);
                 strip.BeginInvoke(new Action(strip.Dispose));
                 if (shown == strip) shown = null;
             };

@@ -74,10 +74,6 @@ namespace DevExpress.Data.Filtering
             return Regex.IsMatch(value, rx.ToString(), RegexOptions.IgnoreCase | RegexOptions.Singleline);
         }
 
-        public static CriteriaOperator operator &(CriteriaOperator left, CriteriaOperator right) => GroupOperator.And(left, right);
-        public static CriteriaOperator operator |(CriteriaOperator left, CriteriaOperator right) => GroupOperator.Or(left, right);
-        public static bool operator true(CriteriaOperator c) => false;
-        public static bool operator false(CriteriaOperator c) => false;
     }
 
     public class OperandProperty : CriteriaOperator

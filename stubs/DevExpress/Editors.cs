@@ -137,12 +137,10 @@ namespace DevExpress.XtraEditors
     {
         public object DropDownControl { get; set; }
         public bool ActAsDropDown { get; set; }
-        public event EventHandler ArrowButtonClick;
 
         protected override void OnClick(EventArgs e)
         {
             base.OnClick(e);
-            ArrowButtonClick?.Invoke(this, EventArgs.Empty);
             ShowDropDown();
         }
 
@@ -156,7 +154,6 @@ namespace DevExpress.XtraEditors
     public class SplitGroupPanel : Panel, ISupportInitialize
     {
         public SplitGroupPanel() { Dock = DockStyle.Fill; }
-        public bool ShowCaption { get; set; }
         public void BeginInit() => SuspendLayout();
         public void EndInit() => ResumeLayout(true);
     }
@@ -605,7 +602,6 @@ namespace DevExpress.XtraEditors
             {
                 if (combo.SelectedIndex >= 0) UserChanged(Properties.Items[combo.SelectedIndex]);
                 SelectedIndexChanged?.Invoke(this, EventArgs.Empty);
-                SelectedValueChanged?.Invoke(this, EventArgs.Empty);
             };
             combo.TextUpdate += (s, e) => UserChanged(combo.Text);
             Properties.Items.Changed += (s, e) => FillItems();
@@ -615,7 +611,6 @@ namespace DevExpress.XtraEditors
         protected override RepositoryItem CreateRepositoryItem() => new RepositoryItemComboBox();
         public new RepositoryItemComboBox Properties => (RepositoryItemComboBox)base.Properties;
         public event EventHandler SelectedIndexChanged;
-        public event EventHandler SelectedValueChanged;
 
         public int SelectedIndex
         {
@@ -668,7 +663,6 @@ namespace DevExpress.XtraEditors
         protected override RepositoryItem CreateRepositoryItem() => new RepositoryItemCheckEdit();
         public new RepositoryItemCheckEdit Properties => (RepositoryItemCheckEdit)base.Properties;
         public event EventHandler CheckedChanged;
-        public event EventHandler CheckStateChanged;
 
         public bool Checked
         {
@@ -698,7 +692,6 @@ namespace DevExpress.XtraEditors
         {
             base.OnEditValueChanged();
             CheckedChanged?.Invoke(this, EventArgs.Empty);
-            CheckStateChanged?.Invoke(this, EventArgs.Empty);
         }
 
         protected override void ShowValueCore()

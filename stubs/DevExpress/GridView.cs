@@ -55,16 +55,6 @@ namespace DevExpress.XtraGrid.Views.Grid
 
     public delegate void RowClickEventHandler(object sender, RowClickEventArgs e);
 
-    public class RowCellClickEventArgs : RowClickEventArgs
-    {
-        public RowCellClickEventArgs(MouseEventArgs e, int rowHandle, GridColumn column, object cellValue, GridHitInfo hitInfo)
-            : base(e, rowHandle, hitInfo) { Column = column; CellValue = cellValue; }
-        public GridColumn Column { get; }
-        public object CellValue { get; }
-    }
-
-    public delegate void RowCellClickEventHandler(object sender, RowCellClickEventArgs e);
-
     public class RowStyleEventArgs : EventArgs
     {
         public RowStyleEventArgs(int rowHandle, AppearanceObject appearance, GridRowCellState state)
@@ -130,15 +120,14 @@ namespace DevExpress.XtraGrid.Views.Grid
 
     public delegate void RowIndicatorCustomDrawEventHandler(object sender, RowIndicatorCustomDrawEventArgs e);
 
-    public enum GridMenuType { User, Column, Group, Footer, Row, Summary, AutoFilter }
+    public enum GridMenuType { User, Column, Group, Footer, Row, Summary }
 
     public class PopupMenuShowingEventArgs : EventArgs
     {
         public PopupMenuShowingEventArgs(GridMenuType menuType, GridHitInfo hitInfo, Point point)
         {
-            MenuType = menuType; HitInfo = hitInfo; Point = point;
+            HitInfo = hitInfo; Point = point;
         }
-        public GridMenuType MenuType { get; }
         public GridHitInfo HitInfo { get; }
         public Point Point { get; }
         public bool Allow { get; set; } = true;
@@ -172,10 +161,8 @@ namespace DevExpress.XtraGrid.Views.Grid
         public int DetailHeight { get; set; } = 350;
 
         public event RowClickEventHandler RowClick;
-        public event RowCellClickEventHandler RowCellClick;
         public event RowStyleEventHandler RowStyle;
         public event RowCellStyleEventHandler RowCellStyle;
-        public event CustomRowCellEditEventHandler CustomRowCellEdit;
         public event CustomRowCellEditEventHandler CustomRowCellEditForEditing;
         public event RowIndicatorCustomDrawEventHandler CustomDrawRowIndicator;
         public event PopupMenuShowingEventHandler PopupMenuShowing;
@@ -222,8 +209,6 @@ namespace DevExpress.XtraGrid.Views.Grid
             ShowSelection();
             RaiseSelectionChanged(System.ComponentModel.CollectionChangeAction.Add, rowHandle);
         }
-
-        public void SelectCell(GridCell cell) => SelectCell(cell.RowHandle, cell.Column);
 
         public override void ClearSelection()
         {
@@ -273,7 +258,7 @@ namespace DevExpress.XtraGrid.Views.Grid
         /// <summary>What lies at a point of the grid control.</summary>
         public GridHitInfo CalcHitInfo(Point point)
         {
-            var info = new GridHitInfo { HitPoint = point, View = this };
+            var info = new GridHitInfo { View = this };
             if (table == null || GridControl == null) return info;
             var p = table.PointToClient(GridControl.PointToScreen(point));
             var hit = table.HitTest(p.X, p.Y);
@@ -320,8 +305,6 @@ namespace DevExpress.XtraGrid.Views.Grid
             var at = GridControl.PointToClient(table.PointToScreen(new Point(rect.X + e.X, rect.Y + e.Y)));
             var hit = CalcHitInfo(at);
             var translated = new MouseEventArgs(e.Button, e.Clicks, at.X, at.Y, e.Delta);
-            if (e.ColumnIndex >= 0 && ColumnOf(e.ColumnIndex) is GridColumn c)
-                RowCellClick?.Invoke(this, new RowCellClickEventArgs(translated, e.RowIndex, c, GetRowCellValue(e.RowIndex, c), hit));
             RowClick?.Invoke(this, new RowClickEventArgs(translated, e.RowIndex, hit));
             if (e.Button == MouseButtons.Right && PopupMenuShowing != null)
                 ShowMenu(GridMenuType.Row, hit, at);
@@ -376,7 +359,6 @@ namespace DevExpress.XtraGrid.Views.Grid
             var column = ColumnOf(e.ColumnIndex);
             if (column == null) return;
             var args = new CustomRowCellEditEventArgs(e.RowIndex, column, GetRowCellValue(e.RowIndex, column), column.ColumnEdit);
-            CustomRowCellEdit?.Invoke(this, args);
             CustomRowCellEditForEditing?.Invoke(this, args);
             if (args.RepositoryItem?.ReadOnly == true) e.Cancel = true;
         }
@@ -424,14 +406,13 @@ namespace DevExpress.XtraGrid.Views.Grid
 
 namespace DevExpress.XtraGrid.Views.Grid.ViewInfo
 {
-    public enum GridHitTest { None, Row, RowCell, RowIndicator, Column, ColumnButton, ColumnFilterButton, ColumnPanel, EmptyRow, Footer, VScrollBar, HScrollBar }
+    public enum GridHitTest { None, Row, RowCell, RowIndicator, Column, ColumnButton, ColumnFilterButton, EmptyRow, Footer }
 
     public class GridHitInfo
     {
         public GridHitTest HitTest { get; set; }
         public int RowHandle { get; set; } = GridControl.InvalidRowHandle;
         public DevExpress.XtraGrid.Columns.GridColumn Column { get; set; }
-        public Point HitPoint { get; set; }
         public GridView View { get; set; }
         public bool InRow => HitTest == GridHitTest.Row || HitTest == GridHitTest.RowCell || HitTest == GridHitTest.RowIndicator;
         public bool InRowCell => HitTest == GridHitTest.RowCell;

@@ -13,7 +13,6 @@ namespace DevExpress.XtraLayout.Utils
 {
     public enum LayoutVisibility { Always, Never, OnlyInRuntime }
     public enum InsertType { Left, Right, Top, Bottom }
-    public enum LayoutMode { Regular, Flow, Table }
 
     /// <summary>Spacing or padding of a layout item.</summary>
     public struct Padding
@@ -251,7 +250,6 @@ namespace DevExpress.XtraLayout
         public bool GroupBordersVisible { get; set; } = true;
         public DefaultBoolean EnableIndentsWithoutBorders { get; set; }
         public AppearanceObject AppearanceGroup { get; } = new AppearanceObject();
-        public LayoutMode LayoutMode { get; set; }
 
         public void AddRange(BaseLayoutItem[] items) { foreach (var i in items) Add(i); }
 

@@ -89,16 +89,6 @@ namespace DevExpress.XtraEditors.Repository
 
         protected virtual BaseEdit CreateEditorCore() => new TextEdit();
 
-        public virtual void Assign(RepositoryItem item)
-        {
-            ReadOnly = item.ReadOnly;
-            NullText = item.NullText;
-            DisplayFormat.FormatType = item.DisplayFormat.FormatType;
-            DisplayFormat.FormatString = item.DisplayFormat.FormatString;
-            EditFormat.FormatType = item.EditFormat.FormatType;
-            EditFormat.FormatString = item.EditFormat.FormatString;
-        }
-
         public virtual void BeginInit() { }
         public virtual void EndInit() => OnChanged();
     }
@@ -119,7 +109,6 @@ namespace DevExpress.XtraEditors.Repository
         public char PasswordChar { get => passwordChar; set { passwordChar = value; OnChanged(); } }
         public bool UseSystemPasswordChar { get; set; }
         public int MaxLength { get; set; }
-        public CharacterCasing CharacterCasing { get; set; }
         public AdvancedModeOptions AdvancedModeOptions { get; } = new AdvancedModeOptions();
         public ImageOptions ContextImageOptions { get; } = new ImageOptions();
 
@@ -296,12 +285,6 @@ namespace DevExpress.XtraEditors.Repository
                 || string.Equals(Convert.ToString(GetValue(r), CultureInfo.InvariantCulture), Convert.ToString(keyValue, CultureInfo.InvariantCulture)));
         }
 
-        public object GetDisplayValueByKeyValue(object keyValue)
-        {
-            var row = GetDataSourceRowByKeyValue(keyValue);
-            return row == null ? null : GetField(row, displayMember);
-        }
-
         protected override string GetDisplayTextCore(object value)
         {
             var row = GetDataSourceRowByKeyValue(value);
@@ -319,7 +302,6 @@ namespace DevExpress.XtraEditors.Repository
     public class RepositoryItemGridLookUpEditBase : RepositoryItemLookUpEditBase
     {
         public DevExpress.XtraGrid.Views.Grid.GridView View { get; set; } = new DevExpress.XtraGrid.Views.Grid.GridView();
-        public DevExpress.XtraEditors.PopupFilterMode PopupFilterMode { get; set; }
 
         /// <summary>Makes the view's columns from the fields of the data source's rows.</summary>
         public void PopulateViewColumns()
@@ -343,7 +325,6 @@ namespace DevExpress.XtraEditors.Repository
     {
         private PictureSizeMode sizeMode;
         public PictureSizeMode SizeMode { get => sizeMode; set { sizeMode = value; OnChanged(); } }
-        public DefaultBoolean ShowMenu { get; set; }
         protected override BaseEdit CreateEditorCore() => new PictureEdit();
     }
 
@@ -358,9 +339,4 @@ namespace DevExpress.XtraEditors.Repository
         protected override BaseEdit CreateEditorCore() => new ProgressBarControl();
     }
 
-}
-
-namespace DevExpress.XtraEditors
-{
-    public enum PopupFilterMode { Default, StartsWith, Contains }
 }

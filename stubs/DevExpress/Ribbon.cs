@@ -10,8 +10,6 @@ using System.ComponentModel;
 
 namespace DevExpress.XtraBars.Ribbon
 {
-    [Flags]
-    public enum RibbonItemStyles { Default = 0, All = 7 }
     public enum CommandLayout { Classic, Simplified }
 
     public class CommandLayoutChangedEventArgs : EventArgs

@@ -69,11 +69,6 @@ namespace DevExpress.Utils
         public TextOptions TextOptions { get; } = new TextOptions();
         public AppearanceOptions Options { get; } = new AppearanceOptions();
         public void Reset() { ForeColor = BackColor = BackColor2 = BorderColor = Color.Empty; }
-        public void Assign(AppearanceObject source)
-        {
-            Font = source.Font; ForeColor = source.ForeColor; BackColor = source.BackColor;
-            BackColor2 = source.BackColor2; BorderColor = source.BorderColor;
-        }
     }
 
     public class ImageOptions
@@ -154,12 +149,6 @@ namespace DevExpress.Utils.Svg
             return new SvgImage(reader.ReadToEnd());
         }
 
-
-        public static SvgImage FromResources(string name, System.Reflection.Assembly assembly)
-        {
-            using var s = assembly.GetManifestResourceStream(name);
-            return s == null ? null : FromStream(s);
-        }
 
         public Image Render(Size size)
         {
@@ -316,7 +305,6 @@ namespace DevExpress.Utils.Layout
 
         public TablePanelEntityCollection<TablePanelColumn> Columns { get; }
         public TablePanelEntityCollection<TablePanelRow> Rows { get; }
-        public bool UseSkinIndents { get; set; }
         public DevExpress.XtraEditors.Controls.BorderStyles BorderStyle { get; set; }
         public AppearanceObject Appearance { get; } = new AppearanceObject();
 
@@ -333,8 +321,6 @@ namespace DevExpress.Utils.Layout
         public void SetColumn(Control control, int column) { cells[control] = (column, GetRowOf(control)); base.SetColumn(control, column); }
         public void SetRow(Control control, int row) { cells[control] = (GetColumnOf(control), row); base.SetRow(control, row); }
         public void SetCell(Control control, int row, int column) { SetRow(control, row); SetColumn(control, column); }
-        public void SetColumnSpan(Control control, int span) => base.SetColumnSpan(control, span);
-        public void SetRowSpan(Control control, int span) => base.SetRowSpan(control, span);
         private int GetRowOf(Control c) => cells.TryGetValue(c, out var p) ? p.row : 0;
         private int GetColumnOf(Control c) => cells.TryGetValue(c, out var p) ? p.column : 0;
         public void BeginInit() => SuspendLayout();
@@ -360,7 +346,6 @@ namespace DevExpress.Utils.Layout
                 };
             }
         }
-        public bool UseSkinIndents { get; set; }
         public void BeginInit() => SuspendLayout();
         public void EndInit() => ResumeLayout(true);
     }
@@ -378,9 +363,8 @@ namespace DevExpress.LookAndFeel
         public string ActiveSvgPaletteName { get; set; } = "";
         public bool CompactUIModeForced { get; set; }
         public bool UseDefaultLookAndFeel { get; set; } = true;
-        public void SetSkinStyle(string skinName) { SkinName = skinName; StyleChanged?.Invoke(this, EventArgs.Empty); }
-        public void SetSkinStyle(string skinName, string paletteName) { SkinName = skinName; ActiveSvgPaletteName = paletteName; StyleChanged?.Invoke(this, EventArgs.Empty); }
-        public event EventHandler StyleChanged;
+        public void SetSkinStyle(string skinName) { SkinName = skinName; }
+        public void SetSkinStyle(string skinName, string paletteName) { SkinName = skinName; ActiveSvgPaletteName = paletteName; }
     }
 }
 
