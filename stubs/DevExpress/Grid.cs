@@ -656,13 +656,6 @@ namespace DevExpress.XtraGrid.Views.Base
             return GridControl.InvalidRowHandle;
         }
 
-        public int LocateByValue(int startRowHandle, GridColumn column, object value)
-        {
-            for (int h = Math.Max(0, startRowHandle); h < rows.Count; h++)
-                if (CriteriaOperator.Compare(GetRowCellValue(h, column), value) == 0) return h;
-            return GridControl.InvalidRowHandle;
-        }
-
         /// <summary>Removes the selected rows (or the focused row) from the data source.</summary>
         public void DeleteSelectedRows()
         {

@@ -1,7 +1,7 @@
 // Stand-in for DevExpress WinForms: DevExpress.XtraBars.Navigation's TabPane and TabNavigationPage.
 // Written from the callers in this repository (SettingForm and its designer part). The pane is a
-// WinForms tab control whose pages are its tab pages: SelectedPage and SelectedPageIndex pick the
-// shown page, and SelectedPageChanged tells the old and the new page. Page captions are the tabs'
+// WinForms tab control whose pages are its tab pages: SelectedPageIndex picks the shown page, and
+// SelectedPageChanged tells the new page. Page captions are the tabs'
 // texts; appearance is left to WinForms.
 namespace DevExpress.XtraBars.Navigation
 {
@@ -20,8 +20,6 @@ namespace DevExpress.XtraBars.Navigation
 
         public TabPageCollection Pages => TabPages;
 
-        public TabPage SelectedPage { get => SelectedTab; set => SelectedTab = value; }
-
         public int SelectedPageIndex { get => SelectedIndex; set => SelectedIndex = value; }
 
         public event SelectedPageChangedEventHandler SelectedPageChanged;
@@ -31,7 +29,7 @@ namespace DevExpress.XtraBars.Navigation
             base.OnSelectedIndexChanged(e);
             var old = shown;
             shown = SelectedTab;
-            if (old != shown) SelectedPageChanged?.Invoke(this, new SelectedPageChangedEventArgs(old, shown));
+            if (old != shown) SelectedPageChanged?.Invoke(this, new SelectedPageChangedEventArgs(shown));
         }
     }
 }

@@ -14,9 +14,6 @@ namespace DevExpress.XtraBars.Ribbon
 
     public class CommandLayoutChangedEventArgs : EventArgs
     {
-        public CommandLayoutChangedEventArgs(CommandLayout oldLayout, CommandLayout newLayout) { OldLayout = oldLayout; NewLayout = newLayout; }
-        public CommandLayout OldLayout { get; }
-        public CommandLayout NewLayout { get; }
     }
 
     public class GalleryItemClickEventArgs : EventArgs
@@ -95,7 +92,6 @@ namespace DevExpress.XtraBars.Ribbon
             Dock = DockStyle.Top;
             Height = 120;
             Controls.Add(tabs);
-            tabs.SelectedIndexChanged += (s, e) => SelectedPageChanged?.Invoke(this, EventArgs.Empty);
         }
 
         public RibbonPageCollection Pages { get; }
@@ -104,7 +100,6 @@ namespace DevExpress.XtraBars.Ribbon
         public RibbonStatusBar StatusBar { get; set; }
         public int MaxItemId { get; set; }
         public event ItemClickEventHandler ItemClick;
-        public event EventHandler SelectedPageChanged;
         public event EventHandler MinimizedChanged;
         public event EventHandler<CommandLayoutChangedEventArgs> CommandLayoutChanged;
 
@@ -115,9 +110,8 @@ namespace DevExpress.XtraBars.Ribbon
             set
             {
                 if (commandLayout == value) return;
-                var old = commandLayout;
                 commandLayout = value;
-                CommandLayoutChanged?.Invoke(this, new CommandLayoutChangedEventArgs(old, value));
+                CommandLayoutChanged?.Invoke(this, new CommandLayoutChangedEventArgs());
             }
         }
 
@@ -297,8 +291,7 @@ namespace DevExpress.XtraBars.Navigation
 {
     public class SelectedPageChangedEventArgs : EventArgs
     {
-        public SelectedPageChangedEventArgs(object oldPage, object page) { OldPage = oldPage; Page = page; }
-        public object OldPage { get; }
+        public SelectedPageChangedEventArgs(object page) { Page = page; }
         public object Page { get; }
     }
 }
