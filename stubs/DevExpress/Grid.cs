@@ -257,6 +257,8 @@ namespace DevExpress.XtraGrid.Columns
 
         public int Width { get => width; set { width = value; View?.ColumnsChanged(); } }
         public ColumnSortOrder SortOrder { get => sortOrder; set { sortOrder = value; View?.DataChanged(); } }
+        /// <summary>Place among the grouped columns (outer first); -1: not grouped.</summary>
+        public int GroupIndex { get; set; } = -1;
 
         public ColumnFilterInfo FilterInfo
         {

@@ -2,7 +2,9 @@
 // selected cells, row and cell events, hit info) and .ViewInfo. Written from the callers in this
 // repository. GridView adds to ColumnView the row/cell click, row and cell style (applied to the
 // DataGridView cell style), in-place editor choice, row indicator and popup menu events, row or
-// cell multi-selection and hit testing. Grouping is not done: there are no group rows.
+// cell multi-selection and hit testing. Group rows are worked out from the grouped columns
+// (GridColumn.GroupIndex) for the group calls (IsGroupRow, child and parent handles); the table
+// itself shows the data rows only, ungrouped, so no hit falls on a group row.
 using System.ComponentModel;
 using DevExpress.Utils;
 using DevExpress.XtraEditors.Repository;
@@ -243,12 +245,53 @@ namespace DevExpress.XtraGrid.Views.Grid
             base.OnTableSelectionChanged(sender, e);
         }
 
-        // ---- groups (none) ----
+        // ---- groups ----
 
-        public bool IsGroupRow(int rowHandle) => false;
-        public int GetParentRowHandle(int rowHandle) => GridControl.InvalidRowHandle;
-        public int GetChildRowHandle(int rowHandle, int childIndex) => GridControl.InvalidRowHandle;
-        public int GetChildRowCount(int rowHandle) => 0;
+        private sealed class GroupRow
+        {
+            public int Parent = GridControl.InvalidRowHandle;
+            public readonly List<int> Children = new List<int>();
+        }
+
+        /// <summary>The group rows of the grouped columns (GroupIndex >= 0, outer first): one per value, in value
+        /// order, with handles -1, -2, ... as they come top-down; the last level's children are the data rows.</summary>
+        private Dictionary<int, GroupRow> GroupRows(out Dictionary<int, int> parentOfDataRow)
+        {
+            var groups = new Dictionary<int, GroupRow>();
+            var parents = new Dictionary<int, int>();
+            var grouped = Columns.Where(c => c.GroupIndex >= 0).OrderBy(c => c.GroupIndex).ToList();
+            void Add(IEnumerable<int> dataRows, int level, int parent, List<int> siblings)
+            {
+                var values = Comparer<object>.Create(DevExpress.Data.Filtering.CriteriaOperator.Compare);
+                foreach (var g in dataRows.GroupBy(h => GetRowCellValue(h, grouped[level])).OrderBy(g => g.Key, values))
+                {
+                    int handle = -(groups.Count + 1);
+                    var row = new GroupRow { Parent = parent };
+                    groups[handle] = row;
+                    siblings?.Add(handle);
+                    if (level + 1 < grouped.Count) Add(g, level + 1, handle, row.Children);
+                    else foreach (var h in g) { row.Children.Add(h); parents[h] = handle; }
+                }
+            }
+            if (grouped.Count > 0) Add(Enumerable.Range(0, RowCount), 0, GridControl.InvalidRowHandle, null);
+            parentOfDataRow = parents;
+            return groups;
+        }
+
+        public bool IsGroupRow(int rowHandle) => rowHandle < 0 && GroupRows(out _).ContainsKey(rowHandle);
+
+        public int GetParentRowHandle(int rowHandle)
+        {
+            var groups = GroupRows(out var parents);
+            if (groups.TryGetValue(rowHandle, out var group)) return group.Parent;
+            return parents.TryGetValue(rowHandle, out var parent) ? parent : GridControl.InvalidRowHandle;
+        }
+
+        public int GetChildRowHandle(int rowHandle, int childIndex) =>
+            GroupRows(out _).TryGetValue(rowHandle, out var group) && childIndex >= 0 && childIndex < group.Children.Count
+                ? group.Children[childIndex] : GridControl.InvalidRowHandle;
+
+        public int GetChildRowCount(int rowHandle) => GroupRows(out _).TryGetValue(rowHandle, out var group) ? group.Children.Count : 0;
         public void ExpandGroupRow(int rowHandle) { }
         public void CollapseAllGroups() { }
         public void InvalidateRowIndicator(int rowHandle) { if (table != null && rowHandle >= 0 && rowHandle < table.RowCount) table.InvalidateCell(-1, rowHandle); }
@@ -416,7 +459,7 @@ namespace DevExpress.XtraGrid.Views.Grid.ViewInfo
         public GridView View { get; set; }
         public bool InRow => HitTest == GridHitTest.Row || HitTest == GridHitTest.RowCell || HitTest == GridHitTest.RowIndicator;
         public bool InRowCell => HitTest == GridHitTest.RowCell;
-        public bool InGroupRow => false;
+        public bool InGroupRow => View != null && View.IsGroupRow(RowHandle);
         public bool InColumn => HitTest == GridHitTest.Column || HitTest == GridHitTest.ColumnButton || HitTest == GridHitTest.ColumnFilterButton;
         public bool IsValid => HitTest != GridHitTest.None;
     }
