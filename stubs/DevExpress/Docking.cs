@@ -2,7 +2,7 @@
 // and DevExpress.XtraBars.Docking2010 (custom header buttons). Written from the callers in this
 // repository. A dock panel is a panel with a caption bar (its text, its custom header buttons and
 // a close button) docked to a side of the manager's form, or shown in a float window; Visibility
-// hides and shows it, and closing raises ClosingPanel/ClosedPanel. Layout saving keeps each
+// hides and shows it, and closing raises ClosedPanel. Layout saving keeps each
 // panel's dock, size and visibility.
 using System.Collections.ObjectModel;
 using System.Collections.Specialized;
@@ -20,19 +20,12 @@ namespace DevExpress.XtraBars.Docking
         public bool ShowCloseButton { get; set; } = true;
     }
 
-    public class DockPanelCancelEventArgs : CancelEventArgs
-    {
-        public DockPanelCancelEventArgs(DockPanel panel) { Panel = panel; }
-        public DockPanel Panel { get; }
-    }
-
     public class DockPanelEventArgs : EventArgs
     {
         public DockPanelEventArgs(DockPanel panel) { Panel = panel; }
         public DockPanel Panel { get; }
     }
 
-    public delegate void DockPanelCancelEventHandler(object sender, DockPanelCancelEventArgs e);
     public delegate void DockPanelEventHandler(object sender, DockPanelEventArgs e);
 
     public class ControlContainer : Panel { }
@@ -74,9 +67,7 @@ namespace DevExpress.XtraBars.Docking
         public Form FloatForm => floatForm;
 
         public event ButtonEventHandler CustomButtonClick;
-        public event DockPanelCancelEventHandler ClosingPanel;
         public event DockPanelEventHandler ClosedPanel;
-        public event EventHandler VisibilityChanged;
 
         public override string Text
         {
@@ -106,7 +97,6 @@ namespace DevExpress.XtraBars.Docking
                 if (visibility == value) return;
                 visibility = value;
                 Place();
-                VisibilityChanged?.Invoke(this, EventArgs.Empty);
             }
         }
 
@@ -120,13 +110,9 @@ namespace DevExpress.XtraBars.Docking
         public void MakeFloat(Point location) { FloatLocation = location; Dock = DockingStyle.Float; }
         public void Restore() => Dock = SavedDock;
 
-        /// <summary>Closes (hides) the panel unless ClosingPanel cancels.</summary>
+        /// <summary>Closes (hides) the panel.</summary>
         public void Close()
         {
-            var e = new DockPanelCancelEventArgs(this);
-            ClosingPanel?.Invoke(this, e);
-            DockManager?.RaiseClosingPanel(e);
-            if (e.Cancel) return;
             Visibility = DockVisibility.Hidden;
             ClosedPanel?.Invoke(this, new DockPanelEventArgs(this));
             DockManager?.RaiseClosedPanel(new DockPanelEventArgs(this));
@@ -231,13 +217,11 @@ namespace DevExpress.XtraBars.Docking
         public ContainerControl Form { get => form; set { form = value; foreach (var p in Panels) p.Place(); } }
         public DockPanelCollection Panels { get; } = new DockPanelCollection();
         public StringCollection TopZIndexControls { get; } = new StringCollection();
-        public event DockPanelCancelEventHandler ClosingPanel;
         public event DockPanelEventHandler ClosedPanel;
         public event EventHandler EndDocking;
         public event EventHandler EndSizing;
         internal void RaiseEndDocking(DockPanel panel) => EndDocking?.Invoke(panel, EventArgs.Empty);
         internal void RaiseEndSizing(DockPanel panel) => EndSizing?.Invoke(panel, EventArgs.Empty);
-        internal void RaiseClosingPanel(DockPanelCancelEventArgs e) => ClosingPanel?.Invoke(this, e);
         internal void RaiseClosedPanel(DockPanelEventArgs e) => ClosedPanel?.Invoke(this, e);
 
         public DockPanel AddPanel(DockingStyle dock)

@@ -392,7 +392,6 @@ namespace DevExpress.XtraEditors
             return !e.Cancel;
         }
 
-        public void SelectAll() { if (Inner is TextBoxBase t) t.SelectAll(); }
         public void ShowPopup() { if (Inner is ComboBox c) c.DroppedDown = true; }
         public void Reset() => EditValue = null;
 
@@ -482,7 +481,6 @@ namespace DevExpress.XtraEditors
         protected override RepositoryItem CreateRepositoryItem() => new RepositoryItemMemoEdit();
         public new RepositoryItemMemoEdit Properties => (RepositoryItemMemoEdit)base.Properties;
         protected override bool FixedHeight => false;
-        public string[] Lines { get => MaskBox.Lines; set => EditValue = string.Join(Environment.NewLine, value); }
     }
 
     /// <summary>A number editor (a NumericUpDown); EditValue and Value are decimals.</summary>

@@ -176,7 +176,7 @@ namespace DevExpress.XtraGrid
 
 namespace DevExpress.XtraGrid.Columns
 {
-    public enum ColumnFilterType { None, Value, Custom, AutoFilter }
+    public enum ColumnFilterType { None, Value, Custom }
 
     public class ColumnFilterInfo
     {
@@ -195,7 +195,6 @@ namespace DevExpress.XtraGrid.Columns
         public bool AllowEdit { get; set; } = true;
         public DefaultBoolean AllowMerge { get; set; }
         public bool ReadOnly { get; set; }
-        public bool AllowSort { get; set; } = true;
     }
 
     /// <summary>A column of a view: a field of the rows (or an unbound value) with its caption and place.</summary>
@@ -1144,7 +1143,7 @@ namespace DevExpress.XtraGrid.Views.Base
         private void OnColumnHeaderMouseClick(object sender, DataGridViewCellMouseEventArgs e)
         {
             var c = ColumnOf(e.ColumnIndex);
-            if (c == null || !c.OptionsColumn.AllowSort || e.Button != MouseButtons.Left) return;
+            if (c == null || e.Button != MouseButtons.Left) return;
             var next = c.SortOrder == ColumnSortOrder.Ascending ? ColumnSortOrder.Descending : ColumnSortOrder.Ascending;
             foreach (var other in Columns.Where(x => x != c)) if (other.SortOrder != ColumnSortOrder.None) other.SortOrder = ColumnSortOrder.None;
             c.SortOrder = next;

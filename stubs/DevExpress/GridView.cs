@@ -457,10 +457,8 @@ namespace DevExpress.XtraGrid.Views.Grid.ViewInfo
         public int RowHandle { get; set; } = GridControl.InvalidRowHandle;
         public DevExpress.XtraGrid.Columns.GridColumn Column { get; set; }
         public GridView View { get; set; }
-        public bool InRow => HitTest == GridHitTest.Row || HitTest == GridHitTest.RowCell || HitTest == GridHitTest.RowIndicator;
         public bool InRowCell => HitTest == GridHitTest.RowCell;
         public bool InGroupRow => View != null && View.IsGroupRow(RowHandle);
-        public bool InColumn => HitTest == GridHitTest.Column || HitTest == GridHitTest.ColumnButton || HitTest == GridHitTest.ColumnFilterButton;
         public bool IsValid => HitTest != GridHitTest.None;
     }
 }

@@ -363,8 +363,9 @@ namespace DevExpress.LookAndFeel
         public string ActiveSvgPaletteName { get; set; } = "";
         public bool CompactUIModeForced { get; set; }
         public bool UseDefaultLookAndFeel { get; set; } = true;
-        public void SetSkinStyle(string skinName) { SkinName = skinName; }
-        public void SetSkinStyle(string skinName, string paletteName) { SkinName = skinName; ActiveSvgPaletteName = paletteName; }
+        public void SetSkinStyle(string skinName) { SkinName = skinName; StyleChanged?.Invoke(this, EventArgs.Empty); }
+        public void SetSkinStyle(string skinName, string paletteName) { SkinName = skinName; ActiveSvgPaletteName = paletteName; StyleChanged?.Invoke(this, EventArgs.Empty); }
+        public event EventHandler StyleChanged;
     }
 }
 
