@@ -1201,14 +1201,12 @@ namespace DevExpress.XtraEditors.DXErrorProvider
     public class DXErrorProvider : Component, ISupportInitialize
     {
         private readonly ErrorProvider provider = new ErrorProvider { BlinkStyle = ErrorBlinkStyle.NeverBlink };
-        private readonly Dictionary<Control, string> errors = new Dictionary<Control, string>();
         public DXErrorProvider() { }
         public DXErrorProvider(IContainer container) { container?.Add(this); }
         public ContainerControl ContainerControl { get => provider.ContainerControl; set => provider.ContainerControl = value; }
         public void SetError(Control control, string errorText) => SetError(control, errorText, ErrorType.Default);
         public void SetError(Control control, string errorText, ErrorType errorType)
         {
-            errors[control] = errorText;
             provider.SetError(control, errorText ?? "");
         }
         public void BeginInit() { }

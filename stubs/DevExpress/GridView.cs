@@ -343,7 +343,6 @@ namespace DevExpress.XtraGrid.Views.Grid
                 return;
             }
             if (e.RowIndex < 0) return;
-            var mouse = new MouseEventArgs(e.Button, e.Clicks, e.X, e.Y, e.Delta);
             var rect = table.GetCellDisplayRectangle(e.ColumnIndex, e.RowIndex, false);
             var at = GridControl.PointToClient(table.PointToScreen(new Point(rect.X + e.X, rect.Y + e.Y)));
             var hit = CalcHitInfo(at);
