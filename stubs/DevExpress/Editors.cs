@@ -1045,7 +1045,7 @@ namespace DevExpress.XtraEditors
 namespace DevExpress.XtraEditors.Controls
 {
     public enum BorderStyles { Default, NoBorder, Simple, Flat }
-    public enum ButtonPredefines { Ellipsis, Close, Right, Left, Up, Down, OK, Plus, Minus, Redo, Undo, Delete, Search, Clear, Separator, Combo, DropDown }
+    public enum ButtonPredefines { Glyph, Ellipsis, Close, Right, Left, Up, Down, OK, Plus, Minus, Redo, Undo, Delete, Search, Clear, Separator, Combo, DropDown }
     public enum BestFitMode { None, BestFit }
     public enum PictureSizeMode { Clip, Stretch, Zoom }
     public enum TextEditStyles { Standard, DisableTextEditor }

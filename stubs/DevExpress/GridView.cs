@@ -14,7 +14,7 @@ using DevExpress.XtraGrid.Views.Grid.ViewInfo;
 
 namespace DevExpress.XtraGrid.Views.Grid
 {
-    public enum GridMultiSelectMode { CellSelect, CheckBoxRowSelect }
+    public enum GridMultiSelectMode { RowSelect, CellSelect, CheckBoxRowSelect }
     public enum GridRowCellState { Default = 0, Focused = 1, Selected = 2 }
 
     public class GridOptionsView : ColumnViewOptionsView

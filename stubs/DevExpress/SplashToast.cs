@@ -9,7 +9,7 @@ using DevExpress.Utils;
 
 namespace DevExpress.XtraSplashScreen
 {
-    public enum FluentLoadingIndicatorType { Ring }
+    public enum FluentLoadingIndicatorType { Dots, Ring }
 
     public interface IOverlaySplashScreenHandle
     {
@@ -69,7 +69,7 @@ namespace DevExpress.XtraSplashScreen
 
 namespace DevExpress.XtraBars.ToastNotifications
 {
-    public enum ToastNotificationTemplate { Text03, Text04, ImageAndText03, ImageAndText04, Generic }
+    public enum ToastNotificationTemplate { Text01, Text03, Text04, ImageAndText03, ImageAndText04, Generic }
 
     public interface IToastNotificationProperties
     {
