@@ -14,10 +14,10 @@ namespace DevExpress.XtraBars
     public enum BarItemVisibility { Always, Never, OnlyInCustomizing, OnlyInRuntime }
     public enum BarItemLinkAlignment { Default, Left, Right }
     public enum BarDockStyle { None, Left, Top, Right, Bottom, Standalone }
-    public enum BarCanDockStyle { None = 0, Floating = 1, Left = 2, Top = 4, Right = 8, Bottom = 16, Standalone = 32, All = 63 }
-    public enum BarButtonStyle { Default, Check, DropDown, CheckDropDown }
-    public enum CheckBoxVisibility { None, BeforeText, AfterText }
-    public enum BarStaticItemSize { None, Content, Spring }
+    public enum BarCanDockStyle { None = 0, Floating = 1, Left = 2, Top = 4, Right = 8, Bottom = 16, All = 63 }
+    public enum BarButtonStyle { Default, Check, DropDown }
+    public enum CheckBoxVisibility { None, BeforeText }
+    public enum BarStaticItemSize { None, Content }
 
     [AttributeUsage(AttributeTargets.Class)]
     public sealed class DXToolboxItemAttribute : Attribute
@@ -61,8 +61,6 @@ namespace DevExpress.XtraBars
     public class BarItemAppearance
     {
         public AppearanceObject Normal { get; } = new AppearanceObject();
-        public AppearanceObject Hovered { get; } = new AppearanceObject();
-        public AppearanceObject Pressed { get; } = new AppearanceObject();
         public AppearanceObject Disabled { get; } = new AppearanceObject();
     }
 
@@ -92,12 +90,10 @@ namespace DevExpress.XtraBars
         public BarItemLinkAlignment Alignment { get; set; }
         public BarItemImageOptions ImageOptions { get; } = new BarItemImageOptions();
         public BarItemAppearance ItemAppearance { get; } = new BarItemAppearance();
-        public DevExpress.XtraBars.Ribbon.RibbonItemStyles RibbonStyle { get; set; } = DevExpress.XtraBars.Ribbon.RibbonItemStyles.All;
         public BarManager Manager { get; set; }
         public List<BarItemLink> Links { get; } = new List<BarItemLink>();
 
         public event ItemClickEventHandler ItemClick;
-        public event ItemClickEventHandler ItemPress;
 
         /// <summary>Raises ItemClick as a click on the item would.</summary>
         public void PerformClick() => PerformClick(Links.FirstOrDefault());
@@ -106,7 +102,6 @@ namespace DevExpress.XtraBars
         {
             if (!Enabled) return;
             var e = new ItemClickEventArgs(this, link);
-            ItemPress?.Invoke(this, e);
             ItemClick?.Invoke(this, e);
             Manager?.RaiseItemClick(e);
             link?.Ribbon?.RaiseItemClick(e);
@@ -164,7 +159,7 @@ namespace DevExpress.XtraBars
 
         public override void PerformClick(BarItemLink link)
         {
-            if (ButtonStyle == BarButtonStyle.Check || ButtonStyle == BarButtonStyle.CheckDropDown) Down = !Down;
+            if (ButtonStyle == BarButtonStyle.Check) Down = !Down;
             if (ActAsDropDown && DropDownControl != null)
             {
                 DropDownControl.ShowPopup(Cursor.Position);
@@ -188,7 +183,6 @@ namespace DevExpress.XtraBars
             item.DropDownOpening += (s, e) =>
             {
                 item.DropDownItems.Clear();
-                DropDownControl.RaiseBeforePopup();
                 foreach (var l in DropDownControl.ItemLinks) PopupMenu.AddViews(item.DropDownItems, l);
             };
             item.DropDownItems.Add(new ToolStripMenuItem(" "));
@@ -267,8 +261,6 @@ namespace DevExpress.XtraBars
     {
         public BarStaticItemSize AutoSize { get; set; } = BarStaticItemSize.Content;
         public int Width { get; set; }
-        public StringAlignment TextAlignment { get; set; }
-        public bool ShowImageInToolbar { get; set; }
 
         protected override IEnumerable<ToolStripItem> CreateViewsCore(BarItemLink link)
         {
@@ -626,31 +618,18 @@ namespace DevExpress.XtraBars
         public BarItemLinkCollection ItemLinks { get; }
         public LinksInfo LinksPersistInfo { get; }
         public string Name { get; set; }
-        public bool Opened => shown != null && shown.Visible;
-        public event CancelEventHandler BeforePopup;
         public event EventHandler Popup;
-        public event EventHandler CloseUp;
 
         public BarItemLink AddItem(BarItem item) => ItemLinks.Add(item);
         public void AddItems(BarItem[] items) { foreach (var i in items) ItemLinks.Add(i); }
-        public void ClearLinks() => ItemLinks.Clear();
-
-        internal bool RaiseBeforePopup()
-        {
-            var e = new CancelEventArgs();
-            BeforePopup?.Invoke(this, e);
-            return !e.Cancel;
-        }
 
         public void ShowPopup(Point screenPoint)
         {
-            if (!RaiseBeforePopup()) return;
             HidePopup();
             var strip = new ContextMenuStrip();
             foreach (var link in ItemLinks) AddViews(strip.Items, link);
             strip.Closed += (s, e) =>
             {
-                CloseUp?.Invoke(this, EventArgs.Empty);
                 strip.BeginInvoke(new Action(strip.Dispose));
                 if (shown == strip) shown = null;
             };

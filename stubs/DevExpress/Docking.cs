@@ -2,7 +2,7 @@
 // and DevExpress.XtraBars.Docking2010 (custom header buttons). Written from the callers in this
 // repository. A dock panel is a panel with a caption bar (its text, its custom header buttons and
 // a close button) docked to a side of the manager's form, or shown in a float window; Visibility
-// hides and shows it, and closing raises ClosingPanel/ClosedPanel. Layout saving keeps each
+// hides and shows it, and closing raises ClosedPanel. Layout saving keeps each
 // panel's dock, size and visibility.
 using System.Collections.ObjectModel;
 using System.Collections.Specialized;
@@ -13,22 +13,11 @@ using DevExpress.XtraBars.Docking2010;
 namespace DevExpress.XtraBars.Docking
 {
     public enum DockingStyle { Float, Top, Bottom, Left, Right, Fill }
-    public enum DockVisibility { Visible, Hidden, AutoHide }
+    public enum DockVisibility { Visible, Hidden }
 
     public class DockPanelOptions
     {
         public bool ShowCloseButton { get; set; } = true;
-        public bool ShowMaximizeButton { get; set; } = true;
-        public bool ShowAutoHideButton { get; set; } = true;
-        public bool AllowFloating { get; set; } = true;
-        public bool AllowDockFill { get; set; } = true;
-        public bool FloatOnDblClick { get; set; } = true;
-    }
-
-    public class DockPanelCancelEventArgs : CancelEventArgs
-    {
-        public DockPanelCancelEventArgs(DockPanel panel) { Panel = panel; }
-        public DockPanel Panel { get; }
     }
 
     public class DockPanelEventArgs : EventArgs
@@ -37,7 +26,6 @@ namespace DevExpress.XtraBars.Docking
         public DockPanel Panel { get; }
     }
 
-    public delegate void DockPanelCancelEventHandler(object sender, DockPanelCancelEventArgs e);
     public delegate void DockPanelEventHandler(object sender, DockPanelEventArgs e);
 
     public class ControlContainer : Panel { }
@@ -73,20 +61,13 @@ namespace DevExpress.XtraBars.Docking
         public ButtonCollection CustomHeaderButtons { get; }
         public Size FloatSize { get; set; } = new Size(400, 300);
         public Point FloatLocation { get; set; }
-        public Size OriginalSize { get; set; }
         public DockingStyle SavedDock { get; set; } = DockingStyle.Left;
-        public int SavedIndex { get; set; }
-        public string TabText { get; set; }
         public string Hint { get; set; }
         public DevExpress.Utils.ImageOptions ImageOptions { get; } = new DevExpress.Utils.ImageOptions();
         public Form FloatForm => floatForm;
-        public DockPanel ParentPanel => null;
-        public bool IsDocked => dock != DockingStyle.Float;
 
         public event ButtonEventHandler CustomButtonClick;
-        public event DockPanelCancelEventHandler ClosingPanel;
         public event DockPanelEventHandler ClosedPanel;
-        public event EventHandler VisibilityChanged;
 
         public override string Text
         {
@@ -116,7 +97,6 @@ namespace DevExpress.XtraBars.Docking
                 if (visibility == value) return;
                 visibility = value;
                 Place();
-                VisibilityChanged?.Invoke(this, EventArgs.Empty);
             }
         }
 
@@ -130,13 +110,9 @@ namespace DevExpress.XtraBars.Docking
         public void MakeFloat(Point location) { FloatLocation = location; Dock = DockingStyle.Float; }
         public void Restore() => Dock = SavedDock;
 
-        /// <summary>Closes (hides) the panel unless ClosingPanel cancels.</summary>
+        /// <summary>Closes (hides) the panel.</summary>
         public void Close()
         {
-            var e = new DockPanelCancelEventArgs(this);
-            ClosingPanel?.Invoke(this, e);
-            DockManager?.RaiseClosingPanel(e);
-            if (e.Cancel) return;
             Visibility = DockVisibility.Hidden;
             ClosedPanel?.Invoke(this, new DockPanelEventArgs(this));
             DockManager?.RaiseClosedPanel(new DockPanelEventArgs(this));
@@ -240,16 +216,12 @@ namespace DevExpress.XtraBars.Docking
 
         public ContainerControl Form { get => form; set { form = value; foreach (var p in Panels) p.Place(); } }
         public DockPanelCollection Panels { get; } = new DockPanelCollection();
-        public IEnumerable<DockPanel> RootPanels => Panels;
         public StringCollection TopZIndexControls { get; } = new StringCollection();
-        public DockPanel ActivePanel { get; set; }
-        public event DockPanelCancelEventHandler ClosingPanel;
         public event DockPanelEventHandler ClosedPanel;
         public event EventHandler EndDocking;
         public event EventHandler EndSizing;
         internal void RaiseEndDocking(DockPanel panel) => EndDocking?.Invoke(panel, EventArgs.Empty);
         internal void RaiseEndSizing(DockPanel panel) => EndSizing?.Invoke(panel, EventArgs.Empty);
-        internal void RaiseClosingPanel(DockPanelCancelEventArgs e) => ClosingPanel?.Invoke(this, e);
         internal void RaiseClosedPanel(DockPanelEventArgs e) => ClosedPanel?.Invoke(this, e);
 
         public DockPanel AddPanel(DockingStyle dock)
@@ -323,7 +295,7 @@ namespace DevExpress.XtraBars.Docking
 
 namespace DevExpress.XtraBars.Docking2010
 {
-    public enum ButtonStyle { PushButton, CheckButton }
+    public enum ButtonStyle { PushButton }
 
     public interface IButton
     {

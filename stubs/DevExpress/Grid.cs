@@ -53,7 +53,6 @@ namespace DevExpress.XtraGrid
         public string FieldName { get; set; }
         public string DisplayFormat { get; set; }
         public object Tag { get; set; }
-        public object SummaryValue { get; internal set; }
     }
 
     public class GridColumnSummaryItemCollection : List<GridColumnSummaryItem>
@@ -81,7 +80,6 @@ namespace DevExpress.XtraGrid
     {
         public const int InvalidRowHandle = int.MinValue;
         public const int AutoFilterRowHandle = -2147483646;
-        public const int NewItemRowHandle = -2147483647;
 
         private object dataSource;
         private BaseView mainView;
@@ -178,7 +176,7 @@ namespace DevExpress.XtraGrid
 
 namespace DevExpress.XtraGrid.Columns
 {
-    public enum ColumnFilterType { None, Value, Custom, AutoFilter }
+    public enum ColumnFilterType { None, Value, Custom }
 
     public class ColumnFilterInfo
     {
@@ -197,7 +195,6 @@ namespace DevExpress.XtraGrid.Columns
         public bool AllowEdit { get; set; } = true;
         public DefaultBoolean AllowMerge { get; set; }
         public bool ReadOnly { get; set; }
-        public bool AllowSort { get; set; } = true;
     }
 
     /// <summary>A column of a view: a field of the rows (or an unbound value) with its caption and place.</summary>
@@ -259,6 +256,8 @@ namespace DevExpress.XtraGrid.Columns
 
         public int Width { get => width; set { width = value; View?.ColumnsChanged(); } }
         public ColumnSortOrder SortOrder { get => sortOrder; set { sortOrder = value; View?.DataChanged(); } }
+        /// <summary>Place among the grouped columns (outer first); -1: not grouped.</summary>
+        public int GroupIndex { get; set; } = -1;
 
         public ColumnFilterInfo FilterInfo
         {
@@ -409,7 +408,6 @@ namespace DevExpress.XtraGrid.Views.Base
         public object Row { get; }
         public object Value { get; set; }
         public bool IsGetData { get; }
-        public bool IsSetData => !IsGetData;
     }
 
     public delegate void CustomColumnDataEventHandler(object sender, CustomColumnDataEventArgs e);
@@ -656,13 +654,6 @@ namespace DevExpress.XtraGrid.Views.Base
         {
             for (int h = 0; h < rows.Count; h++)
                 if (Equals(FieldValue(rows[h], fieldName), value) || CriteriaOperator.Compare(FieldValue(rows[h], fieldName), value) == 0) return h;
-            return GridControl.InvalidRowHandle;
-        }
-
-        public int LocateByValue(int startRowHandle, GridColumn column, object value)
-        {
-            for (int h = Math.Max(0, startRowHandle); h < rows.Count; h++)
-                if (CriteriaOperator.Compare(GetRowCellValue(h, column), value) == 0) return h;
             return GridControl.InvalidRowHandle;
         }
 
@@ -1152,7 +1143,7 @@ namespace DevExpress.XtraGrid.Views.Base
         private void OnColumnHeaderMouseClick(object sender, DataGridViewCellMouseEventArgs e)
         {
             var c = ColumnOf(e.ColumnIndex);
-            if (c == null || !c.OptionsColumn.AllowSort || e.Button != MouseButtons.Left) return;
+            if (c == null || e.Button != MouseButtons.Left) return;
             var next = c.SortOrder == ColumnSortOrder.Ascending ? ColumnSortOrder.Descending : ColumnSortOrder.Ascending;
             foreach (var other in Columns.Where(x => x != c)) if (other.SortOrder != ColumnSortOrder.None) other.SortOrder = ColumnSortOrder.None;
             c.SortOrder = next;
@@ -1162,6 +1153,5 @@ namespace DevExpress.XtraGrid.Views.Base
         protected virtual void OnCellMouseClick(object sender, DataGridViewCellMouseEventArgs e) { }
         protected virtual void OnRowPostPaint(object sender, DataGridViewRowPostPaintEventArgs e) { }
         protected virtual void OnCellBeginEdit(object sender, DataGridViewCellCancelEventArgs e) { }
-        protected void RaiseColumnChanged() => ColumnChanged?.Invoke(this, EventArgs.Empty);
     }
 }

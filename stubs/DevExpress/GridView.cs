@@ -2,7 +2,9 @@
 // selected cells, row and cell events, hit info) and .ViewInfo. Written from the callers in this
 // repository. GridView adds to ColumnView the row/cell click, row and cell style (applied to the
 // DataGridView cell style), in-place editor choice, row indicator and popup menu events, row or
-// cell multi-selection and hit testing. Grouping is not done: there are no group rows.
+// cell multi-selection and hit testing. Group rows are worked out from the grouped columns
+// (GridColumn.GroupIndex) for the group calls (IsGroupRow, child and parent handles); the table
+// itself shows the data rows only, ungrouped, so no hit falls on a group row.
 using System.ComponentModel;
 using DevExpress.Utils;
 using DevExpress.XtraEditors.Repository;
@@ -13,7 +15,7 @@ using DevExpress.XtraGrid.Views.Grid.ViewInfo;
 namespace DevExpress.XtraGrid.Views.Grid
 {
     public enum GridMultiSelectMode { RowSelect, CellSelect, CheckBoxRowSelect }
-    public enum GridRowCellState { Default = 0, Focused = 1, Selected = 2, FocusedCell = 4 }
+    public enum GridRowCellState { Default = 0, Focused = 1, Selected = 2 }
 
     public class GridOptionsView : ColumnViewOptionsView
     {
@@ -55,16 +57,6 @@ namespace DevExpress.XtraGrid.Views.Grid
 
     public delegate void RowClickEventHandler(object sender, RowClickEventArgs e);
 
-    public class RowCellClickEventArgs : RowClickEventArgs
-    {
-        public RowCellClickEventArgs(MouseEventArgs e, int rowHandle, GridColumn column, object cellValue, GridHitInfo hitInfo)
-            : base(e, rowHandle, hitInfo) { Column = column; CellValue = cellValue; }
-        public GridColumn Column { get; }
-        public object CellValue { get; }
-    }
-
-    public delegate void RowCellClickEventHandler(object sender, RowCellClickEventArgs e);
-
     public class RowStyleEventArgs : EventArgs
     {
         public RowStyleEventArgs(int rowHandle, AppearanceObject appearance, GridRowCellState state)
@@ -74,7 +66,6 @@ namespace DevExpress.XtraGrid.Views.Grid
         public int RowHandle { get; }
         public AppearanceObject Appearance { get; }
         public GridRowCellState State { get; }
-        public bool HighPriority { get; set; }
     }
 
     public delegate void RowStyleEventHandler(object sender, RowStyleEventArgs e);
@@ -131,15 +122,14 @@ namespace DevExpress.XtraGrid.Views.Grid
 
     public delegate void RowIndicatorCustomDrawEventHandler(object sender, RowIndicatorCustomDrawEventArgs e);
 
-    public enum GridMenuType { User, Column, Group, Footer, Row, Summary, AutoFilter }
+    public enum GridMenuType { User, Column, Group, Footer, Row, Summary }
 
     public class PopupMenuShowingEventArgs : EventArgs
     {
         public PopupMenuShowingEventArgs(GridMenuType menuType, GridHitInfo hitInfo, Point point)
         {
-            MenuType = menuType; HitInfo = hitInfo; Point = point;
+            HitInfo = hitInfo; Point = point;
         }
-        public GridMenuType MenuType { get; }
         public GridHitInfo HitInfo { get; }
         public Point Point { get; }
         public bool Allow { get; set; } = true;
@@ -173,10 +163,8 @@ namespace DevExpress.XtraGrid.Views.Grid
         public int DetailHeight { get; set; } = 350;
 
         public event RowClickEventHandler RowClick;
-        public event RowCellClickEventHandler RowCellClick;
         public event RowStyleEventHandler RowStyle;
         public event RowCellStyleEventHandler RowCellStyle;
-        public event CustomRowCellEditEventHandler CustomRowCellEdit;
         public event CustomRowCellEditEventHandler CustomRowCellEditForEditing;
         public event RowIndicatorCustomDrawEventHandler CustomDrawRowIndicator;
         public event PopupMenuShowingEventHandler PopupMenuShowing;
@@ -224,8 +212,6 @@ namespace DevExpress.XtraGrid.Views.Grid
             RaiseSelectionChanged(System.ComponentModel.CollectionChangeAction.Add, rowHandle);
         }
 
-        public void SelectCell(GridCell cell) => SelectCell(cell.RowHandle, cell.Column);
-
         public override void ClearSelection()
         {
             selectedCells.Clear();
@@ -259,12 +245,53 @@ namespace DevExpress.XtraGrid.Views.Grid
             base.OnTableSelectionChanged(sender, e);
         }
 
-        // ---- groups (none) ----
+        // ---- groups ----
 
-        public bool IsGroupRow(int rowHandle) => false;
-        public int GetParentRowHandle(int rowHandle) => GridControl.InvalidRowHandle;
-        public int GetChildRowHandle(int rowHandle, int childIndex) => GridControl.InvalidRowHandle;
-        public int GetChildRowCount(int rowHandle) => 0;
+        private sealed class GroupRow
+        {
+            public int Parent = GridControl.InvalidRowHandle;
+            public readonly List<int> Children = new List<int>();
+        }
+
+        /// <summary>The group rows of the grouped columns (GroupIndex >= 0, outer first): one per value, in value
+        /// order, with handles -1, -2, ... as they come top-down; the last level's children are the data rows.</summary>
+        private Dictionary<int, GroupRow> GroupRows(out Dictionary<int, int> parentOfDataRow)
+        {
+            var groups = new Dictionary<int, GroupRow>();
+            var parents = new Dictionary<int, int>();
+            var grouped = Columns.Where(c => c.GroupIndex >= 0).OrderBy(c => c.GroupIndex).ToList();
+            void Add(IEnumerable<int> dataRows, int level, int parent, List<int> siblings)
+            {
+                var values = Comparer<object>.Create(DevExpress.Data.Filtering.CriteriaOperator.Compare);
+                foreach (var g in dataRows.GroupBy(h => GetRowCellValue(h, grouped[level])).OrderBy(g => g.Key, values))
+                {
+                    int handle = -(groups.Count + 1);
+                    var row = new GroupRow { Parent = parent };
+                    groups[handle] = row;
+                    siblings?.Add(handle);
+                    if (level + 1 < grouped.Count) Add(g, level + 1, handle, row.Children);
+                    else foreach (var h in g) { row.Children.Add(h); parents[h] = handle; }
+                }
+            }
+            if (grouped.Count > 0) Add(Enumerable.Range(0, RowCount), 0, GridControl.InvalidRowHandle, null);
+            parentOfDataRow = parents;
+            return groups;
+        }
+
+        public bool IsGroupRow(int rowHandle) => rowHandle < 0 && GroupRows(out _).ContainsKey(rowHandle);
+
+        public int GetParentRowHandle(int rowHandle)
+        {
+            var groups = GroupRows(out var parents);
+            if (groups.TryGetValue(rowHandle, out var group)) return group.Parent;
+            return parents.TryGetValue(rowHandle, out var parent) ? parent : GridControl.InvalidRowHandle;
+        }
+
+        public int GetChildRowHandle(int rowHandle, int childIndex) =>
+            GroupRows(out _).TryGetValue(rowHandle, out var group) && childIndex >= 0 && childIndex < group.Children.Count
+                ? group.Children[childIndex] : GridControl.InvalidRowHandle;
+
+        public int GetChildRowCount(int rowHandle) => GroupRows(out _).TryGetValue(rowHandle, out var group) ? group.Children.Count : 0;
         public void ExpandGroupRow(int rowHandle) { }
         public void CollapseAllGroups() { }
         public void InvalidateRowIndicator(int rowHandle) { if (table != null && rowHandle >= 0 && rowHandle < table.RowCount) table.InvalidateCell(-1, rowHandle); }
@@ -274,7 +301,7 @@ namespace DevExpress.XtraGrid.Views.Grid
         /// <summary>What lies at a point of the grid control.</summary>
         public GridHitInfo CalcHitInfo(Point point)
         {
-            var info = new GridHitInfo { HitPoint = point, View = this };
+            var info = new GridHitInfo { View = this };
             if (table == null || GridControl == null) return info;
             var p = table.PointToClient(GridControl.PointToScreen(point));
             var hit = table.HitTest(p.X, p.Y);
@@ -316,13 +343,10 @@ namespace DevExpress.XtraGrid.Views.Grid
                 return;
             }
             if (e.RowIndex < 0) return;
-            var mouse = new MouseEventArgs(e.Button, e.Clicks, e.X, e.Y, e.Delta);
             var rect = table.GetCellDisplayRectangle(e.ColumnIndex, e.RowIndex, false);
             var at = GridControl.PointToClient(table.PointToScreen(new Point(rect.X + e.X, rect.Y + e.Y)));
             var hit = CalcHitInfo(at);
             var translated = new MouseEventArgs(e.Button, e.Clicks, at.X, at.Y, e.Delta);
-            if (e.ColumnIndex >= 0 && ColumnOf(e.ColumnIndex) is GridColumn c)
-                RowCellClick?.Invoke(this, new RowCellClickEventArgs(translated, e.RowIndex, c, GetRowCellValue(e.RowIndex, c), hit));
             RowClick?.Invoke(this, new RowClickEventArgs(translated, e.RowIndex, hit));
             if (e.Button == MouseButtons.Right && PopupMenuShowing != null)
                 ShowMenu(GridMenuType.Row, hit, at);
@@ -377,7 +401,6 @@ namespace DevExpress.XtraGrid.Views.Grid
             var column = ColumnOf(e.ColumnIndex);
             if (column == null) return;
             var args = new CustomRowCellEditEventArgs(e.RowIndex, column, GetRowCellValue(e.RowIndex, column), column.ColumnEdit);
-            CustomRowCellEdit?.Invoke(this, args);
             CustomRowCellEditForEditing?.Invoke(this, args);
             if (args.RepositoryItem?.ReadOnly == true) e.Cancel = true;
         }
@@ -425,22 +448,16 @@ namespace DevExpress.XtraGrid.Views.Grid
 
 namespace DevExpress.XtraGrid.Views.Grid.ViewInfo
 {
-    public enum GridHitTest { None, Row, RowCell, RowIndicator, Column, ColumnButton, ColumnFilterButton, ColumnPanel, EmptyRow, Footer, GroupPanel, RowGroupButton, FilterPanel, VScrollBar, HScrollBar }
+    public enum GridHitTest { None, Row, RowCell, RowIndicator, Column, ColumnButton, ColumnFilterButton, EmptyRow, Footer }
 
     public class GridHitInfo
     {
         public GridHitTest HitTest { get; set; }
         public int RowHandle { get; set; } = GridControl.InvalidRowHandle;
         public DevExpress.XtraGrid.Columns.GridColumn Column { get; set; }
-        public Point HitPoint { get; set; }
         public GridView View { get; set; }
-        public bool InRow => HitTest == GridHitTest.Row || HitTest == GridHitTest.RowCell || HitTest == GridHitTest.RowIndicator;
         public bool InRowCell => HitTest == GridHitTest.RowCell;
-        public bool InDataRow => InRow && RowHandle >= 0;
-        public bool InGroupRow => false;
-        public bool InColumn => HitTest == GridHitTest.Column || HitTest == GridHitTest.ColumnButton || HitTest == GridHitTest.ColumnFilterButton;
-        public bool InColumnPanel => InColumn || HitTest == GridHitTest.ColumnPanel;
-        public bool InFooter => HitTest == GridHitTest.Footer;
+        public bool InGroupRow => View != null && View.IsGroupRow(RowHandle);
         public bool IsValid => HitTest != GridHitTest.None;
     }
 }

@@ -39,11 +39,7 @@ namespace DevExpress.XtraEditors.Repository
         public string NullText { get; set; } = "";
         public DefaultBoolean AllowNullInput { get; set; }
         public AppearanceObject Appearance { get; } = new AppearanceObject();
-        public AppearanceObject AppearanceReadOnly { get; } = new AppearanceObject();
-        public AppearanceObject AppearanceDisabled { get; } = new AppearanceObject();
-        public AppearanceObject AppearanceFocused { get; } = new AppearanceObject();
         public DevExpress.LookAndFeel.UserLookAndFeel LookAndFeel { get; } = new DevExpress.LookAndFeel.UserLookAndFeel();
-        public bool AllowFocused { get; set; } = true;
 
         public event EventHandler EditValueChanged;
         public event ChangingEventHandler EditValueChanging;
@@ -93,16 +89,6 @@ namespace DevExpress.XtraEditors.Repository
 
         protected virtual BaseEdit CreateEditorCore() => new TextEdit();
 
-        public virtual void Assign(RepositoryItem item)
-        {
-            ReadOnly = item.ReadOnly;
-            NullText = item.NullText;
-            DisplayFormat.FormatType = item.DisplayFormat.FormatType;
-            DisplayFormat.FormatString = item.DisplayFormat.FormatString;
-            EditFormat.FormatType = item.EditFormat.FormatType;
-            EditFormat.FormatString = item.EditFormat.FormatString;
-        }
-
         public virtual void BeginInit() { }
         public virtual void EndInit() => OnChanged();
     }
@@ -110,8 +96,6 @@ namespace DevExpress.XtraEditors.Repository
     public class AdvancedModeOptions
     {
         public string Label { get; set; }
-        public DefaultBoolean AllowCaretAnimation { get; set; }
-        public DefaultBoolean AllowSelectionAnimation { get; set; }
     }
 
     public class RepositoryItemTextEdit : RepositoryItem
@@ -125,9 +109,6 @@ namespace DevExpress.XtraEditors.Repository
         public char PasswordChar { get => passwordChar; set { passwordChar = value; OnChanged(); } }
         public bool UseSystemPasswordChar { get; set; }
         public int MaxLength { get; set; }
-        public CharacterCasing CharacterCasing { get; set; }
-        public string NullValuePrompt { get; set; }
-        public bool UseAdvancedMode { get; set; }
         public AdvancedModeOptions AdvancedModeOptions { get; } = new AdvancedModeOptions();
         public ImageOptions ContextImageOptions { get; } = new ImageOptions();
 
@@ -196,7 +177,6 @@ namespace DevExpress.XtraEditors.Repository
 
     public class RepositoryItemTimeEdit : RepositoryItemButtonEdit
     {
-        public DefaultBoolean TimeEditStyle { get; set; }
     }
 
     public class RepositoryItemDateEdit : RepositoryItemButtonEdit
@@ -207,8 +187,6 @@ namespace DevExpress.XtraEditors.Repository
         public bool CalendarDateEditing { get; set; }
         public DateTime MinValue { get; set; }
         public DateTime MaxValue { get; set; }
-        public DefaultBoolean VistaDisplayMode { get; set; }
-        public DefaultBoolean ShowClear { get; set; }
 
         /// <summary>The date format shown: the mask, else DisplayFormat, else the short date and time.</summary>
         internal string DateFormat
@@ -236,7 +214,6 @@ namespace DevExpress.XtraEditors.Repository
         }
         public ComboBoxItemCollection Items { get; } = new ComboBoxItemCollection();
         public int DropDownRows { get; set; } = 7;
-        public bool ImmediatePopup { get; set; }
         protected override BaseEdit CreateEditorCore() => new ComboBoxEdit();
     }
 
@@ -244,9 +221,6 @@ namespace DevExpress.XtraEditors.Repository
     {
         private string caption = "";
         public string Caption { get => caption; set { caption = value ?? ""; OnChanged(); } }
-        public object ValueChecked { get; set; } = true;
-        public object ValueUnchecked { get; set; } = false;
-        public HorzAlignment GlyphAlignment { get; set; }
         public bool AutoWidth { get; set; }
         public event EventHandler CheckedChanged;
         internal void RaiseCheckedChanged(object editor) => CheckedChanged?.Invoke(editor, EventArgs.Empty);
@@ -311,12 +285,6 @@ namespace DevExpress.XtraEditors.Repository
                 || string.Equals(Convert.ToString(GetValue(r), CultureInfo.InvariantCulture), Convert.ToString(keyValue, CultureInfo.InvariantCulture)));
         }
 
-        public object GetDisplayValueByKeyValue(object keyValue)
-        {
-            var row = GetDataSourceRowByKeyValue(keyValue);
-            return row == null ? null : GetField(row, displayMember);
-        }
-
         protected override string GetDisplayTextCore(object value)
         {
             var row = GetDataSourceRowByKeyValue(value);
@@ -327,7 +295,6 @@ namespace DevExpress.XtraEditors.Repository
     public class RepositoryItemLookUpEdit : RepositoryItemLookUpEditBase
     {
         public LookUpColumnInfoCollection Columns { get; } = new LookUpColumnInfoCollection();
-        public bool ShowHeader { get; set; } = true;
         public bool ShowFooter { get; set; }
         protected override BaseEdit CreateEditorCore() => new LookUpEdit();
     }
@@ -335,7 +302,6 @@ namespace DevExpress.XtraEditors.Repository
     public class RepositoryItemGridLookUpEditBase : RepositoryItemLookUpEditBase
     {
         public DevExpress.XtraGrid.Views.Grid.GridView View { get; set; } = new DevExpress.XtraGrid.Views.Grid.GridView();
-        public DevExpress.XtraEditors.PopupFilterMode PopupFilterMode { get; set; }
 
         /// <summary>Makes the view's columns from the fields of the data source's rows.</summary>
         public void PopulateViewColumns()
@@ -359,8 +325,6 @@ namespace DevExpress.XtraEditors.Repository
     {
         private PictureSizeMode sizeMode;
         public PictureSizeMode SizeMode { get => sizeMode; set { sizeMode = value; OnChanged(); } }
-        public DefaultBoolean ShowMenu { get; set; }
-        public bool ShowZoomSubMenu { get; set; }
         protected override BaseEdit CreateEditorCore() => new PictureEdit();
     }
 
@@ -375,9 +339,4 @@ namespace DevExpress.XtraEditors.Repository
         protected override BaseEdit CreateEditorCore() => new ProgressBarControl();
     }
 
-}
-
-namespace DevExpress.XtraEditors
-{
-    public enum PopupFilterMode { Default, StartsWith, Contains }
 }

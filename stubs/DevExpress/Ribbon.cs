@@ -10,15 +10,10 @@ using System.ComponentModel;
 
 namespace DevExpress.XtraBars.Ribbon
 {
-    [Flags]
-    public enum RibbonItemStyles { Default = 0, Large = 1, SmallWithText = 2, SmallWithoutText = 4, All = 7 }
     public enum CommandLayout { Classic, Simplified }
 
     public class CommandLayoutChangedEventArgs : EventArgs
     {
-        public CommandLayoutChangedEventArgs(CommandLayout oldLayout, CommandLayout newLayout) { OldLayout = oldLayout; NewLayout = newLayout; }
-        public CommandLayout OldLayout { get; }
-        public CommandLayout NewLayout { get; }
     }
 
     public class GalleryItemClickEventArgs : EventArgs
@@ -37,10 +32,8 @@ namespace DevExpress.XtraBars.Ribbon
         public string Name { get; set; }
         public object Tag { get; set; }
         public bool Visible { get => visible; set { visible = value; Page?.Ribbon?.Rebuild(); } }
-        public bool AllowTextClipping { get; set; } = true;
         private bool enabled = true;
         public bool Enabled { get => enabled; set { enabled = value; Page?.Ribbon?.Rebuild(); } }
-        public bool ShowCaptionButton { get; set; } = true;
         public DevExpress.Utils.ImageOptions ImageOptions { get; } = new DevExpress.Utils.ImageOptions();
         public BarItemLinkCollection ItemLinks { get; }
         public RibbonPage Page { get; internal set; }
@@ -53,7 +46,6 @@ namespace DevExpress.XtraBars.Ribbon
         private readonly RibbonPage page;
         internal RibbonPageGroupCollection(RibbonPage page) { this.page = page; }
         public void AddRange(RibbonPageGroup[] groups) { foreach (var g in groups) Add(g); }
-        public RibbonPageGroup GetGroupByName(string name) => this.FirstOrDefault(g => g.Name == name);
         protected override void InsertItem(int index, RibbonPageGroup item) { base.InsertItem(index, item); item.Page = page; page.Ribbon?.Rebuild(); }
         protected override void RemoveItem(int index) { base.RemoveItem(index); page.Ribbon?.Rebuild(); }
     }
@@ -100,7 +92,6 @@ namespace DevExpress.XtraBars.Ribbon
             Dock = DockStyle.Top;
             Height = 120;
             Controls.Add(tabs);
-            tabs.SelectedIndexChanged += (s, e) => SelectedPageChanged?.Invoke(this, EventArgs.Empty);
         }
 
         public RibbonPageCollection Pages { get; }
@@ -109,7 +100,6 @@ namespace DevExpress.XtraBars.Ribbon
         public RibbonStatusBar StatusBar { get; set; }
         public int MaxItemId { get; set; }
         public event ItemClickEventHandler ItemClick;
-        public event EventHandler SelectedPageChanged;
         public event EventHandler MinimizedChanged;
         public event EventHandler<CommandLayoutChangedEventArgs> CommandLayoutChanged;
 
@@ -120,9 +110,8 @@ namespace DevExpress.XtraBars.Ribbon
             set
             {
                 if (commandLayout == value) return;
-                var old = commandLayout;
                 commandLayout = value;
-                CommandLayoutChanged?.Invoke(this, new CommandLayoutChangedEventArgs(old, value));
+                CommandLayoutChanged?.Invoke(this, new CommandLayoutChangedEventArgs());
             }
         }
 
@@ -293,9 +282,7 @@ namespace DevExpress.XtraBars.Ribbon
 
     public class RibbonViewInfo : BaseRibbonViewInfo
     {
-        private RibbonItemViewInfoCalculator calculator;
         public RibbonViewInfo(RibbonControl ribbon) : base(ribbon) { }
-        public RibbonItemViewInfoCalculator ItemCalculator => calculator ??= CreateItemCalculator();
         protected virtual RibbonItemViewInfoCalculator CreateItemCalculator() => new RibbonItemViewInfoCalculator(this);
     }
 }
@@ -304,8 +291,7 @@ namespace DevExpress.XtraBars.Navigation
 {
     public class SelectedPageChangedEventArgs : EventArgs
     {
-        public SelectedPageChangedEventArgs(object oldPage, object page) { OldPage = oldPage; Page = page; }
-        public object OldPage { get; }
+        public SelectedPageChangedEventArgs(object page) { Page = page; }
         public object Page { get; }
     }
 }

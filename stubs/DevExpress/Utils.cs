@@ -69,11 +69,6 @@ namespace DevExpress.Utils
         public TextOptions TextOptions { get; } = new TextOptions();
         public AppearanceOptions Options { get; } = new AppearanceOptions();
         public void Reset() { ForeColor = BackColor = BackColor2 = BorderColor = Color.Empty; }
-        public void Assign(AppearanceObject source)
-        {
-            Font = source.Font; ForeColor = source.ForeColor; BackColor = source.BackColor;
-            BackColor2 = source.BackColor2; BorderColor = source.BorderColor;
-        }
     }
 
     public class ImageOptions
@@ -129,7 +124,6 @@ namespace DevExpress.Utils
         public ToolTipController(IContainer container) { container?.Add(this); }
         public bool AllowHtmlText { get; set; }
         public void SetToolTip(Control control, string text) => tip.SetToolTip(control, text);
-        public void SetSuperTip(Control control, SuperToolTip superTip) => tip.SetToolTip(control, superTip?.Text);
         protected override void Dispose(bool disposing) { if (disposing) tip.Dispose(); base.Dispose(disposing); }
     }
 
@@ -155,13 +149,6 @@ namespace DevExpress.Utils.Svg
             return new SvgImage(reader.ReadToEnd());
         }
 
-        public static SvgImage FromFile(string path) => new SvgImage(File.ReadAllText(path));
-
-        public static SvgImage FromResources(string name, System.Reflection.Assembly assembly)
-        {
-            using var s = assembly.GetManifestResourceStream(name);
-            return s == null ? null : FromStream(s);
-        }
 
         public Image Render(Size size)
         {
@@ -182,7 +169,7 @@ namespace DevExpress.Utils.Svg
 
 namespace DevExpress.Utils.Design
 {
-    public enum SmartTagActionType { None, CloseAfterExecute, RefreshAfterExecute, RefreshBoundsAfterExecute, OpensDialog }
+    public enum SmartTagActionType { None, OpensDialog }
 
     [AttributeUsage(AttributeTargets.Class)]
     public sealed class SmartTagFilterAttribute : Attribute
@@ -318,10 +305,8 @@ namespace DevExpress.Utils.Layout
 
         public TablePanelEntityCollection<TablePanelColumn> Columns { get; }
         public TablePanelEntityCollection<TablePanelRow> Rows { get; }
-        public bool UseSkinIndents { get; set; }
         public DevExpress.XtraEditors.Controls.BorderStyles BorderStyle { get; set; }
         public AppearanceObject Appearance { get; } = new AppearanceObject();
-        public bool ShowGrid { get; set; }
 
         internal void ApplyStyles()
         {
@@ -336,8 +321,6 @@ namespace DevExpress.Utils.Layout
         public void SetColumn(Control control, int column) { cells[control] = (column, GetRowOf(control)); base.SetColumn(control, column); }
         public void SetRow(Control control, int row) { cells[control] = (GetColumnOf(control), row); base.SetRow(control, row); }
         public void SetCell(Control control, int row, int column) { SetRow(control, row); SetColumn(control, column); }
-        public void SetColumnSpan(Control control, int span) => base.SetColumnSpan(control, span);
-        public void SetRowSpan(Control control, int span) => base.SetRowSpan(control, span);
         private int GetRowOf(Control c) => cells.TryGetValue(c, out var p) ? p.row : 0;
         private int GetColumnOf(Control c) => cells.TryGetValue(c, out var p) ? p.column : 0;
         public void BeginInit() => SuspendLayout();
@@ -363,7 +346,6 @@ namespace DevExpress.Utils.Layout
                 };
             }
         }
-        public bool UseSkinIndents { get; set; }
         public void BeginInit() => SuspendLayout();
         public void EndInit() => ResumeLayout(true);
     }
@@ -389,7 +371,7 @@ namespace DevExpress.LookAndFeel
 
 namespace DevExpress.Export
 {
-    public enum ClipboardMode { Default, PlainText, Formatted }
+    public enum ClipboardMode { Default, Formatted }
 }
 
 namespace DevExpress.Mvvm.Native
