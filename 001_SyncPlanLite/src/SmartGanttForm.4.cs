@@ -556,12 +556,11 @@ namespace SyncPlanLite
         {
             // The position is saved before moving, so browser back can return to it.
             CaptureViewPosition();
-            DateTime leftDate = default, rightDate = default;
-            mainGantt.GetCurrentViewDates(ref leftDate, ref rightDate);
+            var (leftDate, _) = SyncGanttView.GetCurrentViewDates();
             // Moves the left edge of the view, not the center, by one day. The other two charts
             // follow the main chart's target even if its move fails.
             DateTime date = leftDate.AddDays(-1);
-            mainGantt.MoveDate(date);
+            SyncGanttView.MoveDate(date);
             OrderGantt?.MoveDate(date);
             UnassignedGantt?.MoveDate(date);
         }
@@ -571,7 +570,7 @@ namespace SyncPlanLite
             CaptureViewPosition();
             // Today and picker moves stop when the main chart cannot move, so the side charts
             // never go out of sync with it.
-            if (!mainGantt.MoveDate(DateTime.Today))
+            if (!SyncGanttView.MoveDate(DateTime.Today))
             {
                 TextExtender.ShowMessageBox("UnableMove", "Information", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 return;
@@ -583,10 +582,9 @@ namespace SyncPlanLite
         protected virtual void MoveNextDayBtn_ItemClick(object sender, ItemClickEventArgs e)
         {
             CaptureViewPosition();
-            DateTime leftDate = default, rightDate = default;
-            mainGantt.GetCurrentViewDates(ref leftDate, ref rightDate);
+            var (leftDate, _) = SyncGanttView.GetCurrentViewDates();
             DateTime date = leftDate.AddDays(1);
-            mainGantt.MoveDate(date);
+            SyncGanttView.MoveDate(date);
             OrderGantt?.MoveDate(date);
             UnassignedGantt?.MoveDate(date);
         }
@@ -715,8 +713,8 @@ namespace SyncPlanLite
             // Plus or minus 10 steps the zoom factor; it is cast to short with no clamp here. Zoom
             // in stores the requested factor, while zoom out and reset store the value the chart
             // actually applied.
-            short factor = (short)(mainGantt.ZoomFactor + 10);
-            mainGantt.SetZoomFactor(factor);
+            short factor = (short)(SyncGanttView.ZoomFactor + 10);
+            SyncGanttView.SetZoomFactor(factor);
             OrderGantt?.SetZoomFactor(factor);
             UnassignedGantt?.SetZoomFactor(factor);
             UserConfig.Gantt.ZoomFactor = factor;
@@ -727,11 +725,11 @@ namespace SyncPlanLite
 
         protected virtual void ZoomOutBtn_ItemClick(object sender, ItemClickEventArgs e)
         {
-            short factor = (short)(mainGantt.ZoomFactor - 10);
-            mainGantt.SetZoomFactor(factor);
+            short factor = (short)(SyncGanttView.ZoomFactor - 10);
+            SyncGanttView.SetZoomFactor(factor);
             OrderGantt?.SetZoomFactor(factor);
             UnassignedGantt?.SetZoomFactor(factor);
-            UserConfig.Gantt.ZoomFactor = mainGantt.ZoomFactor;
+            UserConfig.Gantt.ZoomFactor = SyncGanttView.ZoomFactor;
             SetUnassignedGanttHeight();
             SetOrderGanttHeight();
             InvalidateViewHistory();
@@ -740,10 +738,10 @@ namespace SyncPlanLite
         protected virtual void ZoomInit()
         {
             short factor = 100;
-            mainGantt.SetZoomFactor(factor);
+            SyncGanttView.SetZoomFactor(factor);
             OrderGantt?.SetZoomFactor(factor);
             UnassignedGantt?.SetZoomFactor(factor);
-            UserConfig.Gantt.ZoomFactor = mainGantt.ZoomFactor;
+            UserConfig.Gantt.ZoomFactor = SyncGanttView.ZoomFactor;
             SetUnassignedGanttHeight();
             SetOrderGanttHeight();
             InvalidateViewHistory();

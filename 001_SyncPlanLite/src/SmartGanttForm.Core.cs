@@ -620,6 +620,11 @@ public partial class SmartGanttForm : IAccessHost, IChartHost, IInventoryGridHos
     public void LoadLocalConfigButton_ItemClick(object sender, ItemClickEventArgs e) => StartupModule.LoadLocalConfigButton_ItemClickBody(sender, e);
     public void SelectAlphaVersionButton_ItemClick(object sender, ItemClickEventArgs e) => StartupModule.SelectAlphaVersionButton_ItemClickBody(sender, e);
     public void ResourcePropertyViewBtn_CheckedChanged(object sender, ItemClickEventArgs e) => ResourceModule.ResourcePropertyViewBtn_CheckedChangedBody(sender, e);
+    // Grid view, property view and find-by-code have a body in a partial (on mainGantt) and in a module (on the SyncGantt view): the items run the module's.
+    public void GridViewBtn_CheckedChangedHost(object sender, ItemClickEventArgs e) => ActivityGridModule.ApplyGridVisible(gridViewBtn.Checked);
+    public void PropertyViewBtn_CheckedChangedHost(object sender, ItemClickEventArgs e) => ActivityPropertyModule.ApplyPropertyPanelVisible(propertyViewBtn.Checked);
+    public void MoveWorkBtn_ItemClickHost(object sender, ItemClickEventArgs e) => GanttNavigationModule.MoveWorkBtn_ItemClickBody(sender, e);
+    public void MoveWorkTextBox_KeyDownHost(object sender, KeyEventArgs e) => GanttNavigationModule.MoveWorkTextBox_KeyDown(sender, e);
     public void ResourceUsageGridBtn_CheckedChanged(object sender, ItemClickEventArgs e) => ChartModule.ResourceUsageGridBtn_CheckedChangedBody(sender, e);
     public void SCurveChartBtn_CheckedChanged(object sender, ItemClickEventArgs e) => ChartModule.SCurveChartBtn_CheckedChangedBody(sender, e);
     public void initFontBarButtonItem_ItemClick(object sender, ItemClickEventArgs e) => SettingsModule.initFontBarButtonItem_ItemClickBody(sender, e);

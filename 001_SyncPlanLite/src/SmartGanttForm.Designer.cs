@@ -506,10 +506,10 @@ namespace SyncPlanLite
             this.monitoringModeBtn.CheckedChanged += new DevExpress.XtraBars.ItemClickEventHandler(this.MonitoringModeBtn_CheckedChanged);
             this.gridViewBtn.Name = "gridViewBtn";
             this.gridViewBtn.Caption = "GridViewBtn";
-            this.gridViewBtn.CheckedChanged += new DevExpress.XtraBars.ItemClickEventHandler(this.GridViewBtn_CheckedChanged);
+            this.gridViewBtn.CheckedChanged += new DevExpress.XtraBars.ItemClickEventHandler(this.GridViewBtn_CheckedChangedHost);
             this.propertyViewBtn.Name = "propertyViewBtn";
             this.propertyViewBtn.Caption = "PropertyViewBtn";
-            this.propertyViewBtn.CheckedChanged += new DevExpress.XtraBars.ItemClickEventHandler(this.PropertyViewBtn_CheckedChanged);
+            this.propertyViewBtn.CheckedChanged += new DevExpress.XtraBars.ItemClickEventHandler(this.PropertyViewBtn_CheckedChangedHost);
             this.resourcePropertyViewBtn.Name = "resourcePropertyViewBtn";
             this.resourcePropertyViewBtn.Caption = "ResourcePropertyViewBtn";
             this.resourcePropertyViewBtn.CheckedChanged += new DevExpress.XtraBars.ItemClickEventHandler(this.ResourcePropertyViewBtn_CheckedChanged);
@@ -664,7 +664,7 @@ namespace SyncPlanLite
             this.moveWorkTextBox.Caption = "MoveWorkTextBox";
             this.moveWorkBtn.Name = "moveWorkBtn";
             this.moveWorkBtn.Caption = "MoveWorkBtn";
-            this.moveWorkBtn.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(this.MoveWorkBtn_ItemClick);
+            this.moveWorkBtn.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(this.MoveWorkBtn_ItemClickHost);
             this.histogramBtn.Name = "histogramBtn";
             this.histogramBtn.Caption = "HistogramBtn";
             this.histogramBtn.CheckedChanged += new DevExpress.XtraBars.ItemClickEventHandler(this.HistogramBtn_CheckedChanged);
@@ -771,7 +771,7 @@ namespace SyncPlanLite
             this.colorComboLookUpEdit.EditValueChanging += new DevExpress.XtraEditors.Controls.ChangingEventHandler(this.ColorComboLookUpEdit_EditValueChanged);
             this.moveWorkCombo.Edit = this.moveWorkComboLookUpEdit;
             this.moveWorkTextBox.Edit = this.moveWorkTextEdit;
-            this.moveWorkTextEdit.KeyDown += new KeyEventHandler(this.MoveWorkTextBox_KeyDown);
+            this.moveWorkTextEdit.KeyDown += new KeyEventHandler(this.MoveWorkTextBox_KeyDownHost);
             this.moveDatePickerItem.Edit = this.moveDatePickerEditor;
             this.barEditItem1.Edit = this.repositoryItemGridLookUpEdit1;
             this.humanResourceTextBox.Edit = this.humanResourceTextEdit;

@@ -443,7 +443,7 @@ public partial class SmartGanttForm : XtraUserControl
         pointerModeBtn.Checked = true;
         panningModeBtn.Checked = false;
         editModeBtn.Checked = false;
-        mainGantt.SetPointerMode();
+        SyncGanttView.SetPointerMode();
         SetEditMode(editable: false);
     }
 
@@ -458,7 +458,7 @@ public partial class SmartGanttForm : XtraUserControl
         pointerModeBtn.Checked = false;
         panningModeBtn.Checked = true;
         editModeBtn.Checked = false;
-        mainGantt.SetPanningMode();
+        SyncGanttView.SetPanningMode();
     }
 
     /// <summary>
@@ -468,7 +468,7 @@ public partial class SmartGanttForm : XtraUserControl
     {
         pointerModeBtn.Checked = false;
         panningModeBtn.Checked = false;
-        mainGantt.SetLinkMode();
+        SyncGanttView.SetLinkMode();
     }
 
     public virtual void SetNodeMode()

@@ -1,0 +1,134 @@
+using SyncPlanLite.Tests.data;
+using SyncPlanLite.entity;
+using SmartGanttConfiguration.info;
+using Xunit;
+
+namespace SyncPlanLite.Tests.view;
+
+/// <summary>
+/// Issue 11, "View", "Grids", "Property panel": the ribbon's view jobs on the chart the window shows
+/// (the SyncGantt view), run through the items the designer wires.
+/// </summary>
+[Collection(PlanDatabaseCollection.Name)]
+public class ViewJobTests
+{
+    private static SyncGantt.Controls.GanttChartControl Chart(Control view)
+        => view.Controls.OfType<SyncGantt.Controls.GanttChartControl>().FirstOrDefault()
+           ?? view.Controls.Cast<Control>().Select(Chart).FirstOrDefault(c => c != null);
+
+    [Fact]
+    public void Zoom_in_out_and_back_to_the_start_on_the_shown_chart()
+    {
+        var (main, loop) = Window.StartWithDemo();
+        using var _ = main;
+        var form = main.SmartGantt;
+        var before = form.SyncGanttView.ZoomFactor;
+
+        form.zoomInBtn.PerformClick();
+        Assert.True(form.SyncGanttView.ZoomFactor > before);
+        var zoomedIn = form.SyncGanttView.ZoomFactor;
+        form.zoomOutBtn.PerformClick();
+        Assert.True(form.SyncGanttView.ZoomFactor < zoomedIn);
+        form.zoomInBtn.PerformClick();
+        form.zoomInitBtn.PerformClick();
+        Assert.Equal(100, form.SyncGanttView.ZoomFactor);
+        Assert.Equal(100, form.UserConfig.Gantt.ZoomFactor);
+    }
+
+    [Fact]
+    public void Previous_and_next_day_move_the_shown_chart_by_a_day()
+    {
+        var (main, loop) = Window.StartWithDemo();
+        using var _ = main;
+        var form = main.SmartGantt;
+        var first = form.Model.Activities.Min(a => a.StartTime);
+        Assert.True(form.SyncGanttView.MoveDate(first.AddDays(2)));
+        var left = form.SyncGanttView.GetCurrentViewDates().Item1;
+
+        form.moveNextDayBtn.PerformClick();
+        Assert.Equal(left.AddDays(1), form.SyncGanttView.GetCurrentViewDates().Item1);
+        form.movePreviousDayBtn.PerformClick();
+        form.movePreviousDayBtn.PerformClick();
+        Assert.Equal(left.AddDays(-1), form.SyncGanttView.GetCurrentViewDates().Item1);
+    }
+
+    [Fact]
+    public void Panning_and_pointer_modes_switch_the_shown_chart()
+    {
+        var (main, loop) = Window.StartWithDemo();
+        using var _ = main;
+        var form = main.SmartGantt;
+        var chart = Chart(form.SyncGanttView);
+
+        form.panningModeBtn.Checked = true;
+        form.panningModeBtn.PerformClick();
+        Assert.True(form.panningModeBtn.Checked);
+        Assert.False(form.pointerModeBtn.Checked);
+        Assert.False(chart.IsReadOnly);
+
+        form.pointerModeBtn.Checked = true;
+        form.pointerModeBtn.PerformClick();
+        Assert.True(form.pointerModeBtn.Checked);
+        Assert.False(form.panningModeBtn.Checked);
+        Assert.True(chart.IsReadOnly);
+    }
+
+    [Fact]
+    public void Find_an_activity_by_code_selects_its_bar()
+    {
+        var (main, loop) = Window.StartWithDemo();
+        using var _ = main;
+        var form = main.SmartGantt;
+        form.SystemConfig.Ribbon.MoveWorkInfos = new[] { new CodeNameInfo { Code = "MoCode", TableName = "Activity" } };
+        var target = form.Model.Activities.First(a => !a.IsUnassigned() && !string.IsNullOrEmpty(a.MoCode));
+
+        form.moveWorkCombo.EditValue = "MoCode";
+        form.moveWorkTextBox.EditValue = target.MoCode;
+        form.moveWorkBtn.PerformClick();
+
+        var selected = form.SyncGanttView.GetSelectNodeIds();
+        Assert.NotEmpty(selected);
+        Assert.Equal(target.MoCode, form.Model.GetActivityById(long.Parse(selected[0])).MoCode);
+    }
+
+    [Fact]
+    public void The_grid_shows_the_plan_and_a_row_selects_the_bar()
+    {
+        var (main, loop) = Window.StartWithDemo();
+        using var _ = main;
+        var form = main.SmartGantt;
+
+        form.gridViewBtn.Checked = true;
+        Assert.True(form.activityDataGrid.DataSource.Rows.Count > 0);
+        var target = form.Model.Activities.First(a => !a.IsUnassigned());
+        form.ActivityGridModule.GridRowClicked(target.Id.ToString());
+        Assert.Contains(target.Id.ToString(), form.SyncGanttView.GetSelectNodeIds());
+    }
+
+    [Fact]
+    public void The_property_panel_shows_the_selected_activity()
+    {
+        var (main, loop) = Window.StartWithDemo();
+        using var _ = main;
+        var form = main.SmartGantt;
+        var target = form.Model.Activities.First(a => !a.IsUnassigned());
+
+        form.propertyViewBtn.Checked = true;
+        Assert.Equal(DevExpress.XtraBars.Docking.DockVisibility.Visible, form.propertyDockPanel.Visibility);
+        form.MarkingSyncGanttNode(target.Id.ToString());
+        Assert.Equal(target.Id, form.ActivityPropertyViewModel.ShownActivityId);
+    }
+
+    [Fact]
+    public void The_resource_property_view_opens_and_closes()
+    {
+        var (main, loop) = Window.StartWithDemo();
+        using var _ = main;
+        var form = main.SmartGantt;
+
+        form.resourcePropertyViewBtn.Checked = true;
+        Assert.Equal(DevExpress.XtraBars.Docking.DockVisibility.Visible, form.resourcePropertyDockPanel.Visibility);
+        form.resourcePropertyViewBtn.Checked = false;
+        Assert.Equal(DevExpress.XtraBars.Docking.DockVisibility.Hidden, form.resourcePropertyDockPanel.Visibility);
+    }
+}
