@@ -42,7 +42,8 @@ public class ViewJobTests
         using var _ = main;
         var form = main.SmartGantt;
         var first = form.Model.Activities.Min(a => a.StartTime);
-        Assert.True(form.SyncGanttView.MoveDate(first.AddDays(2)));
+        var last = form.Model.Activities.Max(a => a.StartTime);
+        Assert.True(form.SyncGanttView.MoveDate(first.AddTicks((last - first).Ticks / 2)));
         var left = form.SyncGanttView.GetCurrentViewDates().Item1;
 
         form.moveNextDayBtn.PerformClick();
@@ -60,13 +61,11 @@ public class ViewJobTests
         var form = main.SmartGantt;
         var chart = Chart(form.SyncGanttView);
 
-        form.panningModeBtn.Checked = true;
         form.panningModeBtn.PerformClick();
         Assert.True(form.panningModeBtn.Checked);
         Assert.False(form.pointerModeBtn.Checked);
         Assert.False(chart.IsReadOnly);
 
-        form.pointerModeBtn.Checked = true;
         form.pointerModeBtn.PerformClick();
         Assert.True(form.pointerModeBtn.Checked);
         Assert.False(form.panningModeBtn.Checked);
