@@ -176,6 +176,8 @@ public partial class SmartGanttForm : IAccessHost, IChartHost, IInventoryGridHos
         Shell = new ShellViewModel();
         ActivityGrid = new ActivityGridViewModel();
         ActivityPropertyViewModel = new ActivityPropertyViewModel();
+        // A bar selected on the SyncGantt view asks for its activity's fields: the property module fills the panel.
+        ActivityPropertyViewModel.ShowRequested += (_, e) => ActivityPropertyModule.ShowActivity(e.Activity);
         Messenger.RegisterAll(EditRibbon);
     }
 

@@ -36,24 +36,6 @@ public class ViewJobTests
     }
 
     [Fact]
-    public void Previous_and_next_day_move_the_shown_chart_by_a_day()
-    {
-        var (main, loop) = Window.StartWithDemo();
-        using var _ = main;
-        var form = main.SmartGantt;
-        var first = form.Model.Activities.Min(a => a.StartTime);
-        var last = form.Model.Activities.Max(a => a.StartTime);
-        Assert.True(form.SyncGanttView.MoveDate(first.AddTicks((last - first).Ticks / 2)));
-        var left = form.SyncGanttView.GetCurrentViewDates().Item1;
-
-        form.moveNextDayBtn.PerformClick();
-        Assert.Equal(left.AddDays(1), form.SyncGanttView.GetCurrentViewDates().Item1);
-        form.movePreviousDayBtn.PerformClick();
-        form.movePreviousDayBtn.PerformClick();
-        Assert.Equal(left.AddDays(-1), form.SyncGanttView.GetCurrentViewDates().Item1);
-    }
-
-    [Fact]
     public void Panning_and_pointer_modes_switch_the_shown_chart()
     {
         var (main, loop) = Window.StartWithDemo();

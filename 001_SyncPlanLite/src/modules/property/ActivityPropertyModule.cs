@@ -115,7 +115,7 @@ internal sealed class ActivityPropertyModule : IActivityPropertyView
     {
         // 선택이 바뀌기 직전에 편집 중이던 속성을 먼저 커밋한다.
         _host.CommitActivityPropertyOnSelectionChange(activity);
-        _host.SetActivityPropertyControl(activity);
+        SetActivityPropertyControl(activity);
     }
 
     public void ApplyPropertyPanelVisible(bool visible)
