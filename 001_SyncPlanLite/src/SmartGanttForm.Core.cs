@@ -170,6 +170,8 @@ public partial class SmartGanttForm : IAccessHost, IChartHost, IInventoryGridHos
 
         GanttSelection = new GanttSelectionViewModel();
         GanttDisplay = new GanttDisplayViewModel(() => Session, () => new SyncGanttViewport(() => SyncGanttView), () => GanttViewModule, () => GanttViewModule);
+        // The colour map the combo shows is the criterion the SyncGantt view colours and highlights by.
+        RibbonBinder.BindEditValue(colorCombo, GanttDisplay, nameof(GanttDisplay.ColorCriterion), () => GanttDisplay.ColorCriterion, v => GanttDisplay.ColorCriterion = v?.ToString());
         GanttMode = new GanttModeViewModel(() => new SyncGanttViewport(() => SyncGanttView), () => panningModeBtn.Enabled, () => editModeBtn.Enabled,
             () => MonitoringMode, () => _isEditable, SetEditMode);
         EditRibbon = new EditRibbonViewModel(() => Dispatcher, () => UndoHistory);
@@ -627,6 +629,14 @@ public partial class SmartGanttForm : IAccessHost, IChartHost, IInventoryGridHos
     public void PropertyViewBtn_CheckedChangedHost(object sender, ItemClickEventArgs e) => ActivityPropertyModule.ApplyPropertyPanelVisible(propertyViewBtn.Checked);
     public void MoveWorkBtn_ItemClickHost(object sender, ItemClickEventArgs e) => GanttNavigationModule.MoveWorkBtn_ItemClickBody(sender, e);
     public void MoveWorkTextBox_KeyDownHost(object sender, KeyEventArgs e) => GanttNavigationModule.MoveWorkTextBox_KeyDown(sender, e);
+    // The colour map and highlight have a body in a partial (on mainGantt) and in GanttDisplay with the view module (on the SyncGantt view, which reads the criterion from GanttDisplay.ColorCriterion): the items run the latter.
+    public void ColorComboLookUpEdit_EditValueChangedHost(object sender, DevExpress.XtraEditors.Controls.ChangingEventArgs e)
+    {
+        if (e.OldValue.Equals(e.NewValue)) return;
+        GanttDisplay.ColorCriterion = e.NewValue.ToString();
+        GanttDisplay.ChangeColorCriterion(GanttDisplay.ColorCriterion);
+    }
+    public void HighlightToggleSwitchItem_CheckedChangedHost(object sender, ItemClickEventArgs e) => GanttDisplay.Highlight = highlightToggleSwitchItem.Checked;
     public void ResourceUsageGridBtn_CheckedChanged(object sender, ItemClickEventArgs e) => ChartModule.ResourceUsageGridBtn_CheckedChangedBody(sender, e);
     public void SCurveChartBtn_CheckedChanged(object sender, ItemClickEventArgs e) => ChartModule.SCurveChartBtn_CheckedChangedBody(sender, e);
     public void initFontBarButtonItem_ItemClick(object sender, ItemClickEventArgs e) => SettingsModule.initFontBarButtonItem_ItemClickBody(sender, e);

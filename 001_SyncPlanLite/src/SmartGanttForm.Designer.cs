@@ -617,7 +617,7 @@ namespace SyncPlanLite
             this.colorCombo.Caption = "ColorCombo";
             this.highlightToggleSwitchItem.Name = "highlightToggleSwitchItem";
             this.highlightToggleSwitchItem.Caption = "HighlightToggleSwitchItem";
-            this.highlightToggleSwitchItem.CheckedChanged += new DevExpress.XtraBars.ItemClickEventHandler(this.HighlightToggleSwitchItem_CheckedChanged);
+            this.highlightToggleSwitchItem.CheckedChanged += new DevExpress.XtraBars.ItemClickEventHandler(this.HighlightToggleSwitchItem_CheckedChangedHost);
             this.ignoreTaskRelationToggleSwitchItem.Name = "ignoreTaskRelationToggleSwitchItem";
             this.ignoreTaskRelationToggleSwitchItem.Caption = "IgnoreTaskRelationToggleSwitchItem";
             this.ignoreTaskRelationToggleSwitchItem.CheckedChanged += new DevExpress.XtraBars.ItemClickEventHandler(this.IgnoreTaskRelationToggleSwitchItem_CheckedChanged);
@@ -768,7 +768,7 @@ namespace SyncPlanLite
             this.moveBtn.Caption = "MoveBtn";
             this.moveBtn.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(this.MoveBtn_ItemClick);
             this.colorCombo.Edit = this.colorComboLookUpEdit;
-            this.colorComboLookUpEdit.EditValueChanging += new DevExpress.XtraEditors.Controls.ChangingEventHandler(this.ColorComboLookUpEdit_EditValueChanged);
+            this.colorComboLookUpEdit.EditValueChanging += new DevExpress.XtraEditors.Controls.ChangingEventHandler(this.ColorComboLookUpEdit_EditValueChangedHost);
             this.moveWorkCombo.Edit = this.moveWorkComboLookUpEdit;
             this.moveWorkTextBox.Edit = this.moveWorkTextEdit;
             this.moveWorkTextEdit.KeyDown += new KeyEventHandler(this.MoveWorkTextBox_KeyDownHost);

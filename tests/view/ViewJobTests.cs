@@ -16,6 +16,9 @@ public class ViewJobTests
         => view.Controls.OfType<SyncGantt.Controls.GanttChartControl>().FirstOrDefault()
            ?? view.Controls.Cast<Control>().Select(Chart).FirstOrDefault(c => c != null);
 
+    private static IEnumerable<DevExpress.XtraEditors.BaseEdit> Editors(Control control)
+        => control.Controls.OfType<DevExpress.XtraEditors.BaseEdit>().Concat(control.Controls.Cast<Control>().SelectMany(Editors));
+
     [Fact]
     public void Zoom_in_out_and_back_to_the_start_on_the_shown_chart()
     {
@@ -111,5 +114,47 @@ public class ViewJobTests
         Assert.Equal(DevExpress.XtraBars.Docking.DockVisibility.Visible, form.resourcePropertyDockPanel.Visibility);
         form.resourcePropertyViewBtn.Checked = false;
         Assert.Equal(DevExpress.XtraBars.Docking.DockVisibility.Hidden, form.resourcePropertyDockPanel.Visibility);
+    }
+
+    [Fact]
+    public void The_colour_map_picked_in_the_combo_colours_the_shown_bars()
+    {
+        var (main, loop) = Window.StartWithDemo();
+        using var _ = main;
+        var form = main.SmartGantt;
+        var chart = Chart(form.SyncGanttView);
+        // The chart takes colours in panning mode only (pointer mode leaves it read-only).
+        form.panningModeBtn.PerformClick();
+        form.SystemConfig.Ribbon.ColorInfos = form.SystemConfig.Ribbon.ColorInfos.Append(new CodeNameInfo { Code = "ItemCode", TableName = "Activity" }).ToArray();
+        var expected = form.NewActivityBarColorMapper().BuildColors("ItemCode", form.Model.Activities.Where(a => !a.IsUnassigned()).ToList());
+
+        // The combo's editor in the ribbon, as the user picks in it.
+        var editor = Editors(form).First(e => e.Properties == form.colorComboLookUpEdit);
+        editor.EditValue = "ItemCode";
+
+        Assert.Equal("ItemCode", form.GanttDisplay.ColorCriterion);
+        Assert.Equal(expected.Values.Select(c => c.ToArgb()).Distinct().OrderBy(c => c),
+            chart.GetTasks().Select(t => (int)(uint)t.BarColor.Value).Distinct().OrderBy(c => c));
+    }
+
+    [Fact]
+    public void Highlight_greys_the_bars_of_other_resources_and_ignore_relations_reaches_the_model()
+    {
+        var (main, loop) = Window.StartWithDemo();
+        using var _ = main;
+        var form = main.SmartGantt;
+        var chart = Chart(form.SyncGanttView);
+        form.panningModeBtn.PerformClick();
+        var target = form.Model.Activities.First(a => !a.IsUnassigned());
+        form.MarkingSyncGanttNode(target.Id.ToString());
+
+        form.highlightToggleSwitchItem.Checked = true;
+        Assert.True(form.GanttDisplay.Highlight);
+        Assert.Contains(chart.GetTasks(), t => t.BarColor == SkiaSharp.SKColors.LightGray);
+
+        var ignored = form.ignoreTaskRelationToggleSwitchItem.Checked;
+        form.ignoreTaskRelationToggleSwitchItem.Checked = !ignored;
+        Assert.Equal((!ignored).ToString(), form.UserConfig.IgnoreTaskRelation);
+        form.ignoreTaskRelationToggleSwitchItem.Checked = ignored;
     }
 }
