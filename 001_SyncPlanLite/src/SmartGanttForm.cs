@@ -502,7 +502,7 @@ public partial class SmartGanttForm : XtraUserControl
             }
         }
         editModeStatusLabel.Visible = !editable;
-        mainGantt?.SetEditable(editable);
+        SyncGanttView?.SetEditable(editable);
         UnassignedGantt?.SetEditable(editable);
         // Grid columns change only while the grid view is shown.
         if (gridViewBtn.Checked)

@@ -58,6 +58,23 @@ public class ViewJobTests
     }
 
     [Fact]
+    public void Edit_mode_makes_the_shown_chart_editable()
+    {
+        var (main, loop) = Window.StartWithDemo();
+        using var _ = main;
+        var form = main.SmartGantt;
+        var chart = Chart(form.SyncGanttView);
+        form.pointerModeBtn.PerformClick();
+        Assert.False(form.editModeBtn.Checked);
+        Assert.True(chart.IsReadOnly);
+
+        form.editModeBtn.PerformClick();
+        Assert.True(form.editModeBtn.Checked);
+        Assert.False(form.pointerModeBtn.Checked);
+        Assert.False(chart.IsReadOnly);
+    }
+
+    [Fact]
     public void Find_an_activity_by_code_selects_its_bar()
     {
         var (main, loop) = Window.StartWithDemo();
