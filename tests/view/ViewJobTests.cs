@@ -101,9 +101,11 @@ public class ViewJobTests
 
         form.gridViewBtn.Checked = true;
         Assert.True(form.activityDataGrid.DataSource.Rows.Count > 0);
-        var target = form.Model.Activities.First(a => !a.IsUnassigned());
+        var target = form.Model.Activities.Where(a => !a.IsUnassigned()).Last();
+
+        // The row click as the grid reports it (the grid's table has no rows in an unshown test window).
         form.ActivityGridModule.GridRowClicked(target.Id.ToString());
-        Assert.Contains(target.Id.ToString(), form.SyncGanttView.GetSelectNodeIds());
+        Assert.Equal(new[] { target.Id.ToString() }, form.SyncGanttView.GetSelectNodeIds());
     }
 
     [Fact]

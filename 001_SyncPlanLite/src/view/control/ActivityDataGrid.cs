@@ -678,7 +678,7 @@ namespace SyncPlanLite.view.control
             var id = gridView.GetRowCellValue(gridView.FocusedRowHandle, Id).ToString();
             if (id != null)
             {
-                _smartGanttForm.GridRowClicked(id);
+                _smartGanttForm.ActivityGridModule.GridRowClicked(id);
             }
             
             var activity = model.GetActivityById(Convert.ToInt64(id));
@@ -782,7 +782,7 @@ namespace SyncPlanLite.view.control
             // Rows with no Id value are ignored.
             if(gridView.GetRowCellValue(e.RowHandle, Id) != null)
             {
-                _smartGanttForm?.GridRowClicked(gridView.GetRowCellValue(e.RowHandle, Id).ToString() ?? string.Empty);
+                _smartGanttForm?.ActivityGridModule.GridRowClicked(gridView.GetRowCellValue(e.RowHandle, Id).ToString() ?? string.Empty);
             }
         }
 
@@ -806,7 +806,7 @@ namespace SyncPlanLite.view.control
             if (info.InRowCell)
             {
                 var id = gridView.GetRowCellValue(info.RowHandle, Id).ToString() ?? string.Empty;
-                _smartGanttForm?.GridMouseUpClicked(id);
+                _smartGanttForm?.ActivityGridModule.GridMouseUpClicked(id);
             }
         }
 
