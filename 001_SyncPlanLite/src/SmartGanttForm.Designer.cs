@@ -506,10 +506,10 @@ namespace SyncPlanLite
             this.monitoringModeBtn.CheckedChanged += new DevExpress.XtraBars.ItemClickEventHandler(this.MonitoringModeBtn_CheckedChangedHost);
             this.gridViewBtn.Name = "gridViewBtn";
             this.gridViewBtn.Caption = "GridViewBtn";
-            this.gridViewBtn.CheckedChanged += new DevExpress.XtraBars.ItemClickEventHandler(this.GridViewBtn_CheckedChanged);
+            this.gridViewBtn.CheckedChanged += new DevExpress.XtraBars.ItemClickEventHandler(this.GridViewBtn_CheckedChangedHost);
             this.propertyViewBtn.Name = "propertyViewBtn";
             this.propertyViewBtn.Caption = "PropertyViewBtn";
-            this.propertyViewBtn.CheckedChanged += new DevExpress.XtraBars.ItemClickEventHandler(this.PropertyViewBtn_CheckedChanged);
+            this.propertyViewBtn.CheckedChanged += new DevExpress.XtraBars.ItemClickEventHandler(this.PropertyViewBtn_CheckedChangedHost);
             this.resourcePropertyViewBtn.Name = "resourcePropertyViewBtn";
             this.resourcePropertyViewBtn.Caption = "ResourcePropertyViewBtn";
             this.resourcePropertyViewBtn.CheckedChanged += new DevExpress.XtraBars.ItemClickEventHandler(this.ResourcePropertyViewBtn_CheckedChanged);
@@ -617,7 +617,7 @@ namespace SyncPlanLite
             this.colorCombo.Caption = "ColorCombo";
             this.highlightToggleSwitchItem.Name = "highlightToggleSwitchItem";
             this.highlightToggleSwitchItem.Caption = "HighlightToggleSwitchItem";
-            this.highlightToggleSwitchItem.CheckedChanged += new DevExpress.XtraBars.ItemClickEventHandler(this.HighlightToggleSwitchItem_CheckedChanged);
+            this.highlightToggleSwitchItem.CheckedChanged += new DevExpress.XtraBars.ItemClickEventHandler(this.HighlightToggleSwitchItem_CheckedChangedHost);
             this.ignoreTaskRelationToggleSwitchItem.Name = "ignoreTaskRelationToggleSwitchItem";
             this.ignoreTaskRelationToggleSwitchItem.Caption = "IgnoreTaskRelationToggleSwitchItem";
             this.ignoreTaskRelationToggleSwitchItem.CheckedChanged += new DevExpress.XtraBars.ItemClickEventHandler(this.IgnoreTaskRelationToggleSwitchItem_CheckedChanged);
@@ -664,7 +664,7 @@ namespace SyncPlanLite
             this.moveWorkTextBox.Caption = "MoveWorkTextBox";
             this.moveWorkBtn.Name = "moveWorkBtn";
             this.moveWorkBtn.Caption = "MoveWorkBtn";
-            this.moveWorkBtn.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(this.MoveWorkBtn_ItemClick);
+            this.moveWorkBtn.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(this.MoveWorkBtn_ItemClickHost);
             this.histogramBtn.Name = "histogramBtn";
             this.histogramBtn.Caption = "HistogramBtn";
             this.histogramBtn.CheckedChanged += new DevExpress.XtraBars.ItemClickEventHandler(this.HistogramBtn_CheckedChanged);
@@ -768,10 +768,10 @@ namespace SyncPlanLite
             this.moveBtn.Caption = "MoveBtn";
             this.moveBtn.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(this.MoveBtn_ItemClick);
             this.colorCombo.Edit = this.colorComboLookUpEdit;
-            this.colorComboLookUpEdit.EditValueChanging += new DevExpress.XtraEditors.Controls.ChangingEventHandler(this.ColorComboLookUpEdit_EditValueChanged);
+            this.colorComboLookUpEdit.EditValueChanging += new DevExpress.XtraEditors.Controls.ChangingEventHandler(this.ColorComboLookUpEdit_EditValueChangedHost);
             this.moveWorkCombo.Edit = this.moveWorkComboLookUpEdit;
             this.moveWorkTextBox.Edit = this.moveWorkTextEdit;
-            this.moveWorkTextEdit.KeyDown += new KeyEventHandler(this.MoveWorkTextBox_KeyDown);
+            this.moveWorkTextEdit.KeyDown += new KeyEventHandler(this.MoveWorkTextBox_KeyDownHost);
             this.moveDatePickerItem.Edit = this.moveDatePickerEditor;
             this.barEditItem1.Edit = this.repositoryItemGridLookUpEdit1;
             this.humanResourceTextBox.Edit = this.humanResourceTextEdit;
