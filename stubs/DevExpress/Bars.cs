@@ -312,7 +312,7 @@ namespace DevExpress.XtraBars
             if (!string.IsNullOrEmpty(Caption)) yield return new ToolStripLabel(Caption) { Tag = link };
             if (edit == null) yield break;
             var editor = edit.CreateEditor();
-            editor.EditValue = editValue;
+            editor.ShowEditValue(editValue);
             editor.Width = EditWidth;
             editor.EditValueChanged += (s, e) => EditValue = editor.EditValue;
             editors.Add(editor);
