@@ -99,7 +99,7 @@ public partial class SmartGanttForm : IAccessHost, IChartHost, IInventoryGridHos
     private Dictionary<DockPanel, DockVisibility> _preHybridPanelVisibilities;
     private bool _pressCtrlKey;
     private List<string> _selectedCurves;
-    private List<string> _selectedItems;
+    private List<string> _selectedItems = new();
 
     public SmartGanttForm()
     {

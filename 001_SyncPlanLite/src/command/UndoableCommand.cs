@@ -247,6 +247,8 @@ namespace SyncPlanLite.command
 			}
 
 			GanttForm.RefreshNodes(true, false);
+			// The SyncGantt view the window shows is reloaded from the restored model as well.
+			GanttForm.RefreshSyncGanttView();
 			GanttForm.MainGantt.SuspendUpdate(false);
 			GanttForm.MainGantt.EndLoading();
 			GanttForm.UnassignedGantt?.EndLoading();

@@ -7,5 +7,5 @@ namespace SmartGanttConfiguration.system;
 /// </summary>
 public class EventActionConfiguration
 {
-    public EventAction[] NodeModifyActions { get; set; } = [];
+    public EventAction[] NodeModifyActions { get; set; }
 }
