@@ -688,9 +688,11 @@ public partial class SmartGanttForm : XtraUserControl
 			SetModifyMode(true);
 			RecalcDetailChartData(mainGantt.GetFirstSelectNode());
 		}
+		// The command goes to the history the dispatcher's requests go to, which undo and redo read.
+		CommandManager.Record(command, UndoHistory);
 		// Undo/redo buttons follow the command stack after every command that was not blocked.
-		redoBtn.Enabled = commandManager.IsRedoable();
-		undoBtn.Enabled = commandManager.IsUndoable();
+		redoBtn.Enabled = UndoHistory.CanRedo;
+		undoBtn.Enabled = UndoHistory.CanUndo;
 	}
 
 	/// <summary>

@@ -469,9 +469,9 @@ namespace SyncPlanLite
         {
             // After undo, the button states, grid, property panel, dirty flag, node marking and
             // detail charts are refreshed from the command manager and model state.
-            commandManager.Undo();
-            redoBtn.Enabled = commandManager.IsRedoable();
-            undoBtn.Enabled = commandManager.IsUndoable();
+            UndoHistory.Undo();
+            redoBtn.Enabled = UndoHistory.CanRedo;
+            undoBtn.Enabled = UndoHistory.CanUndo;
             RefreshGrid(false);
             RefreshActivityProperty();
             SetModifyMode(Model.IsDirty());
@@ -482,9 +482,9 @@ namespace SyncPlanLite
         }
         public virtual void Redo()
         {
-            commandManager.Redo();
-            redoBtn.Enabled = commandManager.IsRedoable();
-            undoBtn.Enabled = commandManager.IsUndoable();
+            UndoHistory.Redo();
+            redoBtn.Enabled = UndoHistory.CanRedo;
+            undoBtn.Enabled = UndoHistory.CanUndo;
             RefreshGrid(false);
             RefreshActivityProperty();
             SetModifyMode(Model.IsDirty());

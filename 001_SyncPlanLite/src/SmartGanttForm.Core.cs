@@ -173,6 +173,7 @@ public partial class SmartGanttForm : IAccessHost, IChartHost, IInventoryGridHos
         GanttMode = new GanttModeViewModel(() => new SyncGanttViewport(() => SyncGanttView), () => panningModeBtn.Enabled, () => editModeBtn.Enabled,
             () => MonitoringMode, () => _isEditable, SetEditMode);
         EditRibbon = new EditRibbonViewModel(() => Dispatcher, () => UndoHistory);
+        ActivityCommands = new ActivityCommandsViewModel(() => Dispatcher, () => Session, () => GanttViewModule);
         Shell = new ShellViewModel();
         ActivityGrid = new ActivityGridViewModel();
         ActivityPropertyViewModel = new ActivityPropertyViewModel();
@@ -222,6 +223,7 @@ public partial class SmartGanttForm : IAccessHost, IChartHost, IInventoryGridHos
     public GanttDisplayViewModel GanttDisplay { get; }
     public GanttModeViewModel GanttMode { get; }
     public EditRibbonViewModel EditRibbon { get; }
+    public ActivityCommandsViewModel ActivityCommands { get; }
     public ShellViewModel Shell { get; }
     public ActivityGridViewModel ActivityGrid { get; }
     public ActivityPropertyViewModel ActivityPropertyViewModel { get; }
@@ -625,6 +627,21 @@ public partial class SmartGanttForm : IAccessHost, IChartHost, IInventoryGridHos
     public void initFontBarButtonItem_ItemClick(object sender, ItemClickEventArgs e) => SettingsModule.initFontBarButtonItem_ItemClickBody(sender, e);
     public void logSendBtn_ItemClick(object sender, ItemClickEventArgs e) => DiagnosticsModule.logSendBtn_ItemClickBody(sender, e);
     public void subGridBtn_CheckedChanged(object sender, ItemClickEventArgs e) => SubGridModule.subGridBtn_CheckedChangedBody(sender, e);
+
+    // Ribbon edit items on the selection of the SyncGantt view: the commands of ActivityCommands
+    // (dispatcher requests, recorded in UndoHistory as the undo and redo buttons read it).
+    public void ActivityEditItem_ItemClick(object sender, ItemClickEventArgs e) => RunActivityCommand(ActivityCommands.EditCommand);
+    public void ActivityUnassignItem_ItemClick(object sender, ItemClickEventArgs e) => RunActivityCommand(ActivityCommands.UnassignCommand);
+    public void ActivityDeleteItem_ItemClick(object sender, ItemClickEventArgs e) => RunActivityCommand(ActivityCommands.DeleteCommand);
+    public void ActivityFixItem_ItemClick(object sender, ItemClickEventArgs e) => RunActivityCommand(ActivityCommands.FixCommand);
+    public void ActivityUnfixItem_ItemClick(object sender, ItemClickEventArgs e) => RunActivityCommand(ActivityCommands.UnfixCommand);
+
+    private void RunActivityCommand(System.Windows.Input.ICommand command)
+    {
+        command.Execute(null);
+        undoBtn.Enabled = UndoHistory.CanUndo;
+        redoBtn.Enabled = UndoHistory.CanRedo;
+    }
 
     // Chart nodes and their activities: a node's ID is its activity's id.
     public Activity GetActivity(VcNode node) => node == null ? null : Model.GetActivityById(node.ID);

@@ -544,10 +544,10 @@ namespace SyncPlanLite
             this.dataAccessRightBtn.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(this.DataAccessRightBtn_ItemClick);
             this.activityEditBtn.Name = "activityEditBtn";
             this.activityEditBtn.Caption = "ActivityEditBtn";
-            this.activityEditBtn.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(this.ActivityEditBtn_ItemClick);
+            this.activityEditBtn.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(this.ActivityEditItem_ItemClick);
             this.activityDeleteBtn.Name = "activityDeleteBtn";
             this.activityDeleteBtn.Caption = "ActivityDeleteBtn";
-            this.activityDeleteBtn.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(this.ActivityDeleteBtn_ItemClick);
+            this.activityDeleteBtn.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(this.ActivityDeleteItem_ItemClick);
             this.activityDivisionBtn.Name = "activityDivisionBtn";
             this.activityDivisionBtn.Caption = "ActivityDivisionBtn";
             this.activityDivisionBtn.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(this.ActivityDivisionBtn_ItemClick);
@@ -565,7 +565,7 @@ namespace SyncPlanLite
             this.activityQuantityMoveBtn.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(this.ActivityQuantityMoveBtn_ItemClick);
             this.activityUnassignedBtn.Name = "activityUnassignedBtn";
             this.activityUnassignedBtn.Caption = "ActivityUnassignedBtn";
-            this.activityUnassignedBtn.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(this.ActivityUnassignedBtn_ItemClick);
+            this.activityUnassignedBtn.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(this.ActivityUnassignItem_ItemClick);
             this.activitySwitchButton.Name = "activitySwitchButton";
             this.activitySwitchButton.Caption = "ActivitySwitchButton";
             this.activitySwitchButton.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(this.ActivitySwitchButton_ItemClick);
@@ -591,10 +591,10 @@ namespace SyncPlanLite
             this.activityHelpBtn.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(this.ActivityHelpBtn_ItemClick);
             this.fixedBtn.Name = "fixedBtn";
             this.fixedBtn.Caption = "FixedBtn";
-            this.fixedBtn.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(this.FixedBtn_ItemClick);
+            this.fixedBtn.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(this.ActivityFixItem_ItemClick);
             this.unFixedBtn.Name = "unFixedBtn";
             this.unFixedBtn.Caption = "UnFixedBtn";
-            this.unFixedBtn.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(this.UnFixedBtn_ItemClick);
+            this.unFixedBtn.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(this.ActivityUnfixItem_ItemClick);
             this.fixPreviousActivitiesButton.Name = "fixPreviousActivitiesButton";
             this.fixPreviousActivitiesButton.Caption = "FixPreviousActivitiesButton";
             this.fixPreviousActivitiesButton.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(this.FixPreviousActivitiesButton_ItemClick);

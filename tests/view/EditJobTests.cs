@@ -87,4 +87,50 @@ public class EditJobTests
         Assert.Equal(moved.StartTime, form.Model.GetActivityById(activity.Id).StartTime);
         Assert.Equal(moved.StartTime, form.SyncGanttView.GetTaskStartTime(id));
     }
+
+    /// <summary>Selects an activity's bar on the SyncGantt view, as a click on it does.</summary>
+    private static Activity Select(SmartGanttForm form, Func<Activity, bool> fits)
+    {
+        var activity = form.Model.Activities.First(a => !a.IsUnassigned() && !a.ReadOnly && fits(a));
+        form.SyncGanttView.SelectNodes(new[] { activity.Id.ToString() });
+        Application.DoEvents();
+        return activity;
+    }
+
+    [Fact]
+    public void Fix_and_unfix_on_the_ribbon_set_the_flag_of_the_selected_activity_and_undo_takes_it_back()
+    {
+        var (main, _, form) = Editing();
+        using var _ = main;
+        var activity = Select(form, a => !a.IsFixed);
+
+        form.fixedBtn.PerformClick();
+        Assert.True(form.Model.GetActivityById(activity.Id).IsFixed);
+
+        form.UndoBtn.PerformClick();
+        Assert.False(form.Model.GetActivityById(activity.Id).IsFixed);
+
+        form.fixedBtn.PerformClick();
+        Assert.True(form.Model.GetActivityById(activity.Id).IsFixed);
+        form.unFixedBtn.PerformClick();
+        Assert.False(form.Model.GetActivityById(activity.Id).IsFixed);
+    }
+
+    [Fact]
+    public void Unassign_on_the_ribbon_takes_the_selected_activity_off_its_resource_row_and_undo_puts_it_back()
+    {
+        var (main, _, form) = Editing();
+        using var _ = main;
+        var activity = Select(form, a => true);
+        var id = activity.Id.ToString();
+        var resource = activity.ResourceCode;
+
+        form.activityUnassignedBtn.PerformClick();
+        Assert.True(form.Model.GetActivityById(activity.Id).IsUnassigned());
+        Assert.NotEqual(resource, form.SyncGanttView.GetTaskResourceCode(id));
+
+        form.UndoBtn.PerformClick();
+        Assert.Equal(resource, form.Model.GetActivityById(activity.Id).ResourceCode);
+        Assert.Equal(resource, form.SyncGanttView.GetTaskResourceCode(id));
+    }
 }
