@@ -133,4 +133,42 @@ public class EditJobTests
         Assert.Equal(resource, form.Model.GetActivityById(activity.Id).ResourceCode);
         Assert.Equal(resource, form.SyncGanttView.GetTaskResourceCode(id));
     }
+
+    /// <summary>Answers the next message box the action opens with the given button, as the planner clicks it.</summary>
+    private static void Answering(DialogResult answer, Action action)
+    {
+        using var timer = new System.Windows.Forms.Timer { Interval = 100 };
+        timer.Tick += (_, _) =>
+        {
+            foreach (var box in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
+            {
+                var button = box.Controls.Cast<Control>().SelectMany(Descendants).OfType<IButtonControl>().FirstOrDefault(b => b.DialogResult == answer);
+                if (button == null) continue;
+                timer.Stop();
+                button.PerformClick();
+            }
+        };
+        timer.Start();
+        action();
+    }
+
+    private static IEnumerable<Control> Descendants(Control control)
+        => new[] { control }.Concat(control.Controls.Cast<Control>().SelectMany(Descendants));
+
+    [Fact]
+    public void Delete_on_the_ribbon_removes_the_selected_activity_from_the_chart_and_undo_brings_it_back()
+    {
+        var (main, _, form) = Editing();
+        using var _ = main;
+        var activity = Select(form, a => true);
+        var id = activity.Id.ToString();
+
+        Answering(DialogResult.OK, () => form.activityDeleteBtn.PerformClick());
+        Assert.True(form.Model.GetActivityById(activity.Id).Removed);
+        Assert.False(form.SyncGanttView.ExistNode(id));
+
+        form.UndoBtn.PerformClick();
+        Assert.False(form.Model.GetActivityById(activity.Id).Removed);
+        Assert.True(form.SyncGanttView.ExistNode(id));
+    }
 }
