@@ -135,17 +135,23 @@ public class EditJobTests
     }
 
     /// <summary>Answers the next message box the action opens with the given button, as the planner clicks it.</summary>
-    private static void Answering(DialogResult answer, Action action)
+    private static void Answering(DialogResult answer, Action action) => InDialog(box =>
+    {
+        var button = Descendants(box).OfType<IButtonControl>().FirstOrDefault(b => b.DialogResult == answer);
+        button?.PerformClick();
+        return button != null;
+    }, action);
+
+    /// <summary>Works the next modal dialog the action opens, as the planner does, once it has shown.</summary>
+    private static void InDialog(Func<Form, bool> work, Action action)
     {
         using var timer = new System.Windows.Forms.Timer { Interval = 100 };
         timer.Tick += (_, _) =>
         {
             foreach (var box in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
             {
-                var button = box.Controls.Cast<Control>().SelectMany(Descendants).OfType<IButtonControl>().FirstOrDefault(b => b.DialogResult == answer);
-                if (button == null) continue;
                 timer.Stop();
-                button.PerformClick();
+                if (!work(box)) timer.Start();
             }
         };
         timer.Start();
@@ -170,5 +176,29 @@ public class EditJobTests
         form.UndoBtn.PerformClick();
         Assert.False(form.Model.GetActivityById(activity.Id).Removed);
         Assert.True(form.SyncGanttView.ExistNode(id));
+    }
+
+    [Fact]
+    public void The_edit_dialog_from_the_ribbon_opens_on_the_selected_activity()
+    {
+        // The settings the program ships hold no edit-form columns (SystemConfig.EditForm), so the
+        // dialog has no field to type into: it is checked to open on the activity selected on the
+        // SyncGantt view, and closed with OK, which leaves an unchanged activity as it was.
+        var (main, _, form) = Editing();
+        using var _ = main;
+        var activity = Select(form, a => true);
+        var start = activity.StartTime;
+        long? shown = null;
+
+        InDialog(dialog =>
+        {
+            if (dialog is not ActivityEditForm edit) return false;
+            shown = edit.Activity.Id;
+            ((IButtonControl)dialog.AcceptButton).PerformClick();
+            return true;
+        }, () => form.activityEditBtn.PerformClick());
+
+        Assert.Equal(activity.Id, shown);
+        Assert.Equal(start, form.Model.GetActivityById(activity.Id).StartTime);
     }
 }
