@@ -550,7 +550,7 @@ namespace SyncPlanLite
             this.activityDeleteBtn.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(this.ActivityDeleteItem_ItemClick);
             this.activityDivisionBtn.Name = "activityDivisionBtn";
             this.activityDivisionBtn.Caption = "ActivityDivisionBtn";
-            this.activityDivisionBtn.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(this.ActivityDivisionBtn_ItemClick);
+            this.activityDivisionBtn.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(this.ActivityDivideItem_ItemClick);
             this.activityMergeCriterionBtn.Name = "activityMergeCriterionBtn";
             this.activityMergeCriterionBtn.Caption = "ActivityMergeCriterionBtn";
             this.activityMergeCriterionBtn.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(this.ActivityMergeCriterionBtn_ItemClick);
@@ -568,7 +568,7 @@ namespace SyncPlanLite
             this.activityUnassignedBtn.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(this.ActivityUnassignItem_ItemClick);
             this.activitySwitchButton.Name = "activitySwitchButton";
             this.activitySwitchButton.Caption = "ActivitySwitchButton";
-            this.activitySwitchButton.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(this.ActivitySwitchButton_ItemClick);
+            this.activitySwitchButton.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(this.ActivitySwitchItem_ItemClick);
             this.activityRefreshBtn.Name = "activityRefreshBtn";
             this.activityRefreshBtn.Caption = "ActivityRefreshBtn";
             this.activityRefreshBtn.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(this.ActivityRefreshBtn_ItemClick);
@@ -603,7 +603,7 @@ namespace SyncPlanLite
             this.unfixPreviousActivitiesButton.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(this.UnfixPreviousActivitiesButton_ItemClick);
             this.allActivityStartShiftBtn.Name = "allActivityStartShiftBtn";
             this.allActivityStartShiftBtn.Caption = "AllActivityStartShiftBtn";
-            this.allActivityStartShiftBtn.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(this.AllActivityStartShiftBtn_ItemClick);
+            this.allActivityStartShiftBtn.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(this.ActivityShiftAllStartsItem_ItemClick);
             this.resourceQuantityEditBtn.Name = "resourceQuantityEditBtn";
             this.resourceQuantityEditBtn.Caption = "ResourceQuantityEditBtn";
             this.resourceQuantityEditBtn.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(this.ResourceQuantityEditBtn_ItemClick);

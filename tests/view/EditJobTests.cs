@@ -201,4 +201,47 @@ public class EditJobTests
         Assert.Equal(activity.Id, shown);
         Assert.Equal(start, form.Model.GetActivityById(activity.Id).StartTime);
     }
+
+    [Fact]
+    public void Division_on_the_ribbon_splits_the_selected_activity_by_the_quantity_of_the_dialog()
+    {
+        var (main, _, form) = Editing();
+        using var _ = main;
+        var activity = Select(form, a => a.Quantity > 1 && form.Model.IsSplittable(a));
+        var quantity = activity.Quantity;
+        var before = form.Model.Activities.Select(a => a.Id).ToList();
+
+        InDialog(dialog =>
+        {
+            if (dialog is not QuantityDivisionForm) return false;
+            ((IButtonControl)dialog.AcceptButton).PerformClick();
+            return true;
+        }, () => form.activityDivisionBtn.PerformClick());
+
+        var added = form.Model.Activities.Where(a => !before.Contains(a.Id)).ToList();
+        var part = Assert.Single(added);
+        Assert.True(form.Model.GetActivityById(activity.Id).Quantity < quantity);
+        Assert.Equal(quantity, form.Model.GetActivityById(activity.Id).Quantity + part.Quantity);
+        Assert.True(form.SyncGanttView.ExistNode(part.Id.ToString()));
+    }
+
+    [Fact]
+    public void Switch_on_the_ribbon_swaps_the_places_of_the_two_selected_activities()
+    {
+        var (main, _, form) = Editing();
+        using var _ = main;
+        var pair = form.Model.Activities.Where(a => !a.IsUnassigned() && !a.ReadOnly).GroupBy(a => a.ResourceCode)
+            .First(g => g.Count() >= 2).OrderBy(a => a.StartTime).Take(2).ToList();
+        var (first, second) = (pair[0], pair[1]);
+        var firstStart = first.StartTime;
+        form.SyncGanttView.SelectNodes(new[] { first.Id.ToString(), second.Id.ToString() });
+        Application.DoEvents();
+
+        form.activitySwitchButton.PerformClick();
+
+        Assert.Equal(firstStart, form.Model.GetActivityById(second.Id).StartTime);
+        Assert.True(form.Model.GetActivityById(first.Id).StartTime > firstStart);
+        Assert.Equal(form.Model.GetActivityById(second.Id).StartTime, form.SyncGanttView.GetTaskStartTime(second.Id.ToString()));
+        Assert.Equal(form.Model.GetActivityById(first.Id).StartTime, form.SyncGanttView.GetTaskStartTime(first.Id.ToString()));
+    }
 }

@@ -336,7 +336,7 @@ internal sealed class ActivityEditService
             {
                 // The two values are taken as the quantity kept by the original and the quantity
                 // given to the new activity.
-                _host.DivisionNode(activity, quantityDivisionForm.Quantities[0], quantityDivisionForm.Quantities[1]);
+                DivisionNode(activity, quantityDivisionForm.Quantities[0], quantityDivisionForm.Quantities[1]);
                 result = true;
             }
 
@@ -466,7 +466,7 @@ internal sealed class ActivityEditService
             // with 100 in total and 40 after the cut, the original keeps 60 and the new activity
             // gets 40.
             var result = _host.Model.GetActivityQuantityByDateTime(activity, date, activity.EndTime, RoundingModeCriteria.스케줄결과, 1);
-            _host.DivisionNode(activity, activity.Quantity - result, result);
+            DivisionNode(activity, activity.Quantity - result, result);
 
             _host.RefreshGrid();
             return true;
