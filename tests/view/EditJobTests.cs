@@ -244,4 +244,22 @@ public class EditJobTests
         Assert.Equal(form.Model.GetActivityById(second.Id).StartTime, form.SyncGanttView.GetTaskStartTime(second.Id.ToString()));
         Assert.Equal(form.Model.GetActivityById(first.Id).StartTime, form.SyncGanttView.GetTaskStartTime(first.Id.ToString()));
     }
+
+    [Fact]
+    public void Shift_all_starts_on_the_ribbon_pulls_a_dragged_activity_back_to_the_earliest_start()
+    {
+        var (main, _, form) = Editing();
+        using var _ = main;
+        var (activity, rect, canvas) = BarInView(form, a => !a.IsFixed && !a.ReadOnly);
+        var id = activity.Id.ToString();
+        Drag(canvas, rect, 120);
+        var dragged = form.Model.GetActivityById(activity.Id);
+        var draggedStart = dragged.StartTime;
+
+        form.allActivityStartShiftBtn.PerformClick();
+
+        var shifted = form.Model.GetActivityById(activity.Id).StartTime;
+        Assert.True(shifted < draggedStart);
+        Assert.Equal(shifted, form.SyncGanttView.GetTaskStartTime(id));
+    }
 }
