@@ -379,8 +379,9 @@ public partial class SmartGanttForm : IAccessHost, IChartHost, IInventoryGridHos
     public PermissionBarButtonItem LoginBtn => loginBtn;
     public PermissionBarStaticItem LoginIdLabel => loginIdLabel;
     public PermissionBarButtonItem LogoutBtn => logoutBtn;
-    public Activity MergeCriterionActivity { get => _mergeCriterionActivity; set => _mergeCriterionActivity = value; }
-    public List<Activity> MergeTargetActivities { get => _mergeTargetActivities; set => _mergeTargetActivities = value; }
+    // The merge the ribbon picks on the SyncGantt view is held by ActivityCommands, which the editor's merge reads here.
+    public Activity MergeCriterionActivity { get => ActivityCommands.MergeCriterion; set => ActivityCommands.MergeCriterion = value; }
+    public List<Activity> MergeTargetActivities { get => ActivityCommands.MergeTargets; set => ActivityCommands.MergeTargets = value; }
     public PermissionBarCheckItem MonitoringModeBtn => monitoringModeBtn;
     public RepositoryItemDateEdit MoveDatePickerEditor => moveDatePickerEditor;
     public PermissionBarEditItem MoveWorkCombo => moveWorkCombo;
@@ -638,6 +639,9 @@ public partial class SmartGanttForm : IAccessHost, IChartHost, IInventoryGridHos
     public void ActivityDivideItem_ItemClick(object sender, ItemClickEventArgs e) => RunActivityCommand(ActivityCommands.DivideCommand);
     public void ActivitySwitchItem_ItemClick(object sender, ItemClickEventArgs e) => RunActivityCommand(ActivityCommands.SwitchCommand);
     public void ActivityShiftAllStartsItem_ItemClick(object sender, ItemClickEventArgs e) => RunActivityCommand(ActivityCommands.ShiftAllStartsCommand);
+    public void ActivityMergeCriterionItem_ItemClick(object sender, ItemClickEventArgs e) => RunActivityCommand(ActivityCommands.PickMergeCriterionCommand);
+    public void ActivityMergeTargetItem_ItemClick(object sender, ItemClickEventArgs e) => RunActivityCommand(ActivityCommands.PickMergeTargetsCommand);
+    public void ActivityMergeItem_ItemClick(object sender, ItemClickEventArgs e) => RunActivityCommand(ActivityCommands.MergeCommand);
 
     private void RunActivityCommand(System.Windows.Input.ICommand command)
     {

@@ -553,13 +553,13 @@ namespace SyncPlanLite
             this.activityDivisionBtn.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(this.ActivityDivideItem_ItemClick);
             this.activityMergeCriterionBtn.Name = "activityMergeCriterionBtn";
             this.activityMergeCriterionBtn.Caption = "ActivityMergeCriterionBtn";
-            this.activityMergeCriterionBtn.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(this.ActivityMergeCriterionBtn_ItemClick);
+            this.activityMergeCriterionBtn.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(this.ActivityMergeCriterionItem_ItemClick);
             this.activityMergeTargetBtn.Name = "activityMergeTargetBtn";
             this.activityMergeTargetBtn.Caption = "ActivityMergeTargetBtn";
-            this.activityMergeTargetBtn.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(this.ActivityMergeTargetBtn_ItemClick);
+            this.activityMergeTargetBtn.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(this.ActivityMergeTargetItem_ItemClick);
             this.activityMergeBtn.Name = "activityMergeBtn";
             this.activityMergeBtn.Caption = "ActivityMergeBtn";
-            this.activityMergeBtn.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(this.ActivityMergeBtn_ItemClick);
+            this.activityMergeBtn.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(this.ActivityMergeItem_ItemClick);
             this.activityQuantityMoveBtn.Name = "activityQuantityMoveBtn";
             this.activityQuantityMoveBtn.Caption = "ActivityQuantityMoveBtn";
             this.activityQuantityMoveBtn.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(this.ActivityQuantityMoveBtn_ItemClick);

@@ -262,4 +262,30 @@ public class EditJobTests
         Assert.True(shifted < draggedStart);
         Assert.Equal(shifted, form.SyncGanttView.GetTaskStartTime(id));
     }
+
+    [Fact]
+    public void Merge_criterion_and_target_on_the_ribbon_merge_a_divided_part_back_into_its_activity()
+    {
+        var (main, _, form) = Editing();
+        using var _ = main;
+        var activity = Select(form, a => a.Quantity > 1 && form.Model.IsSplittable(a));
+        var quantity = activity.Quantity;
+        var before = form.Model.Activities.Select(a => a.Id).ToList();
+        InDialog(dialog =>
+        {
+            if (dialog is not QuantityDivisionForm) return false;
+            ((IButtonControl)dialog.AcceptButton).PerformClick();
+            return true;
+        }, () => form.activityDivisionBtn.PerformClick());
+        var part = form.Model.Activities.Single(a => !before.Contains(a.Id));
+
+        form.SyncGanttView.SelectNodes(new[] { activity.Id.ToString() });
+        form.activityMergeCriterionBtn.PerformClick();
+        form.SyncGanttView.SelectNodes(new[] { part.Id.ToString() });
+        form.activityMergeTargetBtn.PerformClick();
+
+        Assert.Equal(quantity, form.Model.GetActivityById(activity.Id).Quantity);
+        Assert.False(form.SyncGanttView.ExistNode(part.Id.ToString()));
+        Assert.True(form.SyncGanttView.ExistNode(activity.Id.ToString()));
+    }
 }
