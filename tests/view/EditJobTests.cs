@@ -11,8 +11,12 @@ namespace SyncPlanLite.Tests.view;
 /// items and undo / redo, in memory (nothing saved).
 /// </summary>
 [Collection(PlanDatabaseCollection.Name)]
-public class EditJobTests
+public class EditJobTests : IDisposable
 {
+    // Each window loads over many pooled connections; they are closed after each test, or the
+    // tests together pass the server's connection limit.
+    public void Dispose() => MySqlConnector.MySqlConnection.ClearAllPools();
+
     private static readonly BindingFlags Any = BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public;
 
     /// <summary>The window shown with editing on, as the planner turns it on in the ribbon.</summary>
