@@ -175,6 +175,7 @@ public partial class SmartGanttForm : IAccessHost, IChartHost, IInventoryGridHos
         GanttMode = new GanttModeViewModel(() => new SyncGanttViewport(() => SyncGanttView), () => panningModeBtn.Enabled, () => editModeBtn.Enabled,
             () => MonitoringMode, () => _isEditable, SetEditMode);
         EditRibbon = new EditRibbonViewModel(() => Dispatcher, () => UndoHistory);
+        ActivityCommands = new ActivityCommandsViewModel(() => Dispatcher, () => Session, () => GanttViewModule);
         Shell = new ShellViewModel();
         ActivityGrid = new ActivityGridViewModel();
         ActivityPropertyViewModel = new ActivityPropertyViewModel();
@@ -226,6 +227,7 @@ public partial class SmartGanttForm : IAccessHost, IChartHost, IInventoryGridHos
     public GanttDisplayViewModel GanttDisplay { get; }
     public GanttModeViewModel GanttMode { get; }
     public EditRibbonViewModel EditRibbon { get; }
+    public ActivityCommandsViewModel ActivityCommands { get; }
     public ShellViewModel Shell { get; }
     public ActivityGridViewModel ActivityGrid { get; }
     public ActivityPropertyViewModel ActivityPropertyViewModel { get; }
@@ -381,8 +383,9 @@ public partial class SmartGanttForm : IAccessHost, IChartHost, IInventoryGridHos
     public PermissionBarButtonItem LoginBtn => loginBtn;
     public PermissionBarStaticItem LoginIdLabel => loginIdLabel;
     public PermissionBarButtonItem LogoutBtn => logoutBtn;
-    public Activity MergeCriterionActivity { get => _mergeCriterionActivity; set => _mergeCriterionActivity = value; }
-    public List<Activity> MergeTargetActivities { get => _mergeTargetActivities; set => _mergeTargetActivities = value; }
+    // The merge the ribbon picks on the SyncGantt view is held by ActivityCommands, which the editor's merge reads here.
+    public Activity MergeCriterionActivity { get => ActivityCommands.MergeCriterion; set => ActivityCommands.MergeCriterion = value; }
+    public List<Activity> MergeTargetActivities { get => ActivityCommands.MergeTargets; set => ActivityCommands.MergeTargets = value; }
     public PermissionBarCheckItem MonitoringModeBtn => monitoringModeBtn;
     public RepositoryItemDateEdit MoveDatePickerEditor => moveDatePickerEditor;
     public PermissionBarEditItem MoveWorkCombo => moveWorkCombo;
@@ -644,6 +647,27 @@ public partial class SmartGanttForm : IAccessHost, IChartHost, IInventoryGridHos
     public void subGridBtn_CheckedChanged(object sender, ItemClickEventArgs e) => SubGridModule.subGridBtn_CheckedChangedBody(sender, e);
     // Monitoring mode has a body in a partial (on mainGantt) and in the module (also on the SyncGantt view's left table): the item runs the module's.
     public void MonitoringModeBtn_CheckedChangedHost(object sender, ItemClickEventArgs e) => AccessModule.MonitoringModeBtn_CheckedChangedBody(sender, e);
+
+    // Ribbon edit items on the selection of the SyncGantt view: the commands of ActivityCommands
+    // (dispatcher requests, recorded in UndoHistory as the undo and redo buttons read it).
+    public void ActivityEditItem_ItemClick(object sender, ItemClickEventArgs e) => RunActivityCommand(ActivityCommands.EditCommand);
+    public void ActivityUnassignItem_ItemClick(object sender, ItemClickEventArgs e) => RunActivityCommand(ActivityCommands.UnassignCommand);
+    public void ActivityDeleteItem_ItemClick(object sender, ItemClickEventArgs e) => RunActivityCommand(ActivityCommands.DeleteCommand);
+    public void ActivityFixItem_ItemClick(object sender, ItemClickEventArgs e) => RunActivityCommand(ActivityCommands.FixCommand);
+    public void ActivityUnfixItem_ItemClick(object sender, ItemClickEventArgs e) => RunActivityCommand(ActivityCommands.UnfixCommand);
+    public void ActivityDivideItem_ItemClick(object sender, ItemClickEventArgs e) => RunActivityCommand(ActivityCommands.DivideCommand);
+    public void ActivitySwitchItem_ItemClick(object sender, ItemClickEventArgs e) => RunActivityCommand(ActivityCommands.SwitchCommand);
+    public void ActivityShiftAllStartsItem_ItemClick(object sender, ItemClickEventArgs e) => RunActivityCommand(ActivityCommands.ShiftAllStartsCommand);
+    public void ActivityMergeCriterionItem_ItemClick(object sender, ItemClickEventArgs e) => RunActivityCommand(ActivityCommands.PickMergeCriterionCommand);
+    public void ActivityMergeTargetItem_ItemClick(object sender, ItemClickEventArgs e) => RunActivityCommand(ActivityCommands.PickMergeTargetsCommand);
+    public void ActivityMergeItem_ItemClick(object sender, ItemClickEventArgs e) => RunActivityCommand(ActivityCommands.MergeCommand);
+
+    private void RunActivityCommand(System.Windows.Input.ICommand command)
+    {
+        command.Execute(null);
+        undoBtn.Enabled = UndoHistory.CanUndo;
+        redoBtn.Enabled = UndoHistory.CanRedo;
+    }
 
     // Chart nodes and their activities: a node's ID is its activity's id.
     public Activity GetActivity(VcNode node) => node == null ? null : Model.GetActivityById(node.ID);

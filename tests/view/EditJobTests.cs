@@ -1,0 +1,295 @@
+using System.Reflection;
+using SyncPlanLite.entity;
+using SyncPlanLite.Tests.data;
+using SyncPlanLite.view.form;
+using Xunit;
+
+namespace SyncPlanLite.Tests.view;
+
+/// <summary>
+/// Issue 11, Gantt editing on the chart the window shows (the SyncGantt view): drag, ribbon edit
+/// items and undo / redo, in memory (nothing saved).
+/// </summary>
+[Collection(PlanDatabaseCollection.Name)]
+public class EditJobTests : IDisposable
+{
+    // Each window loads over many pooled connections; they are closed after each test, or the
+    // tests together pass the server's connection limit.
+    public void Dispose() => MySqlConnector.MySqlConnection.ClearAllPools();
+
+    private static readonly BindingFlags Any = BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public;
+
+    /// <summary>The window shown with editing on, as the planner turns it on in the ribbon.</summary>
+    private static (MainForm Main, Window.Loop Loop, SmartGanttForm Form) Editing()
+    {
+        var (main, loop) = Window.StartWithDemo();
+        main.Show();
+        main.Size = new Size(1600, 1000);
+        Application.DoEvents();
+        var form = main.SmartGantt;
+        form.EditModeBtn.Checked = true;
+        Assert.True(form.IsEditable);
+        return (main, loop, form);
+    }
+
+    /// <summary>A bar of the SyncGantt view in view: its activity and its rectangle on the chart canvas.</summary>
+    private static (Activity Activity, RectangleF Rect, Control Canvas) BarInView(SmartGanttForm form, Func<Activity, bool> fits)
+    {
+        var view = form.SyncGanttView;
+        var gantt = (Control)view.GetType().GetField("_gantt", Any)!.GetValue(view);
+        var canvas = (Control)gantt.GetType().GetField("_canvas", Any)!.GetValue(gantt);
+        var toId = view.GetType().GetMethod("ToActivityIdString", Any)!;
+        foreach (var activity in form.Model.Activities.Where(a => !a.IsUnassigned() && fits(a)))
+        {
+            view.MoveDate(activity.StartTime);
+            Application.DoEvents();
+            var layout = (System.Collections.IEnumerable)gantt.GetType().GetMethod("LayoutVisibleTasks", Any)!.Invoke(gantt, null);
+            foreach (var item in layout)
+            {
+                var task = (SyncGantt.Models.GanttTask)item.GetType().GetField("Item1")!.GetValue(item);
+                var rect = (RectangleF)item.GetType().GetField("Item2")!.GetValue(item);
+                if ((string)toId.Invoke(view, new object[] { task.Id }) == activity.Id.ToString() && rect.Width > 20)
+                    return (activity, rect, canvas);
+            }
+        }
+        throw new InvalidOperationException("no bar in view");
+    }
+
+    /// <summary>Drags a bar on the canvas with the mouse: down on its middle, moved by dx pixels, up.</summary>
+    private static void Drag(Control canvas, RectangleF rect, int dx)
+    {
+        var at = new Point((int)(rect.Left + rect.Width / 2), (int)(rect.Top + rect.Height / 2));
+        void Mouse(string name, Point p) => canvas.GetType().GetMethod(name, Any)!
+            .Invoke(canvas, new object[] { new MouseEventArgs(MouseButtons.Left, 1, p.X, p.Y, 0) });
+        Mouse("OnMouseDown", at);
+        Mouse("OnMouseMove", new Point(at.X + dx / 2, at.Y));
+        Mouse("OnMouseMove", new Point(at.X + dx, at.Y));
+        Mouse("OnMouseUp", new Point(at.X + dx, at.Y));
+    }
+
+    [Fact]
+    public void Dragging_a_bar_moves_the_activity_and_undo_redo_take_it_back_and_again()
+    {
+        var (main, loop, form) = Editing();
+        using var _ = main;
+        var (activity, rect, canvas) = BarInView(form, a => !a.IsFixed && !a.ReadOnly);
+        var id = activity.Id.ToString();
+        var before = activity.StartTime;
+
+        Drag(canvas, rect, 120);
+
+        var moved = form.Model.GetActivityById(activity.Id);
+        Assert.True(moved.StartTime > before);
+        Assert.Equal(moved.StartTime, form.SyncGanttView.GetTaskStartTime(id));
+        Assert.True(form.UndoBtn.Enabled);
+
+        form.UndoBtn.PerformClick();
+        Assert.Equal(before, form.Model.GetActivityById(activity.Id).StartTime);
+        Assert.Equal(before, form.SyncGanttView.GetTaskStartTime(id));
+
+        form.RedoBtn.PerformClick();
+        Assert.Equal(moved.StartTime, form.Model.GetActivityById(activity.Id).StartTime);
+        Assert.Equal(moved.StartTime, form.SyncGanttView.GetTaskStartTime(id));
+    }
+
+    /// <summary>Selects an activity's bar on the SyncGantt view, as a click on it does.</summary>
+    private static Activity Select(SmartGanttForm form, Func<Activity, bool> fits)
+    {
+        var activity = form.Model.Activities.First(a => !a.IsUnassigned() && !a.ReadOnly && fits(a));
+        form.SyncGanttView.SelectNodes(new[] { activity.Id.ToString() });
+        Application.DoEvents();
+        return activity;
+    }
+
+    [Fact]
+    public void Fix_and_unfix_on_the_ribbon_set_the_flag_of_the_selected_activity_and_undo_takes_it_back()
+    {
+        var (main, _, form) = Editing();
+        using var _ = main;
+        var activity = Select(form, a => !a.IsFixed);
+
+        form.fixedBtn.PerformClick();
+        Assert.True(form.Model.GetActivityById(activity.Id).IsFixed);
+
+        form.UndoBtn.PerformClick();
+        Assert.False(form.Model.GetActivityById(activity.Id).IsFixed);
+
+        form.fixedBtn.PerformClick();
+        Assert.True(form.Model.GetActivityById(activity.Id).IsFixed);
+        form.unFixedBtn.PerformClick();
+        Assert.False(form.Model.GetActivityById(activity.Id).IsFixed);
+    }
+
+    [Fact]
+    public void Unassign_on_the_ribbon_takes_the_selected_activity_off_its_resource_row_and_undo_puts_it_back()
+    {
+        var (main, _, form) = Editing();
+        using var _ = main;
+        var activity = Select(form, a => true);
+        var id = activity.Id.ToString();
+        var resource = activity.ResourceCode;
+
+        form.activityUnassignedBtn.PerformClick();
+        Assert.True(form.Model.GetActivityById(activity.Id).IsUnassigned());
+        Assert.NotEqual(resource, form.SyncGanttView.GetTaskResourceCode(id));
+
+        form.UndoBtn.PerformClick();
+        Assert.Equal(resource, form.Model.GetActivityById(activity.Id).ResourceCode);
+        Assert.Equal(resource, form.SyncGanttView.GetTaskResourceCode(id));
+    }
+
+    /// <summary>Answers the next message box the action opens with the given button, as the planner clicks it.</summary>
+    private static void Answering(DialogResult answer, Action action) => InDialog(box =>
+    {
+        var button = Descendants(box).OfType<IButtonControl>().FirstOrDefault(b => b.DialogResult == answer);
+        button?.PerformClick();
+        return button != null;
+    }, action);
+
+    /// <summary>Works the next modal dialog the action opens, as the planner does, once it has shown.</summary>
+    private static void InDialog(Func<Form, bool> work, Action action)
+    {
+        using var timer = new System.Windows.Forms.Timer { Interval = 100 };
+        timer.Tick += (_, _) =>
+        {
+            foreach (var box in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
+            {
+                timer.Stop();
+                if (!work(box)) timer.Start();
+            }
+        };
+        timer.Start();
+        action();
+    }
+
+    private static IEnumerable<Control> Descendants(Control control)
+        => new[] { control }.Concat(control.Controls.Cast<Control>().SelectMany(Descendants));
+
+    [Fact]
+    public void Delete_on_the_ribbon_removes_the_selected_activity_from_the_chart_and_undo_brings_it_back()
+    {
+        var (main, _, form) = Editing();
+        using var _ = main;
+        var activity = Select(form, a => true);
+        var id = activity.Id.ToString();
+
+        Answering(DialogResult.OK, () => form.activityDeleteBtn.PerformClick());
+        Assert.True(form.Model.GetActivityById(activity.Id).Removed);
+        Assert.False(form.SyncGanttView.ExistNode(id));
+
+        form.UndoBtn.PerformClick();
+        Assert.False(form.Model.GetActivityById(activity.Id).Removed);
+        Assert.True(form.SyncGanttView.ExistNode(id));
+    }
+
+    [Fact]
+    public void The_edit_dialog_from_the_ribbon_opens_on_the_selected_activity()
+    {
+        // The settings the program ships hold no edit-form columns (SystemConfig.EditForm), so the
+        // dialog has no field to type into: it is checked to open on the activity selected on the
+        // SyncGantt view, and closed with OK, which leaves an unchanged activity as it was.
+        var (main, _, form) = Editing();
+        using var _ = main;
+        var activity = Select(form, a => true);
+        var start = activity.StartTime;
+        long? shown = null;
+
+        InDialog(dialog =>
+        {
+            if (dialog is not ActivityEditForm edit) return false;
+            shown = edit.Activity.Id;
+            ((IButtonControl)dialog.AcceptButton).PerformClick();
+            return true;
+        }, () => form.activityEditBtn.PerformClick());
+
+        Assert.Equal(activity.Id, shown);
+        Assert.Equal(start, form.Model.GetActivityById(activity.Id).StartTime);
+    }
+
+    [Fact]
+    public void Division_on_the_ribbon_splits_the_selected_activity_by_the_quantity_of_the_dialog()
+    {
+        var (main, _, form) = Editing();
+        using var _ = main;
+        var activity = Select(form, a => a.Quantity > 1 && form.Model.IsSplittable(a));
+        var quantity = activity.Quantity;
+        var before = form.Model.Activities.Select(a => a.Id).ToList();
+
+        InDialog(dialog =>
+        {
+            if (dialog is not QuantityDivisionForm) return false;
+            ((IButtonControl)dialog.AcceptButton).PerformClick();
+            return true;
+        }, () => form.activityDivisionBtn.PerformClick());
+
+        var added = form.Model.Activities.Where(a => !before.Contains(a.Id)).ToList();
+        var part = Assert.Single(added);
+        Assert.True(form.Model.GetActivityById(activity.Id).Quantity < quantity);
+        Assert.Equal(quantity, form.Model.GetActivityById(activity.Id).Quantity + part.Quantity);
+        Assert.True(form.SyncGanttView.ExistNode(part.Id.ToString()));
+    }
+
+    [Fact]
+    public void Switch_on_the_ribbon_swaps_the_places_of_the_two_selected_activities()
+    {
+        var (main, _, form) = Editing();
+        using var _ = main;
+        var pair = form.Model.Activities.Where(a => !a.IsUnassigned() && !a.ReadOnly).GroupBy(a => a.ResourceCode)
+            .First(g => g.Count() >= 2).OrderBy(a => a.StartTime).Take(2).ToList();
+        var (first, second) = (pair[0], pair[1]);
+        var firstStart = first.StartTime;
+        form.SyncGanttView.SelectNodes(new[] { first.Id.ToString(), second.Id.ToString() });
+        Application.DoEvents();
+
+        form.activitySwitchButton.PerformClick();
+
+        Assert.Equal(firstStart, form.Model.GetActivityById(second.Id).StartTime);
+        Assert.True(form.Model.GetActivityById(first.Id).StartTime > firstStart);
+        Assert.Equal(form.Model.GetActivityById(second.Id).StartTime, form.SyncGanttView.GetTaskStartTime(second.Id.ToString()));
+        Assert.Equal(form.Model.GetActivityById(first.Id).StartTime, form.SyncGanttView.GetTaskStartTime(first.Id.ToString()));
+    }
+
+    [Fact]
+    public void Shift_all_starts_on_the_ribbon_pulls_a_dragged_activity_back_to_the_earliest_start()
+    {
+        var (main, _, form) = Editing();
+        using var _ = main;
+        var (activity, rect, canvas) = BarInView(form, a => !a.IsFixed && !a.ReadOnly);
+        var id = activity.Id.ToString();
+        Drag(canvas, rect, 120);
+        var dragged = form.Model.GetActivityById(activity.Id);
+        var draggedStart = dragged.StartTime;
+
+        form.allActivityStartShiftBtn.PerformClick();
+
+        var shifted = form.Model.GetActivityById(activity.Id).StartTime;
+        Assert.True(shifted < draggedStart);
+        Assert.Equal(shifted, form.SyncGanttView.GetTaskStartTime(id));
+    }
+
+    [Fact]
+    public void Merge_criterion_and_target_on_the_ribbon_merge_a_divided_part_back_into_its_activity()
+    {
+        var (main, _, form) = Editing();
+        using var _ = main;
+        var activity = Select(form, a => a.Quantity > 1 && form.Model.IsSplittable(a));
+        var quantity = activity.Quantity;
+        var before = form.Model.Activities.Select(a => a.Id).ToList();
+        InDialog(dialog =>
+        {
+            if (dialog is not QuantityDivisionForm) return false;
+            ((IButtonControl)dialog.AcceptButton).PerformClick();
+            return true;
+        }, () => form.activityDivisionBtn.PerformClick());
+        var part = form.Model.Activities.Single(a => !before.Contains(a.Id));
+
+        form.SyncGanttView.SelectNodes(new[] { activity.Id.ToString() });
+        form.activityMergeCriterionBtn.PerformClick();
+        form.SyncGanttView.SelectNodes(new[] { part.Id.ToString() });
+        form.activityMergeTargetBtn.PerformClick();
+
+        Assert.Equal(quantity, form.Model.GetActivityById(activity.Id).Quantity);
+        Assert.False(form.SyncGanttView.ExistNode(part.Id.ToString()));
+        Assert.True(form.SyncGanttView.ExistNode(activity.Id.ToString()));
+    }
+}
