@@ -182,6 +182,8 @@ public partial class SmartGanttForm : IAccessHost, IChartHost, IInventoryGridHos
         // A bar selected on the SyncGantt view asks for its activity's fields: the property module fills the panel.
         ActivityPropertyViewModel.ShowRequested += (_, e) => ActivityPropertyModule.ShowActivity(e.Activity);
         Messenger.RegisterAll(EditRibbon);
+        toastNotificationsManager.Activated += NotificationModule.ToastNotificationsManagerOnActivated;
+        DevExpress.LookAndFeel.UserLookAndFeel.Default.StyleChanged += SettingsModule.Default_StyleChanged;
     }
 
     // The modules, each created once with the form as host.
