@@ -80,7 +80,6 @@ public class ViewJobTests
         var (main, loop) = Window.StartWithDemo();
         using var _ = main;
         var form = main.SmartGantt;
-        form.SystemConfig.Ribbon.MoveWorkInfos = new[] { new CodeNameInfo { Code = "MoCode", TableName = "Activity" } };
         var target = form.Model.Activities.First(a => !a.IsUnassigned() && !string.IsNullOrEmpty(a.MoCode));
 
         form.moveWorkCombo.EditValue = "MoCode";
