@@ -616,7 +616,7 @@ public partial class SmartGanttForm : IAccessHost, IChartHost, IInventoryGridHos
         if (withClear) ClearMultiDataGridCache();
     }
 
-    public void SearchMultiDataGridForActivity(Activity activity, bool showAll = false) => SearchMultiDataGrid(showAll);
+    public void SearchMultiDataGridForActivity(Activity activity, bool showAll = false) => SearchMultiDataGrid();
 
     public void ApplyMultiDataGridVisibilities() => multiDataGridSplitContainerControl.Visible = multiDataGridBtn.Checked;
 
@@ -795,9 +795,7 @@ public partial class SmartGanttForm : IAccessHost, IChartHost, IInventoryGridHos
         // The start applies the settings and connects as UpdateSystemConfiguration does, without the reset
         // of a settings change: that deletes the auto-save file the log-in recovers.
         if (!SettingsModule.ApplySystemConfiguration()) return false;
-        await ModifyDbConfig(false);
-        InternalServerTrust.UsePrivateCertificate = SystemConfig.Web.UseCertificate;
-        if (SystemConfig.Web.IsConnected) Model.SetApiProxy(SystemConfig.Web.Url, SystemConfig.Apis, SystemConfig.Web.UseApi);
+        await SettingsModule.ConnectSystemConfiguration();
         // The chart behind the SyncGantt view takes the settings too: the partials' view commands work on it.
         mainGantt.UpdateSystemConfiguration(SystemConfig);
         return true;

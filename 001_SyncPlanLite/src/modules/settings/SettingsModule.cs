@@ -56,24 +56,10 @@ internal sealed class SettingsModule
     }
 
     /// <summary>
-    /// 시스템 환경 설정 갱신
+    /// Connects the database and the API of the applied system configuration.
     /// </summary>
-    /// <returns></returns>
-    public async Task<bool> UpdateSystemConfiguration()
+    public async Task ConnectSystemConfiguration()
     {
-        // 암호화된 패스워드 해석
-        _host.SystemConfig.SetDecrypt();
-        // DB 연결 정보가 올바르지 않으면 종료
-        if (!_host.SystemConfig.IsValid())
-        {
-            _log.Error("시스템 설정 정보가 올바르지 않습니다.");
-            return false;
-        }
-        _host.Model.SetUnassignedResourceName(_host.SystemConfig.UnassignedResourceName);
-        _host.ActivityDataGridHeightRatio = _host.SystemConfig.ActivityDataGrid.HeightRatio;
-        _host.HybridViewHeightRatio = _host.SystemConfig.HybridView.HeightRatio;
-        _host.InitializeForm();
-        _host.SyncGanttView.Initialize(_host.SystemConfig);
         // DB 연결
         await _host.ModifyDbConfig(false);
         // API 연결
@@ -86,6 +72,19 @@ internal sealed class SettingsModule
         {
             _host.Model.ClearApiProxy();
         }
+    }
+
+    /// <summary>
+    /// 시스템 환경 설정 갱신
+    /// </summary>
+    /// <returns></returns>
+    public async Task<bool> UpdateSystemConfiguration()
+    {
+        if (!ApplySystemConfiguration())
+        {
+            return false;
+        }
+        await ConnectSystemConfiguration();
         if (_host.Model.LoggedIn())
         {
             _host.Logout();
