@@ -5,4 +5,5 @@ cd "$(dirname "$0")"
 sh ./setup.sh
 
 dotnet build SyncPlanLite.csproj
+dotnet build stubs/Servers/Servers.csproj
 xvfb-run -a dotnet test tests/SyncPlanLite.Tests.csproj

@@ -1,0 +1,45 @@
+using System.Diagnostics;
+using System.IO;
+using System.Net.Http;
+using System.Threading;
+
+namespace SyncPlanLite.Tests.servers;
+
+/// <summary>
+/// The server stand-ins (stubs/Servers, built by run-tests.sh) started on 127.0.0.1 for the tests that
+/// need them, on the test database and a data folder of their own; stopped with the fixture.
+/// </summary>
+public sealed class ServerProcess : IDisposable
+{
+    public const string Url = "http://127.0.0.1:5080";
+    public readonly string DataFolder = Path.Combine(Path.GetTempPath(), "syncplan-servers-" + Guid.NewGuid().ToString("N"));
+    private readonly Process process;
+
+    public ServerProcess()
+    {
+        var root = AppDomain.CurrentDomain.BaseDirectory;
+        while (!File.Exists(Path.Combine(root, "stubs", "Servers", "Servers.csproj")))
+            root = Path.GetDirectoryName(root.TrimEnd(Path.DirectorySeparatorChar));
+        Directory.CreateDirectory(DataFolder);
+        var start = new ProcessStartInfo("dotnet")
+        {
+            Arguments = $"\"{Path.Combine(root, "stubs", "Servers", "bin", "Servers.dll")}\" --urls {Url} "
+                        + $"--Db \"Server=127.0.0.1;Port=3306;Database={data.PlanDatabase.Database};User ID=syncplan;Password=syncplan\" --Data \"{DataFolder}\"",
+            UseShellExecute = false,
+        };
+        process = Process.Start(start);
+        using var http = new HttpClient();
+        for (var i = 0; i < 100; i++)
+        {
+            try { http.GetAsync(Url + "/").Wait(); return; }
+            catch (AggregateException) { Thread.Sleep(200); }
+        }
+        throw new InvalidOperationException("The server stand-ins did not start on " + Url);
+    }
+
+    public void Dispose()
+    {
+        if (!process.HasExited) process.Kill();
+        process.Dispose();
+    }
+}
