@@ -9,6 +9,7 @@ var db = app.Configuration["Db"] ?? "Server=127.0.0.1;Port=3306;Database=syncpla
 var data = app.Configuration["Data"] ?? Path.Combine(AppContext.BaseDirectory, "data");
 
 ApiRoutes.Map(app, db);
+ApiDataRoutes.Map(app, db);
 UpdateRoutes.Map(app, data);
 LogRoutes.Map(app, data);
 app.Run();

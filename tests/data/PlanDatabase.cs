@@ -15,7 +15,8 @@ namespace SyncPlanLite.Tests.data;
 /// </summary>
 public sealed class PlanDatabase
 {
-    public const string Database = "syncplan_test";
+    /// <summary>syncplan_test, or the database SYNCPLAN_TEST_DB names (for test runs side by side).</summary>
+    public static readonly string Database = Environment.GetEnvironmentVariable("SYNCPLAN_TEST_DB") ?? "syncplan_test";
 
     public PlanDatabase()
     {

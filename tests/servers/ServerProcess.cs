@@ -11,7 +11,7 @@ namespace SyncPlanLite.Tests.servers;
 /// </summary>
 public sealed class ServerProcess : IDisposable
 {
-    public const string Url = "http://127.0.0.1:5080";
+    public static readonly string Url = "http://127.0.0.1:" + FreePort();
     public readonly string DataFolder = Path.Combine(Path.GetTempPath(), "syncplan-servers-" + Guid.NewGuid().ToString("N"));
     private readonly Process process;
 
@@ -35,6 +35,15 @@ public sealed class ServerProcess : IDisposable
             catch (AggregateException) { Thread.Sleep(200); }
         }
         throw new InvalidOperationException("The server stand-ins did not start on " + Url);
+    }
+
+    private static int FreePort()
+    {
+        var listener = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+        listener.Start();
+        var port = ((System.Net.IPEndPoint)listener.LocalEndpoint).Port;
+        listener.Stop();
+        return port;
     }
 
     public void Dispose()
