@@ -782,6 +782,7 @@ public partial class SmartGanttForm : IAccessHost, IChartHost, IInventoryGridHos
         UserConfig = (UserConfiguration)GetUserConfiguration();
         TextExtender.SetLocale(UserConfig.Locale);
         SystemConfig = SettingsModule.GetSystemConfig();
+        DiagnosticsModule.StartupLogServerSync();
         ConfigureMainGantt();
         GanttViewModule.InitSyncGanttView();
         SettingsModule.InitDockLayout();
