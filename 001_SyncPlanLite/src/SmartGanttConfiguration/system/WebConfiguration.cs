@@ -13,8 +13,8 @@ public class WebConfiguration
     public bool LinkVisible { get; set; }
 
     /// <summary>
-    /// API 서버에 연결되었는지. 실행 중에 정한다.
+    /// API 서버에 연결되었는지. 실행 중에 정한다: the setting UseApi (nothing else set it).
     /// </summary>
     [JsonIgnore]
-    public bool IsConnected { get; set; }
+    public bool IsConnected => UseApi;
 }
