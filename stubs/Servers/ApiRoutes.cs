@@ -79,6 +79,9 @@ static partial class ApiRoutes
             var body = await ReadBody(context);
             var user = LoadUser(loginId);
             Accesses[loginId] = new Access(user?.Name ?? loginId, Str(body, "ipAddress"), DateTimeOffset.Now + AccessLifetime);
+            // A log-out between the token check and the record above leaves no access behind.
+            if (!Tokens.Values.Contains(loginId))
+                Accesses.TryRemove(loginId, out _);
             return Results.Json(new { value = true });
         });
 
