@@ -95,7 +95,8 @@ namespace System.Net.Json
 
         public override object GetValue() => Value;
 
-        internal override JToken ToToken() => new JValue(Value);
+        // The number as its text (a whole number without ".0"), so it reads back into int fields.
+        internal override JToken ToToken() => new JRaw(Value.ToString(System.Globalization.CultureInfo.InvariantCulture));
     }
 
     [Serializable]

@@ -148,6 +148,7 @@ public sealed class ApiServerTests : IClassFixture<ServerProcess>, IDisposable
         Assert.True(run.IsSuccess, run.ErrorCode);
         Assert.False(string.IsNullOrEmpty((string)run.ResultObject));
         var after = model.LoadLatestBatchHistory("Nightly plan");
+        Assert.True(after.IsSuccess, after.DetailErrorMessage);
         var history = Assert.Single((List<BatchHistory>)after.ResultObject);
         // Nothing runs the request here: it is recorded as over, so a next run may be asked.
         Assert.False(history.IsInProgress);
