@@ -123,6 +123,20 @@ public sealed class ApiServerTests : IClassFixture<ServerProcess>, IDisposable
     }
 
     [Fact]
+    public void A_PSI_creation_makes_the_inventory_trend_of_the_plan()
+    {
+        model.SetLoginUser(planner);
+        model.SetActiveScenario(model.GetScenario("DEMO", "V1"));
+
+        Assert.True(model.CreatePsi().IsSuccess);
+
+        // FG-100: 160 made by the assemblies of MO-001 and MO-002, 160 taken by DM-001.
+        Assert.Equal(3L, PlanDatabase.Scalar("SELECT COUNT(*) FROM spp_inventory_trend WHERE SCENARIO_VERSION = 'V1' AND ITEM_CODE = 'FG-100'"));
+        Assert.Equal(160m, Convert.ToDecimal(PlanDatabase.Scalar("SELECT MAX(QUANTITY) FROM spp_inventory_trend WHERE SCENARIO_VERSION = 'V1' AND ITEM_CODE = 'FG-100'")));
+        Assert.Equal(0m, Convert.ToDecimal(PlanDatabase.Scalar("SELECT QUANTITY FROM spp_inventory_trend WHERE SCENARIO_VERSION = 'V1' AND ITEM_CODE = 'FG-100' ORDER BY START_TIME DESC LIMIT 1")));
+    }
+
+    [Fact]
     public void The_access_user_list_holds_the_users_logged_in_now()
     {
         var present = Assert.Single(model.LoadGanttAccessUserList());
@@ -170,6 +184,7 @@ public sealed class ApiServerTests : IClassFixture<ServerProcess>, IDisposable
         }
         var sql = string.Join(";", tables.Select(t => $"DELETE FROM `{t}` WHERE SCENARIO_VERSION = 'V2'"))
                   + ";DELETE FROM cm_scenario_version WHERE VERSION = 'V2'"
+                  + ";DELETE FROM spp_inventory_trend"
                   + ";UPDATE cm_scenario SET IS_FINAL = 0, IS_PUBLISHED = 0, CONFIRM_TIME = NULL, UPDATED_AT = '2025-02-28 09:00:00'"
                   + ";UPDATE cm_scenario_version SET IS_FINAL = 0, CONFIRM_TIME = NULL, UPDATED_AT = '2025-02-28 09:00:00'";
         using var restore = new MySqlCommand(sql, connection);
