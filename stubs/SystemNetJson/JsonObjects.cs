@@ -95,7 +95,8 @@ namespace System.Net.Json
 
         public override object GetValue() => Value;
 
-        internal override JToken ToToken() => new JValue(Value);
+        // Written as the number reads (1 stays 1, not 1.0), so that it reads back into an int.
+        internal override JToken ToToken() => new JRaw(Value.ToString(Globalization.CultureInfo.InvariantCulture));
     }
 
     [Serializable]
