@@ -42,7 +42,7 @@ public class ApiDataTests : IClassFixture<ServerProcess>
         {
             apis.Resources, apis.HumanResources, apis.Parameters, apis.Items, apis.InventoryTrends, apis.Demands,
             apis.CodeMasters, apis.Bors, apis.Boms, apis.Bohs, apis.SetupTimes, apis.ItemSetupTypes, apis.TaskRelations,
-            apis.ResourceBreaks, apis.Holidays, apis.OperationTasks, apis.MfgOrders, apis.DailyWorktimes,
+            apis.ResourceBreaks, apis.Holidays, apis.OperationTasks, apis.MfgOrders, apis.DailyWorktimes, apis.StrategyNames,
         }.Where(api => ApiErrors.Logs.Skip(since).Contains(string.Format(api, ServerProcess.Url) + " API Call ERROR")).ToArray();
 
     /// <summary>
@@ -115,8 +115,12 @@ public class ApiDataTests : IClassFixture<ServerProcess>
         var database = PlanDatabase.Connect();
         database.SetActiveScenario(database.GetScenario("DEMO", "V1"));
 
-        var names = LoadDemoThroughApi(new ApisConfiguration(), load: false).LoadStrategyNames();
+        var apis = new ApisConfiguration();
+        var errors = ApiErrors.Logs.Count;
 
+        var names = LoadDemoThroughApi(apis, load: false).LoadStrategyNames();
+
+        Assert.Empty(FailedLists(apis, errors));
         Assert.Single(names, n => n == "API due date first");
         Assert.DoesNotContain("API other segment", names);
         Assert.Equal(database.LoadStrategyNames().OrderBy(n => n), names.OrderBy(n => n));
