@@ -643,6 +643,15 @@ public partial class SmartGanttForm : IAccessHost, IChartHost, IInventoryGridHos
     }
     public void HighlightToggleSwitchItem_CheckedChangedHost(object sender, ItemClickEventArgs e) => GanttDisplay.Highlight = highlightToggleSwitchItem.Checked;
     public void ResourceUsageGridBtn_CheckedChanged(object sender, ItemClickEventArgs e) => ChartModule.ResourceUsageGridBtn_CheckedChangedBody(sender, e);
+    // The detail charts and their item and people choices have a body in a partial (on mainGantt's histograms) and in ChartModule (on the SyncGantt view's aux chart): the items run the module's.
+    public void HistogramBtn_CheckedChangedHost(object sender, ItemClickEventArgs e) => ChartModule.HistogramBtn_CheckedChangedBody(sender, e);
+    public void InvChartBtn_CheckedChangedHost(object sender, ItemClickEventArgs e) => ChartModule.InvChartBtn_CheckedChangedBody(sender, e);
+    public void HumanChartBtn_CheckedChangedHost(object sender, ItemClickEventArgs e) => ChartModule.HumanChartBtn_CheckedChangedBody(sender, e);
+    public void SubResourceChartBtn_CheckedChangedHost(object sender, ItemClickEventArgs e) => ChartModule.SubResourceChartBtn_CheckedChangedBody(sender, e);
+    public void CustomChartBtn_CheckedChangedHost(object sender, ItemClickEventArgs e) => ChartModule.customChartBtn_CheckedChangedBody(sender, e);
+    public void HumanResourceSearchBtn_ItemClickHost(object sender, ItemClickEventArgs e) => ChartModule.HumanResourceSearchBtn_ItemClickBody(sender, e);
+    public void CurveSearchBtn_ItemClickHost(object sender, ItemClickEventArgs e) => ChartModule.CurveSearchBtn_ItemClickBody(sender, e);
+    public void CurveRemoveBtn_ItemClickHost(object sender, ItemClickEventArgs e) => ChartModule.CurveRemoveBtn_ItemClickBody(sender, e);
     public void SCurveChartBtn_CheckedChanged(object sender, ItemClickEventArgs e) => ChartModule.SCurveChartBtn_CheckedChangedBody(sender, e);
     public void initFontBarButtonItem_ItemClick(object sender, ItemClickEventArgs e) => SettingsModule.initFontBarButtonItem_ItemClickBody(sender, e);
     public void logSendBtn_ItemClick(object sender, ItemClickEventArgs e) => DiagnosticsModule.logSendBtn_ItemClickBody(sender, e);
