@@ -59,10 +59,14 @@ public class ChartJobTests : IDisposable
         return true;
     }
 
-    /// <summary>The window with the demo plan, shown as the planner sees it.</summary>
+    /// <summary>
+    /// The window with the demo plan, shown as the planner sees it, with the detail chart data the
+    /// program's search computes after the load (ScenarioModule.SearchCoreAsync).
+    /// </summary>
     private static (MainForm Main, Window.Loop Loop, SmartGanttForm Form) Shown()
     {
         var (main, loop) = Window.StartWithDemo();
+        loop.Run(main.SmartGantt.ScenarioModule.LoadDetailChartData().ContinueWith(_ => true));
         main.Show();
         main.Size = new Size(1600, 1000);
         Application.DoEvents();
