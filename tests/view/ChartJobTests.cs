@@ -52,9 +52,11 @@ public class ChartJobTests : IDisposable
     {
         if (box is not ChartSelectListForm list) return false;
         var grid = (DevExpress.XtraGrid.Views.Grid.GridView)typeof(ChartSelectListForm).GetField("dataGridView", Any)!.GetValue(list);
-        if (grid.RowCount == 0) return false;
-        grid.ClearSelection();
-        grid.SelectRow(0);
+        if (grid.RowCount > 0)
+        {
+            grid.ClearSelection();
+            grid.SelectRow(0);
+        }
         ((IButtonControl)list.AcceptButton).PerformClick();
         return true;
     }
@@ -99,9 +101,11 @@ public class ChartJobTests : IDisposable
         Assert.NotEmpty(form.Model.InventoryTrends);
         Assert.NotEmpty(Loaded(form, "InventoryPoints"));
 
+        var code = form.Model.LoadItemCodes("").First().Key;
+        form.curveText.EditValue = code;
         InDialog(PickFirst, () => form.curveSearchBtn.PerformClick());
-        var item = Assert.Single(form.SelectedItems);
-        Assert.Equal(new[] { item }, Chart(form).InventoryVisibleItemCodes);
+        Assert.Equal(new[] { code }, form.SelectedItems);
+        Assert.Equal(new[] { code }, Chart(form).InventoryVisibleItemCodes);
 
         form.curveRemoveBtn.PerformClick();
         Assert.Empty(form.SelectedItems);

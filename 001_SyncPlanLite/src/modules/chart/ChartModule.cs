@@ -270,8 +270,9 @@ namespace SyncPlanLite.modules.chart
             // Keys are the (code, name) pairs from the model; a duplicate pair would make Add
             // throw.
             Dictionary<KeyValuePair<string, string>, bool> dic = new Dictionary<KeyValuePair<string, string>, bool>();
-            // The search text in CurveText filters which item codes are offered in the dialog.
-            foreach (KeyValuePair<string, string> iCode in _host.Model.LoadItemCodes(_host.CurveText.Caption))
+            // The search text in CurveText filters which item codes are offered in the dialog: the
+            // text typed in its editor (EditValue, which the form clears), not the item's caption.
+            foreach (KeyValuePair<string, string> iCode in _host.Model.LoadItemCodes(Convert.ToString(_host.CurveText.EditValue)))
             {
                 string curveName = iCode.Key;
                 bool isSelected = false;
