@@ -98,7 +98,7 @@ public partial class SmartGanttForm : IAccessHost, IChartHost, IInventoryGridHos
     private List<Action> _preHybridButtonRestoreActions;
     private Dictionary<DockPanel, DockVisibility> _preHybridPanelVisibilities;
     private bool _pressCtrlKey;
-    private List<string> _selectedCurves;
+    private List<string> _selectedCurves = new();
     private List<string> _selectedItems = new();
 
     public SmartGanttForm()
@@ -575,7 +575,12 @@ public partial class SmartGanttForm : IAccessHost, IChartHost, IInventoryGridHos
     public ChangeActivityItemCodeForm NewChangeActivityItemCodeForm(List<Item> items, string currentItemCode = null)
         => new(TextExtender, items, SystemConfig.ActivityChangeItemCodeForm, currentItemCode);
 
-    public void RefreshSyncGanttAuxData() => GanttViewModule.RefreshSyncGanttAuxChart();
+    public void RefreshSyncGanttAuxData()
+    {
+        GanttViewModule.RefreshSyncGanttAuxChart();
+        // The custom chart's series are the plan guides of the selected activity (SyncGanttView.RefreshPlanGuideAuxData, on the sub-resource channel).
+        if (customChartBtn.Checked) SyncGanttView.RefreshPlanGuideAuxData(GetSyncGanttSelectedActivity(), Model.PlanGuides, Model.Activities);
+    }
 
     public void WireSyncGanttContextMenu()
     {

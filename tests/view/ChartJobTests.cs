@@ -75,6 +75,48 @@ public class ChartJobTests : IDisposable
         return (main, loop, main.SmartGantt);
     }
 
+    /// <summary>Runs SQL with its values as parameters on the test database.</summary>
+    private static void Execute(string sql, params object[] values)
+    {
+        using var connection = new MySqlConnector.MySqlConnection($"server=127.0.0.1;port=3306;user id=syncplan;password=syncplan;database={PlanDatabase.Database}");
+        connection.Open();
+        using var command = new MySqlConnector.MySqlCommand(sql, connection);
+        for (var i = 0; i < values.Length; i++) command.Parameters.AddWithValue($"@p{i}", values[i]);
+        command.ExecuteNonQuery();
+    }
+
+    /// <summary>
+    /// The window on the test database with rows the demo lacks (people, sub-resources, plan guides)
+    /// added before the load and taken out again after it, shown as <see cref="Shown"/> shows it.
+    /// </summary>
+    private static (MainForm Main, Window.Loop Loop, SmartGanttForm Form) ShownOnTestDatabase(Action add, Action remove)
+    {
+        var (main, loop) = Window.Start();
+        var form = main.SmartGantt;
+        form.SystemConfig.DB = PlanDatabase.Settings();
+        Assert.True(loop.Run(form.Model.SetDatabaseConnection(PlanDatabase.Settings())));
+        using (var login = new Window.Typed(form, form.TextExtender))
+        {
+            Assert.True(login.Type("planner", "planner123"));
+            Assert.True(form.LoginModule.ApplyLoginSuccess(login.LoginUser, login.Locale, false));
+        }
+        form.Model.SetActiveScenario(form.Model.GetScenario("DEMO", "V1"));
+        add();
+        try
+        {
+            Assert.True(loop.Run(form.SearchGanttAsync(false)));
+        }
+        finally
+        {
+            remove();
+        }
+        loop.Run(form.ScenarioModule.LoadDetailChartData().ContinueWith(_ => true));
+        main.Show();
+        main.Size = new Size(1600, 1000);
+        Application.DoEvents();
+        return (main, loop, form);
+    }
+
     [Fact]
     public void The_histogram_button_shows_the_resource_load_under_the_chart()
     {
@@ -118,7 +160,9 @@ public class ChartJobTests : IDisposable
     [Fact]
     public void The_human_resource_chart_shows_the_people_and_its_people_are_chosen()
     {
-        var (main, _, form) = Shown();
+        var (main, _, form) = ShownOnTestDatabase(
+            () => Execute("INSERT INTO spp_human_resource (SCENARIO_NAME, SCENARIO_VERSION, PLANT_CODE, DIVISION_CODE, SKILL_CODE, QUANTITY, FIXED_QUANTITY, SLACK_PERCENT, IN_SCOPE, EFFECTIVE_DATE) VALUES ('DEMO', 'V1', 'P1', @p0, @p1, 3, 3, 0, 1, '2025-01-01')", "D1", "WELD"),
+            () => Execute("DELETE FROM spp_human_resource WHERE SCENARIO_NAME = 'DEMO' AND DIVISION_CODE = @p0 AND SKILL_CODE = @p1", "D1", "WELD"));
         using var _ = main;
 
         form.humanChartBtn.PerformClick();
@@ -134,7 +178,17 @@ public class ChartJobTests : IDisposable
     [Fact]
     public void The_sub_resource_chart_shows_the_sub_resource_usage()
     {
-        var (main, _, form) = Shown();
+        var (main, _, form) = ShownOnTestDatabase(
+            () =>
+            {
+                Execute("INSERT INTO spp_resource (SCENARIO_NAME, SCENARIO_VERSION, PLANT_CODE, RESOURCE_CODE, RESOURCE_NAME, RESOURCE_TYPE, DIVISION_CODE, QUANTITY, CAPA_FACTOR, BATCH_SIZE, SLACK_PERCENT, COST, STATUS, IS_BREAKABLE, DISPLAY_ORDER, IN_SCOPE, IS_VIRTUAL, DISPLAY, NO_AUTO_PLAN, EFFECTIVE_DATE) VALUES ('DEMO', 'V1', 'P1', @p0, 'Fixture', 'S', 'D1', 1, 1, 0, 0, 0, 'ACTIVE', 1, 9, 1, 0, 0, 0, '2025-01-01')", "T1");
+                Execute("UPDATE spp_bor SET SUB_RESOURCE_CODE = @p0 WHERE SCENARIO_NAME = 'DEMO'", "T1");
+            },
+            () =>
+            {
+                Execute("UPDATE spp_bor SET SUB_RESOURCE_CODE = NULL WHERE SCENARIO_NAME = 'DEMO' AND SUB_RESOURCE_CODE = @p0", "T1");
+                Execute("DELETE FROM spp_resource WHERE SCENARIO_NAME = 'DEMO' AND RESOURCE_CODE = @p0", "T1");
+            });
         using var _ = main;
 
         form.subResourceChartBtn.PerformClick();
@@ -145,13 +199,24 @@ public class ChartJobTests : IDisposable
     [Fact]
     public void The_custom_chart_shows_the_plan_guides_of_the_selected_activity()
     {
-        var (main, _, form) = Shown();
+        var (main, _, form) = ShownOnTestDatabase(
+            () =>
+            {
+                Execute("UPDATE spp_item SET ITEM_ATTR01 = @p0 WHERE SCENARIO_NAME = 'DEMO' AND ITEM_CODE = @p1", "BLUE", "FG-100");
+                Execute("INSERT INTO spp_plan_guide (SCENARIO_NAME, SCENARIO_VERSION, GUIDE_CODE, OPERATION_CODE, ITEM_ATTR, ITEM_VALUE, START_TIME, END_TIME, GUIDE_VALUE, GUIDE_TYPE) VALUES ('DEMO', 'V1', @p0, '*', 'item_attr01', @p1, '2025-01-01', '2026-01-01', 2, 'MAX')", "G1", "BLUE");
+            },
+            () =>
+            {
+                Execute("DELETE FROM spp_plan_guide WHERE SCENARIO_NAME = 'DEMO' AND GUIDE_CODE = @p0", "G1");
+                Execute("UPDATE spp_item SET ITEM_ATTR01 = NULL WHERE SCENARIO_NAME = 'DEMO' AND ITEM_CODE = @p0", "FG-100");
+            });
         using var _ = main;
-        var activity = form.Model.Activities.First(a => !a.IsUnassigned());
+        var activity = form.Model.Activities.First(a => !a.IsUnassigned() && a.ItemCode == "FG-100");
 
         form.customChartBtn.PerformClick();
         form.MarkingSyncGanttNode(activity.Id.ToString());
         Assert.Equal((true, AuxChartMode.SubResource), Aux(form));
+        Assert.Contains("BLUE", Loaded(form, "SubResources").Cast<SyncGantt.Models.SubResource>().Select(r => r.Code));
         Assert.NotEmpty(Loaded(form, "SubResourceUsages"));
     }
 
