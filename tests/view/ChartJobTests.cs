@@ -247,20 +247,47 @@ public class ChartJobTests : IDisposable
         Assert.True(form.Model.Dirty);
     }
 
+    /// <summary>Clicks the bar of the activity on the chart canvas with the mouse, as the planner selects it.</summary>
+    private static void ClickBar(SmartGanttForm form, SyncPlanLite.entity.Activity activity)
+    {
+        var view = form.SyncGanttView;
+        var gantt = Chart(form);
+        var canvas = (Control)typeof(GanttChartControl).GetField("_canvas", Any)!.GetValue(gantt);
+        var toId = view.GetType().GetMethod("ToActivityIdString", Any)!;
+        view.MoveDate(activity.StartTime);
+        Application.DoEvents();
+        var layout = (System.Collections.IEnumerable)typeof(GanttChartControl).GetMethod("LayoutVisibleTasks", Any)!.Invoke(gantt, null);
+        foreach (var item in layout)
+        {
+            var task = (SyncGantt.Models.GanttTask)item.GetType().GetField("Item1")!.GetValue(item);
+            var rect = (RectangleF)item.GetType().GetField("Item2")!.GetValue(item);
+            if ((string)toId.Invoke(view, new object[] { task.Id }) != activity.Id.ToString()) continue;
+            var at = new MouseEventArgs(MouseButtons.Left, 1, (int)(rect.Left + rect.Width / 2), (int)(rect.Top + rect.Height / 2), 0);
+            canvas.GetType().GetMethod("OnMouseDown", Any)!.Invoke(canvas, new object[] { at });
+            canvas.GetType().GetMethod("OnMouseUp", Any)!.Invoke(canvas, new object[] { at });
+            return;
+        }
+        throw new InvalidOperationException("no bar in view");
+    }
+
     [Fact]
-    public void The_order_chart_shows_the_chain_of_the_selected_bar()
+    public void The_order_chart_shows_the_chain_of_the_clicked_bar()
     {
         var (main, _, form) = Shown();
         using var _ = main;
+        // The order chart is a system setting; the settings apply it as the settings form does.
         form.SystemConfig.OrderGanttVisible = true;
         Assert.True(form.SettingsModule.ApplySystemConfiguration());
+        Application.DoEvents();
+        var chart = Chart(form);
+        Assert.True(((Control)typeof(GanttChartControl).GetField("_orderStrip", Any)!.GetValue(chart)).Visible);
         var linked = form.Model.Activities.First(a => !a.IsUnassigned() && form.Model.Activities.Any(b => b.Id != a.Id && b.MoCode == a.MoCode && !b.IsUnassigned()));
 
-        form.MarkingSyncGanttNode(linked.Id.ToString());
-        var chart = Chart(form);
+        ClickBar(form, linked);
         var current = chart.SelectionService.CurrentTask;
-        Assert.NotNull(current);
+        Assert.Equal(new[] { linked.Id.ToString() }, form.SyncGanttView.GetSelectNodeIds());
         var chain = (HashSet<int>)typeof(GanttChartControl).GetMethod("ChainOf", Any)!.Invoke(chart, new object[] { current.Id });
+        Assert.Contains(current.Id, chain);
         Assert.True(chain.Count > 1);
     }
 
@@ -274,6 +301,8 @@ public class ChartJobTests : IDisposable
         Application.DoEvents();
         Assert.Equal(DevExpress.XtraBars.Docking.DockVisibility.Visible, form.hybridDockPanel.Visibility);
         Assert.True(form.hybridViewPanel.Visible);
+        // The browser failed to start (no WebView2 runtime) and the view keeps that as its code does.
+        Assert.True((bool)typeof(SyncPlanLite.view.control.HybridView).GetField("_webViewInitFailed", Any)!.GetValue(form.hybridView));
         Assert.False(main.IsDisposed);
         Assert.True(form.SyncGanttView.Visible);
     }
