@@ -1,0 +1,309 @@
+using System.Reflection;
+using SyncGantt.Controls;
+using SyncPlanLite.Tests.data;
+using SyncPlanLite.view.form;
+using Xunit;
+
+namespace SyncPlanLite.Tests.view;
+
+/// <summary>
+/// Issue 11, "Charts" and the order chart and hybrid view of "View": the detail charts under the
+/// chart the window shows (the SyncGantt view), run from the ribbon items the designer wires.
+/// </summary>
+[Collection(PlanDatabaseCollection.Name)]
+public class ChartJobTests : IDisposable
+{
+    public void Dispose() => MySqlConnector.MySqlConnection.ClearAllPools();
+
+    private static readonly BindingFlags Any = BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public;
+
+    private static GanttChartControl Chart(SmartGanttForm form)
+        => (GanttChartControl)form.SyncGanttView.GetType().GetField("_gantt", Any)!.GetValue(form.SyncGanttView);
+
+    /// <summary>The chart's aux strip: shown or not, and in which mode.</summary>
+    private static (bool Visible, AuxChartMode Mode) Aux(SmartGanttForm form)
+    {
+        var chart = Chart(form);
+        var strip = (Control)typeof(GanttChartControl).GetField("_auxStrip", Any)!.GetValue(chart);
+        return (strip.Visible, (AuxChartMode)typeof(GanttChartControl).GetField("_auxMode", Any)!.GetValue(chart));
+    }
+
+    private static System.Collections.ICollection Loaded(SmartGanttForm form, string list)
+        => (System.Collections.ICollection)typeof(GanttChartControl).GetProperty(list, Any)!.GetValue(Chart(form));
+
+    /// <summary>Works the next modal dialog the action opens, as the planner does, once it has shown.</summary>
+    private static void InDialog(Func<Form, bool> work, Action action)
+    {
+        using var timer = new System.Windows.Forms.Timer { Interval = 100 };
+        timer.Tick += (_, _) =>
+        {
+            foreach (var box in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
+            {
+                timer.Stop();
+                if (!work(box)) timer.Start();
+            }
+        };
+        timer.Start();
+        action();
+    }
+
+    /// <summary>Picks the first row of the chart's choice list and presses OK.</summary>
+    private static bool PickFirst(Form box)
+    {
+        if (box is not ChartSelectListForm list) return false;
+        var grid = (DevExpress.XtraGrid.Views.Grid.GridView)typeof(ChartSelectListForm).GetField("dataGridView", Any)!.GetValue(list);
+        if (grid.RowCount > 0)
+        {
+            grid.ClearSelection();
+            grid.SelectRow(0);
+        }
+        ((IButtonControl)list.AcceptButton).PerformClick();
+        return true;
+    }
+
+    /// <summary>
+    /// The window with the demo plan, shown as the planner sees it, with the detail chart data the
+    /// program's search computes after the load (ScenarioModule.SearchCoreAsync).
+    /// </summary>
+    private static (MainForm Main, Window.Loop Loop, SmartGanttForm Form) Shown()
+    {
+        var (main, loop) = Window.StartWithDemo();
+        loop.Run(main.SmartGantt.ScenarioModule.LoadDetailChartData().ContinueWith(_ => true));
+        main.Show();
+        main.Size = new Size(1600, 1000);
+        Application.DoEvents();
+        return (main, loop, main.SmartGantt);
+    }
+
+    /// <summary>Runs SQL with its values as parameters on the test database.</summary>
+    private static void Execute(string sql, params object[] values)
+    {
+        using var connection = new MySqlConnector.MySqlConnection($"server=127.0.0.1;port=3306;user id=syncplan;password=syncplan;database={PlanDatabase.Database}");
+        connection.Open();
+        using var command = new MySqlConnector.MySqlCommand(sql, connection);
+        for (var i = 0; i < values.Length; i++) command.Parameters.AddWithValue($"@p{i}", values[i]);
+        command.ExecuteNonQuery();
+    }
+
+    /// <summary>
+    /// The window on the test database with rows the demo lacks (people, sub-resources, plan guides)
+    /// added before the load and taken out again after it, shown as <see cref="Shown"/> shows it.
+    /// </summary>
+    private static (MainForm Main, Window.Loop Loop, SmartGanttForm Form) ShownOnTestDatabase(Action add, Action remove)
+    {
+        var (main, loop) = Window.Start();
+        var form = main.SmartGantt;
+        form.SystemConfig.DB = PlanDatabase.Settings();
+        Assert.True(loop.Run(form.Model.SetDatabaseConnection(PlanDatabase.Settings())));
+        using (var login = new Window.Typed(form, form.TextExtender))
+        {
+            Assert.True(login.Type("planner", "planner123"));
+            Assert.True(form.LoginModule.ApplyLoginSuccess(login.LoginUser, login.Locale, false));
+        }
+        form.Model.SetActiveScenario(form.Model.GetScenario("DEMO", "V1"));
+        add();
+        try
+        {
+            Assert.True(loop.Run(form.SearchGanttAsync(false)));
+        }
+        finally
+        {
+            remove();
+        }
+        loop.Run(form.ScenarioModule.LoadDetailChartData().ContinueWith(_ => true));
+        main.Show();
+        main.Size = new Size(1600, 1000);
+        Application.DoEvents();
+        return (main, loop, form);
+    }
+
+    [Fact]
+    public void The_histogram_button_shows_the_resource_load_under_the_chart()
+    {
+        var (main, _, form) = Shown();
+        using var _ = main;
+
+        form.histogramBtn.PerformClick();
+        Assert.True(form.histogramBtn.Checked);
+        Assert.Equal((true, AuxChartMode.ResourceHistogram), Aux(form));
+        Assert.False(form.Model.NeedRecalcHistogram());
+
+        form.histogramBtn.PerformClick();
+        Assert.False(Aux(form).Visible);
+    }
+
+    [Fact]
+    public void The_inventory_chart_shows_the_trends_and_its_items_are_chosen_removed_and_put_on_a_log_scale()
+    {
+        var (main, _, form) = Shown();
+        using var _ = main;
+
+        form.invChartBtn.PerformClick();
+        Assert.Equal((true, AuxChartMode.InventoryTrend), Aux(form));
+        Assert.NotEmpty(form.Model.InventoryTrends);
+        Assert.NotEmpty(Loaded(form, "InventoryPoints"));
+
+        var code = form.Model.LoadItemCodes("").First().Key;
+        form.curveText.EditValue = code;
+        InDialog(PickFirst, () => form.curveSearchBtn.PerformClick());
+        Assert.Equal(new[] { code }, form.SelectedItems);
+        Assert.Equal(new[] { code }, Chart(form).InventoryVisibleItemCodes);
+
+        form.curveRemoveBtn.PerformClick();
+        Assert.Empty(form.SelectedItems);
+        Assert.Null(Chart(form).InventoryVisibleItemCodes);
+
+        form.invLogScaleToggleSwitchItem.PerformClick();
+        Assert.Equal(SyncGantt.Models.InventoryValueScale.Logarithmic, Chart(form).InventoryValueScale);
+    }
+
+    [Fact]
+    public void The_human_resource_chart_shows_the_people_and_its_people_are_chosen()
+    {
+        var (main, _, form) = ShownOnTestDatabase(
+            () => Execute("INSERT INTO spp_human_resource (SCENARIO_NAME, SCENARIO_VERSION, PLANT_CODE, DIVISION_CODE, SKILL_CODE, QUANTITY, FIXED_QUANTITY, SLACK_PERCENT, IN_SCOPE, EFFECTIVE_DATE) VALUES ('DEMO', 'V1', 'P1', @p0, @p1, 3, 3, 0, 1, '2025-01-01')", "D1", "WELD"),
+            () => Execute("DELETE FROM spp_human_resource WHERE SCENARIO_NAME = 'DEMO' AND DIVISION_CODE = @p0 AND SKILL_CODE = @p1", "D1", "WELD"));
+        using var _ = main;
+
+        form.humanChartBtn.PerformClick();
+        Assert.Equal((true, AuxChartMode.HumanResource), Aux(form));
+        Assert.NotEmpty(form.Model.HumanResources);
+        Assert.NotEmpty(Loaded(form, "HumanUsages"));
+
+        InDialog(PickFirst, () => form.humanResourceSearchBtn.PerformClick());
+        Assert.Single(form.SelectedCurves);
+        Assert.Single(Chart(form).HumanResourceVisibleCodes);
+    }
+
+    [Fact]
+    public void The_sub_resource_chart_shows_the_sub_resource_usage()
+    {
+        var (main, _, form) = ShownOnTestDatabase(
+            () =>
+            {
+                Execute("INSERT INTO spp_resource (SCENARIO_NAME, SCENARIO_VERSION, PLANT_CODE, RESOURCE_CODE, RESOURCE_NAME, RESOURCE_TYPE, DIVISION_CODE, QUANTITY, CAPA_FACTOR, BATCH_SIZE, SLACK_PERCENT, COST, STATUS, IS_BREAKABLE, DISPLAY_ORDER, IN_SCOPE, IS_VIRTUAL, DISPLAY, NO_AUTO_PLAN, EFFECTIVE_DATE) VALUES ('DEMO', 'V1', 'P1', @p0, 'Fixture', 'S', 'D1', 1, 1, 0, 0, 0, 'ACTIVE', 1, 9, 1, 0, 0, 0, '2025-01-01')", "T1");
+                Execute("UPDATE spp_bor SET SUB_RESOURCE_CODE = @p0 WHERE SCENARIO_NAME = 'DEMO'", "T1");
+            },
+            () =>
+            {
+                Execute("UPDATE spp_bor SET SUB_RESOURCE_CODE = NULL WHERE SCENARIO_NAME = 'DEMO' AND SUB_RESOURCE_CODE = @p0", "T1");
+                Execute("DELETE FROM spp_resource WHERE SCENARIO_NAME = 'DEMO' AND RESOURCE_CODE = @p0", "T1");
+            });
+        using var _ = main;
+
+        form.subResourceChartBtn.PerformClick();
+        Assert.Equal((true, AuxChartMode.SubResource), Aux(form));
+        Assert.NotEmpty(Loaded(form, "SubResourceUsages"));
+    }
+
+    [Fact]
+    public void The_custom_chart_shows_the_plan_guides_of_the_selected_activity()
+    {
+        var (main, _, form) = ShownOnTestDatabase(
+            () =>
+            {
+                Execute("UPDATE spp_item SET ITEM_ATTR01 = @p0 WHERE SCENARIO_NAME = 'DEMO' AND ITEM_CODE = @p1", "BLUE", "FG-100");
+                Execute("INSERT INTO spp_plan_guide (SCENARIO_NAME, SCENARIO_VERSION, GUIDE_CODE, OPERATION_CODE, ITEM_ATTR, ITEM_VALUE, START_TIME, END_TIME, GUIDE_VALUE, GUIDE_TYPE) VALUES ('DEMO', 'V1', @p0, '*', 'item_attr01', @p1, '2025-01-01', '2026-01-01', 2, 'MAX')", "G1", "BLUE");
+            },
+            () =>
+            {
+                Execute("DELETE FROM spp_plan_guide WHERE SCENARIO_NAME = 'DEMO' AND GUIDE_CODE = @p0", "G1");
+                Execute("UPDATE spp_item SET ITEM_ATTR01 = NULL WHERE SCENARIO_NAME = 'DEMO' AND ITEM_CODE = @p0", "FG-100");
+            });
+        using var _ = main;
+        var activity = form.Model.Activities.First(a => !a.IsUnassigned() && a.ItemCode == "FG-100");
+
+        form.customChartBtn.PerformClick();
+        form.MarkingSyncGanttNode(activity.Id.ToString());
+        Assert.Equal((true, AuxChartMode.SubResource), Aux(form));
+        Assert.Contains("BLUE", Loaded(form, "SubResources").Cast<SyncGantt.Models.SubResource>().Select(r => r.Code));
+        Assert.NotEmpty(Loaded(form, "SubResourceUsages"));
+    }
+
+    [Fact]
+    public void The_s_curve_and_the_usage_grid_show_under_the_chart_one_at_a_time()
+    {
+        var (main, _, form) = Shown();
+        using var _ = main;
+
+        form.sCurveChartBtn.PerformClick();
+        Assert.Equal((true, AuxChartMode.SCurve), Aux(form));
+
+        form.resourceUsageGridBtn.PerformClick();
+        Assert.False(form.sCurveChartBtn.Checked);
+        Assert.Equal((true, AuxChartMode.ResourceUsageGrid), Aux(form));
+    }
+
+    [Fact]
+    public void Recalculate_inventory_rebuilds_the_trends_and_marks_the_plan_changed()
+    {
+        var (main, _, form) = Shown();
+        using var _ = main;
+        form.invChartBtn.PerformClick();
+        form.Model.ClearInventoryTrends();
+
+        form.calcInvBtn.PerformClick();
+        Assert.NotEmpty(form.Model.InventoryTrends);
+        Assert.True(form.Model.Dirty);
+    }
+
+    /// <summary>Clicks the bar of the activity on the chart canvas with the mouse, as the planner selects it.</summary>
+    private static void ClickBar(SmartGanttForm form, SyncPlanLite.entity.Activity activity)
+    {
+        var view = form.SyncGanttView;
+        var gantt = Chart(form);
+        var canvas = (Control)typeof(GanttChartControl).GetField("_canvas", Any)!.GetValue(gantt);
+        var toId = view.GetType().GetMethod("ToActivityIdString", Any)!;
+        view.MoveDate(activity.StartTime);
+        Application.DoEvents();
+        var layout = (System.Collections.IEnumerable)typeof(GanttChartControl).GetMethod("LayoutVisibleTasks", Any)!.Invoke(gantt, null);
+        foreach (var item in layout)
+        {
+            var task = (SyncGantt.Models.GanttTask)item.GetType().GetField("Item1")!.GetValue(item);
+            var rect = (RectangleF)item.GetType().GetField("Item2")!.GetValue(item);
+            if ((string)toId.Invoke(view, new object[] { task.Id }) != activity.Id.ToString()) continue;
+            var at = new MouseEventArgs(MouseButtons.Left, 1, (int)(rect.Left + rect.Width / 2), (int)(rect.Top + rect.Height / 2), 0);
+            canvas.GetType().GetMethod("OnMouseDown", Any)!.Invoke(canvas, new object[] { at });
+            canvas.GetType().GetMethod("OnMouseUp", Any)!.Invoke(canvas, new object[] { at });
+            return;
+        }
+        throw new InvalidOperationException("no bar in view");
+    }
+
+    [Fact]
+    public void The_order_chart_shows_the_chain_of_the_clicked_bar()
+    {
+        var (main, _, form) = Shown();
+        using var _ = main;
+        // The order chart is a system setting; the settings apply it as the settings form does.
+        form.SystemConfig.OrderGanttVisible = true;
+        Assert.True(form.SettingsModule.ApplySystemConfiguration());
+        Application.DoEvents();
+        var chart = Chart(form);
+        Assert.True(((Control)typeof(GanttChartControl).GetField("_orderStrip", Any)!.GetValue(chart)).Visible);
+        var linked = form.Model.Activities.First(a => !a.IsUnassigned() && form.Model.Activities.Any(b => b.Id != a.Id && b.MoCode == a.MoCode && !b.IsUnassigned()));
+
+        ClickBar(form, linked);
+        var current = chart.SelectionService.CurrentTask;
+        Assert.Equal(new[] { linked.Id.ToString() }, form.SyncGanttView.GetSelectNodeIds());
+        var chain = (HashSet<int>)typeof(GanttChartControl).GetMethod("ChainOf", Any)!.Invoke(chart, new object[] { current.Id });
+        Assert.Contains(current.Id, chain);
+        Assert.True(chain.Count > 1);
+    }
+
+    [Fact]
+    public void The_hybrid_view_switch_shows_its_panel_though_its_browser_has_no_runtime()
+    {
+        var (main, _, form) = Shown();
+        using var _ = main;
+
+        form.hybridBarToggleSwitchItem.PerformClick();
+        Application.DoEvents();
+        Assert.Equal(DevExpress.XtraBars.Docking.DockVisibility.Visible, form.hybridDockPanel.Visibility);
+        Assert.True(form.hybridViewPanel.Visible);
+        // The browser failed to start (no WebView2 runtime) and the view keeps that as its code does.
+        Assert.True((bool)typeof(SyncPlanLite.view.control.HybridView).GetField("_webViewInitFailed", Any)!.GetValue(form.hybridView));
+        Assert.False(main.IsDisposed);
+        Assert.True(form.SyncGanttView.Visible);
+    }
+}
