@@ -813,6 +813,8 @@ public partial class SmartGanttForm : IAccessHost, IChartHost, IInventoryGridHos
         await SettingsModule.ConnectSystemConfiguration();
         // The chart behind the SyncGantt view takes the settings too: the partials' view commands work on it.
         mainGantt.UpdateSystemConfiguration(SystemConfig);
+        AccessModule.SetHybridViewRibbon();
+        HybridViewModule.SetHybridViewToggleSwitch();
         return true;
     }
 
