@@ -645,6 +645,8 @@ public partial class SmartGanttForm : IAccessHost, IChartHost, IInventoryGridHos
     public void ResourceUsageGridBtn_CheckedChanged(object sender, ItemClickEventArgs e) => ChartModule.ResourceUsageGridBtn_CheckedChangedBody(sender, e);
     public void SCurveChartBtn_CheckedChanged(object sender, ItemClickEventArgs e) => ChartModule.SCurveChartBtn_CheckedChangedBody(sender, e);
     public void initFontBarButtonItem_ItemClick(object sender, ItemClickEventArgs e) => SettingsModule.initFontBarButtonItem_ItemClickBody(sender, e);
+    public void fontBarEditItem_EditValueChanged(object sender, EventArgs e) => SettingsModule.fontBarEditItem_EditValueChanged(sender, e);
+    public void fontSizeBarEditItem_EditValueChanged(object sender, EventArgs e) => SettingsModule.fontSizeBarEditItem_EditValueChanged(sender, e);
     public void logSendBtn_ItemClick(object sender, ItemClickEventArgs e) => DiagnosticsModule.logSendBtn_ItemClickBody(sender, e);
     public void subGridBtn_CheckedChanged(object sender, ItemClickEventArgs e) => SubGridModule.subGridBtn_CheckedChangedBody(sender, e);
     // Monitoring mode has a body in a partial (on mainGantt) and in the module (also on the SyncGantt view's left table): the item runs the module's.

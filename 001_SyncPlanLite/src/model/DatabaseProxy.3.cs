@@ -411,9 +411,9 @@ namespace SyncPlanLite.model
             {
                 try
                 {
-                    // The string is passed as an interpolated argument, so EF Core sends it as a
-                    // single parameter value, not as SQL text.
-                    context.Database.ExecuteSqlInterpolated($"{sql}");
+                    // The configured statement is the SQL text itself (its values already put in
+                    // by the event action); passed as one parameter it ran as a string literal.
+                    context.Database.ExecuteSqlRaw(sql);
                     return true;
                 }
                 catch (Exception e)

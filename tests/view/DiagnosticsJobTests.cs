@@ -1,0 +1,241 @@
+using System.Reflection;
+using SmartGanttConfiguration.info;
+using SmartGanttConfiguration.reader;
+using SyncPlanLite.entity;
+using SyncPlanLite.Tests.data;
+using SyncPlanLite.view.form;
+using Xunit;
+
+namespace SyncPlanLite.Tests.view;
+
+/// <summary>
+/// Issue 11, "Diagnostics": toasts and the status bar, the performance log, the error report, sending
+/// the logs and the configured event actions, run from what the window wires.
+/// </summary>
+[Collection(PlanDatabaseCollection.Name)]
+public class DiagnosticsJobTests : IDisposable
+{
+    public void Dispose() => MySqlConnector.MySqlConnection.ClearAllPools();
+
+    private static readonly BindingFlags Any = BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public;
+    private static readonly string BaseDir = AppDomain.CurrentDomain.BaseDirectory;
+
+    private static IEnumerable<Control> Descendants(Control control)
+        => new[] { control }.Concat(control.Controls.Cast<Control>().SelectMany(Descendants));
+
+    /// <summary>Answers the modal dialogs the window opens while the action runs, recording their texts.</summary>
+    private static List<string> Answering(Action action, params DialogResult[] answers) => Answering(new List<string>(), action, answers);
+
+    private static List<string> Answering(List<string> shown, Action action, params DialogResult[] answers)
+    {
+        using var timer = new System.Windows.Forms.Timer { Interval = 100 };
+        timer.Tick += (_, _) =>
+        {
+            foreach (var box in Application.OpenForms.Cast<Form>().Where(f => f.Modal && f.Visible).ToList())
+            {
+                shown.Add(string.Join(" ", Descendants(box).Select(c => c.Text)));
+                box.DialogResult = answers[Math.Min(shown.Count - 1, answers.Length - 1)];
+            }
+        };
+        timer.Start();
+        action();
+        return shown;
+    }
+
+    /// <summary>Pumps the window's loop until the condition holds.</summary>
+    private static void Until(Window.Loop loop, Func<bool> done)
+    {
+        var end = DateTime.UtcNow.AddSeconds(60);
+        while (!done())
+        {
+            Assert.True(DateTime.UtcNow < end, "timed out");
+            loop.Run(Task.Delay(20).ContinueWith(_ => 0));
+        }
+    }
+
+    /// <summary>Runs the test with a settings file put back as it was after.</summary>
+    private static void Keeping(string file, Action test)
+    {
+        var before = File.ReadAllText(file);
+        try { test(); }
+        finally { File.WriteAllText(file, before); }
+    }
+
+    /// <summary>Clicks a toast the window shows, as the user clicks its text.</summary>
+    private static void ClickToast(string header)
+    {
+        var toast = Application.OpenForms.Cast<Form>().Last(f => f.Text == header);
+        var label = toast.Controls.OfType<Label>().Single();
+        typeof(Control).GetMethod("OnClick", Any)!.Invoke(label, new object[] { EventArgs.Empty });
+    }
+
+    [Fact]
+    public void Performance_reporting_from_the_settings_opens_the_performance_log_and_its_toast_turns_it_off() => Keeping(YamlConfigurationReader.GetConfigFilePath(BaseDir), () =>
+    {
+        var (main, loop) = Window.StartWithDemo();
+        using var _ = main;
+        var form = main.SmartGantt;
+        // The log is a fixed file under the working folder (a Windows path: on this machine one name).
+        var logFile = $"performance\\log.{DateTime.Now:yyyy-MM-dd}.log";
+        var existed = File.Exists(logFile);
+        try
+        {
+            // The planner's settings with performance reporting on, confirmed in the settings dialog.
+            form.UserConfig.Gantt.PerformanceReporting = true;
+            Answering(() => form.settingBtn.PerformClick(), DialogResult.OK);
+            Assert.NotNull(form.PerformanceLog);
+            Assert.True(File.Exists(logFile));
+            Assert.True(form.RibbonStatusBar.ItemLinks[0].Visible);
+            Assert.Contains(form.ToastNotificationsManager.Notifications, n => n.ID.ToString() == "PerformanceLogMsg");
+
+            ClickToast(form.TextExtender.GetString("Information"));
+            Assert.False(form.UserConfig.Gantt.PerformanceReporting);
+            Assert.False(form.RibbonStatusBar.ItemLinks[0].Visible);
+        }
+        finally
+        {
+            if (!existed) File.Delete(logFile);
+        }
+    });
+
+    [Fact]
+    public void A_chart_error_asks_to_report_and_sends_the_report_up_to_the_crash_tracker() => Keeping(JsonConfigurationReader.GetSystemConfigFullPath(BaseDir), () =>
+    {
+        var (main, loop) = Window.StartWithDemo();
+        using var _ = main;
+        var form = main.SmartGantt;
+        form.UserConfig.SetErrorConfig(true);
+        // The report is staged in the code's "file" folder (a Windows path: on this machine one name).
+        var staged = new[] { "userPreference.txt", "config.yml", "SystemConfiguration.json" }.Select(f => $"{BaseDir}\\file\\{f}").ToArray();
+        foreach (var file in staged.Where(File.Exists)) File.Delete(file);
+
+        // The chart behind the view raises its error event as the vendor chart does.
+        var vcGantt = typeof(SyncPlanLite.view.control.gantt.BaseGantt).GetField("vcGantt", Any)!.GetValue(form.MainGantt);
+        var error = new NETRONIC.XGantt.VcErrorOccuringEventArgs();
+        var shown = Answering(() => form.MainGantt.GetType().GetMethod("OnErrorOccuring", Any)!.Invoke(form.MainGantt, new[] { vcGantt, error }), DialogResult.Yes);
+
+        Assert.Single(shown);
+        Assert.Contains(form.TextExtender.GetString("ErrorReportingQuestion").Trim(), shown[0]);
+        try
+        {
+            Assert.All(staged, file => Assert.True(File.Exists(file), file));
+            // The tracker is not reachable: no report is filed and the window says nothing more.
+            Assert.DoesNotContain(form.ToastNotificationsManager.Notifications, n => n.ID.ToString() == "ErrorReportingCompleted");
+        }
+        finally
+        {
+            foreach (var file in staged.Where(File.Exists)) File.Delete(file);
+        }
+    });
+
+    [Fact]
+    public void Send_logs_asks_and_runs_up_to_the_log_server_call()
+    {
+        var (main, loop) = Window.StartWithDemo();
+        using var _ = main;
+        var form = main.SmartGantt;
+
+        // Without the planner's consent to error tracking the button only says so.
+        var shown = Answering(() => form.logSendBtn.PerformClick(), DialogResult.OK);
+        Assert.Single(shown);
+
+        form.UserConfig.SetErrorConfig(true);
+        shown = Answering(() => form.logSendBtn.PerformClick(), DialogResult.OK);
+        Assert.Equal(2, shown.Count);
+        Assert.Contains("로그 전송에 실패했습니다.", shown[1]);
+    }
+
+    /// <summary>The window on the test database, shown with editing on, planner logged in, DEMO / V1 loaded.</summary>
+    private static (MainForm Main, Window.Loop Loop, SmartGanttForm Form) EditingOnTestDatabase()
+    {
+        var (main, loop) = Window.Start();
+        var form = main.SmartGantt;
+        // Shown, the window runs its start again (OnLoad): it connects to the settings' database and
+        // opens the log-in, here cancelled. The test database comes after it.
+        main.Show();
+        main.Size = new Size(1600, 1000);
+        var shown = new List<string>();
+        Answering(shown, () => Until(loop, () => shown.Count > 0), DialogResult.Cancel);
+        form.SystemConfig.DB = PlanDatabase.Settings();
+        Assert.True(loop.Run(form.Model.SetDatabaseConnection(PlanDatabase.Settings())));
+        using (var login = new Window.Typed(form, form.TextExtender))
+        {
+            Assert.True(login.Type("planner", "planner123"));
+            Assert.True(form.LoginModule.ApplyLoginSuccess(login.LoginUser, login.Locale, false));
+        }
+        form.Model.SetActiveScenario(form.Model.GetScenario("DEMO", "V1"));
+        Assert.True(loop.Run(form.SearchGanttAsync(false)));
+        Application.DoEvents();
+        form.EditModeBtn.Checked = true;
+        return (main, loop, form);
+    }
+
+    /// <summary>A bar of the SyncGantt view in view: its activity and its rectangle on the chart canvas.</summary>
+    private static (Activity Activity, RectangleF Rect, Control Canvas) BarInView(SmartGanttForm form, Func<Activity, bool> fits)
+    {
+        var view = form.SyncGanttView;
+        var gantt = (Control)view.GetType().GetField("_gantt", Any)!.GetValue(view);
+        var canvas = (Control)gantt.GetType().GetField("_canvas", Any)!.GetValue(gantt);
+        var toId = view.GetType().GetMethod("ToActivityIdString", Any)!;
+        foreach (var activity in form.Model.Activities.Where(a => !a.IsUnassigned() && fits(a)))
+        {
+            view.MoveDate(activity.StartTime);
+            Application.DoEvents();
+            var layout = (System.Collections.IEnumerable)gantt.GetType().GetMethod("LayoutVisibleTasks", Any)!.Invoke(gantt, null);
+            foreach (var item in layout)
+            {
+                var task = (SyncGantt.Models.GanttTask)item.GetType().GetField("Item1")!.GetValue(item);
+                var rect = (RectangleF)item.GetType().GetField("Item2")!.GetValue(item);
+                if ((string)toId.Invoke(view, new object[] { task.Id }) == activity.Id.ToString() && rect.Width > 20)
+                    return (activity, rect, canvas);
+            }
+        }
+        throw new InvalidOperationException("no bar in view");
+    }
+
+    /// <summary>Drags a bar on the canvas with the mouse: down on its middle, moved by dx pixels, up.</summary>
+    private static void Drag(Control canvas, RectangleF rect, int dx)
+    {
+        var at = new Point((int)(rect.Left + rect.Width / 2), (int)(rect.Top + rect.Height / 2));
+        void Mouse(string name, Point p) => canvas.GetType().GetMethod(name, Any)!
+            .Invoke(canvas, new object[] { new MouseEventArgs(MouseButtons.Left, 1, p.X, p.Y, 0) });
+        Mouse("OnMouseDown", at);
+        Mouse("OnMouseMove", new Point(at.X + dx / 2, at.Y));
+        Mouse("OnMouseMove", new Point(at.X + dx, at.Y));
+        Mouse("OnMouseUp", new Point(at.X + dx, at.Y));
+    }
+
+    [Fact]
+    public void A_drag_runs_the_configured_message_and_SQL_actions_and_a_cancelled_message_keeps_the_bar()
+    {
+        var (main, loop, form) = EditingOnTestDatabase();
+        using var _ = main;
+        var (activity, rect, canvas) = BarInView(form, a => !a.IsFixed && !a.ReadOnly);
+        var before = activity.StartTime;
+        var description = $"SELECT DESCRIPTION FROM spp_operation_schedule WHERE MO_CODE = '{activity.MoCode}' LIMIT 1";
+        Assert.Equal(DBNull.Value, PlanDatabase.Scalar(description));
+        form.SystemConfig.EventActions.NodeModifyActions = new[]
+        {
+            new EventAction { Type = EventAction.ShowMessage, ShowMessageArg = new ShowMessageArg { Message = "Move {MoCode}?", Buttons = "OKCancel" } },
+            new EventAction { Type = EventAction.ExecuteSql, ExecuteSqlArg = new ExecuteSqlArg { Sql = "UPDATE spp_operation_schedule SET DESCRIPTION = 'moved' WHERE MO_CODE = {MoCode}" } },
+        };
+        try
+        {
+            // Cancelled at the message: the bar stays and the SQL does not run.
+            var shown = Answering(() => Drag(canvas, rect, 120), DialogResult.Cancel);
+            Assert.Contains($"Move {activity.MoCode}?", Assert.Single(shown));
+            Assert.Equal(before, form.Model.GetActivityById(activity.Id).StartTime);
+            Assert.Equal(DBNull.Value, PlanDatabase.Scalar(description));
+
+            // Confirmed: the SQL runs and the bar moves.
+            shown = Answering(() => Drag(canvas, rect, 120), DialogResult.OK);
+            Assert.Single(shown);
+            Assert.Equal("moved", PlanDatabase.Scalar(description));
+            Assert.True(form.Model.GetActivityById(activity.Id).StartTime > before);
+        }
+        finally
+        {
+            PlanDatabase.Scalar($"UPDATE spp_operation_schedule SET DESCRIPTION = NULL WHERE MO_CODE = '{activity.MoCode}'");
+        }
+    }
+}

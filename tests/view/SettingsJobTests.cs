@@ -1,0 +1,208 @@
+using System.Reflection;
+using DevExpress.XtraBars.Docking;
+using DevExpress.XtraBars.Ribbon;
+using SmartGanttConfiguration.reader;
+using SyncPlanLite.Tests.data;
+using SyncPlanLite.view.form;
+using Xunit;
+
+namespace SyncPlanLite.Tests.view;
+
+/// <summary>
+/// Issue 11, "Settings and access" and the shell's DM mode: the settings dialog (and its label tab),
+/// the access views, the ribbon's layout, the font, the dock layout and the DM items, run from the
+/// items and keys the window wires.
+/// </summary>
+[Collection(PlanDatabaseCollection.Name)]
+public class SettingsJobTests
+{
+    private static readonly string BaseDir = AppDomain.CurrentDomain.BaseDirectory;
+
+    private static IEnumerable<Control> Descendants(Control control)
+        => new[] { control }.Concat(control.Controls.Cast<Control>().SelectMany(Descendants));
+
+    /// <summary>Works the next modal dialog the action opens, as the user does, once it has shown.</summary>
+    private static void InDialog(Action<Form> work, Action action)
+    {
+        using var timer = new System.Windows.Forms.Timer { Interval = 100 };
+        timer.Tick += (_, _) =>
+        {
+            foreach (var box in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
+            {
+                timer.Stop();
+                work(box);
+            }
+        };
+        timer.Start();
+        action();
+    }
+
+    /// <summary>Runs the test with the user settings file (Config.yml) put back as it was after.</summary>
+    private static void KeepingUserSettings(Action test)
+    {
+        var file = YamlConfigurationReader.GetConfigFilePath(BaseDir);
+        var before = File.ReadAllText(file);
+        try { test(); }
+        finally { File.WriteAllText(file, before); }
+    }
+
+    private static bool Key(SmartGanttForm form, Keys keys)
+    {
+        var message = new Message();
+        var processCmdKey = typeof(SmartGanttForm).GetMethod("ProcessCmdKey", BindingFlags.Instance | BindingFlags.NonPublic);
+        return (bool)processCmdKey.Invoke(form, new object[] { message, keys });
+    }
+
+    [Fact]
+    public void The_settings_dialog_takes_the_calendar_colours_and_writes_them_to_the_user_settings() => KeepingUserSettings(() =>
+    {
+        var (main, loop) = Window.StartWithDemo();
+        using var _ = main;
+        var form = main.SmartGantt;
+
+        InDialog(box =>
+        {
+            var dialog = Assert.IsType<SettingForm>(box);
+            Descendants(dialog).Single(c => c.Name == "breakCalendarTextEdit").Text = "#FF0000";
+            ((IButtonControl)dialog.AcceptButton).PerformClick();
+        }, () => form.settingBtn.PerformClick());
+
+        Assert.Equal("#FF0000", form.UserConfig.Gantt.BreakCalendar);
+        Assert.Contains("BreakCalendar: '#FF0000'", File.ReadAllText(YamlConfigurationReader.GetConfigFilePath(BaseDir)));
+    });
+
+    [Fact]
+    public void The_label_button_opens_the_label_tab_and_its_format_relabels_the_activities() => KeepingUserSettings(() =>
+    {
+        var (main, loop) = Window.StartWithDemo();
+        using var _ = main;
+        var form = main.SmartGantt;
+
+        InDialog(box =>
+        {
+            var dialog = Assert.IsType<SettingForm>(box);
+            Assert.Equal(2, ((DevExpress.XtraBars.Navigation.TabPane)Descendants(dialog).Single(c => c.Name == "settingTabPane")).SelectedPageIndex);
+            ((DevExpress.XtraEditors.CheckEdit)Descendants(dialog).Single(c => c.Name == "useSystemLabelTextCheckEdit")).Checked = false;
+            Descendants(dialog).Single(c => c.Name == "activityLabelMemoEdit").Text = "{MoCode}";
+            ((IButtonControl)dialog.AcceptButton).PerformClick();
+        }, () => form.activityHelpBtn.PerformClick());
+
+        Assert.Equal(("{MoCode}", false), (form.UserConfig.Gantt.LabelText, form.UserConfig.Gantt.UseSystemLabelText));
+        foreach (var activity in form.Model.Activities)
+            Assert.Equal(activity.MoCode, activity.DisplayLabel);
+    });
+
+    [Fact]
+    public void The_access_rights_button_shows_the_planners_rights()
+    {
+        var (main, loop) = Window.StartWithDemo();
+        using var _ = main;
+        var form = main.SmartGantt;
+
+        form.dataAccessRightBtn.PerformClick();
+
+        using var shown = Application.OpenForms.OfType<AccessRightForm>().Single();
+        Assert.True(shown.Visible);
+        var grid = (SyncPlanLite.view.control.ActivityDataGrid)typeof(AccessRightForm).GetField("accessRightGrid", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(shown);
+        Assert.NotEqual(0, grid.DataSource.Rows.Count);
+    }
+
+    [Fact]
+    public void The_connected_users_button_stops_at_the_API_call_with_its_error_toast()
+    {
+        var (main, loop) = Window.StartWithDemo();
+        using var _ = main;
+        var form = main.SmartGantt;
+
+        form.accessUserListBtn.PerformClick();
+
+        // The list comes only from the API server, which the demo settings do not use.
+        Assert.Contains(form.ToastNotificationsManager.Notifications, n => n.ID.ToString() == "FailAccessList");
+    }
+
+    [Fact]
+    public void The_ribbon_menu_switches_layout_and_auto_hide_into_the_user_settings()
+    {
+        var (main, loop) = Window.StartWithDemo();
+        using var _ = main;
+        var form = main.SmartGantt;
+
+        form.ribbonSimplifiedBarCheckItem.Checked = true;
+        Assert.Equal(CommandLayout.Simplified, form.Ribbon.CommandLayout);
+        Assert.Equal(SmartGanttConfiguration.user.RibbonConfiguration.RibbonLayout.Simplified, form.UserConfig.Ribbon.CommandLayout);
+        Assert.False(form.ribbonClassicBarCheckItem.Checked);
+
+        form.ribbonAutoHideBarCheckItem.Checked = true;
+        Assert.True(form.Ribbon.Minimized);
+        Assert.True(form.UserConfig.Ribbon.Minimized);
+        Assert.False(form.ribbonShowBarCheckItem.Checked);
+    }
+
+    [Fact]
+    public void The_font_items_set_the_charts_table_font_and_the_user_font()
+    {
+        var (main, loop) = Window.StartWithDemo();
+        using var _ = main;
+        var form = main.SmartGantt;
+
+        form.fontSizeBarEditItem.EditValue = 14f;
+        Assert.Contains("14", form.UserConfig.UserFont);
+
+        form.initFontBarButtonItem.PerformClick();
+        var system = form.SystemConfig.GanttLeftTable.GetSubtitleFont();
+        Assert.Equal(system.Size, Convert.ToSingle(form.fontSizeBarEditItem.EditValue));
+        Assert.DoesNotContain("14", form.UserConfig.UserFont);
+    }
+
+    [Fact]
+    public void Hiding_a_panel_saves_the_dock_layout_and_showing_it_loads_it_back()
+    {
+        var (main, loop) = Window.StartWithDemo();
+        using var _ = main;
+        var form = main.SmartGantt;
+
+        form.gridViewBtn.Checked = true;
+        Assert.Equal(DockVisibility.Visible, form.GridDockPanel.Visibility);
+        form.GridDockPanel.Height = 222;
+        form.gridViewBtn.Checked = false;
+        Assert.Equal(DockVisibility.Hidden, form.GridDockPanel.Visibility);
+        Assert.Contains("Height=\"222\"", System.Text.Encoding.UTF8.GetString(form.UserConfig.DockLayoutStream));
+
+        form.GridDockPanel.Height = 100;
+        form.gridViewBtn.Checked = true;
+        Assert.Equal(222, form.GridDockPanel.Height);
+        Assert.Equal(DockVisibility.Visible, form.GridDockPanel.Visibility);
+    }
+
+    [Fact]
+    public void Ctrl_Shift_F10_turns_DM_mode_on_and_its_local_settings_item_reloads_the_system_settings() => KeepingUserSettings(() =>
+    {
+        var (main, loop) = Window.StartWithDemo();
+        using var _ = main;
+        var form = main.SmartGantt;
+        Assert.False(form.Model.DM);
+
+        Assert.True(Key(form, Keys.Control | Keys.Shift | Keys.F10));
+        Assert.True(form.Model.DM);
+        Assert.True(form.DmRibbonPage.Visible);
+        var saved = (SmartGanttConfiguration.UserConfiguration)new YamlConfigurationReader(YamlConfigurationReader.GetConfigFilePath(BaseDir),
+            YamlConfigurationReader.GetConfigDistFilePath(BaseDir), typeof(SmartGanttConfiguration.UserConfiguration)).Import();
+        Assert.True(saved.IsDM());
+
+        // The dialog lists the configuration folder's files: the planner picks the shipped one.
+        var old = form.SystemConfig;
+        InDialog(box =>
+        {
+            var dialog = Assert.IsType<DMSelectLocalConfigForm>(box);
+            var list = (DevExpress.XtraEditors.ListBoxControl)Descendants(dialog).Single(c => c.Name == "configListBox");
+            list.SelectedIndex = list.Items.Cast<object>().ToList().FindIndex(i => i.ToString() == "SystemConfiguration");
+            ((IButtonControl)dialog.AcceptButton).PerformClick();
+        }, () => form.loadLocalConfigButton.PerformClick());
+        Assert.True(loop.Run(Task.Run(async () => { while (form.Model.LoggedIn()) await Task.Delay(20); return true; })));
+
+        Assert.Equal("SystemConfiguration.json", form.UserConfig.LocalSystemConfigurationFileName);
+        Assert.NotSame(old, form.SystemConfig);
+        Assert.True(form.SystemConfig.DB.IsConnected());
+        Assert.Equal(DevExpress.XtraBars.BarItemVisibility.Always, form.LoadLocalConfigStaticLabel.Visibility);
+    });
+}
