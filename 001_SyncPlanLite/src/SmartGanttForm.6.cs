@@ -65,6 +65,8 @@ namespace SyncPlanLite
                 string labelText = UserConfig.Gantt.UseSystemLabelText ? SystemConfig.GanttNode.LabelText : UserConfig.Gantt.LabelText;
                 this.Model.SetActivityDisplayLabel(labelText, SystemConfig.ActivityDataGrid.Columns);
                 this.RefreshNodes();
+                // The chart the window shows takes the new labels too.
+                RefreshSyncGanttView();
 
 
                 ExportUserConfiguration();

@@ -88,8 +88,15 @@ public class SettingsJobTests
         }, () => form.activityHelpBtn.PerformClick());
 
         Assert.Equal(("{MoCode}", false), (form.UserConfig.Gantt.LabelText, form.UserConfig.Gantt.UseSystemLabelText));
-        foreach (var activity in form.Model.Activities)
+        // The shown chart's bars carry the new labels.
+        var tryGetTask = typeof(SyncPlanLite.view.control.gantt.sync.SyncGanttView).GetMethod("TryGetTask", BindingFlags.Instance | BindingFlags.NonPublic);
+        foreach (var activity in form.Model.Activities.Where(a => !a.IsUnassigned()))
+        {
             Assert.Equal(activity.MoCode, activity.DisplayLabel);
+            var args = new object[] { activity.Id.ToString(), 0, null };
+            Assert.True((bool)tryGetTask.Invoke(form.SyncGanttView, args));
+            Assert.Equal(activity.MoCode, ((SyncGantt.Models.GanttTask)args[2]).Name);
+        }
     });
 
     [Fact]
