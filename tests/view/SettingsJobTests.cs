@@ -212,4 +212,36 @@ public class SettingsJobTests
         Assert.True(form.SystemConfig.DB.IsConnected());
         Assert.Equal(DevExpress.XtraBars.BarItemVisibility.Always, form.LoadLocalConfigStaticLabel.Visibility);
     });
+
+    [Fact]
+    public void The_alpha_version_item_asks_the_update_server_for_its_tags_and_says_when_there_are_none() => KeepingUserSettings(() =>
+    {
+        var (main, loop) = Window.StartWithDemo();
+        using var _ = main;
+        var form = main.SmartGantt;
+        Assert.True(Key(form, Keys.Control | Keys.Shift | Keys.F10));
+
+        // The update server comes from the launcher's settings, which the program does not ship:
+        // here they name a port on this machine where nothing answers.
+        var launcher = JsonConfigurationReader.GetLauncherConfigFullPath(BaseDir);
+        var shipped = File.Exists(launcher) ? File.ReadAllText(launcher) : null;
+        File.WriteAllText(launcher, "{ \"UpdateServer\": \"http://127.0.0.1:1\" }");
+        try
+        {
+            var shown = new List<string>();
+            InDialog(box =>
+            {
+                shown.Add(string.Join(" ", Descendants(box).Select(c => c.Text)));
+                box.DialogResult = DialogResult.OK;
+            }, () => form.selectAlphaVersionButton.PerformClick());
+
+            Assert.Contains("알파 테스트 목록이 없습니다.", Assert.Single(shown));
+            Assert.Equal("", form.UserConfig.AlphaVersionName);
+        }
+        finally
+        {
+            if (shipped == null) File.Delete(launcher);
+            else File.WriteAllText(launcher, shipped);
+        }
+    });
 }
