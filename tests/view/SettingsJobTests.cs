@@ -152,13 +152,16 @@ public class SettingsJobTests
         using var _ = main;
         var form = main.SmartGantt;
 
+        var tableFontSize = typeof(SyncPlanLite.view.control.gantt.sync.SyncGanttView).GetField("_tableFontSize", BindingFlags.Instance | BindingFlags.NonPublic);
         form.fontSizeBarEditItem.EditValue = 14f;
         Assert.Contains("14", form.UserConfig.UserFont);
+        Assert.Equal(14f, (float)tableFontSize.GetValue(form.SyncGanttView));
 
         form.initFontBarButtonItem.PerformClick();
         var system = form.SystemConfig.GanttLeftTable.GetSubtitleFont();
         Assert.Equal(system.Size, Convert.ToSingle(form.fontSizeBarEditItem.EditValue));
         Assert.DoesNotContain("14", form.UserConfig.UserFont);
+        Assert.Equal(system.Size, (float)tableFontSize.GetValue(form.SyncGanttView));
     }
 
     [Fact]
