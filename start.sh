@@ -8,8 +8,6 @@
 set -e
 cd "$(dirname "$0")"
 sh ./setup.sh
-# The program builds some paths with backslashes (the log file's, for one): Mono maps them.
-export MONO_IOMAP=all
 
 dotnet build SyncPlanLite.csproj
 settings=bin/Debug/net48/configuration

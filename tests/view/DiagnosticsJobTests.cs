@@ -105,9 +105,12 @@ public class DiagnosticsJobTests : IDisposable
         using var _ = main;
         var form = main.SmartGantt;
         form.UserConfig.SetErrorConfig(true);
-        // The report is staged in the code's "file" folder (a Windows path: on this machine one name).
-        var staged = new[] { "userPreference.txt", "config.yml", "SystemConfiguration.json" }.Select(f => $"{BaseDir}\\file\\{f}").ToArray();
-        foreach (var file in staged.Where(File.Exists)) File.Delete(file);
+        // The report is zipped in the code's "file" folder. Its Windows paths are, on this machine, file
+        // names beside the output folder: what an earlier report left there is cleared first.
+        var zip = $"{BaseDir}\\file\\error-report-{DateTime.Now:yyyy-MM-dd}.zip";
+        var output = BaseDir.TrimEnd('/');
+        var staged = Path.GetFileName(output) + "\\file";
+        foreach (var left in Directory.GetFiles(Path.GetDirectoryName(output)).Where(f => Path.GetFileName(f).StartsWith(staged))) File.Delete(left);
 
         // The chart behind the view raises its error event as the vendor chart does.
         var vcGantt = typeof(SyncPlanLite.view.control.gantt.BaseGantt).GetField("vcGantt", Any)!.GetValue(form.MainGantt);
@@ -118,22 +121,24 @@ public class DiagnosticsJobTests : IDisposable
         Assert.Contains(form.TextExtender.GetString("ErrorReportingQuestion").Trim(), shown[0]);
         try
         {
-            Assert.All(staged, file => Assert.True(File.Exists(file), file));
-            // The tracker is not reachable: no report is filed and the window says nothing more.
-            Assert.DoesNotContain(form.ToastNotificationsManager.Notifications, n => n.ID.ToString() == "ErrorReportingCompleted");
+            // The report is zipped for the crash tracker; the tracker's calls fail here, and Jira logs
+            // those failures itself (its addresses are fixed in util/crash/jira.cs).
+            Assert.True(File.Exists(zip));
         }
         finally
         {
-            foreach (var file in staged.Where(File.Exists)) File.Delete(file);
+            if (File.Exists(zip)) File.Delete(zip);
         }
     });
 
     [Fact]
-    public void Send_logs_asks_and_runs_up_to_the_log_server_call()
+    public void Send_logs_asks_and_uploads_the_log_to_the_log_server()
     {
+        using var server = new servers.ServerProcess();
         var (main, loop) = Window.StartWithDemo();
         using var _ = main;
         var form = main.SmartGantt;
+        form.SystemConfig.LogServerUrl = servers.ServerProcess.Url;
 
         // Without the planner's consent to error tracking the button only says so.
         var shown = Answering(() => form.logSendBtn.PerformClick(), DialogResult.OK);
@@ -142,7 +147,8 @@ public class DiagnosticsJobTests : IDisposable
         form.UserConfig.SetErrorConfig(true);
         shown = Answering(() => form.logSendBtn.PerformClick(), DialogResult.OK);
         Assert.Equal(2, shown.Count);
-        Assert.Contains("로그 전송에 실패했습니다.", shown[1]);
+        Assert.Contains("로그 전송이 완료되었습니다.", shown[1]);
+        Assert.NotEmpty(Directory.GetFiles(Path.Combine(server.DataFolder, "logs", "DEMO"), "SmartGantt-*.log", SearchOption.AllDirectories));
     }
 
     /// <summary>The window on the test database, shown with editing on, planner logged in, DEMO / V1 loaded.</summary>

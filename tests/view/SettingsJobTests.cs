@@ -224,8 +224,8 @@ public class SettingsJobTests
         var form = main.SmartGantt;
         Assert.True(Key(form, Keys.Control | Keys.Shift | Keys.F10));
 
-        // The update server comes from the launcher's settings, which the program does not ship:
-        // here they name a port on this machine where nothing answers.
+        // The update server comes from the launcher's settings: here they name a port on this machine
+        // where nothing answers.
         var launcher = JsonConfigurationReader.GetLauncherConfigFullPath(BaseDir);
         var shipped = File.Exists(launcher) ? File.ReadAllText(launcher) : null;
         File.WriteAllText(launcher, "{ \"UpdateServer\": \"http://127.0.0.1:1\" }");

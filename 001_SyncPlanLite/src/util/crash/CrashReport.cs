@@ -255,7 +255,7 @@ public class CrashReport
 
     public string GetLogPath()
     {
-        return CurrentDomainBaseDirectory() + "\\logs\\" + GetLogFileName();
+        return Path.Combine(CurrentDomainBaseDirectory(), "logs", GetLogFileName());
     }
 
     public string GetCopyLogPath()
