@@ -269,13 +269,13 @@ namespace SyncPlanLite
                         // usual text clipboard behavior still works there.
                         if ((keyData & Keys.Control) == Keys.Control && !IsTextEditingControlFocused())
                         {
-                            Cut();
+                            GanttCommandModule.Cut();
                         }
                         break;
                     case Keys.V:
                         if ((keyData & Keys.Control) == Keys.Control && !IsTextEditingControlFocused())
                         {
-                            ExecuteCommand(new PasteCommand(this, ClipBoard));
+                            Paste();
                         }
                         break;
                     case Keys.Q:
@@ -326,7 +326,7 @@ namespace SyncPlanLite
                             {
                                 Clipboard.SetText(groups.FirstGroup().Name);
                             }
-                            Copy();
+                            GanttCommandModule.Copy();
                         }
                         break;
                     case Keys.D:

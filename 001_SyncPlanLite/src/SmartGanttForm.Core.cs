@@ -316,8 +316,14 @@ public partial class SmartGanttForm : IAccessHost, IChartHost, IInventoryGridHos
     bool IAccessHost.IsWithPermission(object item) => IsWithPermission(item);
     void IActivityGridHost.SetFieldValue(DataRow row, int index, object value) => SetFieldValue(row, index, value);
 
-    [DllImport("user32.dll")]
-    private static extern IntPtr GetFocus();
+    // The focused control's handle, from the active form's chain of active controls: Mono's WinForms
+    // has no user32 GetFocus.
+    private static IntPtr GetFocus()
+    {
+        Control control = System.Windows.Forms.Form.ActiveForm;
+        while (control is ContainerControl { ActiveControl: { } active }) control = active;
+        return control?.Handle ?? IntPtr.Zero;
+    }
 
     [DllImport("user32.dll")]
     internal static extern int SendMessage(IntPtr hWnd, int msg, bool wParam, int lParam);
@@ -466,6 +472,9 @@ public partial class SmartGanttForm : IAccessHost, IChartHost, IInventoryGridHos
     public void LoadResourceTable() => ResourceModule.LoadResourceTable();
     public bool NodeUnassigned(Activity activity, bool created, ActivityTimeSlot? target = default) => ActivityEdit.NodeUnassigned(activity, created, target);
     public void Paste() => GanttCommandModule.Paste();
+    // Copy and cut have a body in a partial (on mainGantt) and in the module (on the SyncGantt view): the module's callers run the module's.
+    void IGanttCommandHost.Copy() => GanttCommandModule.Copy();
+    void IGanttCommandHost.Cut() => GanttCommandModule.Cut();
     public void RecalcDetailChartData() => ChartModule.RecalcDetailChartData();
     public void RefreshNode(Activity activity, bool checkViolation = true) => ActivityEdit.RefreshNode(activity, checkViolation);
     public void RefreshSelectionViews(Activity? selectAct) => GanttViewModule.RefreshSelectionViews(selectAct);

@@ -56,7 +56,8 @@ public class ClipBoard
     {
         GanttControl gantt = form.MainGantt;
         GanttModel   model = form.Model;
-        VcNode       node  = gantt.GetFirstSelectNode();
+        // The target and the copies are the activities of the chart the window shows (the SyncGantt view).
+        Activity?    node  = form.GetSyncGanttFirstSelectedActivity();
 
         // Checked after reading the selection, so an empty clipboard still leaves the menu paste
         // location pending.
@@ -74,8 +75,8 @@ public class ClipBoard
 
         foreach (var i in queue)
         {
-            var      from = gantt.GetNodeByID(i);
-            Activity copy = form.GetActivity(from);
+            var      from = model.GetActivityById(i);
+            Activity copy = from;
             // from is passed to GetActivity before the null check, so a missing node relies on
             // GetActivity tolerating null.
             if (from == null || copy == null)
@@ -111,7 +112,7 @@ public class ClipBoard
         return true;
     }
 
-    private Activity? GetSelectedActivity(SmartGanttForm form, VcNode node)
+    private Activity? GetSelectedActivity(SmartGanttForm form, Activity? node)
     {
         // A location set by SetPasteLocation applies to one paste only and is then cleared.
         if (_isMenuPaste)
@@ -122,7 +123,7 @@ public class ClipBoard
             return Activity.Of(_pasteDate!.Value, _pasteGroup);
         }
 
-        return form.GetActivity(node);
+        return node;
     }
 
     public void Clear() => _list.Clear();

@@ -347,8 +347,9 @@ internal sealed class GanttCommandModule
             return;
         }
         
-        // Paste goes through ExecuteCommand so it can be undone and redone.
-        _host.ExecuteCommand(new PasteCommand(_host.Form, _host.ClipBoard));
+        // Paste goes through the dispatcher (PasteActivities) so it can be undone and redone and the
+        // SyncGantt view is refreshed.
+        _host.Form.Dispatcher.Send(new application.PasteActivities(_host.ClipBoard));
         // The highlight is re-synced because the paste may change what the clipboard holds.
         _host.SyncClipBoardMovableHighlight();
     }
