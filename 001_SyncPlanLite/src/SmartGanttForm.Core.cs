@@ -601,6 +601,16 @@ public partial class SmartGanttForm : IAccessHost, IChartHost, IInventoryGridHos
             case "ActivityCampaignDivisionMenu": GanttCommandModule.ActivityCampaignDivisionMenuClickEvent(); break;
             case "ActivityCampaignMergeMenu": GanttCommandModule.ActivityCampaignMergeMenuClickEvent(); break;
             case "ResourceFilterMenu": ResourceFilterModule.ResourceFilterMenuClickEvent(); break;
+            case "ActivityCopyMenu": GanttCommandModule.Copy(); break;
+            case "ActivityCutMenu": GanttCommandModule.Cut(); break;
+            case "ActivityPasteMenu" or "PasteMenu": GanttViewModule.SyncGanttPaste(e.Target); break;
+            case "ActivityCropMenu": GanttViewModule.SyncGanttActivityCrop(e.Target); break;
+            case "ActivityQuantityMoveMenu": RunActivityCommand(ActivityCommands.MoveQuantityCommand); break;
+            case "ActivityStartShiftMenu": RunActivityCommand(ActivityCommands.ShiftStartCommand); break;
+            case "ActivityFixedStartShiftMenu": RunActivityCommand(ActivityCommands.ShiftStartToFixedCommand); break;
+            case "ActivityChangeBomCoItemMenu": RunActivityCommand(ActivityCommands.ChangeBomCoItemCommand); break;
+            case "ActivityChangeItemCodeMenu": RunActivityCommand(ActivityCommands.ChangeItemCodeCommand); break;
+            case "ActivityApprovalStatusMenu": RunActivityCommand(ActivityCommands.ChangeApprovalStatusCommand); break;
         }
     }
 
@@ -672,6 +682,8 @@ public partial class SmartGanttForm : IAccessHost, IChartHost, IInventoryGridHos
     public void ActivityMergeCriterionItem_ItemClick(object sender, ItemClickEventArgs e) => RunActivityCommand(ActivityCommands.PickMergeCriterionCommand);
     public void ActivityMergeTargetItem_ItemClick(object sender, ItemClickEventArgs e) => RunActivityCommand(ActivityCommands.PickMergeTargetsCommand);
     public void ActivityMergeItem_ItemClick(object sender, ItemClickEventArgs e) => RunActivityCommand(ActivityCommands.MergeCommand);
+    public void ActivityQuantityMoveItem_ItemClick(object sender, ItemClickEventArgs e) => RunActivityCommand(ActivityCommands.MoveQuantityCommand);
+    public void ActivitySortViolationsItem_ItemClick(object sender, ItemClickEventArgs e) => RunActivityCommand(ActivityCommands.SortViolationsCommand);
 
     private void RunActivityCommand(System.Windows.Input.ICommand command)
     {

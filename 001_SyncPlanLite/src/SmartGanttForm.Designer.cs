@@ -562,7 +562,7 @@ namespace SyncPlanLite
             this.activityMergeBtn.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(this.ActivityMergeItem_ItemClick);
             this.activityQuantityMoveBtn.Name = "activityQuantityMoveBtn";
             this.activityQuantityMoveBtn.Caption = "ActivityQuantityMoveBtn";
-            this.activityQuantityMoveBtn.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(this.ActivityQuantityMoveBtn_ItemClick);
+            this.activityQuantityMoveBtn.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(this.ActivityQuantityMoveItem_ItemClick);
             this.activityUnassignedBtn.Name = "activityUnassignedBtn";
             this.activityUnassignedBtn.Caption = "ActivityUnassignedBtn";
             this.activityUnassignedBtn.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(this.ActivityUnassignItem_ItemClick);
@@ -571,7 +571,7 @@ namespace SyncPlanLite
             this.activitySwitchButton.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(this.ActivitySwitchItem_ItemClick);
             this.activityRefreshBtn.Name = "activityRefreshBtn";
             this.activityRefreshBtn.Caption = "ActivityRefreshBtn";
-            this.activityRefreshBtn.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(this.ActivityRefreshBtn_ItemClick);
+            this.activityRefreshBtn.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(this.ActivitySortViolationsItem_ItemClick);
             this.activityCopyBtn.Name = "activityCopyBtn";
             this.activityCopyBtn.Caption = "ActivityCopyBtn";
             this.activityCopyBtn.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(this.ActivityCopyBtn_ItemClick);

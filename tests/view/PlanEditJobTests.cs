@@ -68,14 +68,55 @@ public class PlanEditJobTests : IDisposable
     private static IEnumerable<Control> Descendants(Control control)
         => new[] { control }.Concat(control.Controls.Cast<Control>().SelectMany(Descendants));
 
-    [Fact]
-    public void Probe()
+    /// <summary>Clicks the OK button of a dialog's button panel, as the planner does.</summary>
+    private static void Ok(Form dialog) => Descendants(dialog).OfType<SyncPlanLite.view.control.ButtonPanel>().First().OkButton.PerformClick();
+
+    private static object Field(object owner, string name) => owner.GetType().GetField(name, Any)!.GetValue(owner);
+
+    /// <summary>The chart of the SyncGantt view and its canvas.</summary>
+    private static (Control Gantt, Control Canvas) Chart(SmartGanttForm form)
     {
-        var (main, form) = Editing();
-        using var _ = main;
-        foreach (var a in form.Model.Activities)
-            Console.WriteLine($"PROBE {a.Id} {a.ResourceCode} {a.ItemCode} {a.MoCode} {a.OperationCode} {a.StartTime:o} {a.EndTime:o} q={a.Quantity} ro={a.ReadOnly} fixed={a.IsFixed} camp={a.CampaignId}");
-        Console.WriteLine($"PROBE scenario {form.Model.ActiveScenario.StartTime:o} {form.Model.ActiveScenario.EndTime:o} unassigned={form.SystemConfig.UnassignedGanttVisible}");
+        var gantt = (Control)Field(form.SyncGanttView, "_gantt");
+        return (gantt, (Control)Field(gantt, "_canvas"));
+    }
+
+    /// <summary>The rectangle of an activity's bar on the canvas, brought into view.</summary>
+    private static RectangleF Bar(SmartGanttForm form, Activity activity)
+    {
+        var view = form.SyncGanttView;
+        var (gantt, _) = Chart(form);
+        var toId = view.GetType().GetMethod("ToActivityIdString", Any)!;
+        view.MoveDate(activity.StartTime);
+        Application.DoEvents();
+        var layout = (System.Collections.IEnumerable)gantt.GetType().GetMethod("LayoutVisibleTasks", Any)!.Invoke(gantt, null);
+        foreach (var item in layout)
+        {
+            var task = (SyncGantt.Models.GanttTask)item.GetType().GetField("Item1")!.GetValue(item);
+            if ((string)toId.Invoke(view, new object[] { task.Id }) == activity.Id.ToString())
+                return (RectangleF)item.GetType().GetField("Item2")!.GetValue(item);
+        }
+        throw new InvalidOperationException("no bar in view");
+    }
+
+    private static void Mouse(Control control, string name, MouseButtons button, Point at)
+        => control.GetType().GetMethod(name, Any)!.Invoke(control, new object[] { new MouseEventArgs(button, 1, at.X, at.Y, 0) });
+
+    /// <summary>
+    /// Right-clicks an activity's bar at the given point and clicks the named item of the menu that
+    /// opens. The settings the program ships hold no context menu entries: the node menu is given
+    /// the entry, as the settings list it.
+    /// </summary>
+    private static void ContextMenu(SmartGanttForm form, Activity activity, string menuName, Func<RectangleF, Point>? at = null)
+    {
+        form.SystemConfig.GanttContextMenu.NodeContextMenu.Menus = new[] { new MenuArg { MenuName = menuName } };
+        form.SyncGanttView.InitializeContextMenu(form.SystemConfig, form.TextExtender);
+        var rect = Bar(form, activity);
+        var point = at?.Invoke(rect) ?? new Point((int)(rect.Left + rect.Width / 2), (int)(rect.Top + rect.Height / 2));
+        Mouse(Chart(form).Canvas, "OnMouseUp", MouseButtons.Right, point);
+        var menu = (ContextMenuStrip)Field(Field(form.SyncGanttView, "_contextMenu"), "_nodeMenu");
+        var item = menu.Items[menuName];
+        menu.Close();
+        item.PerformClick();
     }
 
     [Fact]
@@ -120,5 +161,166 @@ public class PlanEditJobTests : IDisposable
         Assert.Equal(count, form.Model.Activities.Count);
         Assert.True(moved.StartTime >= Demo(form, 3).StartTime);
         Assert.Equal(moved.StartTime, form.SyncGanttView.GetTaskStartTime("1"));
+    }
+
+    [Fact]
+    public void New_activity_on_the_ribbon_adds_the_item_and_quantity_of_the_dialog_to_the_plan()
+    {
+        var (main, form) = Editing();
+        using var _ = main;
+        var before = form.Model.Activities.Select(a => a.Id).ToList();
+
+        InDialog(dialog =>
+        {
+            if (dialog is not NewActivityForm) return false;
+            // The item picked in the search list's popup: its grid rows are the item list and the row is focused.
+            var item = (DevExpress.XtraEditors.SearchLookUpEdit)Field(dialog, "itemSearchLookUpEdit");
+            var rows = (System.Collections.IList)item.Properties.DataSource;
+            item.Properties.View.GridControl = new DevExpress.XtraGrid.GridControl { DataSource = rows };
+            item.Properties.View.FocusedRowHandle = Enumerable.Range(0, rows.Count).First(i => (string)rows[i].GetType().GetProperty("ITEM_ID")!.GetValue(rows[i]) == "SF-200");
+            item.EditValue = "SF-200";
+            ((DevExpress.XtraEditors.TextEdit)Field(dialog, "quantityTextEdit")).Text = "40";
+            Ok(dialog);
+            return true;
+        }, () => form.newActivityBarButtonItem.PerformClick());
+
+        var added = Assert.Single(form.Model.Activities.Where(a => !before.Contains(a.Id)));
+        Assert.Equal("SF-200", added.ItemCode);
+        Assert.Equal(40, added.Quantity);
+        Assert.True(form.SyncGanttView.ExistNode(added.Id.ToString()));
+    }
+
+    [Fact]
+    public void Dragging_the_right_edge_of_a_bar_makes_the_activity_end_later()
+    {
+        var (main, form) = Editing();
+        using var _ = main;
+        var activity = Demo(form, 5);
+        var end = activity.EndTime;
+        var rect = Bar(form, activity);
+        var canvas = Chart(form).Canvas;
+        var at = new Point((int)rect.Right - 2, (int)(rect.Top + rect.Height / 2));
+
+        Mouse(canvas, "OnMouseDown", MouseButtons.Left, at);
+        Mouse(canvas, "OnMouseMove", MouseButtons.Left, new Point(at.X + 40, at.Y));
+        Mouse(canvas, "OnMouseMove", MouseButtons.Left, new Point(at.X + 80, at.Y));
+        Mouse(canvas, "OnMouseUp", MouseButtons.Left, new Point(at.X + 80, at.Y));
+
+        Assert.True(Demo(form, 5).EndTime > end);
+        Assert.Equal("M2", Demo(form, 5).ResourceCode);
+    }
+
+    [Fact]
+    public void Dragging_a_bar_from_the_unassigned_strip_onto_a_row_assigns_it_to_that_resource()
+    {
+        var (main, form) = Editing();
+        using var _ = main;
+        var activity = Demo(form, 3);
+        Select(form, activity);
+        form.activityUnassignedBtn.PerformClick();
+        Assert.True(Demo(form, 3).IsUnassigned());
+
+        // The drop point: on the M1 row, after its remaining bar.
+        var row = Bar(form, Demo(form, 1));
+        var (gantt, canvas) = Chart(form);
+        var drop = canvas.PointToScreen(new Point((int)row.Right + 30, (int)(row.Top + row.Height / 2)));
+        var strip = Descendants(gantt).First(c => c.GetType().Name == "GanttStrip" && c.GetType().GetProperty("Kind")!.GetValue(c).ToString() == "Unassigned");
+        var hit = gantt.GetType().GetMethod("StripHit", Any)!;
+        var y = strip.Height / 2;
+        var x = Enumerable.Range(0, strip.Width).First(px => hit.Invoke(gantt, new object[] { strip, new Point(px, y) }) != null) + 2;
+
+        Mouse(strip, "OnMouseDown", MouseButtons.Left, new Point(x, y));
+        Mouse(strip, "OnMouseMove", MouseButtons.Left, strip.PointToClient(new Point(drop.X, drop.Y - 40)));
+        Mouse(strip, "OnMouseMove", MouseButtons.Left, strip.PointToClient(drop));
+        Mouse(strip, "OnMouseUp", MouseButtons.Left, strip.PointToClient(drop));
+
+        Assert.Equal("M1", Demo(form, 3).ResourceCode);
+        Assert.Equal("M1", form.SyncGanttView.GetTaskResourceCode("3"));
+    }
+
+    [Fact]
+    public void Crop_on_the_context_menu_cuts_the_activity_at_the_clicked_time()
+    {
+        var (main, form) = Editing();
+        using var _ = main;
+        var activity = Demo(form, 1);
+        var quantity = activity.Quantity;
+        var before = form.Model.Activities.Select(a => a.Id).ToList();
+
+        InDialog(dialog =>
+        {
+            if (dialog is not ModifyStartEndTimeForm) return false;
+            Ok(dialog);
+            return true;
+        }, () => ContextMenu(form, activity, "ActivityCropMenu"));
+
+        var part = Assert.Single(form.Model.Activities.Where(a => !before.Contains(a.Id)));
+        Assert.True(Demo(form, 1).Quantity < quantity);
+        Assert.Equal(quantity, Demo(form, 1).Quantity + part.Quantity);
+        Assert.True(form.SyncGanttView.ExistNode(part.Id.ToString()));
+    }
+
+    [Fact]
+    public void Quantity_move_on_the_ribbon_shares_the_quantity_of_the_two_selected_activities()
+    {
+        var (main, form) = Editing();
+        using var _ = main;
+        var (first, second) = (Demo(form, 1), Demo(form, 3));
+        var total = first.Quantity + second.Quantity;
+        Select(form, first, second);
+
+        InDialog(dialog =>
+        {
+            if (dialog is not QuantityDivisionForm) return false;
+            // The planner applies the same quantity to both, then OK.
+            var panel = Descendants(dialog).OfType<SyncPlanLite.view.control.ButtonPanel>().First();
+            panel.OptionalButton.PerformClick();
+            panel.OkButton.PerformClick();
+            return true;
+        }, () => form.activityQuantityMoveBtn.PerformClick());
+
+        Assert.Equal(total / 2, Demo(form, 1).Quantity);
+        Assert.Equal(total / 2, Demo(form, 3).Quantity);
+    }
+
+    [Fact]
+    public void Approval_status_on_the_context_menu_gives_the_activity_the_approval_status_of_the_user()
+    {
+        var (main, form) = Editing();
+        using var _ = main;
+        var activity = Demo(form, 2);
+        Assert.True(activity.IsApprovalStatus);
+        activity.ApprovalStatus = "OTHER";
+
+        ContextMenu(form, activity, "ActivityApprovalStatusMenu");
+
+        Assert.Equal(form.Model.LoginUser.AccessData.GetApprovalStatus(), Demo(form, 2).ApprovalStatus);
+        Assert.True(Demo(form, 2).Updated);
+    }
+
+    [Fact]
+    public void Item_code_change_on_the_context_menu_gives_the_activity_the_item_picked_in_the_dialog()
+    {
+        var (main, form) = Editing();
+        using var _ = main;
+        var activity = Demo(form, 1);
+        // The demo has one item per item group: a second gear box of the group is given to the plan.
+        var other = (Item)activity.Item.GetType().GetMethod("MemberwiseClone", Any)!.Invoke(activity.Item, null);
+        other.ItemCode = other.ItemId = "FG-110";
+        form.Model.GetItems().Add(other);
+
+        InDialog(dialog =>
+        {
+            if (dialog is not ChangeActivityItemCodeForm) return false;
+            var grid = (DevExpress.XtraGrid.Views.Grid.GridView)Field(dialog, "itemGridView");
+            var row = Enumerable.Range(0, grid.RowCount).First(i => ((Item)grid.GetRow(i)).ItemCode == "FG-110");
+            grid.ClearSelection();
+            grid.FocusedRowHandle = row;
+            grid.SelectRow(row);
+            Ok(dialog);
+            return true;
+        }, () => ContextMenu(form, activity, "ActivityChangeItemCodeMenu"));
+
+        Assert.Equal("FG-110", Demo(form, 1).ItemCode);
     }
 }

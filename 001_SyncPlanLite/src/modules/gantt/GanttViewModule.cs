@@ -402,13 +402,14 @@ internal sealed partial class GanttViewModule : IGanttColoring, IGanttTaskSelect
 
         // Read-only activities get the dedicated crop command only when read-only editing is
         // enabled.
+        // The crops go through the dispatcher to the edit service's bodies, which refresh the SyncGantt view.
         if (_host.SystemConfig.ReadOnlyActivityEditable && activity.ReadOnly)
         {
-            _host.ExecuteCommand(new ReadOnlyActivityCropCommand(_host.Form, activity, clickedTime));
+            _host.Form.Dispatcher.Send(new CropReadOnlyActivityAt(activity, clickedTime));
         }
         else
         {
-            _host.ExecuteCommand(new ActivityCropCommand(_host.Form, activity, clickedTime));
+            _host.Form.Dispatcher.Send(new CropActivityAt(activity, clickedTime));
         }
     }
 
@@ -433,7 +434,7 @@ internal sealed partial class GanttViewModule : IGanttColoring, IGanttTaskSelect
                 _host.ClipBoard.SetPasteLocation(target.ClickedTime.Value, target.ResourceCode);
             }
 
-            _host.ExecuteCommand(new PasteCommand(_host.Form, _host.ClipBoard));
+            _host.Form.Dispatcher.Send(new PasteActivities(_host.ClipBoard));
             _host.SyncClipBoardMovableHighlight();
         }
     }
