@@ -475,6 +475,8 @@ public partial class SmartGanttForm : IAccessHost, IChartHost, IInventoryGridHos
     // Copy and cut have a body in a partial (on mainGantt) and in the module (on the SyncGantt view): the module's callers run the module's.
     void IGanttCommandHost.Copy() => GanttCommandModule.Copy();
     void IGanttCommandHost.Cut() => GanttCommandModule.Cut();
+    // A new activity is shown on the SyncGantt view by the edit service's body (the partial's adds it to mainGantt).
+    void IGanttCommandHost.CreatedNode(Activity activity) => ActivityEdit.CreatedNode(activity);
     public void RecalcDetailChartData() => ChartModule.RecalcDetailChartData();
     public void RefreshNode(Activity activity, bool checkViolation = true) => ActivityEdit.RefreshNode(activity, checkViolation);
     public void RefreshSelectionViews(Activity? selectAct) => GanttViewModule.RefreshSelectionViews(selectAct);

@@ -1010,7 +1010,8 @@ namespace DevExpress.XtraGrid.Views.Base
                 if (table.RowCount != rows.Count)
                 {
                     table.RowCount = 0;
-                    if (rows.Count > 0) table.RowCount = rows.Count;
+                    // A table with no columns takes no rows (Mono's DataGridView throws); the rows come with the columns.
+                    if (rows.Count > 0 && table.ColumnCount > 0) table.RowCount = rows.Count;
                 }
                 table.Invalidate();
             }

@@ -176,7 +176,8 @@ public class PlanEditJobTests : IDisposable
             // The item picked in the search list's popup: its grid rows are the item list and the row is focused.
             var item = (DevExpress.XtraEditors.SearchLookUpEdit)Field(dialog, "itemSearchLookUpEdit");
             var rows = (System.Collections.IList)item.Properties.DataSource;
-            item.Properties.View.GridControl = new DevExpress.XtraGrid.GridControl { DataSource = rows };
+            var popup = new DevExpress.XtraGrid.GridControl { MainView = item.Properties.View };
+            popup.DataSource = rows;
             item.Properties.View.FocusedRowHandle = Enumerable.Range(0, rows.Count).First(i => (string)rows[i].GetType().GetProperty("ITEM_ID")!.GetValue(rows[i]) == "SF-200");
             item.EditValue = "SF-200";
             ((DevExpress.XtraEditors.TextEdit)Field(dialog, "quantityTextEdit")).Text = "40";
