@@ -472,6 +472,8 @@ namespace SyncPlanLite.view.control.gantt.sync
             if (_activityIdMap.TryGetTaskId(activity.Id, out var existingTaskId) && _gantt.GetTaskById(existingTaskId) != null)
             {
                 UpdateTask(activity);
+                // A task the chart placed on a row itself (a parked bar dropped on a row) is one of the view's tasks from now on.
+                _tasksById[existingTaskId] = _gantt.GetTaskById(existingTaskId);
                 return;
             }
 
