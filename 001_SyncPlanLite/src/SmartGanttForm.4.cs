@@ -593,7 +593,7 @@ namespace SyncPlanLite
         {
             CaptureViewPosition();
             DateTime date = this.MoveDatePickerValue;
-            if (!mainGantt.MoveDate(date))
+            if (!SyncGanttView.MoveDate(date))
             {
                 TextExtender.ShowMessageBox("UnableMove", "Information", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 return;

@@ -371,7 +371,8 @@ namespace SyncPlanLite
 
         protected GanttViewPosition GetCurrentViewPosition()
         {
-            var (viewLeft, _) = mainGantt.GetCurrentViewDates();
+            // The position is the shown chart's (the SyncGantt view), where the day buttons move.
+            var (viewLeft, _) = SyncGanttView.GetCurrentViewDates();
             return new GanttViewPosition(viewLeft, mainGantt.GetVerticalScrollPosition());
         }
 
@@ -418,7 +419,7 @@ namespace SyncPlanLite
             _restoringView = true;
             try
             {
-                var changed = mainGantt.MoveDate(position.LeftDate);
+                var changed = SyncGanttView.MoveDate(position.LeftDate);
                 // The order and unassigned gantts follow the main gantt's date so all views stay
                 // aligned; only the main gantt is scrolled vertically.
                 OrderGantt?.MoveDate(position.LeftDate);

@@ -650,8 +650,9 @@ public partial class SmartGanttForm : IAccessHost, IChartHost, IInventoryGridHos
     public void LoadLocalConfigButton_ItemClick(object sender, ItemClickEventArgs e) => StartupModule.LoadLocalConfigButton_ItemClickBody(sender, e);
     public void SelectAlphaVersionButton_ItemClick(object sender, ItemClickEventArgs e) => StartupModule.SelectAlphaVersionButton_ItemClickBody(sender, e);
     public void ResourcePropertyViewBtn_CheckedChanged(object sender, ItemClickEventArgs e) => ResourceModule.ResourcePropertyViewBtn_CheckedChangedBody(sender, e);
-    // Grid view, property view and find-by-code have a body in a partial (on mainGantt) and in a module (on the SyncGantt view): the items run the module's.
+    // Grid view, property view, activity filter and find-by-code have a body in a partial (on mainGantt) and in a module (on the SyncGantt view): the items run the module's.
     public void GridViewBtn_CheckedChangedHost(object sender, ItemClickEventArgs e) => ActivityGridModule.ApplyGridVisible(gridViewBtn.Checked);
+    public void ActivityFilterBtn_CheckedChangedHost(object sender, ItemClickEventArgs e) => ActivityGridModule.ApplyActivityFilter(activityFilterBtn.Checked);
     public void PropertyViewBtn_CheckedChangedHost(object sender, ItemClickEventArgs e) => ActivityPropertyModule.ApplyPropertyPanelVisible(propertyViewBtn.Checked);
     public void MoveWorkBtn_ItemClickHost(object sender, ItemClickEventArgs e) => GanttNavigationModule.MoveWorkBtn_ItemClickBody(sender, e);
     public void MoveWorkTextBox_KeyDownHost(object sender, KeyEventArgs e) => GanttNavigationModule.MoveWorkTextBox_KeyDown(sender, e);

@@ -526,7 +526,7 @@ namespace SyncPlanLite
             this.customUIBtn.CheckedChanged += new DevExpress.XtraBars.ItemClickEventHandler(this.customUIBtn_CheckedChanged);
             this.activityFilterBtn.Name = "activityFilterBtn";
             this.activityFilterBtn.Caption = "ActivityFilterBtn";
-            this.activityFilterBtn.CheckedChanged += new DevExpress.XtraBars.ItemClickEventHandler(this.ActivityFilterBtn_CheckedChanged);
+            this.activityFilterBtn.CheckedChanged += new DevExpress.XtraBars.ItemClickEventHandler(this.ActivityFilterBtn_CheckedChangedHost);
             this.detailViewBtn.Name = "detailViewBtn";
             this.detailViewBtn.Caption = "DetailViewBtn";
             this.detailViewBtn.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(this.DetailViewBtn_ItemClick);

@@ -65,6 +65,26 @@ public class PlanEditJobTests : IDisposable
         action();
     }
 
+    /// <summary>Answers the next message box the action opens with the given button, as the planner clicks it.</summary>
+    private static void Answering(DialogResult answer, Action action) => InDialog(box =>
+    {
+        var button = Descendants(box).OfType<IButtonControl>().FirstOrDefault(b => b.DialogResult == answer);
+        button?.PerformClick();
+        return button != null;
+    }, action);
+
+    /// <summary>Drags an activity's bar by dx pixels on the canvas.</summary>
+    private static void Drag(SmartGanttForm form, Activity activity, int dx)
+    {
+        var rect = Bar(form, activity);
+        var canvas = Chart(form).Canvas;
+        var at = new Point((int)(rect.Left + rect.Width / 2), (int)(rect.Top + rect.Height / 2));
+        Mouse(canvas, "OnMouseDown", MouseButtons.Left, at);
+        Mouse(canvas, "OnMouseMove", MouseButtons.Left, new Point(at.X + dx / 2, at.Y));
+        Mouse(canvas, "OnMouseMove", MouseButtons.Left, new Point(at.X + dx, at.Y));
+        Mouse(canvas, "OnMouseUp", MouseButtons.Left, new Point(at.X + dx, at.Y));
+    }
+
     private static IEnumerable<Control> Descendants(Control control)
         => new[] { control }.Concat(control.Controls.Cast<Control>().SelectMany(Descendants));
 
@@ -106,15 +126,19 @@ public class PlanEditJobTests : IDisposable
     /// opens. The settings the program ships hold no context menu entries: the node menu is given
     /// the entry, as the settings list it.
     /// </summary>
-    private static void ContextMenu(SmartGanttForm form, Activity activity, string menuName, Func<RectangleF, Point>? at = null)
+    private static void ContextMenu(SmartGanttForm form, Activity activity, string menuName, Func<RectangleF, Point>? at = null, string? subMenu = null)
     {
-        form.SystemConfig.GanttContextMenu.NodeContextMenu.Menus = new[] { new MenuArg { MenuName = menuName } };
+        form.SystemConfig.GanttContextMenu.NodeContextMenu.Menus = new[]
+        {
+            new MenuArg { MenuName = menuName, SubMenus = subMenu == null ? null : new[] { new MenuArg { MenuName = subMenu } } }
+        };
         form.SyncGanttView.InitializeContextMenu(form.SystemConfig, form.TextExtender);
         var rect = Bar(form, activity);
         var point = at?.Invoke(rect) ?? new Point((int)(rect.Left + rect.Width / 2), (int)(rect.Top + rect.Height / 2));
         Mouse(Chart(form).Canvas, "OnMouseUp", MouseButtons.Right, point);
         var menu = (ContextMenuStrip)Field(Field(form.SyncGanttView, "_contextMenu"), "_nodeMenu");
-        var item = menu.Items[menuName];
+        var item = subMenu == null ? menu.Items[menuName]
+            : ((ToolStripMenuItem)menu.Items[menuName]).DropDownItems[subMenu + menuName + "SubMenu"];
         menu.Close();
         item.PerformClick();
     }
@@ -323,5 +347,227 @@ public class PlanEditJobTests : IDisposable
         }, () => ContextMenu(form, activity, "ActivityChangeItemCodeMenu"));
 
         Assert.Equal("FG-110", Demo(form, 1).ItemCode);
+    }
+
+    [Fact]
+    public void Merge_on_the_ribbon_merges_the_second_selected_activity_into_the_first()
+    {
+        var (main, form) = Editing();
+        using var _ = main;
+        var (first, second) = (Demo(form, 1), Demo(form, 3));
+        var total = first.Quantity + second.Quantity;
+        Select(form, first, second);
+
+        form.activityMergeBtn.PerformClick();
+
+        Assert.Equal(total, Demo(form, 1).Quantity);
+        Assert.True(Demo(form, 3).Removed);
+        Assert.False(form.SyncGanttView.ExistNode("3"));
+    }
+
+    [Fact]
+    public void Campaign_merge_and_split_on_the_context_menu_chain_the_selected_activities_and_part_them_again()
+    {
+        var (main, form) = Editing();
+        using var _ = main;
+        // The demo plan has no campaigns: the first activity is given one.
+        Demo(form, 1).CampaignId = "C-1";
+        Select(form, Demo(form, 1), Demo(form, 5));
+
+        Answering(DialogResult.OK, () => ContextMenu(form, Demo(form, 5), "ActivityCampaignMergeMenu"));
+        Assert.Equal("C-1", Demo(form, 5).CampaignId);
+        Assert.Equal(Demo(form, 1).TeardownEndTime, Demo(form, 5).StartTime);
+
+        Select(form, Demo(form, 5));
+        Answering(DialogResult.OK, () => ContextMenu(form, Demo(form, 5), "ActivityCampaignDivisionMenu"));
+        Assert.Equal(string.Empty, Demo(form, 5).CampaignId);
+        Assert.Equal("C-1", Demo(form, 1).CampaignId);
+    }
+
+    [Fact]
+    public void Shift_start_on_the_context_menu_pulls_a_dragged_activity_back_to_the_end_of_the_one_before()
+    {
+        var (main, form) = Editing();
+        using var _ = main;
+        Drag(form, Demo(form, 3), 150);
+        Assert.True(Demo(form, 3).StartTime > Demo(form, 1).TeardownEndTime);
+
+        ContextMenu(form, Demo(form, 3), "ActivityStartShiftMenu");
+
+        Assert.Equal(Demo(form, 1).TeardownEndTime, Demo(form, 3).StartTime);
+        Assert.Equal(Demo(form, 3).StartTime, form.SyncGanttView.GetTaskStartTime("3"));
+    }
+
+    [Fact]
+    public void Shift_to_the_fixed_start_on_the_context_menu_pulls_the_activity_back_to_the_last_fixed_one()
+    {
+        var (main, form) = Editing();
+        using var _ = main;
+        // M1 holds 1 then 3; with 1 not fixed, 3 goes back past it to the start of the plan.
+        ContextMenu(form, Demo(form, 3), "ActivityFixedStartShiftMenu");
+
+        Assert.Equal(form.Model.ActiveScenario.StartTime, Demo(form, 3).PrepareStartTime);
+        Assert.Equal(Demo(form, 3).StartTime, form.SyncGanttView.GetTaskStartTime("3"));
+    }
+
+    [Fact]
+    public void Bom_co_product_change_on_the_context_menu_tells_that_the_demo_activity_has_no_co_product()
+    {
+        var (main, form) = Editing();
+        using var _ = main;
+        var activity = Demo(form, 1);
+        string? told = null;
+
+        InDialog(box =>
+        {
+            told = string.Join(" ", Descendants(box).Select(c => c.Text));
+            Descendants(box).OfType<IButtonControl>().First(b => b.DialogResult == DialogResult.OK).PerformClick();
+            return true;
+        }, () => ContextMenu(form, activity, "ActivityChangeBomCoItemMenu"));
+
+        Assert.Contains(form.TextExtender.GetString("NoBomCoItemMsg"), told);
+        Assert.False(Demo(form, 1).Removed);
+    }
+
+    [Fact]
+    public void Recalculate_on_the_ribbon_pushes_the_next_activity_behind_the_selected_one()
+    {
+        var (main, form) = Editing();
+        using var _ = main;
+        // The first activity is put later in memory, over the next one on M1, as an edit without recalculation leaves it.
+        var first = Demo(form, 1);
+        first.UpdateStartTimeWithoutBreak(first.StartTime.AddMinutes(60));
+        Assert.True(Demo(form, 3).StartTime < first.TeardownEndTime);
+        Select(form, first);
+
+        form.recalcBtn.PerformClick();
+
+        Assert.True(Demo(form, 3).StartTime >= Demo(form, 1).TeardownEndTime);
+        Assert.Equal(Demo(form, 3).StartTime, form.SyncGanttView.GetTaskStartTime("3"));
+    }
+
+    [Fact]
+    public void Sort_violations_on_the_ribbon_moves_an_activity_that_starts_before_its_predecessor_ends()
+    {
+        var (main, form) = Editing();
+        using var _ = main;
+        // The assembly of MO-001 (2) follows its machining (1); 1 is put later in memory.
+        var first = Demo(form, 1);
+        first.UpdateStartTimeWithoutBreak(first.StartTime.AddMinutes(60));
+        form.Model.CheckViolation(Demo(form, 2));
+        Assert.True(Demo(form, 2).IsViolation);
+
+        form.activityRefreshBtn.PerformClick();
+
+        Assert.False(Demo(form, 2).IsViolation);
+        Assert.True(Demo(form, 2).StartTime >= Demo(form, 1).EndTime);
+        Assert.Equal(Demo(form, 2).StartTime, form.SyncGanttView.GetTaskStartTime("2"));
+    }
+
+    [Fact]
+    public void Day_buttons_keep_the_view_inside_the_one_day_demo_plan()
+    {
+        var (main, form) = Editing();
+        using var _ = main;
+        var view = form.SyncGanttView;
+        form.zoomInBtn.PerformClick();
+        view.MoveDate(new DateTime(2025, 3, 3, 9, 0, 0));
+        var (left, _) = view.GetCurrentViewDates();
+
+        // The view moves only to dates inside its bars: a day before or after the one-day plan is outside.
+        form.moveNextDayBtn.PerformClick();
+        Assert.Equal(left, view.GetCurrentViewDates().Item1);
+        form.movePreviousDayBtn.PerformClick();
+        Assert.Equal(left, view.GetCurrentViewDates().Item1);
+        // Today is outside too: the planner is told the view cannot move.
+        Answering(DialogResult.OK, () => form.moveTodayBtn.PerformClick());
+        Assert.Equal(left, view.GetCurrentViewDates().Item1);
+    }
+
+    [Fact]
+    public void The_date_picker_move_and_alt_left_right_go_through_the_view_history()
+    {
+        var (main, form) = Editing();
+        using var _ = main;
+        var view = form.SyncGanttView;
+        form.zoomInBtn.PerformClick();
+        view.MoveDate(new DateTime(2025, 3, 3, 8, 0, 0));
+        var (start, _) = view.GetCurrentViewDates();
+        var picked = new DateTime(2025, 3, 3, 10, 0, 0);
+
+        form.MoveDatePickerValue = picked;
+        form.moveBtn.PerformClick();
+        Assert.Equal(picked, view.GetCurrentViewDates().Item1);
+
+        Key(form, Keys.Alt | Keys.Left);
+        Assert.Equal(start, view.GetCurrentViewDates().Item1);
+        Key(form, Keys.Alt | Keys.Right);
+        Assert.Equal(picked, view.GetCurrentViewDates().Item1);
+    }
+
+    [Fact]
+    public void Activity_filter_on_the_ribbon_shows_only_the_rows_of_the_activities_like_the_selected_one()
+    {
+        var (main, form) = Editing();
+        using var _ = main;
+        // The settings the program ships name no filter column: the item code is given.
+        form.SystemConfig.GanttNode.ActivityFilterColumn = "ItemCode";
+        var rows = (System.Collections.IList)Field(Chart(form).Gantt, "_shownResources");
+        var all = rows.Count;
+        Select(form, Demo(form, 5));
+
+        form.activityFilterBtn.Checked = true;
+        rows = (System.Collections.IList)Field(Chart(form).Gantt, "_shownResources");
+        Assert.Equal(new[] { "M2" }, rows.Cast<object>().Select(r => form.SyncGanttView.GetType().GetMethod("ResolveResourceCodeById", Any)!.Invoke(form.SyncGanttView, new object[] { r.GetType().GetProperty("Id")!.GetValue(r) })));
+
+        form.activityFilterBtn.Checked = false;
+        Assert.Equal(all, ((System.Collections.IList)Field(Chart(form).Gantt, "_shownResources")).Count);
+    }
+
+    [Fact]
+    public void Batch_select_on_the_context_menu_selects_every_activity_of_the_same_item()
+    {
+        var (main, form) = Editing();
+        using var _ = main;
+        Select(form, Demo(form, 1));
+
+        ContextMenu(form, Demo(form, 1), "ActivityBatchSelectMenu", subMenu: "ItemCode");
+
+        Assert.Equal(new[] { "1", "2", "3", "4" }, form.SyncGanttView.GetSelectNodeIds().OrderBy(id => id));
+    }
+
+    [Fact]
+    public void Double_click_on_a_bar_opens_the_edit_dialog_on_its_activity()
+    {
+        var (main, form) = Editing();
+        using var _ = main;
+        var activity = Demo(form, 4);
+        var rect = Bar(form, activity);
+        long? shown = null;
+
+        InDialog(dialog =>
+        {
+            if (dialog is not ActivityEditForm edit) return false;
+            shown = edit.Activity.Id;
+            ((IButtonControl)dialog.CancelButton).PerformClick();
+            return true;
+        }, () => Mouse(Chart(form).Canvas, "OnMouseDoubleClick", MouseButtons.Left, new Point((int)(rect.Left + rect.Width / 2), (int)(rect.Top + rect.Height / 2))));
+
+        Assert.Equal(activity.Id, shown);
+    }
+
+    [Fact]
+    public void The_precedences_of_the_demo_show_as_links_into_the_following_bars()
+    {
+        var (main, form) = Editing();
+        using var _ = main;
+        var chart = (SyncGantt.Controls.GanttChartControl)Chart(form).Gantt;
+        var toId = form.SyncGanttView.GetType().GetMethod("ToActivityIdString", Any)!;
+        string Id(int taskId) => (string)toId.Invoke(form.SyncGanttView, new object[] { taskId });
+
+        var links = chart.GetTasks().SelectMany(t => t.DependencyLinks).Select(l => (Id(l.PredecessorId), Id(l.SuccessorId))).ToList();
+
+        Assert.Contains(("1", "2"), links);
+        Assert.Contains(("3", "4"), links);
     }
 }
