@@ -749,8 +749,10 @@ namespace SyncPlanLite
 
         protected virtual void RecalcBtn_ItemClick(object sender, ItemClickEventArgs e)
         {
-            Recalculate();
+            // The module's body recalculates the activity selected on the SyncGantt view.
+            ScheduleModule.Recalculate();
             RefreshNodes(updatedOnly: false);
+            RefreshSyncGanttTasks();
             RefreshGrid(true);
         }
 

@@ -399,14 +399,17 @@ public class PlanEditJobTests : IDisposable
     }
 
     [Fact]
-    public void Shift_to_the_fixed_start_on_the_context_menu_pulls_the_activity_back_to_the_last_fixed_one()
+    public void Shift_to_the_fixed_start_on_the_context_menu_pulls_a_dragged_activity_back_to_the_fixed_one_before()
     {
         var (main, form) = Editing();
         using var _ = main;
-        // M1 holds 1 then 3; with 1 not fixed, 3 goes back past it to the start of the plan.
+        Demo(form, 1).IsFixed = true;
+        Drag(form, Demo(form, 3), 150);
+        Assert.True(Demo(form, 3).StartTime > Demo(form, 1).TeardownEndTime);
+
         ContextMenu(form, Demo(form, 3), "ActivityFixedStartShiftMenu");
 
-        Assert.Equal(form.Model.ActiveScenario.StartTime, Demo(form, 3).PrepareStartTime);
+        Assert.Equal(Demo(form, 1).TeardownEndTime, Demo(form, 3).StartTime);
         Assert.Equal(Demo(form, 3).StartTime, form.SyncGanttView.GetTaskStartTime("3"));
     }
 
@@ -451,17 +454,19 @@ public class PlanEditJobTests : IDisposable
     {
         var (main, form) = Editing();
         using var _ = main;
-        // The assembly of MO-001 (2) follows its machining (1); 1 is put later in memory.
+        // The assembly of MO-001 (2) follows its machining (1); 1 is put later in memory, and its
+        // link is found violated.
         var first = Demo(form, 1);
         first.UpdateStartTimeWithoutBreak(first.StartTime.AddMinutes(60));
-        form.Model.CheckViolation(Demo(form, 2));
-        Assert.True(Demo(form, 2).IsViolation);
+        form.Model.CheckViolation(first);
+        Assert.True(Demo(form, 1).IsViolation);
 
         form.activityRefreshBtn.PerformClick();
 
-        Assert.False(Demo(form, 2).IsViolation);
+        Assert.False(Demo(form, 1).IsViolation);
         Assert.True(Demo(form, 2).StartTime >= Demo(form, 1).EndTime);
         Assert.Equal(Demo(form, 2).StartTime, form.SyncGanttView.GetTaskStartTime("2"));
+        Assert.Equal(Demo(form, 1).StartTime, form.SyncGanttView.GetTaskStartTime("1"));
     }
 
     [Fact]

@@ -220,6 +220,7 @@ internal sealed class ActivityEditService
         }
 
         _host.RefreshNodes();
+        _host.RefreshSyncGanttTasks();
         _host.RefreshGrid();
         return true;
     }

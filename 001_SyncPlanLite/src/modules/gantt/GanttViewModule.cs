@@ -1374,7 +1374,8 @@ internal sealed partial class GanttViewModule : IGanttColoring, IGanttTaskSelect
             return;
         }
 
-        _host.ExecuteCommand(new ActivityEditCommand(_host.Form, activity));
+        // The edit goes through the dispatcher as the ribbon's edit does (the command's body looks for a mainGantt node).
+        _host.Form.Dispatcher.Send(new EditActivity(activity));
     }
 
     public void SyncGanttView_TimeScaleChanged(object? sender, GanttTimeScaleChangedEventArgs e)
