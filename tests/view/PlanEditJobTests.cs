@@ -126,8 +126,9 @@ public class PlanEditJobTests : IDisposable
     /// opens. The settings the program ships hold no context menu entries: the node menu is given
     /// the entry, as the settings list it.
     /// </summary>
-    private static void ContextMenu(SmartGanttForm form, Activity activity, string menuName, Func<RectangleF, Point>? at = null, string? subMenu = null)
+    private static void ContextMenu(SmartGanttForm form, Activity activity, string menuName, Func<RectangleF, Point>? at = null, string? subMenu = null, bool diagram = false)
     {
+        if (diagram) form.SystemConfig.GanttContextMenu.DiagramContextMenu.Menus = new[] { new MenuArg { MenuName = menuName } };
         form.SystemConfig.GanttContextMenu.NodeContextMenu.Menus = new[]
         {
             new MenuArg { MenuName = menuName, SubMenus = subMenu == null ? null : new[] { new MenuArg { MenuName = subMenu } } }
@@ -136,7 +137,7 @@ public class PlanEditJobTests : IDisposable
         var rect = Bar(form, activity);
         var point = at?.Invoke(rect) ?? new Point((int)(rect.Left + rect.Width / 2), (int)(rect.Top + rect.Height / 2));
         Mouse(Chart(form).Canvas, "OnMouseUp", MouseButtons.Right, point);
-        var menu = (ContextMenuStrip)Field(Field(form.SyncGanttView, "_contextMenu"), "_nodeMenu");
+        var menu = (ContextMenuStrip)Field(Field(form.SyncGanttView, "_contextMenu"), diagram ? "_diagramMenu" : "_nodeMenu");
         var item = subMenu == null ? menu.Items[menuName]
             : ((ToolStripMenuItem)menu.Items[menuName]).DropDownItems[subMenu + menuName + "SubMenu"];
         menu.Close();
@@ -185,6 +186,26 @@ public class PlanEditJobTests : IDisposable
         Assert.Equal(count, form.Model.Activities.Count);
         Assert.True(moved.StartTime >= Demo(form, 3).StartTime);
         Assert.Equal(moved.StartTime, form.SyncGanttView.GetTaskStartTime("1"));
+    }
+
+    [Fact]
+    public void Cut_and_paste_on_the_context_menus_move_the_activity_to_the_clicked_place_of_its_row()
+    {
+        var (main, form) = Editing();
+        using var _ = main;
+        var activity = Demo(form, 5);
+        var end = activity.TeardownEndTime;
+
+        ContextMenu(form, activity, "ActivityCutMenu");
+        Assert.True(Demo(form, 5).Cut);
+        // Right-click on the empty M2 row, an hour's width after the bar.
+        ContextMenu(form, activity, "PasteMenu", rect => new Point((int)(rect.Right + rect.Width * 0.6f), (int)(rect.Top + rect.Height / 2)), diagram: true);
+
+        var moved = Demo(form, 5);
+        Assert.False(moved.Cut);
+        Assert.Equal("M2", moved.ResourceCode);
+        Assert.True(moved.StartTime > end);
+        Assert.Equal(moved.StartTime, form.SyncGanttView.GetTaskStartTime("5"));
     }
 
     [Fact]
