@@ -613,6 +613,10 @@ public partial class SmartGanttForm : IAccessHost, IChartHost, IInventoryGridHos
             case "ActivityChangeBomCoItemMenu": RunActivityCommand(ActivityCommands.ChangeBomCoItemCommand); break;
             case "ActivityChangeItemCodeMenu": RunActivityCommand(ActivityCommands.ChangeItemCodeCommand); break;
             case "ActivityApprovalStatusMenu": RunActivityCommand(ActivityCommands.ChangeApprovalStatusCommand); break;
+            case "ActivityMergeCriterionMenu": RunActivityCommand(ActivityCommands.PickMergeCriterionCommand); break;
+            case "ActivityMergeTargetMenu": RunActivityCommand(ActivityCommands.PickMergeTargetsCommand); break;
+            case "ActivityMergeMenu": RunActivityCommand(ActivityCommands.MergeCommand); break;
+            case "ActivityFilterMenu": activityFilterBtn.Checked = !activityFilterBtn.Checked; break;
         }
     }
 

@@ -387,6 +387,22 @@ public class PlanEditJobTests : IDisposable
     }
 
     [Fact]
+    public void Merge_criterion_and_target_on_the_context_menu_merge_the_target_into_the_criterion()
+    {
+        var (main, form) = Editing();
+        using var _ = main;
+        var total = Demo(form, 1).Quantity + Demo(form, 3).Quantity;
+
+        ContextMenu(form, Demo(form, 1), "ActivityMergeCriterionMenu");
+        Select(form, Demo(form, 3));
+        ContextMenu(form, Demo(form, 3), "ActivityMergeTargetMenu");
+
+        Assert.Equal(total, Demo(form, 1).Quantity);
+        Assert.True(Demo(form, 3).Removed);
+        Assert.False(form.SyncGanttView.ExistNode("3"));
+    }
+
+    [Fact]
     public void Campaign_merge_and_split_on_the_context_menu_chain_the_selected_activities_and_part_them_again()
     {
         var (main, form) = Editing();

@@ -77,8 +77,7 @@ public class ClipBoard
         {
             var      from = model.GetActivityById(i);
             Activity copy = from;
-            // from is passed to GetActivity before the null check, so a missing node relies on
-            // GetActivity tolerating null.
+            // An id no longer in the model is skipped.
             if (from == null || copy == null)
                 continue;
 
