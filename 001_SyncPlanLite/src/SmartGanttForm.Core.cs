@@ -564,6 +564,8 @@ public partial class SmartGanttForm : IAccessHost, IChartHost, IInventoryGridHos
         mainGantt.SetTextExtender(TextExtender);
         mainGantt.Initialize(SystemConfig);
         SettingsModule.InitializeRibbonMenu();
+        // The batch-select button's dropdown lists the sub menus of the settings' batch-select menu.
+        GanttCommandModule.InitializeActivityBatchSelectButton();
         SettingsModule.InitFont();
     }
 

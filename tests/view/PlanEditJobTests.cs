@@ -579,6 +579,25 @@ public class PlanEditJobTests : IDisposable
     }
 
     [Fact]
+    public void Batch_select_from_the_ribbon_dropdown_selects_every_activity_on_the_same_resource()
+    {
+        var (main, form) = Editing();
+        using var _ = main;
+        // The settings list the batch-select menu with its criteria; the window takes them as a settings change does.
+        form.SystemConfig.GanttContextMenu.NodeContextMenu.Menus = new[]
+        {
+            new MenuArg { MenuName = "ActivityBatchSelectMenu", SubMenus = new[] { new MenuArg { MenuName = "ResourceCode" } } }
+        };
+        form.InitializeForm();
+        Select(form, Demo(form, 2));
+
+        var item = form.activityBatchSelectBtn.DropDownControl.ItemLinks.Cast<DevExpress.XtraBars.BarItemLink>().Single().Item;
+        item.PerformClick();
+
+        Assert.Equal(new[] { "2", "4" }, form.SyncGanttView.GetSelectNodeIds().OrderBy(id => id));
+    }
+
+    [Fact]
     public void Double_click_on_a_bar_opens_the_edit_dialog_on_its_activity()
     {
         var (main, form) = Editing();
