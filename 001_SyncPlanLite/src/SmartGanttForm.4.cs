@@ -269,13 +269,13 @@ namespace SyncPlanLite
                         // usual text clipboard behavior still works there.
                         if ((keyData & Keys.Control) == Keys.Control && !IsTextEditingControlFocused())
                         {
-                            Cut();
+                            GanttCommandModule.Cut();
                         }
                         break;
                     case Keys.V:
                         if ((keyData & Keys.Control) == Keys.Control && !IsTextEditingControlFocused())
                         {
-                            ExecuteCommand(new PasteCommand(this, ClipBoard));
+                            Paste();
                         }
                         break;
                     case Keys.Q:
@@ -326,7 +326,7 @@ namespace SyncPlanLite
                             {
                                 Clipboard.SetText(groups.FirstGroup().Name);
                             }
-                            Copy();
+                            GanttCommandModule.Copy();
                         }
                         break;
                     case Keys.D:
@@ -593,7 +593,7 @@ namespace SyncPlanLite
         {
             CaptureViewPosition();
             DateTime date = this.MoveDatePickerValue;
-            if (!mainGantt.MoveDate(date))
+            if (!SyncGanttView.MoveDate(date))
             {
                 TextExtender.ShowMessageBox("UnableMove", "Information", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 return;
@@ -749,8 +749,10 @@ namespace SyncPlanLite
 
         protected virtual void RecalcBtn_ItemClick(object sender, ItemClickEventArgs e)
         {
-            Recalculate();
+            // The module's body recalculates the activity selected on the SyncGantt view.
+            ScheduleModule.Recalculate();
             RefreshNodes(updatedOnly: false);
+            RefreshSyncGanttTasks();
             RefreshGrid(true);
         }
 

@@ -316,8 +316,14 @@ public partial class SmartGanttForm : IAccessHost, IChartHost, IInventoryGridHos
     bool IAccessHost.IsWithPermission(object item) => IsWithPermission(item);
     void IActivityGridHost.SetFieldValue(DataRow row, int index, object value) => SetFieldValue(row, index, value);
 
-    [DllImport("user32.dll")]
-    private static extern IntPtr GetFocus();
+    // The focused control's handle, from the active form's chain of active controls: Mono's WinForms
+    // has no user32 GetFocus.
+    private static IntPtr GetFocus()
+    {
+        Control control = System.Windows.Forms.Form.ActiveForm;
+        while (control is ContainerControl { ActiveControl: { } active }) control = active;
+        return control?.Handle ?? IntPtr.Zero;
+    }
 
     [DllImport("user32.dll")]
     internal static extern int SendMessage(IntPtr hWnd, int msg, bool wParam, int lParam);
@@ -466,6 +472,11 @@ public partial class SmartGanttForm : IAccessHost, IChartHost, IInventoryGridHos
     public void LoadResourceTable() => ResourceModule.LoadResourceTable();
     public bool NodeUnassigned(Activity activity, bool created, ActivityTimeSlot? target = default) => ActivityEdit.NodeUnassigned(activity, created, target);
     public void Paste() => GanttCommandModule.Paste();
+    // Copy and cut have a body in a partial (on mainGantt) and in the module (on the SyncGantt view): the module's callers run the module's.
+    void IGanttCommandHost.Copy() => GanttCommandModule.Copy();
+    void IGanttCommandHost.Cut() => GanttCommandModule.Cut();
+    // A new activity is shown on the SyncGantt view by the edit service's body (the partial's adds it to mainGantt).
+    void IGanttCommandHost.CreatedNode(Activity activity) => ActivityEdit.CreatedNode(activity);
     public void RecalcDetailChartData() => ChartModule.RecalcDetailChartData();
     public void RefreshNode(Activity activity, bool checkViolation = true) => ActivityEdit.RefreshNode(activity, checkViolation);
     public void RefreshSelectionViews(Activity? selectAct) => GanttViewModule.RefreshSelectionViews(selectAct);
@@ -553,6 +564,8 @@ public partial class SmartGanttForm : IAccessHost, IChartHost, IInventoryGridHos
         mainGantt.SetTextExtender(TextExtender);
         mainGantt.Initialize(SystemConfig);
         SettingsModule.InitializeRibbonMenu();
+        // The batch-select button's dropdown lists the sub menus of the settings' batch-select menu.
+        GanttCommandModule.InitializeActivityBatchSelectButton();
         SettingsModule.InitFont();
     }
 
@@ -597,6 +610,20 @@ public partial class SmartGanttForm : IAccessHost, IChartHost, IInventoryGridHos
             case "ActivityCampaignDivisionMenu": GanttCommandModule.ActivityCampaignDivisionMenuClickEvent(); break;
             case "ActivityCampaignMergeMenu": GanttCommandModule.ActivityCampaignMergeMenuClickEvent(); break;
             case "ResourceFilterMenu": ResourceFilterModule.ResourceFilterMenuClickEvent(); break;
+            case "ActivityCopyMenu": GanttCommandModule.Copy(); break;
+            case "ActivityCutMenu": GanttCommandModule.Cut(); break;
+            case "ActivityPasteMenu" or "PasteMenu": GanttViewModule.SyncGanttPaste(e.Target); break;
+            case "ActivityCropMenu": GanttViewModule.SyncGanttActivityCrop(e.Target); break;
+            case "ActivityQuantityMoveMenu": RunActivityCommand(ActivityCommands.MoveQuantityCommand); break;
+            case "ActivityStartShiftMenu": RunActivityCommand(ActivityCommands.ShiftStartCommand); break;
+            case "ActivityFixedStartShiftMenu": RunActivityCommand(ActivityCommands.ShiftStartToFixedCommand); break;
+            case "ActivityChangeBomCoItemMenu": RunActivityCommand(ActivityCommands.ChangeBomCoItemCommand); break;
+            case "ActivityChangeItemCodeMenu": RunActivityCommand(ActivityCommands.ChangeItemCodeCommand); break;
+            case "ActivityApprovalStatusMenu": RunActivityCommand(ActivityCommands.ChangeApprovalStatusCommand); break;
+            case "ActivityMergeCriterionMenu": RunActivityCommand(ActivityCommands.PickMergeCriterionCommand); break;
+            case "ActivityMergeTargetMenu": RunActivityCommand(ActivityCommands.PickMergeTargetsCommand); break;
+            case "ActivityMergeMenu": RunActivityCommand(ActivityCommands.MergeCommand); break;
+            case "ActivityFilterMenu": activityFilterBtn.Checked = !activityFilterBtn.Checked; break;
         }
     }
 
@@ -634,8 +661,9 @@ public partial class SmartGanttForm : IAccessHost, IChartHost, IInventoryGridHos
     public void LoadLocalConfigButton_ItemClick(object sender, ItemClickEventArgs e) => StartupModule.LoadLocalConfigButton_ItemClickBody(sender, e);
     public void SelectAlphaVersionButton_ItemClick(object sender, ItemClickEventArgs e) => StartupModule.SelectAlphaVersionButton_ItemClickBody(sender, e);
     public void ResourcePropertyViewBtn_CheckedChanged(object sender, ItemClickEventArgs e) => ResourceModule.ResourcePropertyViewBtn_CheckedChangedBody(sender, e);
-    // Grid view, property view and find-by-code have a body in a partial (on mainGantt) and in a module (on the SyncGantt view): the items run the module's.
+    // Grid view, property view, activity filter and find-by-code have a body in a partial (on mainGantt) and in a module (on the SyncGantt view): the items run the module's.
     public void GridViewBtn_CheckedChangedHost(object sender, ItemClickEventArgs e) => ActivityGridModule.ApplyGridVisible(gridViewBtn.Checked);
+    public void ActivityFilterBtn_CheckedChangedHost(object sender, ItemClickEventArgs e) => ActivityGridModule.ApplyActivityFilter(activityFilterBtn.Checked);
     public void PropertyViewBtn_CheckedChangedHost(object sender, ItemClickEventArgs e) => ActivityPropertyModule.ApplyPropertyPanelVisible(propertyViewBtn.Checked);
     public void MoveWorkBtn_ItemClickHost(object sender, ItemClickEventArgs e) => GanttNavigationModule.MoveWorkBtn_ItemClickBody(sender, e);
     public void MoveWorkTextBox_KeyDownHost(object sender, KeyEventArgs e) => GanttNavigationModule.MoveWorkTextBox_KeyDown(sender, e);
@@ -679,6 +707,8 @@ public partial class SmartGanttForm : IAccessHost, IChartHost, IInventoryGridHos
     public void ActivityMergeCriterionItem_ItemClick(object sender, ItemClickEventArgs e) => RunActivityCommand(ActivityCommands.PickMergeCriterionCommand);
     public void ActivityMergeTargetItem_ItemClick(object sender, ItemClickEventArgs e) => RunActivityCommand(ActivityCommands.PickMergeTargetsCommand);
     public void ActivityMergeItem_ItemClick(object sender, ItemClickEventArgs e) => RunActivityCommand(ActivityCommands.MergeCommand);
+    public void ActivityQuantityMoveItem_ItemClick(object sender, ItemClickEventArgs e) => RunActivityCommand(ActivityCommands.MoveQuantityCommand);
+    public void ActivitySortViolationsItem_ItemClick(object sender, ItemClickEventArgs e) => RunActivityCommand(ActivityCommands.SortViolationsCommand);
 
     private void RunActivityCommand(System.Windows.Input.ICommand command)
     {
