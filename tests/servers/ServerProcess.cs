@@ -26,8 +26,13 @@ public sealed class ServerProcess : IDisposable
             Arguments = $"\"{Path.Combine(root, "stubs", "Servers", "bin", "Servers.dll")}\" --urls {Url} "
                         + $"--Db \"Server=127.0.0.1;Port=3306;Database={data.PlanDatabase.Database};User ID=syncplan;Password=syncplan\" --Data \"{DataFolder}\"",
             UseShellExecute = false,
+            // The server's log is read and dropped here, so it never writes into the test host's output.
+            RedirectStandardOutput = true,
+            RedirectStandardError = true,
         };
         process = Process.Start(start);
+        process.BeginOutputReadLine();
+        process.BeginErrorReadLine();
         using var http = new HttpClient();
         for (var i = 0; i < 100; i++)
         {
