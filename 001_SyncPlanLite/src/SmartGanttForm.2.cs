@@ -923,7 +923,7 @@ public partial class SmartGanttForm : XtraUserControl
                     updateResource.Updated = true;
                 }
 
-                UpdateActivityInResourceBreak(resourceCode, startTime);
+                ResourceModule.UpdateActivityInResourceBreak(resourceCode, startTime);
                 if (form.UpdateResources != null)
                 {
                     // The breaks picked for the day are copied to the other chosen resources over
@@ -934,7 +934,7 @@ public partial class SmartGanttForm : XtraUserControl
                         form.UpdateResources, startTime, endTime, selectBreaks);
                 }
 
-                RefreshBreakCalendar(resourceCode);
+                ResourceModule.RefreshBreakCalendar(resourceCode);
                 RefreshNodes();
                 break;
             case DialogResult.Cancel:

@@ -52,8 +52,8 @@ public partial class SmartGanttForm : XtraUserControl
                 UpdateResInterval(modificationStartTime, modificationEndTime, resBreaks, interval, res);
             }
 
-            RefreshBreakCalendar(code);
-            UpdateActivityInResourceBreak(code, modificationStartTime);
+            ResourceModule.RefreshBreakCalendar(code);
+            ResourceModule.UpdateActivityInResourceBreak(code, modificationStartTime);
         }
     }
 

@@ -592,6 +592,13 @@ public partial class SmartGanttForm : IAccessHost, IChartHost, IInventoryGridHos
             case "ActivityCampaignDivisionMenu": GanttCommandModule.ActivityCampaignDivisionMenuClickEvent(); break;
             case "ActivityCampaignMergeMenu": GanttCommandModule.ActivityCampaignMergeMenuClickEvent(); break;
             case "ResourceFilterMenu": ResourceFilterModule.ResourceFilterMenuClickEvent(); break;
+            case "ResourceQuantityEditMenu": ResourceModule.SyncGanttResourceEdit(e.Target); break;
+            case "ResourceNoAutoPlanEditMenu": ResourceModule.SyncGanttResourceNoAutoPlanEdit(e.Target); break;
+            case "BreakAddMenu": ResourceModule.SyncGanttAddResourceBreak(e.Target); break;
+            case "BreakEditMenu" when e.Target?.ResourceCode != null && e.Target.ClickedTime.HasValue:
+                MainGantt_BreakCalendarEditMenuClick(sender, new BreakCalendarEditMenuEventArgs(e.Target.ResourceCode, e.Target.ClickedTime.Value)); break;
+            case "DailyWorktimeMenu": ResourceModule.SyncGanttEditDailyWorktime(e.Target); break;
+            case "DailyWorktimeDeleteMenu": ResourceModule.SyncGanttDeleteDailyWorktime(e.Target); break;
         }
     }
 
@@ -629,7 +636,16 @@ public partial class SmartGanttForm : IAccessHost, IChartHost, IInventoryGridHos
     public void LoadLocalConfigButton_ItemClick(object sender, ItemClickEventArgs e) => StartupModule.LoadLocalConfigButton_ItemClickBody(sender, e);
     public void SelectAlphaVersionButton_ItemClick(object sender, ItemClickEventArgs e) => StartupModule.SelectAlphaVersionButton_ItemClickBody(sender, e);
     public void ResourcePropertyViewBtn_CheckedChanged(object sender, ItemClickEventArgs e) => ResourceModule.ResourcePropertyViewBtn_CheckedChangedBody(sender, e);
+    // Resource quantity, break calendar and break-day update have a body in a partial (on mainGantt) and in ResourceModule (on the SyncGantt view): the item and the edit services run the module's.
+    public void ResourceQuantityEditBtn_ItemClickHost(object sender, ItemClickEventArgs e) => ResourceModule.ResourceQuantityEditBtn_ItemClickBody(sender, e);
+    void IEditHost.RefreshBreakCalendar(string resourceCode) => ResourceModule.RefreshBreakCalendar(resourceCode);
+    void IEditHost.UpdateActivityInResourceBreak(string resourceCode, DateTime breakStart) => ResourceModule.UpdateActivityInResourceBreak(resourceCode, breakStart);
     // Grid view, property view and find-by-code have a body in a partial (on mainGantt) and in a module (on the SyncGantt view): the items run the module's.
+    // The activity grid's menu has a body in a partial (on mainGantt's nodes) and in ActivityGridModule (on the model's activities): the items run the module's.
+    public void ActivityDataGrid_ActivityQtyMoveMenuClickHost(object sender, EventArgs e) => ActivityGridModule.ActivityDataGrid_ActivityQtyMoveMenuClick(sender, e);
+    public void ActivityDataGrid_ActivityUnassignedMenuClickHost(object sender, EventArgs e) => ActivityGridModule.ActivityDataGrid_ActivityUnassignedMenuClick(sender, e);
+    public void ActivityDataGrid_ActivityDeleteMenuClickHost(object sender, EventArgs e) => ActivityGridModule.ActivityDataGrid_ActivityDeleteMenuClick(sender, e);
+    public void ActivityDataGrid_ActivityBatchSelectMenuClickHost(object sender, EventArgs e) => ActivityGridModule.ActivityDataGrid_ActivityBatchSelectMenuClick(sender, e);
     public void GridViewBtn_CheckedChangedHost(object sender, ItemClickEventArgs e) => ActivityGridModule.ApplyGridVisible(gridViewBtn.Checked);
     public void PropertyViewBtn_CheckedChangedHost(object sender, ItemClickEventArgs e) => ActivityPropertyModule.ApplyPropertyPanelVisible(propertyViewBtn.Checked);
     public void MoveWorkBtn_ItemClickHost(object sender, ItemClickEventArgs e) => GanttNavigationModule.MoveWorkBtn_ItemClickBody(sender, e);

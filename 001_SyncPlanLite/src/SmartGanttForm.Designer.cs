@@ -606,7 +606,7 @@ namespace SyncPlanLite
             this.allActivityStartShiftBtn.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(this.ActivityShiftAllStartsItem_ItemClick);
             this.resourceQuantityEditBtn.Name = "resourceQuantityEditBtn";
             this.resourceQuantityEditBtn.Caption = "ResourceQuantityEditBtn";
-            this.resourceQuantityEditBtn.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(this.ResourceQuantityEditBtn_ItemClick);
+            this.resourceQuantityEditBtn.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(this.ResourceQuantityEditBtn_ItemClickHost);
             this.recalcBtn.Name = "recalcBtn";
             this.recalcBtn.Caption = "RecalcBtn";
             this.recalcBtn.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(this.RecalcBtn_ItemClick);
@@ -841,10 +841,10 @@ namespace SyncPlanLite
             this.hybridView.Dock = DockStyle.Fill;
             this.hybridViewPanel.Controls.Add(this.hybridView);
             this.activityDataGrid.Load += new System.EventHandler(this.ActivityDataGrid_Load);
-            this.activityDataGrid.ActivityBatchSelectClick += new System.EventHandler(this.ActivityDataGrid_ActivityBatchSelectMenuClick);
-            this.activityDataGrid.ActivityDeleteClick += new System.EventHandler(this.ActivityDataGrid_ActivityDeleteMenuClick);
-            this.activityDataGrid.ActivityQtyMoveClick += new System.EventHandler(this.ActivityDataGrid_ActivityQtyMoveMenuClick);
-            this.activityDataGrid.ActivityUnassignedClick += new System.EventHandler(this.ActivityDataGrid_ActivityUnassignedMenuClick);
+            this.activityDataGrid.ActivityBatchSelectClick += new System.EventHandler(this.ActivityDataGrid_ActivityBatchSelectMenuClickHost);
+            this.activityDataGrid.ActivityDeleteClick += new System.EventHandler(this.ActivityDataGrid_ActivityDeleteMenuClickHost);
+            this.activityDataGrid.ActivityQtyMoveClick += new System.EventHandler(this.ActivityDataGrid_ActivityQtyMoveMenuClickHost);
+            this.activityDataGrid.ActivityUnassignedClick += new System.EventHandler(this.ActivityDataGrid_ActivityUnassignedMenuClickHost);
             this.multiDataGrid.Load += new System.EventHandler(this.MultiDataGrid_Load);
             this.inventoryDataGrid.Load += new System.EventHandler(this.InventoryDataGrid_Load);
             // dockManager1

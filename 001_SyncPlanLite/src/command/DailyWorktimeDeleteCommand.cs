@@ -18,6 +18,6 @@ public class DailyWorktimeDeleteCommand : UndoableCommand
 
     public override bool Run()
     {
-        return GanttForm.DeleteDailyWorktime(_resourceCode, _date);
+        return GanttForm.ResourceEdit.DeleteDailyWorktime(_resourceCode, _date);
     }
 }

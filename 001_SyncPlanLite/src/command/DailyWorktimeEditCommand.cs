@@ -18,6 +18,6 @@ public class DailyWorktimeEditCommand : UndoableCommand
 
     public override bool Run()
     {
-        return GanttForm.EditDailyWorktime(_resourceCode, _date);
+        return GanttForm.ResourceEdit.EditDailyWorktime(_resourceCode, _date);
     }
 }

@@ -16,6 +16,6 @@ public class ResourceEditCommand : UndoableCommand
 
     public override bool Run()
     {
-        return GanttForm.ResourceQuantityEdit(_resource);
+        return GanttForm.ResourceEdit.ResourceQuantityEdit(_resource);
     }
 }

@@ -16,6 +16,6 @@ public class ResourceNoAutoPlanEditCommand : UndoableCommand
 
     public override bool Run()
     {
-        return GanttForm.ResourceNoAutoPlanEdit(_resource);
+        return GanttForm.ResourceEdit.ResourceNoAutoPlanEdit(_resource);
     }
 }

@@ -36,8 +36,10 @@ namespace SyncPlanLite.viewmodel
             // Returns null if either the backend has no calendar or the resource is not loaded in
             // this model.
             if (cal == null || res == null) return null;
+            // Read from the backend: not an added calendar (the constructor marks new ones added),
+            // so RemoveWorkCalendar flags it removed for the next Sync.
             return new WorkCalendar(cal.ID, res, cal.PRESET_NAME, cal.DAILY_WORK_PATTERN
-                , cal.WORK_DATE ?? date, cal.SEGMENT);
+                , cal.WORK_DATE ?? date, cal.SEGMENT) { Added = false };
         }
 
         /// <summary>

@@ -774,7 +774,7 @@ namespace SyncPlanLite.view.control
             // began.
             if(_gridOldValue == value) return;
 
-            _smartGanttForm?.UpdateNodeByGrid(gridView, e.RowHandle, value, e.Column.FieldName);
+            _smartGanttForm?.ActivityGridModule.UpdateNodeByGrid(gridView, e.RowHandle, value, e.Column.FieldName);
         }
         
         private void GridViewOnRowClick(object sender, RowClickEventArgs e)

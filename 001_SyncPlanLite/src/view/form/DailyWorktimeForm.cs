@@ -112,7 +112,7 @@ public class DailyWorktimeForm : EscForm
 				StartTime = d.StartTime,
 				EndTime = d.EndTime,
 				PeriodType = _textExtender?.GetString($"DailyWorktime{d.GetPeriodType()}")
-			});
+			}).ToList(); // a list: Mono's BindingSource resets the enumerator it is given
 		
 		dailyWorktimeSource.DataSource = selectDailyWorktimes;
 		gridView1.BestFitColumns();

@@ -1,0 +1,150 @@
+using System.Reflection;
+using DevExpress.XtraBars;
+using DevExpress.XtraGrid.Views.Grid;
+using SyncPlanLite.Tests.data;
+using SyncPlanLite.view.control;
+using SyncPlanLite.view.control.bar;
+using Xunit;
+
+namespace SyncPlanLite.Tests.view;
+
+/// <summary>
+/// Issue 11, "Grids": the activity grid's jobs (edit a cell, search, CSV export, its menu) and the
+/// other grids of the window, on the demo plan the window shows.
+/// </summary>
+[Collection(PlanDatabaseCollection.Name)]
+public class GridJobTests : IDisposable
+{
+    public void Dispose() => MySqlConnector.MySqlConnection.ClearAllPools();
+
+    private static readonly BindingFlags Any = BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public;
+
+    private static T Field<T>(object owner, string name) => (T)owner.GetType().GetField(name, Any)!.GetValue(owner);
+
+    /// <summary>The window shown with the activity grid on, as the planner turns it on in the ribbon.</summary>
+    private static (MainForm Main, SmartGanttForm Form, ActivityDataGrid Grid) WithGrid(bool editing = false)
+    {
+        var (main, _) = Window.StartWithDemo();
+        main.Show();
+        main.Size = new Size(1600, 1000);
+        Application.DoEvents();
+        var form = main.SmartGantt;
+        if (editing) form.EditModeBtn.Checked = true;
+        form.gridViewBtn.Checked = true;
+        Application.DoEvents();
+        return (main, form, form.activityDataGrid);
+    }
+
+    /// <summary>The grid's table on screen (the grid view draws its rows into it).</summary>
+    private static DataGridView Table(ActivityDataGrid grid)
+        => Descendants(grid).OfType<DataGridView>().First();
+
+    private static IEnumerable<Control> Descendants(Control control)
+        => new[] { control }.Concat(control.Controls.Cast<Control>().SelectMany(Descendants));
+
+    /// <summary>The row handle of the activity's row.</summary>
+    private static int RowOf(GridView view, long id)
+        => Enumerable.Range(0, view.RowCount).First(h => Convert.ToInt64(view.GetRowCellValue(h, "Id")) == id);
+
+    /// <summary>Works the next modal dialog the action opens, as the planner does, once it has shown.</summary>
+    private static void InDialog(Func<Form, bool> work, Action action)
+    {
+        using var timer = new System.Windows.Forms.Timer { Interval = 100 };
+        timer.Tick += (_, _) =>
+        {
+            foreach (var box in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
+            {
+                timer.Stop();
+                if (!work(box)) timer.Start();
+            }
+        };
+        timer.Start();
+        action();
+    }
+
+    [Fact]
+    public void Typing_into_an_editable_cell_of_the_activity_grid_writes_the_value_into_the_activity()
+    {
+        var (main, form, grid) = WithGrid(editing: true);
+        using var _ = main;
+        var view = Field<GridView>(grid, "gridView");
+        var activity = form.Model.Activities.First(a => !a.IsUnassigned() && !a.ReadOnly);
+        var table = Table(grid);
+        var column = table.Columns.Cast<DataGridViewColumn>().First(c => c.HeaderText == "Description" || c.DataPropertyName == "Description" || c.Name == "Description");
+
+        table.CurrentCell = table.Rows[RowOf(view, activity.Id)].Cells[column.Index];
+        Assert.True(table.BeginEdit(true));
+        table.EditingControl.Text = "checked by the grid";
+        Assert.True(table.EndEdit());
+
+        Assert.Equal("checked by the grid", form.Model.GetActivityById(activity.Id).Description);
+    }
+
+    [Fact]
+    public void The_activity_grid_search_shows_the_rows_of_the_order_typed_into_its_filter()
+    {
+        var (main, form, grid) = WithGrid();
+        using var _ = main;
+        var view = Field<GridView>(grid, "gridView");
+        var moCode = form.Model.Activities.First(a => !a.IsUnassigned()).MoCode;
+        var expected = form.Model.Activities.Count(a => a.MoCode.Contains(moCode));
+        var filter = Field<BarManager>(grid, "barManger").Items.OfType<TextBoxWithLabelBarButtonGroup>().Single(g => g.GetColumn() == "MoCode");
+
+        ((BarEditItem)filter.ItemLinks[1].Item).EditValue = moCode;
+        Field<BarButtonItem>(grid, "searchBarButtonItem").PerformClick();
+
+        Assert.Equal(expected, view.RowCount);
+        Assert.All(Enumerable.Range(0, view.RowCount), h => Assert.Contains(moCode, view.GetRowCellValue(h, "MoCode").ToString()));
+
+        Field<BarButtonItem>(grid, "clearBarButtonItem").PerformClick();
+        Assert.True(view.RowCount > expected);
+    }
+
+    [Fact]
+    public void The_activity_grid_exports_its_rows_to_the_csv_file_chosen_in_the_save_dialog()
+    {
+        var (main, form, grid) = WithGrid();
+        using var _ = main;
+        var view = Field<GridView>(grid, "gridView");
+        var path = Path.Combine(Path.GetTempPath(), $"grid-export-{Guid.NewGuid():N}.csv");
+
+        InDialog(dialog =>
+        {
+            var name = Descendants(dialog).OfType<ComboBox>().FirstOrDefault(c => c.Text.StartsWith("Smart Gantt"));
+            if (name == null) return false;
+            name.Text = path;
+            ((IButtonControl)dialog.AcceptButton).PerformClick();
+            return true;
+        }, () => Field<BarButtonItem>(grid, "excelDownBarButtonItem").PerformClick());
+
+        try
+        {
+            var lines = File.ReadAllLines(path);
+            Assert.Equal(view.RowCount + 1, lines.Length);
+            Assert.Contains("MoCode", lines[0]);
+        }
+        finally
+        {
+            File.Delete(path);
+        }
+    }
+
+    [Fact]
+    public void Unassign_on_the_activity_grid_menu_takes_the_selected_row_activity_off_its_resource()
+    {
+        var (main, form, grid) = WithGrid(editing: true);
+        using var _ = main;
+        var view = Field<GridView>(grid, "gridView");
+        var activity = form.Model.Activities.First(a => !a.IsUnassigned() && !a.ReadOnly);
+        var resource = activity.ResourceCode;
+        var table = Table(grid);
+        table.CurrentCell = table.Rows[RowOf(view, activity.Id)].Cells[0];
+        Application.DoEvents();
+        Assert.Contains(activity.Id.ToString(), grid.GetSelectedIds());
+
+        Field<BarButtonItem>(grid, "activityUnassignedMenu").PerformClick();
+
+        Assert.True(form.Model.GetActivityById(activity.Id).IsUnassigned());
+        Assert.NotEqual(resource, form.SyncGanttView.GetTaskResourceCode(activity.Id.ToString()));
+    }
+}
