@@ -479,7 +479,12 @@ namespace DevExpress.XtraBars
         public bool Visible { get => visible; set { visible = value; if (strip != null) strip.Visible = value; } }
         public Control StandaloneBarDockControl { get; set; }
 
-        public BarItemLink AddItem(BarItem item) => ItemLinks.Add(item);
+        /// <summary>As in DevExpress, an item added to a bar of a manager joins the manager's items.</summary>
+        public BarItemLink AddItem(BarItem item)
+        {
+            if (manager != null && !manager.Items.Contains(item)) manager.Items.Add(item);
+            return ItemLinks.Add(item);
+        }
         public void AddItems(BarItem[] items) { foreach (var i in items) ItemLinks.Add(i); }
 
         internal ToolStrip Strip => strip;

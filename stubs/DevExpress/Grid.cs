@@ -912,7 +912,7 @@ namespace DevExpress.XtraGrid.Views.Base
             t.CellMouseClick += OnCellMouseClick;
             t.Click += OnTableClick;
             t.RowPostPaint += OnRowPostPaint;
-            t.CellBeginEdit += OnCellBeginEdit;
+            t.CellBeginEdit += OnTableCellBeginEdit;
             ShowColumns();
         }
 
@@ -936,7 +936,7 @@ namespace DevExpress.XtraGrid.Views.Base
             t.CellMouseClick -= OnCellMouseClick;
             t.Click -= OnTableClick;
             t.RowPostPaint -= OnRowPostPaint;
-            t.CellBeginEdit -= OnCellBeginEdit;
+            t.CellBeginEdit -= OnTableCellBeginEdit;
             table = null;
         }
 
@@ -974,7 +974,6 @@ namespace DevExpress.XtraGrid.Views.Base
                     dc.Name = string.IsNullOrEmpty(c.Name) ? c.FieldName : c.Name;
                     dc.Width = Math.Max(c.MinWidth, c.Width);
                     dc.Tag = c;
-                    dc.ReadOnly = !Editable || !c.OptionsColumn.AllowEdit || c.OptionsColumn.ReadOnly || (c.ColumnEdit?.ReadOnly ?? false);
                     dc.SortMode = DataGridViewColumnSortMode.Programmatic;
                     dc.HeaderCell.SortGlyphDirection = c.SortOrder switch
                     {
@@ -1153,5 +1152,13 @@ namespace DevExpress.XtraGrid.Views.Base
         protected virtual void OnCellMouseClick(object sender, DataGridViewCellMouseEventArgs e) { }
         protected virtual void OnRowPostPaint(object sender, DataGridViewRowPostPaintEventArgs e) { }
         protected virtual void OnCellBeginEdit(object sender, DataGridViewCellCancelEventArgs e) { }
+
+        /// <summary>The view's and the column's edit options are read when an edit begins (as DevExpress reads them), so a change after the columns were shown takes effect.</summary>
+        private void OnTableCellBeginEdit(object sender, DataGridViewCellCancelEventArgs e)
+        {
+            var c = ColumnOf(e.ColumnIndex);
+            if (c != null && (!Editable || !c.OptionsColumn.AllowEdit || c.OptionsColumn.ReadOnly || (c.ColumnEdit?.ReadOnly ?? false))) { e.Cancel = true; return; }
+            OnCellBeginEdit(sender, e);
+        }
     }
 }

@@ -182,7 +182,6 @@ namespace DevExpress.XtraGrid.Views.Grid
             table.RowHeadersVisible = OptionsView.ShowIndicator;
             table.ColumnHeadersVisible = OptionsView.ShowColumnHeaders;
             table.AutoSizeColumnsMode = OptionsView.ColumnAutoWidth ? DataGridViewAutoSizeColumnsMode.Fill : DataGridViewAutoSizeColumnsMode.None;
-            table.ReadOnly = !Editable;
             if (RowHeight > 0) table.RowTemplate.Height = RowHeight;
         }
 
@@ -400,7 +399,10 @@ namespace DevExpress.XtraGrid.Views.Grid
         {
             var column = ColumnOf(e.ColumnIndex);
             if (column == null) return;
-            var args = new CustomRowCellEditEventArgs(e.RowIndex, column, GetRowCellValue(e.RowIndex, column), column.ColumnEdit);
+            // An empty cell of a data table starts the edit from DBNull, as in DevExpress.
+            var value = GetRowCellValue(e.RowIndex, column) ?? (GetRow(e.RowIndex) is System.Data.DataRowView ? DBNull.Value : null);
+            // A column without its own editor edits in the default text editor, as in DevExpress.
+            var args = new CustomRowCellEditEventArgs(e.RowIndex, column, value, column.ColumnEdit ?? new RepositoryItemTextEdit());
             CustomRowCellEditForEditing?.Invoke(this, args);
             if (args.RepositoryItem?.ReadOnly == true) e.Cancel = true;
         }

@@ -17,6 +17,6 @@ public class ActivityDeleteCommand : UndoableCommand
 
     public override bool Run()
     {
-        return GanttForm.RemoveActivities(_activities);
+        return GanttForm.ActivityEdit.RemoveActivities(_activities);
     }
 }

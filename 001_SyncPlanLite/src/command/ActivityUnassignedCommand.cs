@@ -37,7 +37,7 @@ public class ActivityUnassignedCommand : UndoableCommand
     public override bool Run()
     {
         // The result of the form call is ignored; Run always reports success.
-        GanttForm.NodesUnassigned(_activities, _created, _target);
+        GanttForm.ActivityEdit.NodesUnassigned(_activities, _created, _target);
         return true;
     }
 }

@@ -17,6 +17,6 @@ public class QuantityMoveCommand : UndoableCommand
 
     public override bool Run()
     {
-        return GanttForm.ActivityQuantityMove(_activities);
+        return GanttForm.ActivityEdit.ActivityQuantityMove(_activities);
     }
 }
