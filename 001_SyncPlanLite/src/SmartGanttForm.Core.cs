@@ -662,6 +662,10 @@ public partial class SmartGanttForm : IAccessHost, IChartHost, IInventoryGridHos
     public void SCurveChartBtn_CheckedChanged(object sender, ItemClickEventArgs e) => ChartModule.SCurveChartBtn_CheckedChangedBody(sender, e);
     public void initFontBarButtonItem_ItemClick(object sender, ItemClickEventArgs e) => SettingsModule.initFontBarButtonItem_ItemClickBody(sender, e);
     public void logSendBtn_ItemClick(object sender, ItemClickEventArgs e) => DiagnosticsModule.logSendBtn_ItemClickBody(sender, e);
+    // The inventory grid has a body in a partial (on mainGantt's selection) and in InventoryGridModule (on the SyncGantt view's): the item and the module's host calls run the module's.
+    public void InvGridBtn_CheckedChangedHost(object sender, ItemClickEventArgs e) => InventoryGridModule.InvGridBtn_CheckedChangedBody(sender, e);
+    void IInventoryGridHost.ShowInvGridPanel() => InventoryGridModule.ShowInvGridPanel();
+    void IInventoryGridHost.SearchInvGrid() => InventoryGridModule.SearchInvGrid();
     public void subGridBtn_CheckedChanged(object sender, ItemClickEventArgs e) => SubGridModule.subGridBtn_CheckedChangedBody(sender, e);
     // Monitoring mode has a body in a partial (on mainGantt) and in the module (also on the SyncGantt view's left table): the item runs the module's.
     public void MonitoringModeBtn_CheckedChangedHost(object sender, ItemClickEventArgs e) => AccessModule.MonitoringModeBtn_CheckedChangedBody(sender, e);

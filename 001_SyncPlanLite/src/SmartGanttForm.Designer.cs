@@ -520,7 +520,7 @@ namespace SyncPlanLite
             this.subGridBtn.CheckedChanged += new DevExpress.XtraBars.ItemClickEventHandler(this.subGridBtn_CheckedChanged);
             this.invGridToggleSwitch.Name = "invGridToggleSwitch";
             this.invGridToggleSwitch.Caption = "InvGridToggleSwitch";
-            this.invGridToggleSwitch.CheckedChanged += new DevExpress.XtraBars.ItemClickEventHandler(this.InvGridBtn_CheckedChanged);
+            this.invGridToggleSwitch.CheckedChanged += new DevExpress.XtraBars.ItemClickEventHandler(this.InvGridBtn_CheckedChangedHost);
             this.customUIBtn.Name = "customUIBtn";
             this.customUIBtn.Caption = "CustomUIBtn";
             this.customUIBtn.CheckedChanged += new DevExpress.XtraBars.ItemClickEventHandler(this.customUIBtn_CheckedChanged);

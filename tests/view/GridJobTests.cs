@@ -147,4 +147,52 @@ public class GridJobTests : IDisposable
         Assert.True(form.Model.GetActivityById(activity.Id).IsUnassigned());
         Assert.NotEqual(resource, form.SyncGanttView.GetTaskResourceCode(activity.Id.ToString()));
     }
+
+    /// <summary>Selects an activity's bar on the SyncGantt view, as a click on it does.</summary>
+    private static SyncPlanLite.entity.Activity Select(SmartGanttForm form, Func<SyncPlanLite.entity.Activity, bool> fits)
+    {
+        var activity = form.Model.Activities.First(a => !a.IsUnassigned() && fits(a));
+        form.SyncGanttView.SelectNodes(new[] { activity.Id.ToString() });
+        Application.DoEvents();
+        return activity;
+    }
+
+    [Fact]
+    public void The_sub_grid_shows_the_co_products_of_the_selected_activity()
+    {
+        var (main, form, _) = WithGrid();
+        using var _ = main;
+        var activity = Select(form, a => true);
+
+        form.subGridBtn.Checked = true;
+
+        Assert.Equal(DevExpress.XtraBars.Docking.DockVisibility.Visible, form.SubGridDockPanel.Visibility);
+        var table = Assert.IsType<System.Data.DataTable>(Field<DevExpress.XtraGrid.GridControl>(form.subGrid, "subGridControl").DataSource);
+        Assert.Equal(new[] { "ItemCode", "ItemName" }, table.Columns.Cast<System.Data.DataColumn>().Select(c => c.ColumnName));
+        // The demo items have no co-products.
+        Assert.Equal(activity.BomCoproducts.Count, table.Rows.Count);
+    }
+
+    [Fact]
+    public void The_inventory_grid_shows_the_stock_trends_of_the_selected_activity_materials()
+    {
+        var (main, form, _) = WithGrid();
+        using var _ = main;
+        var activity = Select(form, a => a.Boms.Any());
+        // The demo holds no stock and its plan books none: the model is given one trend per
+        // material, as a stock calculation leaves them.
+        foreach (var bom in activity.Boms)
+            form.Model.InventoryTrends[bom.ItemCode] = new List<SyncPlanLite.entity.InventoryTrend>
+            {
+                new(activity.PlantCode, bom.ItemCode, bom.ItemName, 1, activity.StartTime, 10),
+                new(activity.PlantCode, bom.ItemCode, bom.ItemName, 1, activity.EndTime, 4),
+            };
+
+        form.invGridToggleSwitch.Checked = true;
+
+        Assert.True(form.inventoryDataGrid.Visible);
+        var rows = form.inventoryDataGrid.DataSource.Rows.Cast<System.Data.DataRow>().ToList();
+        Assert.Equal(2 * activity.Boms.Count, rows.Count);
+        Assert.Equal(activity.Boms.Select(b => b.ItemCode).OrderBy(c => c), rows.Select(r => r["itemCode"].ToString()).Distinct().OrderBy(c => c));
+    }
 }
