@@ -666,6 +666,8 @@ public partial class SmartGanttForm : IAccessHost, IChartHost, IInventoryGridHos
     public void InvGridBtn_CheckedChangedHost(object sender, ItemClickEventArgs e) => InventoryGridModule.InvGridBtn_CheckedChangedBody(sender, e);
     void IInventoryGridHost.ShowInvGridPanel() => InventoryGridModule.ShowInvGridPanel();
     void IInventoryGridHost.SearchInvGrid() => InventoryGridModule.SearchInvGrid();
+    // The custom UI grids have a body in a partial and in CustomUiGridModule (which also shows the SyncGantt view's selection): the item runs the module's.
+    public void customUIBtn_CheckedChangedHost(object sender, ItemClickEventArgs e) => CustomUiGridModule.customUIBtn_CheckedChangedBody(sender, e);
     public void subGridBtn_CheckedChanged(object sender, ItemClickEventArgs e) => SubGridModule.subGridBtn_CheckedChangedBody(sender, e);
     // Monitoring mode has a body in a partial (on mainGantt) and in the module (also on the SyncGantt view's left table): the item runs the module's.
     public void MonitoringModeBtn_CheckedChangedHost(object sender, ItemClickEventArgs e) => AccessModule.MonitoringModeBtn_CheckedChangedBody(sender, e);

@@ -523,7 +523,7 @@ namespace SyncPlanLite
             this.invGridToggleSwitch.CheckedChanged += new DevExpress.XtraBars.ItemClickEventHandler(this.InvGridBtn_CheckedChangedHost);
             this.customUIBtn.Name = "customUIBtn";
             this.customUIBtn.Caption = "CustomUIBtn";
-            this.customUIBtn.CheckedChanged += new DevExpress.XtraBars.ItemClickEventHandler(this.customUIBtn_CheckedChanged);
+            this.customUIBtn.CheckedChanged += new DevExpress.XtraBars.ItemClickEventHandler(this.customUIBtn_CheckedChangedHost);
             this.activityFilterBtn.Name = "activityFilterBtn";
             this.activityFilterBtn.Caption = "ActivityFilterBtn";
             this.activityFilterBtn.CheckedChanged += new DevExpress.XtraBars.ItemClickEventHandler(this.ActivityFilterBtn_CheckedChanged);

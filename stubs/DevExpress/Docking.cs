@@ -269,7 +269,7 @@ namespace DevExpress.XtraBars.Docking
         public void SaveLayoutToStream(Stream stream)
         {
             var doc = new XElement("DockLayout", Panels.Select(p => new XElement("Panel",
-                new XAttribute("Name", p.Name ?? ""), new XAttribute("Dock", p.Dock), new XAttribute("Visibility", p.Visibility),
+                new XAttribute("Name", p.Name ?? ""), new XAttribute("ID", p.ID), new XAttribute("Dock", p.Dock), new XAttribute("Visibility", p.Visibility),
                 new XAttribute("Width", p.Width), new XAttribute("Height", p.Height))));
             doc.Save(stream);
         }
@@ -280,7 +280,13 @@ namespace DevExpress.XtraBars.Docking
             foreach (var e in doc.Elements("Panel"))
             {
                 var panel = Panels.FirstOrDefault(p => p.Name == (string)e.Attribute("Name"));
-                if (panel == null) continue;
+                // As in DevExpress, a layout brings the panels it names (with their IDs).
+                if (panel == null)
+                {
+                    panel = AddPanel(DockingStyle.Fill);
+                    panel.Name = (string)e.Attribute("Name");
+                    if (e.Attribute("ID") is { } id) panel.ID = Guid.Parse((string)id);
+                }
                 panel.Width = (int)e.Attribute("Width");
                 panel.Height = (int)e.Attribute("Height");
                 panel.Dock = (DockingStyle)Enum.Parse(typeof(DockingStyle), (string)e.Attribute("Dock"));

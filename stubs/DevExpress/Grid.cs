@@ -1009,7 +1009,8 @@ namespace DevExpress.XtraGrid.Views.Base
                 if (table.RowCount != rows.Count)
                 {
                     table.RowCount = 0;
-                    if (rows.Count > 0) table.RowCount = rows.Count;
+                    // Rows need a column (Mono's DataGridView throws otherwise); they are shown once the columns are.
+                    if (rows.Count > 0 && table.ColumnCount > 0) table.RowCount = rows.Count;
                 }
                 table.Invalidate();
             }

@@ -195,4 +195,122 @@ public class GridJobTests : IDisposable
         Assert.Equal(2 * activity.Boms.Count, rows.Count);
         Assert.Equal(activity.Boms.Select(b => b.ItemCode).OrderBy(c => c), rows.Select(r => r["itemCode"].ToString()).Distinct().OrderBy(c => c));
     }
+
+    /// <summary>
+    /// The window shown (showing it runs its start again, on the settings' database), then pointed
+    /// at the test database and DEMO / V1 loaded from it.
+    /// </summary>
+    private static (MainForm Main, Window.Loop Loop) ShownOnTestDatabase()
+    {
+        var (main, loop) = Window.StartWithDemo();
+        // The start that showing runs ends in the log-in dialog (planner is logged in already): it is cancelled.
+        using (var cancel = new System.Windows.Forms.Timer { Interval = 100 })
+        {
+            cancel.Tick += (_, _) =>
+            {
+                foreach (var box in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList()) box.DialogResult = DialogResult.Cancel;
+            };
+            cancel.Start();
+            main.Show();
+            main.Size = new Size(1600, 1000);
+            Application.DoEvents();
+            loop.Run(Task.Delay(2000).ContinueWith(_ => true));
+        }
+        var form = main.SmartGantt;
+        Assert.Equal("planner", form.Model.LoginUser.LoginId);
+        form.SystemConfig.DB = PlanDatabase.Settings();
+        Assert.True(loop.Run(form.Model.SetDatabaseConnection(PlanDatabase.Settings())));
+        form.Model.SetActiveScenario(form.Model.GetScenario("DEMO", "V1"));
+        Assert.True(loop.Run(form.SearchGanttAsync(false)));
+        loop.Run(Task.Delay(500).ContinueWith(_ => true));
+        return (main, loop);
+    }
+
+    /// <summary>The database the window's model writes to.</summary>
+    private static string DatabaseOf(SmartGanttForm form)
+    {
+        var proxy = form.Model.GetType().GetProperty("Proxy", Any)!.GetValue(form.Model);
+        var connection = (string)proxy.GetType().GetField("ConnectionStrings", Any)!.GetValue(proxy);
+        return new MySqlConnector.MySqlConnectionStringBuilder(connection).Database;
+    }
+
+    /// <summary>Clicks a button as the mouse does (its Click).</summary>
+    private static void Click(Button button) => typeof(Control).GetMethod("OnClick", Any)!.Invoke(button, new object[] { EventArgs.Empty });
+
+    /// <summary>Runs a statement on the test database with its values as parameters.</summary>
+    private static object Sql(string sql, params (string Name, object Value)[] parameters)
+    {
+        using var connection = new MySqlConnector.MySqlConnection($"server=127.0.0.1;port=3306;user id=syncplan;password=syncplan;database={PlanDatabase.Database}");
+        connection.Open();
+        using var command = new MySqlConnector.MySqlCommand(sql, connection);
+        foreach (var (name, value) in parameters) command.Parameters.AddWithValue(name, value);
+        return command.ExecuteScalar();
+    }
+
+    private static string NameOfM1() => (string)Sql("SELECT RESOURCE_NAME FROM spp_resource WHERE SCENARIO_NAME = 'DEMO' AND SCENARIO_VERSION = 'V1' AND RESOURCE_CODE = 'M1'");
+
+    [Fact]
+    public void A_custom_ui_grid_saves_an_edited_cell_to_the_database_and_its_refresh_reads_the_database_again()
+    {
+        var (main, loop) = ShownOnTestDatabase();
+        using var _ = main;
+        var form = main.SmartGantt;
+        var before = NameOfM1();
+        var shown = new List<string>();
+        // A message box would block the test: it is recorded and closed.
+        using var boxes = new System.Windows.Forms.Timer { Interval = 100 };
+        boxes.Tick += (_, _) =>
+        {
+            foreach (var box in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
+            {
+                shown.Add(box.Text + ": " + string.Join(" ", Descendants(box).Select(c => c.Text)));
+                box.DialogResult = DialogResult.Cancel;
+            }
+        };
+        boxes.Start();
+        try
+        {
+            form.customUIBtn.Checked = true;
+            Application.DoEvents();
+            var setting = form.SystemConfig.CustomUIGrid.GridSettings["ResourceGrid"];
+            var panel = Field<DevExpress.XtraBars.Docking.DockManager>(form.customUIGridPanel, "dockManager1").Panels.Single(p => p.ID == setting.PanelGuid);
+            var grid = Descendants(panel).OfType<CustomUIGridControl>().Single();
+            var view = grid.GetGridView();
+            Assert.Equal(3, view.RowCount);
+            var row = Enumerable.Range(0, view.RowCount).Single(h => (string)view.GetRowCellValue(h, "RESOURCE_CODE") == "M1");
+
+            var table = Descendants(grid).OfType<DataGridView>().First();
+            var column = table.Columns.Cast<DataGridViewColumn>().First(c => c.Name == "RESOURCE_NAME" || c.HeaderText == "RESOURCE_NAME");
+            table.CurrentCell = table.Rows[row].Cells[column.Index];
+            Assert.True(table.BeginEdit(true));
+            table.EditingControl.Text = "Machining center one";
+            Assert.True(table.EndEdit());
+            Assert.True(grid.IsDirty);
+
+            Assert.Equal(PlanDatabase.Database, DatabaseOf(form));
+            Click(Descendants(panel).OfType<Button>().Single(b => b.Text == "저장"));
+            Assert.Empty(shown);
+            Assert.Equal("Machining center one", NameOfM1());
+            Assert.False(grid.IsDirty);
+
+            // The save reads the grid again in the background: it ends first.
+            loop.Run(Task.Delay(2000).ContinueWith(_ => true));
+
+            // Someone else renames the resource; the grid's refresh reads the database again.
+            Sql("UPDATE spp_resource SET RESOURCE_NAME = @name WHERE SCENARIO_NAME = 'DEMO' AND SCENARIO_VERSION = 'V1' AND RESOURCE_CODE = 'M1'", ("@name", "Renamed in the database"));
+            Click(Descendants(panel).OfType<Button>().Single(b => b.Text == "조회"));
+            for (var until = DateTime.Now.AddSeconds(20); DateTime.Now < until; loop.Run(Task.Delay(100).ContinueWith(_ => true)))
+            {
+                row = Enumerable.Range(0, view.RowCount).Single(h => (string)view.GetRowCellValue(h, "RESOURCE_CODE") == "M1");
+                if ((string)view.GetRowCellValue(row, "RESOURCE_NAME") == "Renamed in the database") break;
+            }
+            Assert.Empty(shown);
+            Assert.Equal("Renamed in the database", (string)view.GetRowCellValue(row, "RESOURCE_NAME"));
+        }
+        finally
+        {
+            boxes.Stop();
+            Sql("UPDATE spp_resource SET RESOURCE_NAME = @name, UPDATER = NULL, UPDATED_AT = NULL WHERE SCENARIO_NAME = 'DEMO' AND SCENARIO_VERSION = 'V1' AND RESOURCE_CODE = 'M1'", ("@name", before));
+        }
+    }
 }
