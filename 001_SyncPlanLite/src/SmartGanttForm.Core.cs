@@ -614,6 +614,15 @@ public partial class SmartGanttForm : IAccessHost, IChartHost, IInventoryGridHos
             case "ActivityCutMenu": GanttCommandModule.Cut(); break;
             case "ActivityPasteMenu" or "PasteMenu": GanttViewModule.SyncGanttPaste(e.Target); break;
             case "ActivityCropMenu": GanttViewModule.SyncGanttActivityCrop(e.Target); break;
+            case "ActivityEditMenu": RunActivityCommand(ActivityCommands.EditCommand); break;
+            case "ActivityDeleteMenu": RunActivityCommand(ActivityCommands.DeleteCommand); break;
+            case "ActivityUnassignedMenu": RunActivityCommand(ActivityCommands.UnassignCommand); break;
+            case "ActivityFixedMenu": RunActivityCommand(ActivityCommands.FixCommand); break;
+            case "ActivityUnfixedMenu": RunActivityCommand(ActivityCommands.UnfixCommand); break;
+            case "ActivityPreviousFixedMenu": RunActivityCommand(ActivityCommands.FixPreviousCommand); break;
+            case "ActivityPreviousUnfixedMenu": RunActivityCommand(ActivityCommands.UnfixPreviousCommand); break;
+            case "ActivityDivisionMenu": RunActivityCommand(ActivityCommands.DivideCommand); break;
+            case "ActivitySwitchMenu": RunActivityCommand(ActivityCommands.SwitchCommand); break;
             case "ActivityQuantityMoveMenu": RunActivityCommand(ActivityCommands.MoveQuantityCommand); break;
             case "ActivityStartShiftMenu": RunActivityCommand(ActivityCommands.ShiftStartCommand); break;
             case "ActivityFixedStartShiftMenu": RunActivityCommand(ActivityCommands.ShiftStartToFixedCommand); break;
@@ -624,6 +633,13 @@ public partial class SmartGanttForm : IAccessHost, IChartHost, IInventoryGridHos
             case "ActivityMergeTargetMenu": RunActivityCommand(ActivityCommands.PickMergeTargetsCommand); break;
             case "ActivityMergeMenu": RunActivityCommand(ActivityCommands.MergeCommand); break;
             case "ActivityFilterMenu": activityFilterBtn.Checked = !activityFilterBtn.Checked; break;
+            case "ResourceQuantityEditMenu": ResourceModule.SyncGanttResourceEdit(e.Target); break;
+            case "ResourceNoAutoPlanEditMenu": ResourceModule.SyncGanttResourceNoAutoPlanEdit(e.Target); break;
+            case "BreakAddMenu": ResourceModule.SyncGanttAddResourceBreak(e.Target); break;
+            case "BreakEditMenu" when e.Target?.ResourceCode != null && e.Target.ClickedTime.HasValue:
+                MainGantt_BreakCalendarEditMenuClick(sender, new BreakCalendarEditMenuEventArgs(e.Target.ResourceCode, e.Target.ClickedTime.Value)); break;
+            case "DailyWorktimeMenu": ResourceModule.SyncGanttEditDailyWorktime(e.Target); break;
+            case "DailyWorktimeDeleteMenu": ResourceModule.SyncGanttDeleteDailyWorktime(e.Target); break;
         }
     }
 
@@ -661,6 +677,15 @@ public partial class SmartGanttForm : IAccessHost, IChartHost, IInventoryGridHos
     public void LoadLocalConfigButton_ItemClick(object sender, ItemClickEventArgs e) => StartupModule.LoadLocalConfigButton_ItemClickBody(sender, e);
     public void SelectAlphaVersionButton_ItemClick(object sender, ItemClickEventArgs e) => StartupModule.SelectAlphaVersionButton_ItemClickBody(sender, e);
     public void ResourcePropertyViewBtn_CheckedChanged(object sender, ItemClickEventArgs e) => ResourceModule.ResourcePropertyViewBtn_CheckedChangedBody(sender, e);
+    // Resource quantity, break calendar and break-day update have a body in a partial (on mainGantt) and in ResourceModule (on the SyncGantt view): the item and the edit services run the module's.
+    public void ResourceQuantityEditBtn_ItemClickHost(object sender, ItemClickEventArgs e) => ResourceModule.ResourceQuantityEditBtn_ItemClickBody(sender, e);
+    void IEditHost.RefreshBreakCalendar(string resourceCode) => ResourceModule.RefreshBreakCalendar(resourceCode);
+    void IEditHost.UpdateActivityInResourceBreak(string resourceCode, DateTime breakStart) => ResourceModule.UpdateActivityInResourceBreak(resourceCode, breakStart);
+    // The activity grid's menu has a body in a partial (on mainGantt's nodes) and in ActivityGridModule (on the model's activities): the items run the module's.
+    public void ActivityDataGrid_ActivityQtyMoveMenuClickHost(object sender, EventArgs e) => ActivityGridModule.ActivityDataGrid_ActivityQtyMoveMenuClick(sender, e);
+    public void ActivityDataGrid_ActivityUnassignedMenuClickHost(object sender, EventArgs e) => ActivityGridModule.ActivityDataGrid_ActivityUnassignedMenuClick(sender, e);
+    public void ActivityDataGrid_ActivityDeleteMenuClickHost(object sender, EventArgs e) => ActivityGridModule.ActivityDataGrid_ActivityDeleteMenuClick(sender, e);
+    public void ActivityDataGrid_ActivityBatchSelectMenuClickHost(object sender, EventArgs e) => ActivityGridModule.ActivityDataGrid_ActivityBatchSelectMenuClick(sender, e);
     // Grid view, property view, activity filter and find-by-code have a body in a partial (on mainGantt) and in a module (on the SyncGantt view): the items run the module's.
     public void GridViewBtn_CheckedChangedHost(object sender, ItemClickEventArgs e) => ActivityGridModule.ApplyGridVisible(gridViewBtn.Checked);
     public void ActivityFilterBtn_CheckedChangedHost(object sender, ItemClickEventArgs e) => ActivityGridModule.ApplyActivityFilter(activityFilterBtn.Checked);
@@ -690,6 +715,12 @@ public partial class SmartGanttForm : IAccessHost, IChartHost, IInventoryGridHos
     public void fontBarEditItem_EditValueChanged(object sender, EventArgs e) => SettingsModule.fontBarEditItem_EditValueChanged(sender, e);
     public void fontSizeBarEditItem_EditValueChanged(object sender, EventArgs e) => SettingsModule.fontSizeBarEditItem_EditValueChanged(sender, e);
     public void logSendBtn_ItemClick(object sender, ItemClickEventArgs e) => DiagnosticsModule.logSendBtn_ItemClickBody(sender, e);
+    // The inventory grid has a body in a partial (on mainGantt's selection) and in InventoryGridModule (on the SyncGantt view's): the item and the module's host calls run the module's.
+    public void InvGridBtn_CheckedChangedHost(object sender, ItemClickEventArgs e) => InventoryGridModule.InvGridBtn_CheckedChangedBody(sender, e);
+    void IInventoryGridHost.ShowInvGridPanel() => InventoryGridModule.ShowInvGridPanel();
+    void IInventoryGridHost.SearchInvGrid() => InventoryGridModule.SearchInvGrid();
+    // The custom UI grids have a body in a partial and in CustomUiGridModule (which also shows the SyncGantt view's selection): the item runs the module's.
+    public void customUIBtn_CheckedChangedHost(object sender, ItemClickEventArgs e) => CustomUiGridModule.customUIBtn_CheckedChangedBody(sender, e);
     public void subGridBtn_CheckedChanged(object sender, ItemClickEventArgs e) => SubGridModule.subGridBtn_CheckedChangedBody(sender, e);
     // Monitoring mode has a body in a partial (on mainGantt) and in the module (also on the SyncGantt view's left table): the item runs the module's.
     public void MonitoringModeBtn_CheckedChangedHost(object sender, ItemClickEventArgs e) => AccessModule.MonitoringModeBtn_CheckedChangedBody(sender, e);

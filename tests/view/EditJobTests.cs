@@ -183,6 +183,20 @@ public class EditJobTests : IDisposable
     }
 
     [Fact]
+    public void The_Delete_key_on_the_chart_removes_the_selected_activity()
+    {
+        var (main, _, form) = Editing();
+        using var _ = main;
+        var activity = Select(form, a => true);
+
+        // The key as the chart hands it to its keyboard handler when the canvas has the focus.
+        var gantt = (SyncGantt.Controls.GanttChartControl)form.SyncGanttView.GetType().GetField("_gantt", Any)!.GetValue(form.SyncGanttView);
+        Answering(DialogResult.OK, () => gantt.KeyboardHandler.GetType().GetMethod("Handle", Any)!.Invoke(gantt.KeyboardHandler, new object[] { Keys.Delete }));
+        Assert.True(form.Model.GetActivityById(activity.Id).Removed);
+        Assert.False(form.SyncGanttView.ExistNode(activity.Id.ToString()));
+    }
+
+    [Fact]
     public void The_edit_dialog_from_the_ribbon_opens_on_the_selected_activity()
     {
         // The settings the program ships hold no edit-form columns (SystemConfig.EditForm), so the

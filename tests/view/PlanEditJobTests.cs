@@ -123,17 +123,10 @@ public class PlanEditJobTests : IDisposable
 
     /// <summary>
     /// Right-clicks an activity's bar at the given point and clicks the named item of the menu that
-    /// opens. The settings the program ships hold no context menu entries: the node menu is given
-    /// the entry, as the settings list it.
+    /// opens, as the shipped settings list it.
     /// </summary>
     private static void ContextMenu(SmartGanttForm form, Activity activity, string menuName, Func<RectangleF, Point>? at = null, string? subMenu = null, bool diagram = false)
     {
-        if (diagram) form.SystemConfig.GanttContextMenu.DiagramContextMenu.Menus = new[] { new MenuArg { MenuName = menuName } };
-        form.SystemConfig.GanttContextMenu.NodeContextMenu.Menus = new[]
-        {
-            new MenuArg { MenuName = menuName, SubMenus = subMenu == null ? null : new[] { new MenuArg { MenuName = subMenu } } }
-        };
-        form.SyncGanttView.InitializeContextMenu(form.SystemConfig, form.TextExtender);
         var rect = Bar(form, activity);
         var point = at?.Invoke(rect) ?? new Point((int)(rect.Left + rect.Width / 2), (int)(rect.Top + rect.Height / 2));
         Mouse(Chart(form).Canvas, "OnMouseUp", MouseButtons.Right, point);

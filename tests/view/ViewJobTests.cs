@@ -97,6 +97,9 @@ public class ViewJobTests
         var (main, loop) = Window.StartWithDemo();
         using var _ = main;
         var form = main.SmartGantt;
+        // The grid builds its columns when it loads, that is when the window is shown.
+        main.Show();
+        Application.DoEvents();
 
         form.gridViewBtn.Checked = true;
         Assert.True(form.activityDataGrid.DataSource.Rows.Count > 0);
