@@ -692,6 +692,14 @@ public partial class SmartGanttForm : IAccessHost, IChartHost, IInventoryGridHos
     public void PropertyViewBtn_CheckedChangedHost(object sender, ItemClickEventArgs e) => ActivityPropertyModule.ApplyPropertyPanelVisible(propertyViewBtn.Checked);
     public void MoveWorkBtn_ItemClickHost(object sender, ItemClickEventArgs e) => GanttNavigationModule.MoveWorkBtn_ItemClickBody(sender, e);
     public void MoveWorkTextBox_KeyDownHost(object sender, KeyEventArgs e) => GanttNavigationModule.MoveWorkTextBox_KeyDown(sender, e);
+    // The ribbon's resource filter (barEditItem1's look-up and its view) runs ResourceFilterModule's handlers.
+    public void RepositoryItemGridLookUpEdit1View_SelectionChangedHost(object sender, DevExpress.Data.SelectionChangedEventArgs e) => ResourceFilterModule.repositoryItemGridLookUpEdit1View_SelectionChanged(sender, e);
+    public void RepositoryItemGridLookUpEdit1_CloseUpHost(object sender, DevExpress.XtraEditors.Controls.CloseUpEventArgs e) => ResourceFilterModule.repositoryItemGridLookUpEdit1_CloseUp(sender, e);
+    public void RepositoryItemGridLookUpEdit1View_PopupMenuShowingHost(object sender, DevExpress.XtraGrid.Views.Grid.PopupMenuShowingEventArgs e) => ResourceFilterModule.repositoryItemGridLookUpEdit1View_PopupMenuShowing(sender, e);
+    public void RepositoryItemGridLookUpEdit1_QueryCloseUpHost(object sender, CancelEventArgs e) => ResourceFilterModule.repositoryItemGridLookUpEdit1_QueryCloseUp(sender, e);
+    public void RepositoryItemGridLookUpEdit1View_MouseDownHost(object sender, MouseEventArgs e) => ResourceFilterModule.repositoryItemGridLookUpEdit1View_MouseDown(sender, e);
+    public void RepositoryItemGridLookUpEdit1_PopupHost(object sender, EventArgs e) => ResourceFilterModule.repositoryItemGridLookUpEdit1_Popup(sender, e);
+    public void RepositoryItemGridLookUpEdit1_CustomDisplayTextHost(object sender, DevExpress.XtraEditors.Controls.CustomDisplayTextEventArgs e) => ResourceFilterModule.repositoryItemGridLookUpEdit1_CustomDisplayText(sender, e);
     // The colour map and highlight have a body in a partial (on mainGantt) and in GanttDisplay with the view module (on the SyncGantt view, which reads the criterion from GanttDisplay.ColorCriterion): the items run the latter.
     public void ColorComboLookUpEdit_EditValueChangedHost(object sender, DevExpress.XtraEditors.Controls.ChangingEventArgs e)
     {

@@ -771,12 +771,22 @@ namespace DevExpress.XtraEditors
                 if (combo.SelectedIndex >= 0 && combo.SelectedIndex < rows.Count)
                     UserChanged(LookUpProperties.GetValue(rows[combo.SelectedIndex]));
             };
-            combo.DropDownClosed += (s, e) => LookUpProperties.RaiseCloseUp(this, new CloseUpEventArgs(EditValue, true));
-            combo.DropDown += (s, e) => ApplyProperties();
+            combo.DropDownClosed += (s, e) =>
+            {
+                // A cancelled QueryCloseUp keeps the list open (it opens again).
+                var query = new CancelEventArgs();
+                LookUpProperties.RaiseQueryCloseUp(this, query);
+                if (query.Cancel) { BeginInvoke(new Action(() => combo.DroppedDown = true)); return; }
+                LookUpProperties.RaiseCloseUp(this, new CloseUpEventArgs(EditValue, true));
+            };
+            combo.DropDown += (s, e) => { ApplyProperties(); OnPopup(); LookUpProperties.RaisePopup(this); };
         }
 
         protected override RepositoryItem CreateRepositoryItem() => new RepositoryItemLookUpEdit();
         private RepositoryItemLookUpEditBase LookUpProperties => (RepositoryItemLookUpEditBase)base.Properties;
+
+        /// <summary>Runs as the list opens, before Popup is raised.</summary>
+        protected virtual void OnPopup() { }
 
         public object GetSelectedDataRow() => LookUpProperties.GetDataSourceRowByKeyValue(EditValue);
 
@@ -832,6 +842,14 @@ namespace DevExpress.XtraEditors
     {
         protected override RepositoryItem CreateRepositoryItem() => new RepositoryItemGridLookUpEdit();
         public new RepositoryItemGridLookUpEdit Properties => (RepositoryItemGridLookUpEdit)base.Properties;
+
+        /// <summary>The popup's grid shows the item's rows in its View (as DevExpress binds them on popup).</summary>
+        protected override void OnPopup()
+        {
+            var view = Properties.View;
+            if (view.GridControl == null) new DevExpress.XtraGrid.GridControl().MainView = view;
+            if (view.GridControl.DataSource != Properties.DataSource) view.GridControl.DataSource = Properties.DataSource;
+        }
     }
 
     public class SearchLookUpEdit : LookUpEditBase

@@ -256,7 +256,11 @@ namespace DevExpress.XtraEditors.Repository
         public int DropDownRows { get; set; } = 7;
         public bool AutoWidth { get; set; }
         public event CloseUpEventHandler CloseUp;
+        public event EventHandler Popup;
+        public event CancelEventHandler QueryCloseUp;
         internal void RaiseCloseUp(object editor, CloseUpEventArgs e) => CloseUp?.Invoke(editor, e);
+        internal void RaisePopup(object editor) => Popup?.Invoke(editor, EventArgs.Empty);
+        internal void RaiseQueryCloseUp(object editor, CancelEventArgs e) => QueryCloseUp?.Invoke(editor, e);
 
         internal IEnumerable<object> Rows()
         {

@@ -180,4 +180,40 @@ public class ResourceJobTests : IDisposable
 
         Assert.Contains(form.Model.WorkCalendars, c => c.ResourceCode == "M1" && c.Removed);
     }
+
+    [Fact]
+    public void Resource_filter_row_selected_in_the_ribbon_look_up_puts_its_code_into_the_user_filter()
+    {
+        var (main, loop) = Window.StartWithDemo();
+        using var _ = main;
+        main.Show();
+        Application.DoEvents();
+        var form = main.SmartGantt;
+        // The shipped settings mark no resource column as a filter column: the resource code is
+        // marked here and the look-up filled as the scenario load fills it.
+        var column = form.SmartGanttResourceColumns.Single(c => c.Code == "ResourceCode");
+        var saved = form.UserConfig.ResourceFilter.ToList();
+        column.Filter = true;
+        try
+        {
+            form.SetResourceFilter();
+            form.UserConfig.ResourceFilter.Clear();
+            var editor = Descendants(form).OfType<DevExpress.XtraEditors.GridLookUpEdit>().Single(e => e.Properties == form.repositoryItemGridLookUpEdit1);
+            var view = form.repositoryItemGridLookUpEdit1.View;
+
+            editor.ShowPopup();
+            var resource = (Resource)view.GetRow(0);
+            view.SelectRow(0);
+            ((ComboBox)editor.Controls[0]).DroppedDown = false;
+
+            Assert.Equal(new[] { resource.ResourceCode }, form.UserConfig.ResourceFilter);
+            Assert.Equal(form.TextExtender.GetString("ResourceFiltering"), editor.Text);
+        }
+        finally
+        {
+            column.Filter = false;
+            form.UserConfig.ResourceFilter.Clear();
+            form.UserConfig.ResourceFilter.AddRange(saved);
+        }
+    }
 }
