@@ -183,6 +183,8 @@ public partial class SmartGanttForm : IAccessHost, IChartHost, IInventoryGridHos
         ActivityPropertyViewModel.ShowRequested += (_, e) => ActivityPropertyModule.ShowActivity(e.Activity);
         Messenger.RegisterAll(EditRibbon);
         toastNotificationsManager.Activated += NotificationModule.ToastNotificationsManagerOnActivated;
+        // The ribbon asks the resource filter's text while the designer builds it: its text is wired once the module and the texts exist.
+        repositoryItemGridLookUpEdit1.CustomDisplayText += ResourceFilterModule.repositoryItemGridLookUpEdit1_CustomDisplayText;
         DevExpress.LookAndFeel.UserLookAndFeel.Default.StyleChanged += SettingsModule.Default_StyleChanged;
     }
 
@@ -699,7 +701,6 @@ public partial class SmartGanttForm : IAccessHost, IChartHost, IInventoryGridHos
     public void RepositoryItemGridLookUpEdit1_QueryCloseUpHost(object sender, CancelEventArgs e) => ResourceFilterModule.repositoryItemGridLookUpEdit1_QueryCloseUp(sender, e);
     public void RepositoryItemGridLookUpEdit1View_MouseDownHost(object sender, MouseEventArgs e) => ResourceFilterModule.repositoryItemGridLookUpEdit1View_MouseDown(sender, e);
     public void RepositoryItemGridLookUpEdit1_PopupHost(object sender, EventArgs e) => ResourceFilterModule.repositoryItemGridLookUpEdit1_Popup(sender, e);
-    public void RepositoryItemGridLookUpEdit1_CustomDisplayTextHost(object sender, DevExpress.XtraEditors.Controls.CustomDisplayTextEventArgs e) => ResourceFilterModule.repositoryItemGridLookUpEdit1_CustomDisplayText(sender, e);
     // The colour map and highlight have a body in a partial (on mainGantt) and in GanttDisplay with the view module (on the SyncGantt view, which reads the criterion from GanttDisplay.ColorCriterion): the items run the latter.
     public void ColorComboLookUpEdit_EditValueChangedHost(object sender, DevExpress.XtraEditors.Controls.ChangingEventArgs e)
     {

@@ -780,10 +780,11 @@ namespace SyncPlanLite
             this.moveWorkTextEdit.KeyDown += new KeyEventHandler(this.MoveWorkTextBox_KeyDownHost);
             this.moveDatePickerItem.Edit = this.moveDatePickerEditor;
             this.barEditItem1.Edit = this.repositoryItemGridLookUpEdit1;
+            // The filter picks several resources (rows, or a whole group from the group row's menu).
+            this.repositoryItemGridLookUpEdit1.View.OptionsSelection.MultiSelect = true;
             this.repositoryItemGridLookUpEdit1.Popup += new System.EventHandler(this.RepositoryItemGridLookUpEdit1_PopupHost);
             this.repositoryItemGridLookUpEdit1.QueryCloseUp += new System.ComponentModel.CancelEventHandler(this.RepositoryItemGridLookUpEdit1_QueryCloseUpHost);
             this.repositoryItemGridLookUpEdit1.CloseUp += new DevExpress.XtraEditors.Controls.CloseUpEventHandler(this.RepositoryItemGridLookUpEdit1_CloseUpHost);
-            this.repositoryItemGridLookUpEdit1.CustomDisplayText += new DevExpress.XtraEditors.Controls.CustomDisplayTextEventHandler(this.RepositoryItemGridLookUpEdit1_CustomDisplayTextHost);
             this.repositoryItemGridLookUpEdit1.View.SelectionChanged += new DevExpress.Data.SelectionChangedEventHandler(this.RepositoryItemGridLookUpEdit1View_SelectionChangedHost);
             this.repositoryItemGridLookUpEdit1.View.PopupMenuShowing += new DevExpress.XtraGrid.Views.Grid.PopupMenuShowingEventHandler(this.RepositoryItemGridLookUpEdit1View_PopupMenuShowingHost);
             this.repositoryItemGridLookUpEdit1.View.MouseDown += new MouseEventHandler(this.RepositoryItemGridLookUpEdit1View_MouseDownHost);
