@@ -182,18 +182,16 @@ public class ResourceJobTests : IDisposable
     }
 
     [Fact]
-    public void Resource_filter_row_selected_in_the_ribbon_look_up_puts_its_code_into_the_user_filter()
+    public void Resource_filter_row_selected_in_the_ribbon_look_up_puts_its_division_into_the_user_filter()
     {
         var (main, loop) = Window.StartWithDemo();
         using var _ = main;
         main.Show();
         Application.DoEvents();
         var form = main.SmartGantt;
-        // The shipped settings mark no resource column as a filter column: the resource code is
-        // marked here and the look-up filled as the scenario load fills it.
-        var column = form.SmartGanttResourceColumns.Single(c => c.Code == "ResourceCode");
+        // The shipped settings mark the division as the filter column: the look-up is filled with one
+        // row per division, as the scenario load fills it.
         var saved = form.UserConfig.ResourceFilter.ToList();
-        column.Filter = true;
         try
         {
             form.SetResourceFilter();
@@ -206,12 +204,12 @@ public class ResourceJobTests : IDisposable
             view.SelectRow(0);
             ((ComboBox)editor.Controls[0]).DroppedDown = false;
 
-            Assert.Equal(new[] { resource.ResourceCode }, form.UserConfig.ResourceFilter);
+            var division = form.Model.GetResources().Where(r => r.ResourceCode != "unassigned" && r.DivisionName == resource.DivisionName).Select(r => r.ResourceCode);
+            Assert.Equal(division.OrderBy(c => c), form.UserConfig.ResourceFilter.OrderBy(c => c));
             Assert.Equal(form.TextExtender.GetString("ResourceFiltering"), editor.Text);
         }
         finally
         {
-            column.Filter = false;
             form.UserConfig.ResourceFilter.Clear();
             form.UserConfig.ResourceFilter.AddRange(saved);
         }
