@@ -32,51 +32,16 @@ public class EditJobTests : IDisposable
         return (main, loop, form);
     }
 
-    /// <summary>A bar of the SyncGantt view in view: its activity and its rectangle on the chart canvas.</summary>
-    private static (Activity Activity, RectangleF Rect, Control Canvas) BarInView(SmartGanttForm form, Func<Activity, bool> fits)
-    {
-        var view = form.SyncGanttView;
-        var gantt = (Control)view.GetType().GetField("_gantt", Any)!.GetValue(view);
-        var canvas = (Control)gantt.GetType().GetField("_canvas", Any)!.GetValue(gantt);
-        var toId = view.GetType().GetMethod("ToActivityIdString", Any)!;
-        foreach (var activity in form.Model.Activities.Where(a => !a.IsUnassigned() && fits(a)))
-        {
-            view.MoveDate(activity.StartTime);
-            Application.DoEvents();
-            var layout = (System.Collections.IEnumerable)gantt.GetType().GetMethod("LayoutVisibleTasks", Any)!.Invoke(gantt, null);
-            foreach (var item in layout)
-            {
-                var task = (SyncGantt.Models.GanttTask)item.GetType().GetField("Item1")!.GetValue(item);
-                var rect = (RectangleF)item.GetType().GetField("Item2")!.GetValue(item);
-                if ((string)toId.Invoke(view, new object[] { task.Id }) == activity.Id.ToString() && rect.Width > 20)
-                    return (activity, rect, canvas);
-            }
-        }
-        throw new InvalidOperationException("no bar in view");
-    }
-
-    /// <summary>Drags a bar on the canvas with the mouse: down on its middle, moved by dx pixels, up.</summary>
-    private static void Drag(Control canvas, RectangleF rect, int dx)
-    {
-        var at = new Point((int)(rect.Left + rect.Width / 2), (int)(rect.Top + rect.Height / 2));
-        void Mouse(string name, Point p) => canvas.GetType().GetMethod(name, Any)!
-            .Invoke(canvas, new object[] { new MouseEventArgs(MouseButtons.Left, 1, p.X, p.Y, 0) });
-        Mouse("OnMouseDown", at);
-        Mouse("OnMouseMove", new Point(at.X + dx / 2, at.Y));
-        Mouse("OnMouseMove", new Point(at.X + dx, at.Y));
-        Mouse("OnMouseUp", new Point(at.X + dx, at.Y));
-    }
-
     [Fact]
     public void Dragging_a_bar_moves_the_activity_and_undo_redo_take_it_back_and_again()
     {
         var (main, loop, form) = Editing();
         using var _ = main;
-        var (activity, rect, canvas) = BarInView(form, a => !a.IsFixed && !a.ReadOnly);
+        var (activity, rect, canvas) = Window.BarInView(form, a => !a.IsFixed && !a.ReadOnly);
         var id = activity.Id.ToString();
         var before = activity.StartTime;
 
-        Drag(canvas, rect, 120);
+        Window.Drag(canvas, rect, 120);
 
         var moved = form.Model.GetActivityById(activity.Id);
         Assert.True(moved.StartTime > before);
@@ -268,9 +233,9 @@ public class EditJobTests : IDisposable
     {
         var (main, _, form) = Editing();
         using var _ = main;
-        var (activity, rect, canvas) = BarInView(form, a => !a.IsFixed && !a.ReadOnly);
+        var (activity, rect, canvas) = Window.BarInView(form, a => !a.IsFixed && !a.ReadOnly);
         var id = activity.Id.ToString();
-        Drag(canvas, rect, 120);
+        Window.Drag(canvas, rect, 120);
         var dragged = form.Model.GetActivityById(activity.Id);
         var draggedStart = dragged.StartTime;
 

@@ -11,6 +11,8 @@ namespace SyncPlanLite.Tests.view;
 /// </summary>
 internal static class Window
 {
+    private static readonly System.Reflection.BindingFlags Any = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public;
+
     /// <summary>The texts of the messages the log-in shows, instead of the message box.</summary>
     internal sealed class Messages : ControlTextExtender
     {
@@ -100,5 +102,40 @@ internal static class Window
         }
         Assert.True(loop.Run(form.SearchGanttAsync(false)));
         return (main, loop);
+    }
+
+    /// <summary>A bar of the SyncGantt view in view: its activity and its rectangle on the chart canvas.</summary>
+    internal static (Activity Activity, RectangleF Rect, Control Canvas) BarInView(SmartGanttForm form, Func<Activity, bool> fits)
+    {
+        var view = form.SyncGanttView;
+        var gantt = (Control)view.GetType().GetField("_gantt", Any)!.GetValue(view);
+        var canvas = (Control)gantt.GetType().GetField("_canvas", Any)!.GetValue(gantt);
+        var toId = view.GetType().GetMethod("ToActivityIdString", Any)!;
+        foreach (var activity in form.Model.Activities.Where(a => !a.IsUnassigned() && fits(a)))
+        {
+            view.MoveDate(activity.StartTime);
+            Application.DoEvents();
+            var layout = (System.Collections.IEnumerable)gantt.GetType().GetMethod("LayoutVisibleTasks", Any)!.Invoke(gantt, null);
+            foreach (var item in layout)
+            {
+                var task = (SyncGantt.Models.GanttTask)item.GetType().GetField("Item1")!.GetValue(item);
+                var rect = (RectangleF)item.GetType().GetField("Item2")!.GetValue(item);
+                if ((string)toId.Invoke(view, new object[] { task.Id }) == activity.Id.ToString() && rect.Width > 20)
+                    return (activity, rect, canvas);
+            }
+        }
+        throw new InvalidOperationException("no bar in view");
+    }
+
+    /// <summary>Drags a bar on the canvas with the mouse: down on its middle, moved by dx pixels, up.</summary>
+    internal static void Drag(Control canvas, RectangleF rect, int dx)
+    {
+        var at = new Point((int)(rect.Left + rect.Width / 2), (int)(rect.Top + rect.Height / 2));
+        void Mouse(string name, Point p) => canvas.GetType().GetMethod(name, Any)!
+            .Invoke(canvas, new object[] { new MouseEventArgs(MouseButtons.Left, 1, p.X, p.Y, 0) });
+        Mouse("OnMouseDown", at);
+        Mouse("OnMouseMove", new Point(at.X + dx / 2, at.Y));
+        Mouse("OnMouseMove", new Point(at.X + dx, at.Y));
+        Mouse("OnMouseUp", new Point(at.X + dx, at.Y));
     }
 }
