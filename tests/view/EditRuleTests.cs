@@ -18,7 +18,10 @@ public class EditRuleTests : IDisposable
     // Each window loads over many pooled connections; they are closed after each test.
     public void Dispose() => MySqlConnector.MySqlConnection.ClearAllPools();
 
-    /// <summary>The window shown, with editing on or off as the planner sets it in the ribbon.</summary>
+    /// <summary>
+    /// The window shown, with editing on, or off as the planner turns it off in the ribbon (the
+    /// pointer mode button).
+    /// </summary>
     private static (MainForm Main, SmartGanttForm Form) Shown(bool editing)
     {
         var (main, _) = Window.StartWithDemo();
@@ -26,7 +29,8 @@ public class EditRuleTests : IDisposable
         main.Size = new Size(1600, 1000);
         Application.DoEvents();
         var form = main.SmartGantt;
-        form.EditModeBtn.Checked = editing;
+        form.EditModeBtn.Checked = true;
+        if (!editing) form.pointerModeBtn.PerformClick();
         Assert.Equal(editing, form.IsEditable);
         return (main, form);
     }
