@@ -1,3 +1,4 @@
+using System.Reflection;
 using SyncPlanLite.entity;
 using SyncPlanLite.Tests.data;
 using SyncPlanLite.view.form;
@@ -177,5 +178,22 @@ public class EditRuleTests : IDisposable
         Assert.NotNull(told);
         Assert.Contains(string.Format(form.TextExtender.GetString("ActivitySwitchMessage"), 3), told);
         Assert.Equal(plan, Plan(form));
+    }
+
+    [Fact]
+    public void Ctrl_Z_and_Ctrl_Y_with_an_empty_history_change_nothing_and_leave_undo_and_redo_off()
+    {
+        // UndoHistory.Undo / Redo: an empty list returns without touching the plan.
+        var (main, form) = Shown(editing: true);
+        using var _ = main;
+        var plan = Plan(form);
+        var key = typeof(SmartGanttForm).GetMethod("ProcessCmdKey", BindingFlags.Instance | BindingFlags.NonPublic)!;
+
+        key.Invoke(form, new object[] { new Message(), Keys.Control | Keys.Z });
+        key.Invoke(form, new object[] { new Message(), Keys.Control | Keys.Y });
+
+        Assert.Equal(plan, Plan(form));
+        Assert.False(form.UndoBtn.Enabled);
+        Assert.False(form.RedoBtn.Enabled);
     }
 }
