@@ -3,6 +3,7 @@ using SyncGantt.Controls;
 using SyncPlanLite.Tests.data;
 using SyncPlanLite.view.form;
 using Xunit;
+using static SyncPlanLite.Tests.view.Window;
 
 namespace SyncPlanLite.Tests.view;
 
@@ -30,22 +31,6 @@ public class ChartJobTests : IDisposable
 
     private static System.Collections.ICollection Loaded(SmartGanttForm form, string list)
         => (System.Collections.ICollection)typeof(GanttChartControl).GetProperty(list, Any)!.GetValue(Chart(form));
-
-    /// <summary>Works the next modal dialog the action opens, as the planner does, once it has shown.</summary>
-    private static void InDialog(Func<Form, bool> work, Action action)
-    {
-        using var timer = new System.Windows.Forms.Timer { Interval = 100 };
-        timer.Tick += (_, _) =>
-        {
-            foreach (var box in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
-            {
-                timer.Stop();
-                if (!work(box)) timer.Start();
-            }
-        };
-        timer.Start();
-        action();
-    }
 
     /// <summary>Picks the first row of the chart's choice list and presses OK.</summary>
     private static bool PickFirst(Form box)

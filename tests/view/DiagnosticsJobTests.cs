@@ -5,6 +5,7 @@ using SyncPlanLite.entity;
 using SyncPlanLite.Tests.data;
 using SyncPlanLite.view.form;
 using Xunit;
+using static SyncPlanLite.Tests.view.Window;
 
 namespace SyncPlanLite.Tests.view;
 
@@ -19,9 +20,6 @@ public class DiagnosticsJobTests : IDisposable
 
     private static readonly BindingFlags Any = BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public;
     private static readonly string BaseDir = AppDomain.CurrentDomain.BaseDirectory;
-
-    private static IEnumerable<Control> Descendants(Control control)
-        => new[] { control }.Concat(control.Controls.Cast<Control>().SelectMany(Descendants));
 
     /// <summary>Answers the modal dialogs the window opens while the action runs, recording their texts.</summary>
     private static List<string> Answering(Action action, params DialogResult[] answers) => Answering(new List<string>(), action, answers);

@@ -3,6 +3,7 @@ using SyncPlanLite.entity;
 using SyncPlanLite.Tests.data;
 using SyncPlanLite.view.form;
 using Xunit;
+using static SyncPlanLite.Tests.view.Window;
 
 namespace SyncPlanLite.Tests.view;
 
@@ -102,33 +103,6 @@ public class EditJobTests : IDisposable
         Assert.Equal(resource, form.Model.GetActivityById(activity.Id).ResourceCode);
         Assert.Equal(resource, form.SyncGanttView.GetTaskResourceCode(id));
     }
-
-    /// <summary>Answers the next message box the action opens with the given button, as the planner clicks it.</summary>
-    private static void Answering(DialogResult answer, Action action) => InDialog(box =>
-    {
-        var button = Descendants(box).OfType<IButtonControl>().FirstOrDefault(b => b.DialogResult == answer);
-        button?.PerformClick();
-        return button != null;
-    }, action);
-
-    /// <summary>Works the next modal dialog the action opens, as the planner does, once it has shown.</summary>
-    private static void InDialog(Func<Form, bool> work, Action action)
-    {
-        using var timer = new System.Windows.Forms.Timer { Interval = 100 };
-        timer.Tick += (_, _) =>
-        {
-            foreach (var box in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
-            {
-                timer.Stop();
-                if (!work(box)) timer.Start();
-            }
-        };
-        timer.Start();
-        action();
-    }
-
-    private static IEnumerable<Control> Descendants(Control control)
-        => new[] { control }.Concat(control.Controls.Cast<Control>().SelectMany(Descendants));
 
     [Fact]
     public void Delete_on_the_ribbon_removes_the_selected_activity_from_the_chart_and_undo_brings_it_back()

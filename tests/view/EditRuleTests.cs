@@ -3,6 +3,7 @@ using SyncPlanLite.entity;
 using SyncPlanLite.Tests.data;
 using SyncPlanLite.view.form;
 using Xunit;
+using static SyncPlanLite.Tests.view.Window;
 
 namespace SyncPlanLite.Tests.view;
 
@@ -66,9 +67,6 @@ public class EditRuleTests : IDisposable
         action();
         return told;
     }
-
-    private static IEnumerable<Control> Descendants(Control control)
-        => new[] { control }.Concat(control.Controls.Cast<Control>().SelectMany(Descendants));
 
     private static bool Toasted(SmartGanttForm form, string id)
         => form.ToastNotificationsManager.Notifications.Any(n => n.ID.ToString() == id);

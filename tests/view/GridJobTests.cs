@@ -5,6 +5,7 @@ using SyncPlanLite.Tests.data;
 using SyncPlanLite.view.control;
 using SyncPlanLite.view.control.bar;
 using Xunit;
+using static SyncPlanLite.Tests.view.Window;
 
 namespace SyncPlanLite.Tests.view;
 
@@ -39,28 +40,9 @@ public class GridJobTests : IDisposable
     private static DataGridView Table(ActivityDataGrid grid)
         => Descendants(grid).OfType<DataGridView>().First();
 
-    private static IEnumerable<Control> Descendants(Control control)
-        => new[] { control }.Concat(control.Controls.Cast<Control>().SelectMany(Descendants));
-
     /// <summary>The row handle of the activity's row.</summary>
     private static int RowOf(GridView view, long id)
         => Enumerable.Range(0, view.RowCount).First(h => Convert.ToInt64(view.GetRowCellValue(h, "Id")) == id);
-
-    /// <summary>Works the next modal dialog the action opens, as the planner does, once it has shown.</summary>
-    private static void InDialog(Func<Form, bool> work, Action action)
-    {
-        using var timer = new System.Windows.Forms.Timer { Interval = 100 };
-        timer.Tick += (_, _) =>
-        {
-            foreach (var box in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
-            {
-                timer.Stop();
-                if (!work(box)) timer.Start();
-            }
-        };
-        timer.Start();
-        action();
-    }
 
     [Fact]
     public void Typing_into_an_editable_cell_of_the_activity_grid_writes_the_value_into_the_activity()

@@ -4,6 +4,7 @@ using SyncPlanLite.entity;
 using SyncPlanLite.Tests.data;
 using SyncPlanLite.view.form;
 using Xunit;
+using static SyncPlanLite.Tests.view.Window;
 
 namespace SyncPlanLite.Tests.view;
 
@@ -49,30 +50,6 @@ public class PlanEditJobTests : IDisposable
         typeof(SmartGanttForm).GetMethod("ProcessCmdKey", Any)!.Invoke(form, new object[] { message, keys });
     }
 
-    /// <summary>Works the next modal dialog the action opens, as the planner does, once it has shown.</summary>
-    private static void InDialog(Func<Form, bool> work, Action action)
-    {
-        using var timer = new System.Windows.Forms.Timer { Interval = 100 };
-        timer.Tick += (_, _) =>
-        {
-            foreach (var box in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
-            {
-                timer.Stop();
-                if (!work(box)) timer.Start();
-            }
-        };
-        timer.Start();
-        action();
-    }
-
-    /// <summary>Answers the next message box the action opens with the given button, as the planner clicks it.</summary>
-    private static void Answering(DialogResult answer, Action action) => InDialog(box =>
-    {
-        var button = Descendants(box).OfType<IButtonControl>().FirstOrDefault(b => b.DialogResult == answer);
-        button?.PerformClick();
-        return button != null;
-    }, action);
-
     /// <summary>Drags an activity's bar by dx pixels on the canvas.</summary>
     private static void Drag(SmartGanttForm form, Activity activity, int dx)
     {
@@ -84,9 +61,6 @@ public class PlanEditJobTests : IDisposable
         Mouse(canvas, "OnMouseMove", MouseButtons.Left, new Point(at.X + dx, at.Y));
         Mouse(canvas, "OnMouseUp", MouseButtons.Left, new Point(at.X + dx, at.Y));
     }
-
-    private static IEnumerable<Control> Descendants(Control control)
-        => new[] { control }.Concat(control.Controls.Cast<Control>().SelectMany(Descendants));
 
     /// <summary>Clicks the OK button of a dialog's button panel, as the planner does.</summary>
     private static void Ok(Form dialog) => Descendants(dialog).OfType<SyncPlanLite.view.control.ButtonPanel>().First().OkButton.PerformClick();

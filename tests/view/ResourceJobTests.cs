@@ -4,6 +4,7 @@ using SyncPlanLite.entity;
 using SyncPlanLite.Tests.data;
 using SyncPlanLite.view.form;
 using Xunit;
+using static SyncPlanLite.Tests.view.Window;
 
 namespace SyncPlanLite.Tests.view;
 
@@ -48,25 +49,6 @@ public class ResourceJobTests : IDisposable
         strip.Close();
         menuItem.PerformClick();
     }
-
-    /// <summary>Works the next modal dialog the action opens, as the planner does, once it has shown.</summary>
-    private static void InDialog(Func<Form, bool> work, Action action)
-    {
-        using var timer = new System.Windows.Forms.Timer { Interval = 100 };
-        timer.Tick += (_, _) =>
-        {
-            foreach (var box in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
-            {
-                timer.Stop();
-                if (!work(box)) timer.Start();
-            }
-        };
-        timer.Start();
-        action();
-    }
-
-    private static IEnumerable<Control> Descendants(Control control)
-        => new[] { control }.Concat(control.Controls.Cast<Control>().SelectMany(Descendants));
 
     private static bool Ok(Form dialog)
     {

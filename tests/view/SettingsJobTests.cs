@@ -5,6 +5,7 @@ using SmartGanttConfiguration.reader;
 using SyncPlanLite.Tests.data;
 using SyncPlanLite.view.form;
 using Xunit;
+using static SyncPlanLite.Tests.view.Window;
 
 namespace SyncPlanLite.Tests.view;
 
@@ -17,9 +18,6 @@ namespace SyncPlanLite.Tests.view;
 public class SettingsJobTests
 {
     private static readonly string BaseDir = AppDomain.CurrentDomain.BaseDirectory;
-
-    private static IEnumerable<Control> Descendants(Control control)
-        => new[] { control }.Concat(control.Controls.Cast<Control>().SelectMany(Descendants));
 
     /// <summary>Works the next modal dialog the action opens, as the user does, once it has shown.</summary>
     private static void InDialog(Action<Form> work, Action action)

@@ -138,4 +138,31 @@ internal static class Window
         Mouse("OnMouseMove", new Point(at.X + dx, at.Y));
         Mouse("OnMouseUp", new Point(at.X + dx, at.Y));
     }
+
+    internal static IEnumerable<Control> Descendants(Control control)
+        => new[] { control }.Concat(control.Controls.Cast<Control>().SelectMany(Descendants));
+
+    /// <summary>Works the next modal dialog the action opens, as the planner does, once it has shown.</summary>
+    internal static void InDialog(Func<Form, bool> work, Action action)
+    {
+        using var timer = new System.Windows.Forms.Timer { Interval = 100 };
+        timer.Tick += (_, _) =>
+        {
+            foreach (var box in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
+            {
+                timer.Stop();
+                if (!work(box)) timer.Start();
+            }
+        };
+        timer.Start();
+        action();
+    }
+
+    /// <summary>Answers the next message box the action opens with the given button, as the planner clicks it.</summary>
+    internal static void Answering(DialogResult answer, Action action) => InDialog(box =>
+    {
+        var button = Descendants(box).OfType<IButtonControl>().FirstOrDefault(b => b.DialogResult == answer);
+        button?.PerformClick();
+        return button != null;
+    }, action);
 }
