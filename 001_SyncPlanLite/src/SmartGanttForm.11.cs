@@ -686,7 +686,8 @@ public partial class SmartGanttForm : XtraUserControl
 		if (commandManager.ExecuteCommand(command) && command is UndoableCommand)
 		{
 			SetModifyMode(true);
-			RecalcDetailChartData(mainGantt.GetFirstSelectNode());
+			// The open detail chart is the SyncGantt view's aux chart (ChartModule), as after the dispatcher's requests.
+			RecalcDetailChartData();
 		}
 		// The command goes to the history the dispatcher's requests go to, which undo and redo read.
 		CommandManager.Record(command, UndoHistory);

@@ -829,13 +829,13 @@ namespace SyncPlanLite
 
             // The grid is only re-queried while it is visible.
             if (invGridToggleSwitch.Checked)
-                SearchInvGrid();
+                InventoryGridModule.SearchInvGrid();
         }
 
         public void InvGridShowDetailSwitch_CheckedChanged(object sender, ItemClickEventArgs e)
         {
             if (invGridOrientationSwitch?.Checked == true && invGridToggleSwitch.Checked)
-                SearchInvGrid();
+                InventoryGridModule.SearchInvGrid();
         }
     }
 }

@@ -728,6 +728,9 @@ public partial class SmartGanttForm : IAccessHost, IChartHost, IInventoryGridHos
     public void InvGridBtn_CheckedChangedHost(object sender, ItemClickEventArgs e) => InventoryGridModule.InvGridBtn_CheckedChangedBody(sender, e);
     void IInventoryGridHost.ShowInvGridPanel() => InventoryGridModule.ShowInvGridPanel();
     void IInventoryGridHost.SearchInvGrid() => InventoryGridModule.SearchInvGrid();
+    // The chart module opens and searches the same grid (inventory chart on, a new selection): the module's, not the partial's on mainGantt.
+    void IChartHost.ShowInvGridPanel() => InventoryGridModule.ShowInvGridPanel();
+    void IChartHost.SearchInvGrid() => InventoryGridModule.SearchInvGrid();
     // The custom UI grids have a body in a partial and in CustomUiGridModule (which also shows the SyncGantt view's selection): the item runs the module's.
     public void customUIBtn_CheckedChangedHost(object sender, ItemClickEventArgs e) => CustomUiGridModule.customUIBtn_CheckedChangedBody(sender, e);
     public void subGridBtn_CheckedChanged(object sender, ItemClickEventArgs e) => SubGridModule.subGridBtn_CheckedChangedBody(sender, e);
