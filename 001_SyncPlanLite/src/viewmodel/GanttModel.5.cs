@@ -25,10 +25,10 @@ namespace SyncPlanLite.viewmodel
         public virtual WorkCalendar LoadWorkCalendar(string resourceCode, DateTime date)
         {
             var preset = GetParameter("CALENDAR_PRESET")?.ParamValue ?? "";
-            // A calendar that was added locally and is not yet synced wins over the backend copy.
+            // A calendar of the day that was added locally and is not yet synced wins over the backend copy.
             // Otherwise the resource's calendar for the date is fetched using the CALENDAR_PRESET
             // parameter, or an empty preset if it is absent.
-            var wc = WorkCalendars.Find(c => c.ResourceCode == resourceCode && c.Added);
+            var wc = WorkCalendars.Find(c => c.ResourceCode == resourceCode && c.Added && c.WorkDate?.Date == date.Date);
             if (wc != null) return wc;
 
             var cal = Proxy.LoadWorkCalendar(preset, resourceCode, date);

@@ -22,8 +22,9 @@ namespace SyncPlanLite.view.form
 
             // The quantity must lie within the control's Minimum and Maximum (designer defaults 0
             // to 100), or assigning Value throws.
-            numericUpDown1.Value = (decimal)resource.Quantity;
+            // The old value is kept first: setting Value raises ValueChanged, which compares with it.
             _oldValue = (decimal)resource.Quantity;
+            numericUpDown1.Value = (decimal)resource.Quantity;
 
             label.Text = resource.ResourceName;
 
