@@ -118,6 +118,8 @@ public partial class SmartGanttForm : IAccessHost, IChartHost, IInventoryGridHos
         ClipBoard = new ClipBoard(ClipBoardSize);
         RibbonBinder = new RibbonCommandBinder(this);
         MonitorRefreshTimer = new System.Windows.Forms.Timer(components);
+        // The designer's refresh interval is not in the sources: one reload a minute (the Timer's own 100 ms reloaded without pause).
+        MonitorRefreshTimer.Interval = 60000;
         MonitorRefreshTimer.Tick += MonitorRefreshTimer_Tick;
 
         LoginModule = new LoginModule(this);

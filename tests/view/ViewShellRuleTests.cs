@@ -282,9 +282,6 @@ public class ViewShellRuleTests : IDisposable
         form.SystemConfig.MonitoringMode.MonitorScenarioCriteria = SmartGanttConfiguration.system.MonitorScenarioCriteria.Designated;
         form.SystemConfig.MonitoringMode.ScenarioName = "DEMO";
         form.SystemConfig.MonitoringMode.ScenarioVersion = "V1";
-        // Nothing sets the refresh interval (the timer's default is 100 ms): the plan is held
-        // still after the refresh that monitoring mode runs at once.
-        form.MonitorRefreshTimer.Interval = 600_000;
         form.MonitoringModeBtn.Checked = true;
         try
         {
