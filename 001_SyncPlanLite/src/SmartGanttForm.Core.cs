@@ -364,7 +364,7 @@ public partial class SmartGanttForm : IAccessHost, IChartHost, IInventoryGridHos
     public PanelControl GanttPanel => ganttPanel;
     public PanelControl GanttPanelControl => ganttPanelControl;
     public DockPanel GridDockPanel => gridDockPanel;
-    public object GridOldValue => _gridOldValue;
+    public object GridOldValue => activityDataGrid.GridOldValue;
     public PanelControl GridPanel => gridPanel;
     public PermissionBarCheckItem GridViewBtn => gridViewBtn;
     public PermissionBarStaticItem HeaderScenarioNameStaticItem => headerScenarioNameStaticItem;

@@ -398,7 +398,7 @@ internal sealed class ActivityGridModule
 
     public void ActivityDataGrid_ActivityBatchSelectMenuClick(object sender, EventArgs e)
     {
-        var activity = _host.Model.GetActivityById(_host.ActivityDataGrid.GetSelectedIds().First());
+        var activity = _host.Model.GetActivityById(_host.ActivityDataGrid.GetSelectedIds().FirstOrDefault());
         if (activity == null)
         {
             return;

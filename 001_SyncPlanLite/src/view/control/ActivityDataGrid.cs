@@ -121,6 +121,7 @@ namespace SyncPlanLite.view.control
         private string _rowCountText = string.Empty;
         private string _totalQuantityText = string.Empty;
         private object _gridOldValue = string.Empty;
+        public object GridOldValue => _gridOldValue;
 
         private UserConfiguration _userConfig = new();
 
@@ -688,7 +689,8 @@ namespace SyncPlanLite.view.control
                 return;
             }
             // Checks run in this order: locked duration, read-only, resource edit right, approval
-            // status. The first failure shows its notification and leaves the editor as it is.
+            // status. The first failure shows its notification and leaves the editor read-only.
+            e.RepositoryItem.ReadOnly = true;
             if(activity.IsLockedDuration(_smartGanttForm.SystemConfig.UseParameterLockedDuration, model.GetLockedDuration()))
             {
                 _smartGanttForm.PopupInformationNotification("LockedActivityNotEdit");
