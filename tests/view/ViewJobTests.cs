@@ -125,6 +125,34 @@ public class ViewJobTests
     }
 
     [Fact]
+    public void A_description_typed_into_the_property_panel_and_applied_goes_into_the_activity_and_undo_takes_it_back()
+    {
+        // The settings' panel columns (MoCode, Quantity, Description); the grid's editable column
+        // (Description) opens for typing. The panel's apply button runs ActivityPropertyEditCommand.
+        var (main, _) = Window.StartWithDemo();
+        using var __ = main;
+        main.Show();
+        Application.DoEvents();
+        var form = main.SmartGantt;
+        form.EditModeBtn.Checked = true;
+        form.propertyViewBtn.Checked = true;
+        var target = form.Model.Activities.First(a => !a.IsUnassigned() && !a.ReadOnly);
+        var before = target.Description;
+        form.MarkingSyncGanttNode(target.Id.ToString());
+        var editor = Editors(form.ActivityProperty).Single(e => e.Name == "ActivityDescription");
+        Assert.True(Editors(form.ActivityProperty).Single(e => e.Name == "ActivityQuantity").ReadOnly);
+
+        editor.EditValue = "typed in the panel";
+        var apply = form.ActivityProperty.GetType().GetField("simpleButton1", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)!.GetValue(form.ActivityProperty);
+        typeof(Control).GetMethod("OnClick", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)!.Invoke(apply, new object[] { EventArgs.Empty });
+
+        Assert.Equal("typed in the panel", form.Model.GetActivityById(target.Id).Description);
+        Assert.False(form.ActivityProperty.HasPendingEdit);
+        form.undoBtn.PerformClick();
+        Assert.Equal(before, form.Model.GetActivityById(target.Id).Description);
+    }
+
+    [Fact]
     public void The_resource_property_view_opens_and_closes()
     {
         var (main, loop) = Window.StartWithDemo();

@@ -18,6 +18,7 @@ public class ActivityPropertyEditCommand : UndoableCommand
 
     public override bool Run()
     {
-        return GanttForm.UpdateActivityProperty(_activity, _isRefresh);
+        // The edit service places the edit on the chart the window shows (the form's body looks for a legacy chart node).
+        return GanttForm.ActivityEdit.UpdateActivityProperty(_activity, _isRefresh);
     }
 }
