@@ -480,7 +480,8 @@ namespace SyncPlanLite
             if (!mainGantt.IsEmptySelectNodeIds())
                 mainGantt.MarkingNode(mainGantt.GetLastSelectNode());
 
-            RecalcDetailChartData(mainGantt.GetFirstSelectNode());
+            // The open detail chart is the SyncGantt view's aux chart (ChartModule), as after an edit.
+            RecalcDetailChartData();
         }
         public virtual void Redo()
         {
@@ -492,7 +493,7 @@ namespace SyncPlanLite
             SetModifyMode(Model.IsDirty());
             if (!mainGantt.IsEmptySelectNodeIds())
                 mainGantt.MarkingNode(mainGantt.GetLastSelectNode());
-            RecalcDetailChartData(mainGantt.GetFirstSelectNode());
+            RecalcDetailChartData();
         }
 
         protected virtual void MoveWorkTextBox_KeyDown(object sender, KeyEventArgs e)

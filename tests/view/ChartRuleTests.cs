@@ -277,7 +277,7 @@ public class ChartRuleTests : IDisposable
     [InlineData(true, false)]
     public void A_bar_dragged_with_the_histogram_open_recalculates_its_load_but_with_only_the_S_curve_open_leaves_it_pending(bool histogram, bool pending)
     {
-        // The drag's command (SmartGanttForm.ExecuteCommand) -> ChartModule.RecalcDetailChartData:
+        // The drag's command (SmartGanttForm.ExecuteCommand) and undo -> ChartModule.RecalcDetailChartData:
         // IsVisibleChart leaves the S-curve out, so nothing is recalculated; the histogram's branch
         // recalculates and clears the targets, and the chart stays open and usable.
         var (main, form) = Shown();
@@ -295,6 +295,12 @@ public class ChartRuleTests : IDisposable
         Assert.Equal(pending, form.Model.NeedRecalcHistogram());
         Assert.Equal(histogram, form.histogramBtn.Checked);
         Assert.True(Aux(form).Visible);
+        Assert.False(form.LoadingDetailChartData);
+
+        // Undo (SmartGanttForm.Undo) recalculates the same way.
+        form.undoBtn.PerformClick();
+        Assert.Equal(before, form.Model.GetActivityById(activity.Id).StartTime);
+        Assert.Equal(pending, form.Model.NeedRecalcHistogram());
         Assert.False(form.LoadingDetailChartData);
     }
 
