@@ -18,17 +18,6 @@ public class ChartJobTests : IDisposable
 
     private static readonly BindingFlags Any = BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public;
 
-    private static GanttChartControl Chart(SmartGanttForm form)
-        => (GanttChartControl)form.SyncGanttView.GetType().GetField("_gantt", Any)!.GetValue(form.SyncGanttView);
-
-    /// <summary>The chart's aux strip: shown or not, and in which mode.</summary>
-    private static (bool Visible, AuxChartMode Mode) Aux(SmartGanttForm form)
-    {
-        var chart = Chart(form);
-        var strip = (Control)typeof(GanttChartControl).GetField("_auxStrip", Any)!.GetValue(chart);
-        return (strip.Visible, (AuxChartMode)typeof(GanttChartControl).GetField("_auxMode", Any)!.GetValue(chart));
-    }
-
     private static System.Collections.ICollection Loaded(SmartGanttForm form, string list)
         => (System.Collections.ICollection)typeof(GanttChartControl).GetProperty(list, Any)!.GetValue(Chart(form));
 

@@ -35,20 +35,6 @@ public class ChartRuleTests : IDisposable
         return (main, main.SmartGantt);
     }
 
-    private static GanttChartControl Chart(SmartGanttForm form)
-        => (GanttChartControl)form.SyncGanttView.GetType().GetField("_gantt", Any)!.GetValue(form.SyncGanttView);
-
-    /// <summary>The chart's aux strip: shown or not, and in which mode.</summary>
-    private static (bool Visible, AuxChartMode Mode) Aux(SmartGanttForm form)
-    {
-        var chart = Chart(form);
-        var strip = (Control)typeof(GanttChartControl).GetField("_auxStrip", Any)!.GetValue(chart);
-        return (strip.Visible, (AuxChartMode)typeof(GanttChartControl).GetField("_auxMode", Any)!.GetValue(chart));
-    }
-
-    private static bool Toasted(SmartGanttForm form, string id)
-        => form.ToastNotificationsManager.Notifications.Any(n => n.ID.ToString() == id);
-
     /// <summary>Clicks the bar of an activity that fits on the chart canvas, as the planner selects it.</summary>
     private static Activity ClickBar(SmartGanttForm form, Func<Activity, bool> fits)
     {

@@ -40,25 +40,6 @@ public class DiagnosticsJobTests : IDisposable
         return shown;
     }
 
-    /// <summary>Pumps the window's loop until the condition holds.</summary>
-    private static void Until(Window.Loop loop, Func<bool> done)
-    {
-        var end = DateTime.UtcNow.AddSeconds(60);
-        while (!done())
-        {
-            Assert.True(DateTime.UtcNow < end, "timed out");
-            loop.Run(Task.Delay(20).ContinueWith(_ => 0));
-        }
-    }
-
-    /// <summary>Runs the test with a settings file put back as it was after.</summary>
-    private static void Keeping(string file, Action test)
-    {
-        var before = File.ReadAllText(file);
-        try { test(); }
-        finally { File.WriteAllText(file, before); }
-    }
-
     /// <summary>Clicks a toast the window shows, as the user clicks its text.</summary>
     private static void ClickToast(string header)
     {

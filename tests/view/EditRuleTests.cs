@@ -44,37 +44,6 @@ public class EditRuleTests : IDisposable
         Application.DoEvents();
     }
 
-    /// <summary>
-    /// Runs the action and answers the message box it opens with OK, as the planner does; returns
-    /// the texts the box showed, or null when no box opened.
-    /// </summary>
-    private static string? Told(Action action)
-    {
-        string? told = null;
-        using var timer = new System.Windows.Forms.Timer { Interval = 100 };
-        timer.Tick += (_, _) =>
-        {
-            foreach (var box in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
-            {
-                var ok = Descendants(box).OfType<IButtonControl>().FirstOrDefault(b => b.DialogResult == DialogResult.OK);
-                if (ok == null) continue;
-                timer.Stop();
-                told = string.Join(" ", Descendants(box).Select(c => c.Text));
-                ok.PerformClick();
-            }
-        };
-        timer.Start();
-        action();
-        return told;
-    }
-
-    private static bool Toasted(SmartGanttForm form, string id)
-        => form.ToastNotificationsManager.Notifications.Any(n => n.ID.ToString() == id);
-
-    /// <summary>The plan's activities as (id, resource, start, quantity, fixed, removed), to see it unchanged.</summary>
-    private static List<(long, string, DateTime, double, bool, bool)> Plan(SmartGanttForm form)
-        => form.Model.Activities.Select(a => (a.Id, a.ResourceCode, a.StartTime, (double)a.Quantity, a.IsFixed, a.Removed)).ToList();
-
     [Fact]
     public void Quantity_move_on_the_ribbon_tells_by_toast_when_none_one_or_a_read_only_activity_is_selected_and_moves_nothing()
     {

@@ -178,36 +178,6 @@ public class GridJobTests : IDisposable
         Assert.Equal(activity.Boms.Select(b => b.ItemCode).OrderBy(c => c), rows.Select(r => r["itemCode"].ToString()).Distinct().OrderBy(c => c));
     }
 
-    /// <summary>
-    /// The window shown (showing it runs its start again, on the settings' database), then pointed
-    /// at the test database and DEMO / V1 loaded from it.
-    /// </summary>
-    private static (MainForm Main, Window.Loop Loop) ShownOnTestDatabase()
-    {
-        var (main, loop) = Window.StartWithDemo();
-        // The start that showing runs ends in the log-in dialog (planner is logged in already): it is cancelled.
-        using (var cancel = new System.Windows.Forms.Timer { Interval = 100 })
-        {
-            cancel.Tick += (_, _) =>
-            {
-                foreach (var box in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList()) box.DialogResult = DialogResult.Cancel;
-            };
-            cancel.Start();
-            main.Show();
-            main.Size = new Size(1600, 1000);
-            Application.DoEvents();
-            loop.Run(Task.Delay(2000).ContinueWith(_ => true));
-        }
-        var form = main.SmartGantt;
-        Assert.Equal("planner", form.Model.LoginUser.LoginId);
-        form.SystemConfig.DB = PlanDatabase.Settings();
-        Assert.True(loop.Run(form.Model.SetDatabaseConnection(PlanDatabase.Settings())));
-        form.Model.SetActiveScenario(form.Model.GetScenario("DEMO", "V1"));
-        Assert.True(loop.Run(form.SearchGanttAsync(false)));
-        loop.Run(Task.Delay(500).ContinueWith(_ => true));
-        return (main, loop);
-    }
-
     /// <summary>The database the window's model writes to.</summary>
     private static string DatabaseOf(SmartGanttForm form)
     {
@@ -215,9 +185,6 @@ public class GridJobTests : IDisposable
         var connection = (string)proxy.GetType().GetField("ConnectionStrings", Any)!.GetValue(proxy);
         return new MySqlConnector.MySqlConnectionStringBuilder(connection).Database;
     }
-
-    /// <summary>Clicks a button as the mouse does (its Click).</summary>
-    private static void Click(Button button) => typeof(Control).GetMethod("OnClick", Any)!.Invoke(button, new object[] { EventArgs.Empty });
 
     /// <summary>Runs a statement on the test database with its values as parameters.</summary>
     private static object Sql(string sql, params (string Name, object Value)[] parameters)

@@ -56,33 +56,6 @@ public class GridPropertyRuleTests : IDisposable
         return table.CurrentCell;
     }
 
-    /// <summary>
-    /// Runs the action and answers the message box it opens with OK, as the planner does; returns
-    /// the texts the box showed, or null when no box opened.
-    /// </summary>
-    private static string? Told(Action action)
-    {
-        string? told = null;
-        InDialog(box =>
-        {
-            told = Texts(box);
-            box.DialogResult = DialogResult.OK;
-            return true;
-        }, action);
-        return told;
-    }
-
-    /// <summary>
-    /// The texts a message box shows: its controls' and the message it paints itself (Mono's
-    /// message box keeps it in a field).
-    /// </summary>
-    private static string Texts(Form box)
-        => string.Join(" ", Descendants(box).Select(c => c.Text)
-            .Concat(box.GetType().GetFields(Any).Where(f => f.FieldType == typeof(string)).Select(f => (string)f.GetValue(box))));
-
-    private static bool Toasted(SmartGanttForm form, string id)
-        => form.ToastNotificationsManager.Notifications.Any(n => n.ID.ToString() == id);
-
     [Fact]
     public void A_start_time_typed_into_the_grid_at_or_after_a_following_activity_is_refused_NotAssignable_and_the_cell_goes_back()
     {
@@ -168,9 +141,6 @@ public class GridPropertyRuleTests : IDisposable
         Assert.Equal(plan, form.Model.Activities.Select(a => (a.Id, a.ResourceCode, a.StartTime)).ToList());
     }
 
-    /// <summary>Clicks a button as the mouse does (its Click).</summary>
-    private static void Click(Button button) => typeof(Control).GetMethod("OnClick", Any)!.Invoke(button, new object[] { EventArgs.Empty });
-
     /// <summary>The custom UI grid of the settings' resources, opened from the ribbon, with its dock panel.</summary>
     private static (CustomUIGridControl Grid, Control Panel) ResourceGrid(SmartGanttForm form)
     {
@@ -242,35 +212,6 @@ public class GridPropertyRuleTests : IDisposable
         Assert.Equal(answer == DialogResult.Cancel, grid.IsDirty);
         Assert.Equal(answer == DialogResult.Cancel ? "Typed, not saved" : stored, ShownNameOfM1(grid));
         Assert.Equal(stored, Sql(PlanDatabase.Database, "SELECT RESOURCE_NAME FROM spp_resource " + M1));
-    }
-
-    /// <summary>
-    /// The window shown (showing it runs its start again, on the settings' database), then pointed
-    /// at the test database and DEMO / V1 loaded from it (as GridJobTests does for its save).
-    /// </summary>
-    private static (MainForm Main, Window.Loop Loop) ShownOnTestDatabase()
-    {
-        var (main, loop) = Window.StartWithDemo();
-        // The start that showing runs ends in the log-in dialog (planner is logged in already): it is cancelled.
-        using (var cancel = new System.Windows.Forms.Timer { Interval = 100 })
-        {
-            cancel.Tick += (_, _) =>
-            {
-                foreach (var box in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList()) box.DialogResult = DialogResult.Cancel;
-            };
-            cancel.Start();
-            main.Show();
-            main.Size = new Size(1600, 1000);
-            Application.DoEvents();
-            loop.Run(Task.Delay(2000).ContinueWith(_ => true));
-        }
-        var form = main.SmartGantt;
-        form.SystemConfig.DB = PlanDatabase.Settings();
-        Assert.True(loop.Run(form.Model.SetDatabaseConnection(PlanDatabase.Settings())));
-        form.Model.SetActiveScenario(form.Model.GetScenario("DEMO", "V1"));
-        Assert.True(loop.Run(form.SearchGanttAsync(false)));
-        loop.Run(Task.Delay(500).ContinueWith(_ => true));
-        return (main, loop);
     }
 
     [Fact]
@@ -376,7 +317,7 @@ public class GridPropertyRuleTests : IDisposable
         editor.EditValue = "typed in the panel";
         Assert.True(form.ActivityProperty.HasPendingEdit);
 
-        typeof(Control).GetMethod("OnClick", Any)!.Invoke(Field<Button>(form.ActivityProperty, "simpleButton1"), new object[] { EventArgs.Empty });
+        Click(Field<Button>(form.ActivityProperty, "simpleButton1"));
 
         Assert.Equal(saveOnDataSave, Toasted(form, "LockedActivityPropertyEditCanceled"));
         Assert.Equal(!saveOnDataSave, form.ActivityProperty.HasPendingEdit);

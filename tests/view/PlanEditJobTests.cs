@@ -43,13 +43,6 @@ public class PlanEditJobTests : IDisposable
 
     private static Activity Demo(SmartGanttForm form, long id) => form.Model.GetActivityById(id);
 
-    /// <summary>A key as the window gets it (ProcessCmdKey).</summary>
-    private static void Key(SmartGanttForm form, Keys keys)
-    {
-        var message = new Message();
-        typeof(SmartGanttForm).GetMethod("ProcessCmdKey", Any)!.Invoke(form, new object[] { message, keys });
-    }
-
     /// <summary>Drags an activity's bar by dx pixels on the canvas.</summary>
     private static void Drag(SmartGanttForm form, Activity activity, int dx)
     {

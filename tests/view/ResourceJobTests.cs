@@ -32,24 +32,6 @@ public class ResourceJobTests : IDisposable
         return (main, form);
     }
 
-    /// <summary>
-    /// Right-clicks the SyncGantt view on a resource row (Group) or on the chart at a time of a row
-    /// (Diagram), as the chart raises it, and clicks the named item of the menu that opens.
-    /// </summary>
-    private static void Menu(SmartGanttForm form, ContextMenuTargetKind kind, string resourceCode, DateTime? time, string item)
-    {
-        var view = form.SyncGanttView;
-        var gantt = (SyncGantt.Controls.GanttChartControl)view.GetType().GetField("_gantt", Any)!.GetValue(view);
-        var ids = (Dictionary<string, int>)view.GetType().GetField("_resourceIdByCode", Any)!.GetValue(view);
-        var resource = gantt.GetResources().Single(r => r.Id == ids[resourceCode]);
-        gantt.GetType().GetMethod("RequestContextMenu", Any)!.Invoke(gantt, new object[] { kind, null, resource, time, Point.Empty });
-        var manager = view.GetType().GetField("_contextMenu", Any)!.GetValue(view);
-        var strip = (ContextMenuStrip)manager.GetType().GetField(kind == ContextMenuTargetKind.Group ? "_groupMenu" : "_diagramMenu", Any)!.GetValue(manager);
-        var menuItem = strip.Items[item];
-        strip.Close();
-        menuItem.PerformClick();
-    }
-
     private static bool Ok(Form dialog)
     {
         ((IButtonControl)dialog.AcceptButton).PerformClick();

@@ -42,25 +42,6 @@ public class ResourceRuleTests : IDisposable
         return (main, form);
     }
 
-    /// <summary>
-    /// Right-clicks the SyncGantt view on a resource row (Group) or on the chart at a time of a row
-    /// (Diagram), as the chart raises it, and clicks the named item of the menu that opens (as
-    /// ResourceJobTests does).
-    /// </summary>
-    private static void Menu(SmartGanttForm form, ContextMenuTargetKind kind, string resourceCode, DateTime? time, string item)
-    {
-        var view = form.SyncGanttView;
-        var gantt = (SyncGantt.Controls.GanttChartControl)view.GetType().GetField("_gantt", Any)!.GetValue(view);
-        var ids = (Dictionary<string, int>)view.GetType().GetField("_resourceIdByCode", Any)!.GetValue(view);
-        var resource = gantt.GetResources().Single(r => r.Id == ids[resourceCode]);
-        gantt.GetType().GetMethod("RequestContextMenu", Any)!.Invoke(gantt, new object[] { kind, null, resource, time, Point.Empty });
-        var manager = view.GetType().GetField("_contextMenu", Any)!.GetValue(view);
-        var strip = (ContextMenuStrip)manager.GetType().GetField(kind == ContextMenuTargetKind.Group ? "_groupMenu" : "_diagramMenu", Any)!.GetValue(manager);
-        var menuItem = strip.Items[item];
-        strip.Close();
-        menuItem.PerformClick();
-    }
-
     /// <summary>One modal form the job opens: which it is and what the planner does in it.</summary>
     private sealed record Step(Func<Form, bool> Is, Action<Form> Work);
 
@@ -112,9 +93,6 @@ public class ResourceRuleTests : IDisposable
     }
 
     private static void Ok(Form dialog) => ((IButtonControl)dialog.AcceptButton).PerformClick();
-
-    private static bool Toasted(SmartGanttForm form, string id)
-        => form.ToastNotificationsManager.Notifications.Any(n => n.ID.ToString() == id);
 
     /// <summary>The resource's breaks as (start, end, removed), to see them unchanged.</summary>
     private static List<(DateTime, DateTime, bool)> Breaks(SmartGanttForm form, string resourceCode)

@@ -44,13 +44,6 @@ public class SettingsJobTests
         finally { File.WriteAllText(file, before); }
     }
 
-    private static bool Key(SmartGanttForm form, Keys keys)
-    {
-        var message = new Message();
-        var processCmdKey = typeof(SmartGanttForm).GetMethod("ProcessCmdKey", BindingFlags.Instance | BindingFlags.NonPublic);
-        return (bool)processCmdKey.Invoke(form, new object[] { message, keys });
-    }
-
     [Fact]
     public void The_settings_dialog_takes_the_calendar_colours_and_writes_them_to_the_user_settings() => KeepingUserSettings(() =>
     {

@@ -28,14 +28,6 @@ public class SettingsRuleTests : IDisposable
     private static readonly string BaseDir = AppDomain.CurrentDomain.BaseDirectory;
     private static readonly BindingFlags Any = BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public;
 
-    /// <summary>Runs the test with a settings file put back as it was after.</summary>
-    private static void Keeping(string file, Action test)
-    {
-        var before = File.ReadAllText(file);
-        try { test(); }
-        finally { File.WriteAllText(file, before); }
-    }
-
     private static string UserSettings => YamlConfigurationReader.GetConfigFilePath(BaseDir);
 
     /// <summary>
@@ -56,16 +48,6 @@ public class SettingsRuleTests : IDisposable
         }, action);
         return told;
     }
-
-    private static bool Toasted(SmartGanttForm form, string id)
-        => form.ToastNotificationsManager.Notifications.Any(n => n.ID.ToString() == id);
-
-    /// <summary>Pumps the window's loop until the condition holds.</summary>
-    private static void Until(Window.Loop loop, Func<bool> done)
-        => Assert.True(loop.Run(Task.Run(async () => { while (!done()) await Task.Delay(20); return true; })));
-
-    private static void Key(SmartGanttForm form, Keys keys)
-        => Assert.True((bool)typeof(SmartGanttForm).GetMethod("ProcessCmdKey", Any)!.Invoke(form, new object[] { new Message(), keys }));
 
     /// <summary>
     /// A system configuration file in the configuration folder, the shipped one with one value
@@ -88,7 +70,7 @@ public class SettingsRuleTests : IDisposable
     /// </summary>
     private static List<string> PickingLocalConfiguration(SmartGanttForm form, Window.Loop loop, string name, Func<bool> done)
     {
-        Key(form, Keys.Control | Keys.Shift | Keys.F10);
+        Assert.True(Key(form, Keys.Control | Keys.Shift | Keys.F10));
         return Told(DialogResult.OK, () =>
         {
             form.loadLocalConfigButton.PerformClick();
@@ -205,10 +187,6 @@ public class SettingsRuleTests : IDisposable
         }, () => form.settingBtn.PerformClick());
         Assert.Equal(admin, systemButton);
     }
-
-    /// <summary>The plan's activities as (id, resource, start, quantity, fixed, removed), to see it unchanged.</summary>
-    private static List<(long, string, DateTime, double, bool, bool)> Plan(SmartGanttForm form)
-        => form.Model.Activities.Select(a => (a.Id, a.ResourceCode, a.StartTime, (double)a.Quantity, a.IsFixed, a.Removed)).ToList();
 
     /// <summary>The window shown, with editing on, on the demo plan.</summary>
     private static (MainForm Main, SmartGanttForm Form) Editing()

@@ -3,6 +3,7 @@ using SyncPlanLite.Tests.data;
 using SyncPlanLite.view.form;
 using SyncPlanLite;
 using Xunit;
+using static SyncPlanLite.Tests.view.Window;
 
 namespace SyncPlanLite.Tests.view;
 
@@ -13,17 +14,6 @@ namespace SyncPlanLite.Tests.view;
 [Collection(PlanDatabaseCollection.Name)]
 public class ShellJobTests
 {
-    /// <summary>Pumps the window's loop until the condition holds (the window's awaits come back here).</summary>
-    private static void Until(Window.Loop loop, Func<bool> done)
-    {
-        var end = DateTime.UtcNow.AddSeconds(60);
-        while (!done())
-        {
-            Assert.True(DateTime.UtcNow < end, "timed out");
-            loop.Run(Task.Delay(20).ContinueWith(_ => 0));
-        }
-    }
-
     [Fact]
     public void Log_out_clears_the_plan_and_logging_in_again_through_the_dialog_opens_the_ribbon()
     {

@@ -143,8 +143,7 @@ public class ViewJobTests
         Assert.True(Editors(form.ActivityProperty).Single(e => e.Name == "ActivityQuantity").ReadOnly);
 
         editor.EditValue = "typed in the panel";
-        var apply = form.ActivityProperty.GetType().GetField("simpleButton1", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)!.GetValue(form.ActivityProperty);
-        typeof(Control).GetMethod("OnClick", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)!.Invoke(apply, new object[] { EventArgs.Empty });
+        Window.Click((Button)form.ActivityProperty.GetType().GetField("simpleButton1", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)!.GetValue(form.ActivityProperty));
 
         Assert.Equal("typed in the panel", form.Model.GetActivityById(target.Id).Description);
         Assert.False(form.ActivityProperty.HasPendingEdit);

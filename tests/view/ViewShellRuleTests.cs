@@ -33,43 +33,6 @@ public class ViewShellRuleTests : IDisposable
         File.Delete(AutoSaveFile);
     }
 
-    /// <summary>
-    /// Runs the action and answers the next modal box it opens with the given button; returns the
-    /// texts the box showed (Mono's own message box, which XtraMessageBox's plain overloads open,
-    /// shows only its caption as a control text), or null when none opened.
-    /// </summary>
-    private static string? Told(Action action, DialogResult answer = DialogResult.OK)
-    {
-        string? told = null;
-        InDialog(box =>
-        {
-            told = string.Join(" ", Descendants(box).Select(c => c.Text));
-            var button = Descendants(box).OfType<IButtonControl>().FirstOrDefault(b => b.DialogResult == answer);
-            if (button != null) button.PerformClick();
-            else box.DialogResult = answer;
-            return true;
-        }, action);
-        return told;
-    }
-
-    private static bool Toasted(SmartGanttForm form, string id)
-        => form.ToastNotificationsManager.Notifications.Any(n => n.ID.ToString() == id);
-
-    /// <summary>A key as the window gets it (ProcessCmdKey).</summary>
-    private static void Key(SmartGanttForm form, Keys keys)
-        => typeof(SmartGanttForm).GetMethod("ProcessCmdKey", Any)!.Invoke(form, new object[] { new Message(), keys });
-
-    /// <summary>Pumps the window's loop until the condition holds (the window's awaits come back here).</summary>
-    private static void Until(Loop loop, Func<bool> done)
-    {
-        var end = DateTime.UtcNow.AddSeconds(60);
-        while (!done())
-        {
-            Assert.True(DateTime.UtcNow < end, "timed out");
-            loop.Run(Task.Delay(20).ContinueWith(_ => 0));
-        }
-    }
-
     private static DateTime Left(SmartGanttForm form) => form.SyncGanttView.GetCurrentViewDates().Item1;
 
     private static void Select(SmartGanttForm form, params long[] ids)

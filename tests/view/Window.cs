@@ -1,4 +1,5 @@
 using SyncPlanLite.entity;
+using SyncPlanLite.Tests.data;
 using SyncPlanLite.util;
 using SyncPlanLite.view.form;
 using Xunit;
@@ -165,4 +166,124 @@ internal static class Window
         button?.PerformClick();
         return button != null;
     }, action);
+
+    /// <summary>Whether the window has shown the toast with this text id.</summary>
+    internal static bool Toasted(SmartGanttForm form, string id)
+        => form.ToastNotificationsManager.Notifications.Any(n => n.ID.ToString() == id);
+
+    /// <summary>Pumps the window's loop until the condition holds (the window's awaits come back here).</summary>
+    internal static void Until(Loop loop, Func<bool> done)
+    {
+        var end = DateTime.UtcNow.AddSeconds(60);
+        while (!done())
+        {
+            Assert.True(DateTime.UtcNow < end, "timed out");
+            loop.Run(Task.Delay(20).ContinueWith(_ => 0));
+        }
+    }
+
+    /// <summary>A key as the window gets it (ProcessCmdKey); whether the window took it.</summary>
+    internal static bool Key(SmartGanttForm form, Keys keys)
+        => (bool)typeof(SmartGanttForm).GetMethod("ProcessCmdKey", Any)!.Invoke(form, new object[] { new Message(), keys })!;
+
+    /// <summary>The plan's activities as (id, resource, start, quantity, fixed, removed), to see it unchanged.</summary>
+    internal static List<(long, string, DateTime, double, bool, bool)> Plan(SmartGanttForm form)
+        => form.Model.Activities.Select(a => (a.Id, a.ResourceCode, a.StartTime, (double)a.Quantity, a.IsFixed, a.Removed)).ToList();
+
+    /// <summary>Runs the test and puts the file back as it was.</summary>
+    internal static void Keeping(string file, Action test)
+    {
+        var before = File.ReadAllText(file);
+        try { test(); }
+        finally { File.WriteAllText(file, before); }
+    }
+
+    /// <summary>
+    /// The texts a message box shows: its controls' and the message it paints itself (Mono's
+    /// message box keeps it in a field).
+    /// </summary>
+    internal static string Texts(Form box)
+        => string.Join(" ", Descendants(box).Select(c => c.Text)
+            .Concat(box.GetType().GetFields(Any).Where(f => f.FieldType == typeof(string)).Select(f => (string)f.GetValue(box))));
+
+    /// <summary>
+    /// Answers the next message box the action opens (its button for the answer, or its result where
+    /// Mono's own box has no such button) and gives what it told.
+    /// </summary>
+    internal static string? Told(Action action, DialogResult answer = DialogResult.OK)
+    {
+        string? told = null;
+        InDialog(box =>
+        {
+            told = Texts(box);
+            var button = Descendants(box).OfType<IButtonControl>().FirstOrDefault(b => b.DialogResult == answer);
+            if (button != null) button.PerformClick();
+            else box.DialogResult = answer;
+            return true;
+        }, action);
+        return told;
+    }
+
+    /// <summary>The SyncGantt view's chart control.</summary>
+    internal static SyncGantt.Controls.GanttChartControl Chart(SmartGanttForm form)
+        => (SyncGantt.Controls.GanttChartControl)form.SyncGanttView.GetType().GetField("_gantt", Any)!.GetValue(form.SyncGanttView);
+
+    /// <summary>The chart's aux strip: shown or not, and in which mode.</summary>
+    internal static (bool Visible, SyncGantt.Controls.AuxChartMode Mode) Aux(SmartGanttForm form)
+    {
+        var chart = Chart(form);
+        var strip = (Control)typeof(SyncGantt.Controls.GanttChartControl).GetField("_auxStrip", Any)!.GetValue(chart);
+        return (strip.Visible, (SyncGantt.Controls.AuxChartMode)typeof(SyncGantt.Controls.GanttChartControl).GetField("_auxMode", Any)!.GetValue(chart));
+    }
+
+    /// <summary>
+    /// Right-clicks the SyncGantt view on a resource row (Group) or on the chart at a time of a row
+    /// (Diagram), as the chart raises it, and clicks the named item of the menu that opens.
+    /// </summary>
+    internal static void Menu(SmartGanttForm form, SyncGantt.Models.Events.ContextMenuTargetKind kind, string resourceCode, DateTime? time, string item)
+    {
+        var view = form.SyncGanttView;
+        var gantt = Chart(form);
+        var ids = (Dictionary<string, int>)view.GetType().GetField("_resourceIdByCode", Any)!.GetValue(view);
+        var resource = gantt.GetResources().Single(r => r.Id == ids[resourceCode]);
+        gantt.GetType().GetMethod("RequestContextMenu", Any)!.Invoke(gantt, new object[] { kind, null, resource, time, Point.Empty });
+        var manager = view.GetType().GetField("_contextMenu", Any)!.GetValue(view);
+        var strip = (ContextMenuStrip)manager.GetType().GetField(kind == SyncGantt.Models.Events.ContextMenuTargetKind.Group ? "_groupMenu" : "_diagramMenu", Any)!.GetValue(manager);
+        var menuItem = strip.Items[item];
+        strip.Close();
+        menuItem.PerformClick();
+    }
+
+    /// <summary>
+    /// The window shown (showing it runs its start again, on the settings' database), then pointed
+    /// at the test database and DEMO / V1 loaded from it.
+    /// </summary>
+    internal static (MainForm Main, Loop Loop) ShownOnTestDatabase()
+    {
+        var (main, loop) = StartWithDemo();
+        // The start that showing runs ends in the log-in dialog (planner is logged in already): it is cancelled.
+        using (var cancel = new System.Windows.Forms.Timer { Interval = 100 })
+        {
+            cancel.Tick += (_, _) =>
+            {
+                foreach (var box in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList()) box.DialogResult = DialogResult.Cancel;
+            };
+            cancel.Start();
+            main.Show();
+            main.Size = new Size(1600, 1000);
+            Application.DoEvents();
+            loop.Run(Task.Delay(2000).ContinueWith(_ => true));
+        }
+        var form = main.SmartGantt;
+        Assert.Equal("planner", form.Model.LoginUser.LoginId);
+        form.SystemConfig.DB = PlanDatabase.Settings();
+        Assert.True(loop.Run(form.Model.SetDatabaseConnection(PlanDatabase.Settings())));
+        form.Model.SetActiveScenario(form.Model.GetScenario("DEMO", "V1"));
+        Assert.True(loop.Run(form.SearchGanttAsync(false)));
+        loop.Run(Task.Delay(500).ContinueWith(_ => true));
+        return (main, loop);
+    }
+
+    /// <summary>Clicks a button as the mouse does (its Click).</summary>
+    internal static void Click(Button button) => typeof(Control).GetMethod("OnClick", Any)!.Invoke(button, new object[] { EventArgs.Empty });
 }
