@@ -878,6 +878,10 @@ public partial class SmartGanttForm : IAccessHost, IChartHost, IInventoryGridHos
         GanttViewModule.InitSyncGanttView();
         SettingsModule.InitDockLayout();
         SettingsModule.InitFontControl();
+        SettingsModule.ImportRibbonSettings();
+        SettingsModule.ImportRibbonTheme();
+        StartupModule.SetDebugUtil();
+        CustomUiGridModule.SetCustomUIBtn();
         StartupModule.SetPerformanceConfig();
         StartupModule.SetDM();
         StartupModule.ApplyModelConfigSettings();
