@@ -135,6 +135,11 @@ public class DailyWorktimeForm : EscForm
 				DialogResult = DialogResult.Cancel;
 				Close();
 			}
+			else
+			{
+				// The OK button has set OK: None keeps the dialog open.
+				DialogResult = DialogResult.None;
+			}
 			
 			return;
 		}
