@@ -324,4 +324,26 @@ public class GridPropertyRuleTests : IDisposable
         Assert.Equal(saveOnDataSave ? description ?? "" : "typed in the panel", editor.EditValue);
         Assert.Equal(description, form.Model.GetActivityById(activity.Id).Description);
     }
+
+    [Theory]
+    [InlineData(true)]
+    [InlineData(false)]
+    public void Selecting_another_bar_commits_the_panel_edit_only_with_SaveActivityPropertyOnDataSave(bool saveOnDataSave)
+    {
+        // ActivityPropertyModule.ShowActivity -> CommitActivityPropertyOnSelectionChange: with the
+        // setting on, an edit pending for one activity goes into the plan when another is selected;
+        // off, the panel shows the other activity and the edit never reaches the plan.
+        var (main, form) = WithProperties(new DetailedColumn { Code = "Description", Type = "String" });
+        using var _ = main;
+        form.SystemConfig.SaveActivityPropertyOnDataSave = saveOnDataSave;
+        var pair = form.Model.Activities.Where(a => !a.IsUnassigned() && !a.ReadOnly).Take(2).ToArray();
+        var description = pair[0].Description;
+        form.MarkingSyncGanttNode(pair[0].Id.ToString());
+        Editor(form, "Description").EditValue = "typed in the panel";
+
+        form.MarkingSyncGanttNode(pair[1].Id.ToString());
+
+        Assert.Equal(saveOnDataSave ? "typed in the panel" : description, form.Model.GetActivityById(pair[0].Id).Description);
+        Assert.Equal(pair[1].Id, form.ActivityPropertyViewModel.ShownActivityId);
+    }
 }
