@@ -89,7 +89,8 @@ public partial class SmartGanttForm : IAccessHost, IChartHost, IInventoryGridHos
     private CrashReport _crashReport;
     private bool _doRecovering;
     private bool _doSaving;
-    private object _gridOldValue;
+    // The grid keeps the value a cell held when its edit began; the partials' grid update reads it here.
+    private object _gridOldValue => activityDataGrid.GridOldValue;
     private double _hybridViewHeightRatio;
     private bool _isEditable;
     private bool _loadingDetailChartData;
@@ -366,7 +367,7 @@ public partial class SmartGanttForm : IAccessHost, IChartHost, IInventoryGridHos
     public PanelControl GanttPanel => ganttPanel;
     public PanelControl GanttPanelControl => ganttPanelControl;
     public DockPanel GridDockPanel => gridDockPanel;
-    public object GridOldValue => activityDataGrid.GridOldValue;
+    public object GridOldValue => _gridOldValue;
     public PanelControl GridPanel => gridPanel;
     public PermissionBarCheckItem GridViewBtn => gridViewBtn;
     public PermissionBarStaticItem HeaderScenarioNameStaticItem => headerScenarioNameStaticItem;
