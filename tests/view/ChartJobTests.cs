@@ -35,20 +35,6 @@ public class ChartJobTests : IDisposable
         return true;
     }
 
-    /// <summary>
-    /// The window with the demo plan, shown as the planner sees it, with the detail chart data the
-    /// program's search computes after the load (ScenarioModule.SearchCoreAsync).
-    /// </summary>
-    private static (MainForm Main, Window.Loop Loop, SmartGanttForm Form) Shown()
-    {
-        var (main, loop) = Window.StartWithDemo();
-        loop.Run(main.SmartGantt.ScenarioModule.LoadDetailChartData().ContinueWith(_ => true));
-        main.Show();
-        main.Size = new Size(1600, 1000);
-        Application.DoEvents();
-        return (main, loop, main.SmartGantt);
-    }
-
     /// <summary>Runs SQL with its values as parameters on the test database.</summary>
     private static void Execute(string sql, params object[] values)
     {
@@ -61,20 +47,13 @@ public class ChartJobTests : IDisposable
 
     /// <summary>
     /// The window on the test database with rows the demo lacks (people, sub-resources, plan guides)
-    /// added before the load and taken out again after it, shown as <see cref="Shown"/> shows it.
+    /// added before the load and taken out again after it, shown as <see cref="Window.ShownWithChartData"/> shows it.
     /// </summary>
     private static (MainForm Main, Window.Loop Loop, SmartGanttForm Form) ShownOnTestDatabase(Action add, Action remove)
     {
         var (main, loop) = Window.Start();
         var form = main.SmartGantt;
-        form.SystemConfig.DB = PlanDatabase.Settings();
-        Assert.True(loop.Run(form.Model.SetDatabaseConnection(PlanDatabase.Settings())));
-        using (var login = new Window.Typed(form, form.TextExtender))
-        {
-            Assert.True(login.Type("planner", "planner123"));
-            Assert.True(form.LoginModule.ApplyLoginSuccess(login.LoginUser, login.Locale, false));
-        }
-        form.Model.SetActiveScenario(form.Model.GetScenario("DEMO", "V1"));
+        LogInOnTestDatabase(form, loop);
         add();
         try
         {
@@ -94,7 +73,7 @@ public class ChartJobTests : IDisposable
     [Fact]
     public void The_histogram_button_shows_the_resource_load_under_the_chart()
     {
-        var (main, _, form) = Shown();
+        var (main, _, form) = ShownWithChartData();
         using var _ = main;
 
         form.histogramBtn.PerformClick();
@@ -109,7 +88,7 @@ public class ChartJobTests : IDisposable
     [Fact]
     public void The_inventory_chart_shows_the_trends_and_its_items_are_chosen_removed_and_put_on_a_log_scale()
     {
-        var (main, _, form) = Shown();
+        var (main, _, form) = ShownWithChartData();
         using var _ = main;
 
         form.invChartBtn.PerformClick();
@@ -197,7 +176,7 @@ public class ChartJobTests : IDisposable
     [Fact]
     public void The_s_curve_and_the_usage_grid_show_under_the_chart_one_at_a_time()
     {
-        var (main, _, form) = Shown();
+        var (main, _, form) = ShownWithChartData();
         using var _ = main;
 
         form.sCurveChartBtn.PerformClick();
@@ -211,7 +190,7 @@ public class ChartJobTests : IDisposable
     [Fact]
     public void Recalculate_inventory_rebuilds_the_trends_and_marks_the_plan_changed()
     {
-        var (main, _, form) = Shown();
+        var (main, _, form) = ShownWithChartData();
         using var _ = main;
         form.invChartBtn.PerformClick();
         form.Model.ClearInventoryTrends();
@@ -247,7 +226,7 @@ public class ChartJobTests : IDisposable
     [Fact]
     public void The_order_chart_shows_the_chain_of_the_clicked_bar()
     {
-        var (main, _, form) = Shown();
+        var (main, _, form) = ShownWithChartData();
         using var _ = main;
         // The order chart is a system setting; the settings apply it as the settings form does.
         form.SystemConfig.OrderGanttVisible = true;
@@ -268,7 +247,7 @@ public class ChartJobTests : IDisposable
     [Fact]
     public void The_hybrid_view_switch_shows_its_panel_though_its_browser_has_no_runtime()
     {
-        var (main, _, form) = Shown();
+        var (main, _, form) = ShownWithChartData();
         using var _ = main;
 
         form.hybridBarToggleSwitchItem.PerformClick();

@@ -24,17 +24,6 @@ public class ChartRuleTests : IDisposable
 
     private static readonly BindingFlags Any = BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public;
 
-    /// <summary>The window with the demo plan shown, with the detail chart data the load computes.</summary>
-    private static (MainForm Main, SmartGanttForm Form) Shown()
-    {
-        var (main, loop) = Window.StartWithDemo();
-        loop.Run(main.SmartGantt.ScenarioModule.LoadDetailChartData().ContinueWith(_ => true));
-        main.Show();
-        main.Size = new Size(1600, 1000);
-        Application.DoEvents();
-        return (main, main.SmartGantt);
-    }
-
     /// <summary>Clicks the bar of an activity that fits on the chart canvas, as the planner selects it.</summary>
     private static Activity ClickBar(SmartGanttForm form, Func<Activity, bool> fits)
     {
@@ -67,7 +56,7 @@ public class ChartRuleTests : IDisposable
         // RecalcDetailChartData raise) makes UpdateDetailView close the load chart on a new
         // selection and refuses the histogram, inventory, human, sub-resource and custom charts;
         // the S-curve has no busy check.
-        var (main, form) = Shown();
+        var (main, _, form) = ShownWithChartData();
         using var _ = main;
         form.histogramBtn.PerformClick();
         Assert.Equal((true, AuxChartMode.ResourceHistogram), Aux(form));
@@ -97,7 +86,7 @@ public class ChartRuleTests : IDisposable
     {
         // GanttViewModule.ResolveInventoryProjectionItems: more trend items than the limit and no
         // selected or searched item gives an empty item list; ChartModule still opens the chart.
-        var (main, form) = Shown();
+        var (main, _, form) = ShownWithChartData();
         using var _ = main;
         Assert.True(form.Model.InventoryTrends.Count > 1);
         form.SystemConfig.InventoryChartFullLoadItemLimit = 1;
@@ -114,7 +103,7 @@ public class ChartRuleTests : IDisposable
     public void The_inventory_grid_with_no_bar_selected_tells_SelectActivityInvChart_and_lists_nothing()
     {
         // InventoryGridModule.SearchInvGrid: no selected activity on the SyncGantt view.
-        var (main, form) = Shown();
+        var (main, _, form) = ShownWithChartData();
         using var _ = main;
         form.SyncGanttView.ClearSelectNodeIds(true);
         Application.DoEvents();
@@ -132,7 +121,7 @@ public class ChartRuleTests : IDisposable
     public void Closing_the_inventory_chart_with_its_grid_on_empties_the_inventory_grid_and_hides_its_panel_but_leaves_the_switch_on()
     {
         // ChartModule.InvChartBtn_CheckedChangedBody, off branch with the grid switch on: HideInvGridPanel.
-        var (main, form) = Shown();
+        var (main, _, form) = ShownWithChartData();
         using var _ = main;
         var activity = ClickBar(form, a => a.Boms.Any());
         Stock(form, activity);
@@ -155,7 +144,7 @@ public class ChartRuleTests : IDisposable
     {
         // ChartModule.UpdateDetailView: with the inventory chart and its grid on, a new selection
         // searches the grid again (SearchInvGrid on the SyncGantt view's selection).
-        var (main, form) = Shown();
+        var (main, _, form) = ShownWithChartData();
         using var _ = main;
         var first = ClickBar(form, a => a.Boms.Any());
         var codes = first.Boms.Select(b => b.ItemCode).ToHashSet();
@@ -178,7 +167,7 @@ public class ChartRuleTests : IDisposable
     {
         // InventoryGridModule: the orientation switch (per-day table), the detail switch (three
         // rows per item), and the list again (the detail switch disabled and unchecked).
-        var (main, form) = Shown();
+        var (main, _, form) = ShownWithChartData();
         using var _ = main;
         var activity = ClickBar(form, a => a.Boms.Any());
         Stock(form, activity);
@@ -219,7 +208,7 @@ public class ChartRuleTests : IDisposable
     {
         // ChartModule.CurveSearchBtn_ItemClickBody: Cancel changes nothing; the chosen items go into
         // the list as selected rows (ChartSelectListForm's load), so OK alone keeps them.
-        var (main, form) = Shown();
+        var (main, _, form) = ShownWithChartData();
         using var _ = main;
         form.invChartBtn.PerformClick();
         // One item chosen before, as an earlier choice leaves it; the search text is empty: every item is listed.
@@ -240,7 +229,7 @@ public class ChartRuleTests : IDisposable
     {
         // ChartModule.SetVisibleCurveFilter and the human chart's filter: Ribbon.CurveSearchGroupVisible,
         // CalcInvBtnVisible and HumanResourceGroupVisible off hide them though the chart is open.
-        var (main, form) = Shown();
+        var (main, _, form) = ShownWithChartData();
         using var _ = main;
         form.SystemConfig.Ribbon.CurveSearchGroupVisible = false;
         form.SystemConfig.Ribbon.CalcInvBtnVisible = false;
@@ -266,7 +255,7 @@ public class ChartRuleTests : IDisposable
         // The drag's command (SmartGanttForm.ExecuteCommand) and undo -> ChartModule.RecalcDetailChartData:
         // IsVisibleChart leaves the S-curve out, so nothing is recalculated; the histogram's branch
         // recalculates and clears the targets, and the chart stays open and usable.
-        var (main, form) = Shown();
+        var (main, _, form) = ShownWithChartData();
         using var _ = main;
         form.EditModeBtn.Checked = true;
         (histogram ? form.histogramBtn : form.sCurveChartBtn).PerformClick();
@@ -296,7 +285,7 @@ public class ChartRuleTests : IDisposable
         // ChartModule.HumanResourceSearchBtn_ItemClickBody: with a node selected, the rows are the
         // activity's Boh groups on its own resource (not every group of the model); the chosen
         // curves are replaced by the rows OK leaves selected.
-        var (main, form) = Shown();
+        var (main, _, form) = ShownWithChartData();
         using var _ = main;
         form.humanChartBtn.PerformClick();
         var activity = ClickBar(form, a => true);

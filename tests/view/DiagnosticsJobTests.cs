@@ -141,14 +141,7 @@ public class DiagnosticsJobTests : IDisposable
         main.Size = new Size(1600, 1000);
         var shown = new List<string>();
         Answering(shown, () => Until(loop, () => shown.Count > 0), DialogResult.Cancel);
-        form.SystemConfig.DB = PlanDatabase.Settings();
-        Assert.True(loop.Run(form.Model.SetDatabaseConnection(PlanDatabase.Settings())));
-        using (var login = new Window.Typed(form, form.TextExtender))
-        {
-            Assert.True(login.Type("planner", "planner123"));
-            Assert.True(form.LoginModule.ApplyLoginSuccess(login.LoginUser, login.Locale, false));
-        }
-        form.Model.SetActiveScenario(form.Model.GetScenario("DEMO", "V1"));
+        LogInOnTestDatabase(form, loop);
         Assert.True(loop.Run(form.SearchGanttAsync(false)));
         Application.DoEvents();
         form.EditModeBtn.Checked = true;

@@ -20,23 +20,10 @@ public class EditJobTests : IDisposable
 
     private static readonly BindingFlags Any = BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public;
 
-    /// <summary>The window shown with editing on, as the planner turns it on in the ribbon.</summary>
-    private static (MainForm Main, Window.Loop Loop, SmartGanttForm Form) Editing()
-    {
-        var (main, loop) = Window.StartWithDemo();
-        main.Show();
-        main.Size = new Size(1600, 1000);
-        Application.DoEvents();
-        var form = main.SmartGantt;
-        form.EditModeBtn.Checked = true;
-        Assert.True(form.IsEditable);
-        return (main, loop, form);
-    }
-
     [Fact]
     public void Dragging_a_bar_moves_the_activity_and_undo_redo_take_it_back_and_again()
     {
-        var (main, loop, form) = Editing();
+        var (main, form) = Editing();
         using var _ = main;
         var (activity, rect, canvas) = Window.BarInView(form, a => !a.IsFixed && !a.ReadOnly);
         var id = activity.Id.ToString();
@@ -70,7 +57,7 @@ public class EditJobTests : IDisposable
     [Fact]
     public void Fix_and_unfix_on_the_ribbon_set_the_flag_of_the_selected_activity_and_undo_takes_it_back()
     {
-        var (main, _, form) = Editing();
+        var (main, form) = Editing();
         using var _ = main;
         var activity = Select(form, a => !a.IsFixed);
 
@@ -89,7 +76,7 @@ public class EditJobTests : IDisposable
     [Fact]
     public void Unassign_on_the_ribbon_takes_the_selected_activity_off_its_resource_row_and_undo_puts_it_back()
     {
-        var (main, _, form) = Editing();
+        var (main, form) = Editing();
         using var _ = main;
         var activity = Select(form, a => true);
         var id = activity.Id.ToString();
@@ -107,7 +94,7 @@ public class EditJobTests : IDisposable
     [Fact]
     public void Delete_on_the_ribbon_removes_the_selected_activity_from_the_chart_and_undo_brings_it_back()
     {
-        var (main, _, form) = Editing();
+        var (main, form) = Editing();
         using var _ = main;
         var activity = Select(form, a => true);
         var id = activity.Id.ToString();
@@ -124,7 +111,7 @@ public class EditJobTests : IDisposable
     [Fact]
     public void The_Delete_key_on_the_chart_removes_the_selected_activity()
     {
-        var (main, _, form) = Editing();
+        var (main, form) = Editing();
         using var _ = main;
         var activity = Select(form, a => true);
 
@@ -141,7 +128,7 @@ public class EditJobTests : IDisposable
         // The settings the program ships hold no edit-form columns (SystemConfig.EditForm), so the
         // dialog has no field to type into: it is checked to open on the activity selected on the
         // SyncGantt view, and closed with OK, which leaves an unchanged activity as it was.
-        var (main, _, form) = Editing();
+        var (main, form) = Editing();
         using var _ = main;
         var activity = Select(form, a => true);
         var start = activity.StartTime;
@@ -162,7 +149,7 @@ public class EditJobTests : IDisposable
     [Fact]
     public void Division_on_the_ribbon_splits_the_selected_activity_by_the_quantity_of_the_dialog()
     {
-        var (main, _, form) = Editing();
+        var (main, form) = Editing();
         using var _ = main;
         var activity = Select(form, a => a.Quantity > 1 && form.Model.IsSplittable(a));
         var quantity = activity.Quantity;
@@ -185,7 +172,7 @@ public class EditJobTests : IDisposable
     [Fact]
     public void Switch_on_the_ribbon_swaps_the_places_of_the_two_selected_activities()
     {
-        var (main, _, form) = Editing();
+        var (main, form) = Editing();
         using var _ = main;
         var pair = form.Model.Activities.Where(a => !a.IsUnassigned() && !a.ReadOnly).GroupBy(a => a.ResourceCode)
             .First(g => g.Count() >= 2).OrderBy(a => a.StartTime).Take(2).ToList();
@@ -205,7 +192,7 @@ public class EditJobTests : IDisposable
     [Fact]
     public void Shift_all_starts_on_the_ribbon_pulls_a_dragged_activity_back_to_the_earliest_start()
     {
-        var (main, _, form) = Editing();
+        var (main, form) = Editing();
         using var _ = main;
         var (activity, rect, canvas) = Window.BarInView(form, a => !a.IsFixed && !a.ReadOnly);
         var id = activity.Id.ToString();
@@ -223,7 +210,7 @@ public class EditJobTests : IDisposable
     [Fact]
     public void Merge_criterion_and_target_on_the_ribbon_merge_a_divided_part_back_into_its_activity()
     {
-        var (main, _, form) = Editing();
+        var (main, form) = Editing();
         using var _ = main;
         var activity = Select(form, a => a.Quantity > 1 && form.Model.IsSplittable(a));
         var quantity = activity.Quantity;

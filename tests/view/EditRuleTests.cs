@@ -20,23 +20,6 @@ public class EditRuleTests : IDisposable
     // Each window loads over many pooled connections; they are closed after each test.
     public void Dispose() => MySqlConnector.MySqlConnection.ClearAllPools();
 
-    /// <summary>
-    /// The window shown, with editing on, or off as the planner turns it off in the ribbon (the
-    /// pointer mode button).
-    /// </summary>
-    private static (MainForm Main, SmartGanttForm Form) Shown(bool editing)
-    {
-        var (main, _) = Window.StartWithDemo();
-        main.Show();
-        main.Size = new Size(1600, 1000);
-        Application.DoEvents();
-        var form = main.SmartGantt;
-        form.EditModeBtn.Checked = true;
-        if (!editing) form.pointerModeBtn.PerformClick();
-        Assert.Equal(editing, form.IsEditable);
-        return (main, form);
-    }
-
     /// <summary>Selects activities' bars on the SyncGantt view, as clicks on them do.</summary>
     private static void Select(SmartGanttForm form, params Activity[] activities)
     {
@@ -49,7 +32,7 @@ public class EditRuleTests : IDisposable
     {
         // ActivityCommandsViewModel.MoveQuantity: no selection -> NoSelectActivity, one -> SelectTwoActivityMessage,
         // a read-only one among them -> PlanStartTimeBeforeActivityNotEdit.
-        var (main, form) = Shown(editing: true);
+        var (main, form) = Editing();
         using var _ = main;
         var plan = Plan(form);
         var pair = form.Model.Activities.Where(a => !a.IsUnassigned() && !a.ReadOnly).GroupBy(a => a.ItemCode)
@@ -77,7 +60,7 @@ public class EditRuleTests : IDisposable
     public void Fix_on_the_ribbon_with_editing_off_is_refused_with_NotEditableMsg_and_the_flag_stays()
     {
         // EditGuardBehavior.Before: an undoable request while the window is not editable.
-        var (main, form) = Shown(editing: false);
+        var (main, form) = Editing(false);
         using var _ = main;
         var activity = form.Model.Activities.First(a => !a.IsUnassigned() && !a.ReadOnly && !a.IsFixed);
         Select(form, activity);
@@ -96,7 +79,7 @@ public class EditRuleTests : IDisposable
     {
         // ActivityEditService.MergeActivity: Model.IsMergeable is false when a target's merge
         // value (SystemConfig.MergeCriteriaColumn, here the item code) differs from the criterion's.
-        var (main, form) = Shown(editing: true);
+        var (main, form) = Editing();
         using var _ = main;
         form.SystemConfig.MergeCriteriaColumn = "{ItemCode}";
         var first = form.Model.Activities.First(a => !a.IsUnassigned() && !a.ReadOnly);
@@ -119,7 +102,7 @@ public class EditRuleTests : IDisposable
     public void Paste_on_the_ribbon_with_nothing_copied_warns_PasteMenuMessage_and_adds_nothing()
     {
         // GanttCommandModule.Paste: an empty clipboard.
-        var (main, form) = Shown(editing: true);
+        var (main, form) = Editing();
         using var _ = main;
         var plan = Plan(form);
 
@@ -134,7 +117,7 @@ public class EditRuleTests : IDisposable
     public void Switch_on_the_ribbon_with_three_selected_warns_with_the_count_and_swaps_nothing()
     {
         // ActivityCommandsViewModel.Switch: a selection of other than two activities.
-        var (main, form) = Shown(editing: true);
+        var (main, form) = Editing();
         using var _ = main;
         var three = form.Model.Activities.Where(a => !a.IsUnassigned() && !a.ReadOnly).Take(3).ToArray();
         Select(form, three);
@@ -151,7 +134,7 @@ public class EditRuleTests : IDisposable
     public void Ctrl_Z_and_Ctrl_Y_with_an_empty_history_change_nothing_and_leave_undo_and_redo_off()
     {
         // UndoHistory.Undo / Redo: an empty list returns without touching the plan.
-        var (main, form) = Shown(editing: true);
+        var (main, form) = Editing();
         using var _ = main;
         var plan = Plan(form);
         var key = typeof(SmartGanttForm).GetMethod("ProcessCmdKey", BindingFlags.Instance | BindingFlags.NonPublic)!;

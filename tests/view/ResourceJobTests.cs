@@ -19,19 +19,6 @@ public class ResourceJobTests : IDisposable
 
     private static readonly BindingFlags Any = BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public;
 
-    /// <summary>The window shown with editing on, as the planner turns it on in the ribbon.</summary>
-    private static (MainForm Main, SmartGanttForm Form) Editing()
-    {
-        var (main, _) = Window.StartWithDemo();
-        main.Show();
-        main.Size = new Size(1600, 1000);
-        Application.DoEvents();
-        var form = main.SmartGantt;
-        form.EditModeBtn.Checked = true;
-        Assert.True(form.IsEditable);
-        return (main, form);
-    }
-
     private static bool Ok(Form dialog)
     {
         ((IButtonControl)dialog.AcceptButton).PerformClick();

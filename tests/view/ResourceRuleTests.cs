@@ -28,20 +28,6 @@ public class ResourceRuleTests : IDisposable
 
     private static DateTime Local(int day, int hour) => new(2025, 3, day, hour, 0, 0);
 
-    /// <summary>The window shown, with editing on, or off as the planner turns it off (pointer mode).</summary>
-    private static (MainForm Main, SmartGanttForm Form) Shown(bool editing = true)
-    {
-        var (main, _) = Window.StartWithDemo();
-        main.Show();
-        main.Size = new Size(1600, 1000);
-        Application.DoEvents();
-        var form = main.SmartGantt;
-        form.EditModeBtn.Checked = true;
-        if (!editing) form.pointerModeBtn.PerformClick();
-        Assert.Equal(editing, form.IsEditable);
-        return (main, form);
-    }
-
     /// <summary>One modal form the job opens: which it is and what the planner does in it.</summary>
     private sealed record Step(Func<Form, bool> Is, Action<Form> Work);
 
@@ -110,7 +96,7 @@ public class ResourceRuleTests : IDisposable
     public void Resource_menus_with_editing_off_tell_NotEditableMsg_open_no_dialog_and_leave_the_resource(string item)
     {
         // Each menu meets its own guard (the rows' comments) before any dialog: a box, no change.
-        var (main, form) = Shown(editing: false);
+        var (main, form) = Editing(false);
         using var _ = main;
         var breaks = Breaks(form, "M1");
         var noAutoPlan = form.Model.GetResource("M1").NoAutoPlan;
@@ -132,7 +118,7 @@ public class ResourceRuleTests : IDisposable
     {
         // Model.IsEditableResource: without full access and with no division right the resource is
         // not editable; the guard tells it by toast, no box and no break dialog.
-        var (main, form) = Shown();
+        var (main, form) = Editing();
         using var _ = main;
         form.Model.FullAccessRight = false;
         var breaks = Breaks(form, "M1");
@@ -152,7 +138,7 @@ public class ResourceRuleTests : IDisposable
     {
         // GanttModel.AddResourceBreak's Duplicated and Contained results: ResourceEditService tells
         // them in a box and returns false, so nothing is added and no undo entry is made.
-        var (main, form) = Shown();
+        var (main, form) = Editing();
         using var _ = main;
         var breaks = Breaks(form, "M1");
 
@@ -172,7 +158,7 @@ public class ResourceRuleTests : IDisposable
         // ResourceBreakEditForm's OK checks each row and warns before anything is written; it sets
         // DialogResult None to stay open, but Mono closes a modal form as soon as the OK button sets
         // its result, so here the dialog ends with None and EditResourceBreak returns false.
-        var (main, form) = Shown();
+        var (main, form) = Editing();
         using var _ = main;
         var breaks = Breaks(form, "A1");
         var end = pastScenario ? form.Model.ActiveScenario.EndTime.AddHours(1) : (DateTime?)null;
@@ -198,7 +184,7 @@ public class ResourceRuleTests : IDisposable
     {
         // SmartGanttForm.EditResourceBreak: UpdateResources (the ticked resources) get the edited
         // day's breaks (UpdateResourceNonWorkingIntervals); the edited resource gets the new break.
-        var (main, form) = Shown();
+        var (main, form) = Editing();
         using var _ = main;
         var day = Local(3, 8);
         var m2Before = Breaks(form, "M2").Where(b => !(b.Item1 < day.AddDays(1) && b.Item2 > day)).ToList();
@@ -224,7 +210,7 @@ public class ResourceRuleTests : IDisposable
         // ResourceModule.ResourceQuantityEditBtn_ItemClickBody: no resource row selected ->
         // SelectResourceMessage; ResourceEditService.ResourceQuantityEdit: Cancel, or OK while the
         // dialog is not Dirty, return false.
-        var (main, form) = Shown();
+        var (main, form) = Editing();
         using var _ = main;
         var view = form.SyncGanttView;
         var gantt = (SyncGantt.Controls.GanttChartControl)view.GetType().GetField("_gantt", Any)!.GetValue(view);
@@ -252,7 +238,7 @@ public class ResourceRuleTests : IDisposable
         // ResourceEditService.DeleteDailyWorktime / GanttModel.LoadWorkCalendar: M2 has no calendar
         // of its own on 2025-03-05 (only the plant's "*"), also when it got one for 2025-03-03 in
         // this session; M1's own calendar of 2025-03-03 stays when the question is answered No.
-        var (main, form) = Shown();
+        var (main, form) = Editing();
         using var _ = main;
         Working(() => Menu(form, ContextMenuTargetKind.Diagram, "M2", Local(3, 10), "DailyWorktimeMenu"),
             In<DailyWorktimeForm>(d => { Descendants(d).OfType<DevExpress.XtraEditors.RadioGroup>().Single().EditValue = "DAY"; Ok(d); }));
@@ -283,7 +269,7 @@ public class ResourceRuleTests : IDisposable
         // DailyWorktimeForm.ButtonPanel1_OkClick with no pattern: either answer leaves the work
         // calendars and the breaks as they were, and no undo entry (on Mono the dialog ends at
         // once: see the break edit test).
-        var (main, form) = Shown();
+        var (main, form) = Editing();
         using var _ = main;
         var calendars = form.Model.WorkCalendars.Count;
         var breaks = Breaks(form, "M2");

@@ -188,19 +188,6 @@ public class SettingsRuleTests : IDisposable
         Assert.Equal(admin, systemButton);
     }
 
-    /// <summary>The window shown, with editing on, on the demo plan.</summary>
-    private static (MainForm Main, SmartGanttForm Form) Editing()
-    {
-        var (main, _) = Window.StartWithDemo();
-        main.Show();
-        main.Size = new Size(1600, 1000);
-        Application.DoEvents();
-        var form = main.SmartGantt;
-        form.EditModeBtn.Checked = true;
-        Assert.True(form.IsEditable);
-        return (main, form);
-    }
-
     [Theory]
     // A type the code does not know leaves the result false: the drag is refused without a word.
     [InlineData("RunScript", "", null, false)]

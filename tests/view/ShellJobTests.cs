@@ -88,14 +88,7 @@ public class ShellJobTests
     {
         var (main, loop) = Window.Start();
         var form = main.SmartGantt;
-        form.SystemConfig.DB = PlanDatabase.Settings();
-        Assert.True(loop.Run(form.Model.SetDatabaseConnection(PlanDatabase.Settings())));
-        using (var login = new Window.Typed(form, form.TextExtender))
-        {
-            Assert.True(login.Type("planner", "planner123"));
-            Assert.True(form.LoginModule.ApplyLoginSuccess(login.LoginUser, login.Locale, false));
-        }
-        form.Model.SetActiveScenario(form.Model.GetScenario("DEMO", "V1"));
+        LogInOnTestDatabase(form, loop);
         Assert.True(loop.Run(form.SearchGanttAsync(false)));
         return (main, loop);
     }

@@ -286,4 +286,51 @@ internal static class Window
 
     /// <summary>Clicks a button as the mouse does (its Click).</summary>
     internal static void Click(Button button) => typeof(Control).GetMethod("OnClick", Any)!.Invoke(button, new object[] { EventArgs.Empty });
+
+    /// <summary>
+    /// The window with the demo plan shown, with editing on as the planner turns it on in the ribbon,
+    /// or off as the planner turns it off (the pointer mode button).
+    /// </summary>
+    internal static (MainForm Main, SmartGanttForm Form) Editing(bool editing = true)
+    {
+        var (main, _) = StartWithDemo();
+        main.Show();
+        main.Size = new Size(1600, 1000);
+        Application.DoEvents();
+        var form = main.SmartGantt;
+        form.EditModeBtn.Checked = true;
+        if (!editing) form.pointerModeBtn.PerformClick();
+        Assert.Equal(editing, form.IsEditable);
+        return (main, form);
+    }
+
+    /// <summary>
+    /// The window with the demo plan shown as the planner sees it, with the detail chart data the
+    /// program's search computes after the load (ScenarioModule.SearchCoreAsync).
+    /// </summary>
+    internal static (MainForm Main, Loop Loop, SmartGanttForm Form) ShownWithChartData()
+    {
+        var (main, loop) = StartWithDemo();
+        loop.Run(main.SmartGantt.ScenarioModule.LoadDetailChartData().ContinueWith(_ => true));
+        main.Show();
+        main.Size = new Size(1600, 1000);
+        Application.DoEvents();
+        return (main, loop, main.SmartGantt);
+    }
+
+    /// <summary>
+    /// Points the started window at the test database, logs the planner in through the log-in form's
+    /// own check and chooses DEMO / V1, as the chooser does (the load is the caller's).
+    /// </summary>
+    internal static void LogInOnTestDatabase(SmartGanttForm form, Loop loop)
+    {
+        form.SystemConfig.DB = PlanDatabase.Settings();
+        Assert.True(loop.Run(form.Model.SetDatabaseConnection(PlanDatabase.Settings())));
+        using (var login = new Typed(form, form.TextExtender))
+        {
+            Assert.True(login.Type("planner", "planner123"));
+            Assert.True(form.LoginModule.ApplyLoginSuccess(login.LoginUser, login.Locale, false));
+        }
+        form.Model.SetActiveScenario(form.Model.GetScenario("DEMO", "V1"));
+    }
 }
