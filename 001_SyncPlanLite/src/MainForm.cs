@@ -17,7 +17,20 @@ namespace SyncPlanLite
             ClientSize = new System.Drawing.Size(1600, 1000);
             Text = SmartGantt.GetTitle();
             SmartGantt.LicenseLoad += (sender, e) => Text = SmartGantt.GetLicenseTitle();
-            SmartGantt.FormAbnormalClose += (sender, e) => Close();
+            SmartGantt.FormAbnormalClose += (sender, e) =>
+            {
+                _abnormalClose = true;
+                Close();
+            };
+        }
+
+        private bool _abnormalClose;
+
+        /// <summary>Closing the window runs the form's closing step.</summary>
+        protected override void OnFormClosing(FormClosingEventArgs e)
+        {
+            base.OnFormClosing(e);
+            if (!e.Cancel) SmartGantt.CloseForm(_abnormalClose);
         }
 
         public SmartGanttForm SmartGantt { get; }

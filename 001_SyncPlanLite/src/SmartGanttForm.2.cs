@@ -518,9 +518,10 @@ public partial class SmartGanttForm : XtraUserControl
 
         // Auto-login skips the dialog. The scenario form then opens under the same setting as
         // after a manual login.
+        // A plan the log-in recovered stays as recovered, unsaved: no search loads over it.
         if (TryAutoLogin())
         {
-            if (SystemConfig.ScenarioForm.ShowScenarioFormAfterLogin)
+            if (SystemConfig.ScenarioForm.ShowScenarioFormAfterLogin && !Model.Dirty)
             {
                 Search(false);
             }
@@ -546,7 +547,7 @@ public partial class SmartGanttForm : XtraUserControl
             }
         }
 
-        if (result == DialogResult.OK && SystemConfig.ScenarioForm.ShowScenarioFormAfterLogin)
+        if (result == DialogResult.OK && SystemConfig.ScenarioForm.ShowScenarioFormAfterLogin && !Model.Dirty)
         {
             Search(false);
         }
@@ -560,6 +561,9 @@ public partial class SmartGanttForm : XtraUserControl
         if (Model.IsApiConnected() && !ConfirmLicense(loginUser))
         {
             SplashScreenManager.CloseOverlayForm(SplashScreenHandler);
+            // A refused licence ends the API session the log-in opened; the ribbon is as at log-out.
+            Model.Logout();
+            UpdateRibbon(Permission.None, ControlUseType.None);
             TextExtender.ShowErrorMessageBox("LicenseFail", "");
             return false;
         }

@@ -476,8 +476,15 @@ namespace SyncPlanLite
                 return;
             }
             _log.Info("OpenLatestScenarioBtn_ItemClick : SetActiveScenario");
+            var openScenario = Model.ActiveScenario;
             Model.SetActiveScenario(scenario);
             ExecuteCommand(new SearchCommand(this, false));
+            // Cancelled at its save question, the search keeps the open plan: its scenario is put back.
+            if (Model.Dirty)
+            {
+                Model.SetActiveScenario(openScenario);
+                InitScenarioButtons(ControlUseType.Search);
+            }
         }
 
         protected virtual void SelectScenarioBtn_ItemClick(object sender, ItemClickEventArgs e)

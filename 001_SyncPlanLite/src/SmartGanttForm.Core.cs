@@ -868,11 +868,28 @@ public partial class SmartGanttForm : IAccessHost, IChartHost, IInventoryGridHos
         if (await StartAsync()) Login();
     }
 
+    /// <summary>
+    /// The closing step: the log server's marker tells how the session ended (a clean end, or the crash
+    /// log sent after an abnormal one), then the layouts, the ribbon theme and the user settings are kept
+    /// for the next start.
+    /// </summary>
+    public virtual void CloseForm(bool abnormal)
+    {
+        if (abnormal) DiagnosticsModule.SendCrashLogToServer();
+        else DiagnosticsModule.MarkLogServerCleanShutdown();
+        SettingsModule.SaveLayoutSize();
+        SettingsModule.SaveCustomUILayout();
+        SettingsModule.ExportRibbonTheme();
+        ExportUserConfiguration();
+    }
+
     /// <summary>Reads the settings and connects; false when the system settings are not valid.</summary>
     public virtual async Task<bool> StartAsync()
     {
         UserConfig = (UserConfiguration)GetUserConfiguration();
         TextExtender.SetLocale(UserConfig.Locale);
+        // DM mode is set first: in it the system settings come from the local file the user settings name.
+        StartupModule.SetDM();
         SystemConfig = SettingsModule.GetSystemConfig();
         DiagnosticsModule.StartupLogServerSync();
         ConfigureMainGantt();
@@ -884,7 +901,6 @@ public partial class SmartGanttForm : IAccessHost, IChartHost, IInventoryGridHos
         StartupModule.SetDebugUtil();
         CustomUiGridModule.SetCustomUIBtn();
         StartupModule.SetPerformanceConfig();
-        StartupModule.SetDM();
         StartupModule.ApplyModelConfigSettings();
         UpdateAutoFixedOnEdit();
         UpdateAutoFixedOnFixStartTime();

@@ -794,6 +794,8 @@ public partial class SmartGanttForm : XtraUserControl
     public virtual void ClearAllData(bool isLogout = false)
     {
         Model.Clear(isLogout);
+        // The edits of a cleared plan can no longer be undone or redone.
+        UndoHistory.Clear();
         InitializeGantt(true);
         if (((Control)activityDataGrid).Visible)
         {

@@ -268,7 +268,8 @@ namespace SyncPlanLite
                 UpdateGantt();
                 UpdateRibbon(Model.GetScenarioAccess(), ControlUseType.Search);
                 InitHybridView();
-                saveBtn.Enabled = true;
+                // The recovered plan holds edits the database does not have: it stays unsaved.
+                SetModifyMode(true);
                 XtraMessageBox.Show(TextExtender.GetString("ApplyRecoverFile"), caption, MessageBoxButtons.OK,
                     MessageBoxIcon.Information);
             }

@@ -3,6 +3,7 @@ using DevExpress.XtraBars.Docking;
 using DevExpress.XtraBars.Ribbon;
 using SmartGanttConfiguration.reader;
 using SyncPlanLite.Tests.data;
+using SyncPlanLite.Tests.servers;
 using SyncPlanLite.view.form;
 using Xunit;
 using static SyncPlanLite.Tests.view.Window;
@@ -15,9 +16,12 @@ namespace SyncPlanLite.Tests.view;
 /// items and keys the window wires.
 /// </summary>
 [Collection(PlanDatabaseCollection.Name)]
-public class SettingsJobTests
+public class SettingsJobTests : IClassFixture<ServerProcess>
 {
     private static readonly string BaseDir = AppDomain.CurrentDomain.BaseDirectory;
+    private readonly ServerProcess _server;
+
+    public SettingsJobTests(ServerProcess server) => _server = server;
 
     /// <summary>Works the next modal dialog the action opens, as the user does, once it has shown.</summary>
     private static void InDialog(Action<Form> work, Action action)
@@ -237,5 +241,43 @@ public class SettingsJobTests
             if (shipped == null) File.Delete(launcher);
             else File.WriteAllText(launcher, shipped);
         }
+    });
+
+    [Fact]
+    public void An_alpha_version_picked_in_DM_mode_is_kept_in_the_user_settings_and_the_program_closes_for_the_launcher() => KeepingUserSettings(() =>
+    {
+        // The update server lists tag a1; the launcher's settings name it.
+        Directory.CreateDirectory(Path.Combine(_server.DataFolder, "alpha", "a1"));
+        var launcher = JsonConfigurationReader.GetLauncherConfigFullPath(BaseDir);
+        Keeping(launcher, () =>
+        {
+            File.WriteAllText(launcher, $"{{ \"UpdateServer\": \"{ServerProcess.Url}\" }}");
+            var (main, _) = ShownOnTestDatabase();
+            var form = main.SmartGantt;
+            Assert.True(Key(form, Keys.Control | Keys.Shift | Keys.F10));
+
+            var told = new List<string>();
+            // The launcher is started from the program's folder (Application.StartupPath): the test
+            // host's holds none, so starting it fails here, after the program has closed.
+            Assert.Throws<System.ComponentModel.Win32Exception>(() => Window.InDialog(box =>
+            {
+                if (box is DMSelectAlphaVersionForm)
+                {
+                    var list = (DevExpress.XtraEditors.ListBoxControl)Descendants(box).Single(c => c.Name == "versionListBox");
+                    list.SelectedIndex = list.Items.Cast<object>().ToList().FindIndex(i => i.ToString() == "a1");
+                    ((IButtonControl)box.AcceptButton).PerformClick();
+                    return false;
+                }
+                told.Add(Texts(box));
+                box.DialogResult = DialogResult.OK;
+                return false;
+            }, () => form.selectAlphaVersionButton.PerformClick()));
+
+            Assert.Contains("알파 버전 [a1]", Assert.Single(told));
+            Assert.True(main.IsDisposed);
+        });
+        var saved = (SmartGanttConfiguration.UserConfiguration)new YamlConfigurationReader(YamlConfigurationReader.GetConfigFilePath(BaseDir),
+            YamlConfigurationReader.GetConfigDistFilePath(BaseDir), typeof(SmartGanttConfiguration.UserConfiguration)).Import();
+        Assert.Equal("a1", saved.AlphaVersionName);
     });
 }

@@ -86,6 +86,26 @@ public class SettingsRuleTests : IDisposable
     }
 
     [Fact]
+    public void A_local_configuration_chosen_in_DM_mode_is_kept_when_the_window_closes_and_read_at_the_next_start() => Keeping(UserSettings, () =>
+        WithLocalConfiguration("RuleKept", "\"LogServerCompanyCode\": \"DEMO\"", "\"LogServerCompanyCode\": \"KEPT\"", () =>
+    {
+        // The choice goes into the user settings, which closing the window writes; the next start sets
+        // DM mode before it reads the system settings.
+        var (main, loop) = ShownOnTestDatabase();
+        var form = main.SmartGantt;
+        PickingLocalConfiguration(form, loop, "RuleKept", () => !form.Model.LoggedIn());
+        Assert.Equal("KEPT", form.SystemConfig.LogServerCompanyCode);
+        main.Close();
+        Assert.True(main.IsDisposed);
+
+        (main, loop) = Start();
+        using var _ = main;
+        Assert.True(main.SmartGantt.Model.DM);
+        Assert.Equal("RuleKept.json", main.SmartGantt.UserConfig.LocalSystemConfigurationFileName);
+        Assert.Equal("KEPT", main.SmartGantt.SystemConfig.LogServerCompanyCode);
+    }));
+
+    [Fact]
     public void A_local_configuration_whose_database_does_not_answer_tells_DBConnectionErrorMsg_marks_it_not_connected_and_logs_out() => Keeping(UserSettings, () =>
         WithLocalConfiguration("RuleUnreachableDb", "\"Port\": \"3306\"", "\"Port\": \"1\"", () =>
     {

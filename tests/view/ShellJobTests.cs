@@ -20,10 +20,18 @@ public class ShellJobTests
         var (main, loop) = Window.StartWithDemo();
         using var _ = main;
         var form = main.SmartGantt;
+        // An edit undone: its redo is on the history.
+        form.EditModeBtn.Checked = true;
+        form.SyncGanttView.SelectNodes(new[] { "1" });
+        form.fixedBtn.PerformClick();
+        form.undoBtn.PerformClick();
+        Assert.True(form.UndoHistory.CanRedo);
 
         form.LogoutBtn.PerformClick();
         Assert.False(form.Model.LoggedIn());
         Assert.Empty(form.Model.Activities);
+        Assert.False(form.SyncGanttView.ExistNode("1"));
+        Assert.False(form.UndoHistory.CanUndo || form.UndoHistory.CanRedo);
         Assert.True(form.LoginBtn.Visible);
         Assert.False(form.LogoutBtn.Visible);
 
@@ -151,14 +159,13 @@ public class ShellJobTests
     }
 
     [Fact]
-    public void Monitoring_mode_reloads_the_designated_scenario_and_stops_when_switched_off()
+    public void Monitoring_mode_reloads_the_latest_scenario_of_the_shipped_segment_and_stops_when_switched_off()
     {
         var (main, loop) = Window.StartWithDemo();
         using var _ = main;
         var form = main.SmartGantt;
-        form.SystemConfig.MonitoringMode.MonitorScenarioCriteria = SmartGanttConfiguration.system.MonitorScenarioCriteria.Designated;
-        form.SystemConfig.MonitoringMode.ScenarioName = "DEMO";
-        form.SystemConfig.MonitoringMode.ScenarioVersion = "V1";
+        Assert.Equal((SmartGanttConfiguration.system.MonitorScenarioCriteria.Segment, "S1"),
+            (form.SystemConfig.MonitoringMode.MonitorScenarioCriteria, form.SystemConfig.MonitoringMode.Segment));
 
         form.MonitoringModeBtn.Checked = true;
         Assert.True(form.MonitoringMode);
@@ -169,23 +176,6 @@ public class ShellJobTests
         form.MonitoringModeBtn.Checked = false;
         Assert.False(form.MonitoringMode);
         Assert.False(form.MonitorRefreshTimer.Enabled);
-    }
-
-    /// <summary>Answers the message boxes the window opens while the timer runs (their modal loop ticks it).</summary>
-    private static System.Windows.Forms.Timer Answer(List<string> shown, params DialogResult[] answers)
-    {
-        var next = 0;
-        var timer = new System.Windows.Forms.Timer { Interval = 100 };
-        timer.Tick += (_, _) =>
-        {
-            foreach (var box in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
-            {
-                shown.Add(box.Text);
-                box.DialogResult = answers[Math.Min(next++, answers.Length - 1)];
-            }
-        };
-        timer.Start();
-        return timer;
     }
 
     [Fact]
@@ -207,15 +197,13 @@ public class ShellJobTests
         using var _ = main;
         form = main.SmartGantt;
         Assert.True(File.Exists("SmartGantt.gsv"), "after start");
-        var shown = new List<string>();
-        using (var login = new Window.Typed(form, form.TextExtender))
-        using (Answer(shown, DialogResult.Yes, DialogResult.OK))
-        {
-            Assert.True(login.Type("planner", "planner123"));
-            Assert.True(form.LoginModule.ApplyLoginSuccess(login.LoginUser, login.Locale, false));
-        }
+        // The log-in button: recover (Yes), then the recovery's notice; no search loads over the recovered plan.
+        var shown = LoggingIn(form, DialogResult.Yes, DialogResult.OK);
+        loop.Run(Task.Delay(2000).ContinueWith(_ => true));
 
         Assert.Equal(2, shown.Count);
+        Assert.Contains(form.TextExtender.GetString("ApplyRecoverFile"), shown[1]);
+        Assert.True(form.Model.Dirty);
         Assert.False(File.Exists("SmartGantt.gsv"));
         Assert.Equal(("DEMO", "V1"), (form.Model.ActiveScenario.Name, form.Model.ActiveScenario.Version));
         var recovered = form.Model.Activities.Single(a => a.Id == activity.Id);

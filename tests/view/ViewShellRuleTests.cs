@@ -2,6 +2,7 @@ using System.Reflection;
 using SmartGanttConfiguration.info;
 using SyncPlanLite.entity;
 using SyncPlanLite.Tests.data;
+using SyncPlanLite.Tests.servers;
 using SyncPlanLite.view.form;
 using Xunit;
 using static SyncPlanLite.Tests.view.Window;
@@ -18,7 +19,7 @@ namespace SyncPlanLite.Tests.view;
 /// database), and asserts what the code tells and what it leaves.
 /// </summary>
 [Collection(PlanDatabaseCollection.Name)]
-public class ViewShellRuleTests : IDisposable
+public class ViewShellRuleTests : IDisposable, IClassFixture<ServerProcess>
 {
     private static readonly BindingFlags Any = BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public;
     private const string AutoSaveFile = "SmartGantt.gsv";
@@ -353,6 +354,34 @@ public class ViewShellRuleTests : IDisposable
     }
 
     [Fact]
+    public void The_latest_scenario_cancelled_at_its_save_question_keeps_the_open_plan_and_its_scenario()
+    {
+        // OpenLatestScenarioBtn_ItemClick sets the latest scenario before the search asks SaveQuestion.
+        var (main, loop) = Start();
+        using var __ = main;
+        var form = main.SmartGantt;
+        LogInOnTestDatabase(form, loop);
+        Assert.True(loop.Run(form.SearchGanttAsync(false)));
+        PlanDatabase.Scalar("INSERT INTO cm_scenario_version (SCENARIO_NAME, VERSION, DESCRIPTION, IS_FINAL, STATUS, CREATED_AT, UPDATED_AT) "
+                            + "VALUES ('DEMO', 'V2', 'Second plan', 0, 'DONE', '2025-03-01 09:00:00', '2025-03-01 09:00:00')");
+        try
+        {
+            var changed = ChangePlan(form);
+
+            var told = Told(() => form.openLatestScenarioBtn.PerformClick(), DialogResult.Cancel);
+
+            Assert.Contains(form.TextExtender.GetString("SaveQuestion"), told);
+            Assert.Same(changed, form.Model.GetActivityById(1L));
+            Assert.Equal(("DEMO", "V1"), (form.Model.ActiveScenario.Name, form.Model.ActiveScenario.Version));
+            Assert.Equal(form.Model.ActiveScenario.GetLabel(), form.headerScenarioNameStaticItem.Caption);
+        }
+        finally
+        {
+            PlanDatabase.Scalar("DELETE FROM cm_scenario_version WHERE VERSION = 'V2'");
+        }
+    }
+
+    [Fact]
     public void Log_out_with_unsaved_changes_asks_nothing_and_drops_them_with_their_auto_save()
     {
         var (main, _) = StartWithDemo();
@@ -409,5 +438,29 @@ public class ViewShellRuleTests : IDisposable
         Assert.True(Toasted(form, "AbandonRecover"));
         Assert.Empty(form.Model.Activities);
         Assert.True(File.Exists(AutoSaveFile));
+    }
+
+    [Fact]
+    public void An_API_log_in_the_licence_refuses_tells_LicenseFail_ends_the_API_session_and_leaves_the_ribbon_as_at_log_out()
+    {
+        // ApplyLoginSuccess with the API connected: the stand-in's licence route refuses (ConfirmLicense).
+        var (main, _) = Start();
+        using var __ = main;
+        var form = main.SmartGantt;
+        form.SystemConfig.Web.UseApi = true;
+        form.Model.SetApiProxy(ServerProcess.Url, form.SystemConfig.Apis, true);
+
+        var told = LoggingIn(form, DialogResult.OK);
+
+        Assert.Contains(form.TextExtender.GetString("LicenseFail"), Assert.Single(told));
+        Assert.False(form.Model.LoggedIn());
+        // The server knows no session of planner's: no access recorded, no API job answered.
+        Thread.Sleep(500);
+        Assert.DoesNotContain(form.Model.LoadGanttAccessUserList(), user => user.UserName == "Plant planner");
+        Assert.False(form.Model.GetScenarioStatus().IsSuccess);
+        Assert.True(form.LoginBtn.Visible);
+        Assert.False(form.LogoutBtn.Visible);
+        foreach (var item in new DevExpress.XtraBars.BarItem[] { form.selectScenarioBtn, form.searchBtn, form.openLatestScenarioBtn, form.SaveBtn, form.scenarioConfirmBtn, form.scenarioPublishBtn })
+            Assert.False(item.Enabled, item.Name);
     }
 }

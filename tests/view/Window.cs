@@ -167,6 +167,33 @@ internal static class Window
         return button != null;
     }, action);
 
+    /// <summary>
+    /// Clicks the log-in button and works the boxes it opens, as the planner does: the log-in dialog is
+    /// filled in with planner's log-in and sent once, every other box is answered with the next of the
+    /// answers (the last again after them). Gives the texts of the other boxes.
+    /// </summary>
+    internal static List<string> LoggingIn(SmartGanttForm form, params DialogResult[] answers)
+    {
+        var told = new List<string>();
+        var typed = false;
+        InDialog(box =>
+        {
+            if (box is LoginForm)
+            {
+                if (typed) return false;
+                typed = true;
+                Descendants(box).Single(c => c.Name == "IdTextEdit").Text = "planner";
+                Descendants(box).Single(c => c.Name == "PasswordTextEdit").Text = "planner123";
+                ((IButtonControl)box.AcceptButton).PerformClick();
+                return false;
+            }
+            told.Add(Texts(box));
+            box.DialogResult = answers[Math.Min(told.Count - 1, answers.Length - 1)];
+            return false;
+        }, () => form.LoginBtn.PerformClick());
+        return told;
+    }
+
     /// <summary>Whether the window has shown the toast with this text id.</summary>
     internal static bool Toasted(SmartGanttForm form, string id)
         => form.ToastNotificationsManager.Notifications.Any(n => n.ID.ToString() == id);

@@ -1439,6 +1439,12 @@ internal sealed partial class GanttViewModule : IGanttColoring, IGanttTaskSelect
         DateTime start = _host.Model.ActiveScenario.TimeScaleStartTime.Date;
         DateTime end = _host.Model.ActiveScenario.EndTime.Date;
 
+        // A reset empties the shown chart of the cleared plan's rows and bars.
+        if (isReset)
+        {
+            _host.SyncGanttView.LoadModel(new List<Resource>(), new List<Activity>());
+        }
+
         // SyncGantt 스케일 설정
         _host.SyncGanttView.SetTimeScale(start, end);
 

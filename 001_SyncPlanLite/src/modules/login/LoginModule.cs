@@ -37,9 +37,10 @@ namespace SyncPlanLite.modules.login
 
             // Auto sign-in runs first; the dialog is shown only when it returns false, whatever
             // the reason.
+            // A plan the log-in recovered stays as recovered, unsaved: no search loads over it.
             if (TryAutoLogin())
             {
-                if (_host.SystemConfig.ScenarioForm.ShowScenarioFormAfterLogin)
+                if (_host.SystemConfig.ScenarioForm.ShowScenarioFormAfterLogin && !_host.Model.Dirty)
                 {
                     _host.StartSearch(true);
                 }
@@ -65,7 +66,7 @@ namespace SyncPlanLite.modules.login
                 }
             }
 
-            if (result == DialogResult.OK && _host.SystemConfig.ScenarioForm.ShowScenarioFormAfterLogin)
+            if (result == DialogResult.OK && _host.SystemConfig.ScenarioForm.ShowScenarioFormAfterLogin && !_host.Model.Dirty)
             {
                 _host.StartSearch(true);
             }
@@ -81,6 +82,9 @@ namespace SyncPlanLite.modules.login
             if (_host.Model.IsApiConnected() && !ConfirmLicense(loginUser))
             {
                 SplashScreenManager.CloseOverlayForm(_host.SplashScreenHandler);
+                // A refused licence ends the API session the log-in opened; the ribbon is as at log-out.
+                _host.Model.Logout();
+                _host.UpdateRibbon(Permission.Disable, ControlUseType.None);
                 _host.TextExtender.ShowErrorMessageBox("LicenseFail");
                 return false;
             }

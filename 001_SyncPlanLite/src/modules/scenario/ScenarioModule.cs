@@ -704,7 +704,8 @@ internal sealed partial class ScenarioModule : ISearchResultView, IPlanLoader, I
             _host.UpdateRibbon(_host.Model.GetScenarioAccess(), ControlUseType.Search);
             _host.InitHybridView();
 
-            _host.EditRibbon.SetSaveAvailable(true);
+            // The recovered plan holds edits the database does not have: it stays unsaved.
+            _host.SetModifyMode(true);
             XtraMessageBox.Show(_host.TextExtender.GetString("ApplyRecoverFile"), title,
                 MessageBoxButtons.OK, MessageBoxIcon.Information);
         }

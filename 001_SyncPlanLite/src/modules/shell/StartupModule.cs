@@ -286,14 +286,14 @@ internal sealed class StartupModule
             string strVersion = isAlpha ? "알파 버전 [" + _host.UserConfig.AlphaVersionName + "]" : "최신 코어 버전";
             _log.Info($"{strVersion}으로 변경");
 
-            string launcherPath = Application.StartupPath + "\\SmartGanttLauncher.exe";
+            string launcherPath = Path.Combine(Application.StartupPath, "SmartGanttLauncher.exe");
             if (_host.TextExtender.ShowMessageBox($"프로그램 종료 후, 선택하신 {strVersion} 버전으로 업데이트를 진행합니다.", "Information", MessageBoxButtons.OKCancel, MessageBoxIcon.Information, true) == DialogResult.OK)
             {
                 // Forms are closed from last to first because closing removes entries from
-                // OpenForms.
+                // OpenForms; closing one can remove others with it (the forms it owns).
                 for (int i =  Application.OpenForms.Count - 1; i >= 0; i--)
                 {
-                    Application.OpenForms[i]?.Close();
+                    if (i < Application.OpenForms.Count) Application.OpenForms[i]?.Close();
                 }
                 Application.Exit();
                 // The launcher is started after Exit has been requested, so the update runs once
