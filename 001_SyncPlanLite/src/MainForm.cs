@@ -14,7 +14,9 @@ namespace SyncPlanLite
         {
             SmartGantt = new SmartGanttForm { Dock = DockStyle.Fill };
             Controls.Add(SmartGantt);
-            ClientSize = new System.Drawing.Size(1600, 1000);
+            // The window fills the screen's working area, so the status bar shows.
+            StartPosition = FormStartPosition.Manual;
+            Bounds = Screen.PrimaryScreen.WorkingArea;
             Text = SmartGantt.GetTitle();
             SmartGantt.LicenseLoad += (sender, e) => Text = SmartGantt.GetLicenseTitle();
             SmartGantt.FormAbnormalClose += (sender, e) =>

@@ -16,6 +16,8 @@ public class StartTests
         var (main, loop) = Window.Start();
         using var _ = main;
         var form = main.SmartGantt;
+        // The window fills the screen's working area, its status bar on the screen.
+        Assert.Equal(Screen.PrimaryScreen.WorkingArea, main.Bounds);
 
         Assert.Contains(form.Ribbon.Pages.Cast<DevExpress.XtraBars.Ribbon.RibbonPage>(), p => p.Name == "homeRibbonPage");
         Assert.Contains(form.LoginBtn, form.Ribbon.Items);
