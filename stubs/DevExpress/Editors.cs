@@ -262,6 +262,8 @@ namespace DevExpress.XtraEditors
         private bool showing;
         private bool fromUser;
         private RepositoryItem properties;
+        private string errorText;
+        private readonly Label errorLabel = new Label { Dock = DockStyle.Right, AutoSize = true, ForeColor = Color.Red, Visible = false };
 
         protected BaseEdit()
         {
@@ -292,6 +294,7 @@ namespace DevExpress.XtraEditors
             Inner = inner;
             inner.Dock = DockStyle.Fill;
             Controls.Add(inner);
+            Controls.Add(errorLabel);
             inner.KeyDown += (s, e) => { OnKeyDown(e); properties.RaiseKeyDown(this, e); };
             inner.KeyUp += (s, e) => OnKeyUp(e);
             inner.KeyPress += (s, e) => OnKeyPress(e);
@@ -376,7 +379,14 @@ namespace DevExpress.XtraEditors
 
         public bool ReadOnly { get => properties.ReadOnly; set => properties.ReadOnly = value; }
         public bool IsModified { get; set; }
-        public string ErrorText { get; set; }
+
+        /// <summary>The error shown at the editor's right while it is set.</summary>
+        public string ErrorText
+        {
+            get => errorText;
+            set { errorText = value; errorLabel.Text = value; errorLabel.Visible = !string.IsNullOrEmpty(value); }
+        }
+
         public AppearanceObject Appearance => properties.Appearance;
         public BorderStyles BorderStyle { get => properties.BorderStyle; set => properties.BorderStyle = value; }
         public DevExpress.LookAndFeel.UserLookAndFeel LookAndFeel { get; } = new DevExpress.LookAndFeel.UserLookAndFeel();
@@ -401,11 +411,13 @@ namespace DevExpress.XtraEditors
 
         protected override void SetBoundsCore(int x, int y, int width, int height, BoundsSpecified specified)
         {
-            if (Inner != null && FixedHeight && (specified & BoundsSpecified.Height) != 0) height = Math.Max(20, Inner.PreferredSize.Height);
+            if (Inner != null && FixedHeight && (specified & BoundsSpecified.Height) != 0) height = Math.Max(20, Inner.PreferredSize.Height) + CaptionHeight;
             base.SetBoundsCore(x, y, width, height, specified);
         }
 
         protected virtual bool FixedHeight => properties.AutoHeight;
+        /// <summary>The height of a caption the editor shows above its box.</summary>
+        protected virtual int CaptionHeight => 0;
         protected override Size DefaultSize => new Size(100, 20);
 
         public void BeginInit() { }
@@ -416,6 +428,8 @@ namespace DevExpress.XtraEditors
     public class TextEdit : BaseEdit
     {
         private readonly TextBox box;
+        private readonly Label caption = new Label { Dock = DockStyle.Top, Height = 16, Visible = false };
+        private bool captionShown;
 
         public TextEdit() : this(new TextBox()) { }
 
@@ -423,6 +437,7 @@ namespace DevExpress.XtraEditors
         {
             box = inner;
             SetInner(box);
+            Controls.Add(caption);
             box.TextChanged += (s, e) => UserChanged(ParseText(box.Text));
             box.Leave += (s, e) => ShowValue();
             ApplyProperties();
@@ -430,6 +445,7 @@ namespace DevExpress.XtraEditors
 
         protected override RepositoryItem CreateRepositoryItem() => new RepositoryItemTextEdit();
         public new RepositoryItemTextEdit Properties => (RepositoryItemTextEdit)base.Properties;
+        protected override int CaptionHeight => captionShown ? caption.Height : 0;
         public TextBox MaskBox => box;
         public int SelectionStart { get => box.SelectionStart; set => box.SelectionStart = value; }
         public int SelectionLength { get => box.SelectionLength; set => box.SelectionLength = value; }
@@ -462,6 +478,13 @@ namespace DevExpress.XtraEditors
         {
             base.ApplyProperties();
             box.ReadOnly = Properties.ReadOnly;
+            // The advanced mode's label shows above the box.
+            caption.Text = Properties.AdvancedModeOptions.Label;
+            if (captionShown != caption.Text.Length > 0)
+            {
+                caption.Visible = captionShown = caption.Text.Length > 0;
+                if (FixedHeight) Height = 0;
+            }
             if (Properties.PasswordChar != '\0') box.PasswordChar = Properties.PasswordChar;
             box.UseSystemPasswordChar = Properties.UseSystemPasswordChar;
             box.MaxLength = Properties.MaxLength > 0 ? Properties.MaxLength : 32767;

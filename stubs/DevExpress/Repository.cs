@@ -95,14 +95,20 @@ namespace DevExpress.XtraEditors.Repository
 
     public class AdvancedModeOptions
     {
-        public string Label { get; set; }
+        private string label;
+        internal event EventHandler Changed;
+        public string Label { get => label; set { label = value; Changed?.Invoke(this, EventArgs.Empty); } }
     }
 
     public class RepositoryItemTextEdit : RepositoryItem
     {
         private char passwordChar;
 
-        public RepositoryItemTextEdit() { MaskSettings.Changed += (s, e) => OnChanged(); }
+        public RepositoryItemTextEdit()
+        {
+            MaskSettings.Changed += (s, e) => OnChanged();
+            AdvancedModeOptions.Changed += (s, e) => OnChanged();
+        }
 
         public MaskSettings MaskSettings { get; } = new MaskSettings();
         public bool UseMaskAsDisplayFormat { get; set; }

@@ -18,7 +18,7 @@ public class LoginFormTests : IDisposable
     private sealed class Typed : LoginForm
     {
         public Typed(SystemConfiguration system, CredentialStore store)
-            : base(new ControlTextExtender("SyncPlanLite.Properties.Resources"), PlanDatabase.Connect(), new UserConfiguration(), system, store) { }
+            : base(new ControlTextExtender(SmartGanttForm.TextResourceName), PlanDatabase.Connect(), new UserConfiguration(), system, store) { }
 
         public bool Login(string id, string password, bool typed)
         {
@@ -38,13 +38,17 @@ public class LoginFormTests : IDisposable
     [Theory]
     [InlineData("", "planner123")]
     [InlineData("planner", " ")]
-    public void An_empty_id_or_password_does_not_log_in(string id, string password)
+    public void An_empty_id_or_password_does_not_log_in_and_its_box_tells_so(string id, string password)
     {
         using var form = Form(false, new CredentialStore(_path));
+        form.Show();
 
         Assert.False(form.Login(id, password, true));
         Assert.Null(form.LoginUser);
         Assert.Equal(DialogResult.None, form.DialogResult);
+        var empty = id == "" ? "Id" : "Password";
+        var box = Window.Descendants(form).Single(c => c.Name == empty + "TextEdit");
+        Assert.Contains(Window.Descendants(box), c => c.Visible && c.Text == "Enter" + empty);
     }
 
     [Fact]
