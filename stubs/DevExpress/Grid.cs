@@ -599,9 +599,10 @@ namespace DevExpress.XtraGrid.Views.Base
         private string DisplayText(int listIndex, GridColumn column, object value)
         {
             string text;
-            if (column.ColumnEdit != null && (value != null || column.ColumnEdit is RepositoryItemLookUpEditBase)) text = column.ColumnEdit.GetDisplayText(value);
+            // The column's own display format comes before its editor's.
+            if (column.DisplayFormat.FormatType != FormatType.None && !string.IsNullOrEmpty(column.DisplayFormat.FormatString)) text = column.DisplayFormat.GetDisplayText(value);
+            else if (column.ColumnEdit != null && (value != null || column.ColumnEdit is RepositoryItemLookUpEditBase)) text = column.ColumnEdit.GetDisplayText(value);
             else if (value == null || value is DBNull) text = "";
-            else if (column.DisplayFormat.FormatType != FormatType.None) text = column.DisplayFormat.GetDisplayText(value);
             else text = Convert.ToString(value, CultureInfo.CurrentCulture);
             return text;
         }

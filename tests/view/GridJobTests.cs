@@ -104,6 +104,11 @@ public class GridJobTests : IDisposable
             var lines = File.ReadAllLines(path);
             Assert.Equal(view.RowCount + 1, lines.Length);
             Assert.Contains("MoCode", lines[0]);
+            // The grid and its CSV show the columns' display formats the settings give.
+            var activity = form.Model.Activities.First(a => !a.IsUnassigned());
+            var start = view.GetRowCellDisplayText(RowOf(view, activity.Id), "StartTime");
+            Assert.Equal(activity.StartTime.ToString("yyyy-MM-dd HH:mm"), start);
+            Assert.Contains(lines, l => l.Contains($",{start},") && l.Contains($",{activity.Quantity:#,##0},"));
         }
         finally
         {
