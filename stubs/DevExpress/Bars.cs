@@ -137,7 +137,8 @@ namespace DevExpress.XtraBars
 
         protected virtual void UpdateView(ToolStripItem view)
         {
-            if (view is not ToolStripControlHost && view is not ToolStripSeparator) view.Text = caption;
+            // A button with neither caption nor image shows its name.
+            if (view is not ToolStripControlHost && view is not ToolStripSeparator) view.Text = caption.Length == 0 && ImageOptions.Image == null && view is ToolStripButton ? Name : caption;
             view.Enabled = enabled;
             view.Visible = ShownAtRuntime;
             view.ToolTipText = superTip?.Text ?? hint ?? "";
