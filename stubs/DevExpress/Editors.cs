@@ -811,6 +811,9 @@ namespace DevExpress.XtraEditors
         /// <summary>Runs as the list opens, before Popup is raised.</summary>
         protected virtual void OnPopup() { }
 
+        /// <summary>The text of a row in the list.</summary>
+        protected virtual string RowText(object row) => LookUpProperties.GetDisplay(row);
+
         public object GetSelectedDataRow() => LookUpProperties.GetDataSourceRowByKeyValue(EditValue);
 
         public object GetColumnValue(string fieldName)
@@ -830,7 +833,7 @@ namespace DevExpress.XtraEditors
             get => LookUpProperties.GetDisplayText(EditValue);
             set
             {
-                int i = rows.FindIndex(r => LookUpProperties.GetDisplay(r) == value);
+                int i = rows.FindIndex(r => RowText(r) == value);
                 if (i >= 0) ItemIndex = i;
             }
         }
@@ -848,7 +851,7 @@ namespace DevExpress.XtraEditors
             rows = p.Rows().ToList();
             combo.BeginUpdate();
             combo.Items.Clear();
-            foreach (var r in rows) combo.Items.Add(p.GetDisplay(r));
+            foreach (var r in rows) combo.Items.Add(RowText(r));
             combo.EndUpdate();
             combo.Enabled = Enabled && !p.ReadOnly;
             ShowValue();
@@ -872,6 +875,14 @@ namespace DevExpress.XtraEditors
             var view = Properties.View;
             if (view.GridControl == null) new DevExpress.XtraGrid.GridControl().MainView = view;
             if (view.GridControl.DataSource != Properties.DataSource) view.GridControl.DataSource = Properties.DataSource;
+        }
+
+        /// <summary>Without a display member, a row reads as the popup's grid shows it: its view's visible columns.</summary>
+        protected override string RowText(object row)
+        {
+            var shown = Properties.View.Columns.Where(c => c.Visible).OrderBy(c => c.VisibleIndex).ToList();
+            return Properties.DisplayMember.Length > 0 || shown.Count == 0 ? base.RowText(row)
+                : string.Join(" ", shown.Select(c => Convert.ToString(RepositoryItemLookUpEditBase.GetField(row, c.FieldName), CultureInfo.CurrentCulture)));
         }
     }
 

@@ -152,6 +152,8 @@ public class ResourceJobTests : IDisposable
 
             editor.ShowPopup();
             var resource = (Resource)view.GetRow(0);
+            // A row of the list reads as the popup's grid shows it: the division.
+            Assert.Equal(resource.DivisionName, ((ComboBox)editor.Controls[0]).Items[0]);
             view.SelectRow(0);
             ((ComboBox)editor.Controls[0]).DroppedDown = false;
 
