@@ -319,8 +319,27 @@ namespace DevExpress.XtraLayout
                     Math.Max(0, r.Width - Spacing.Width - Padding.Width), Math.Max(0, r.Height - Spacing.Height - CaptionHeight - Padding.Height));
             }
             foreach (var hidden in Items.Where(i => !i.Shown)) hidden.Hide();
+            ArrangeItems(Items.Where(i => i.Shown).ToList(), r);
+        }
+
+        /// <summary>
+        /// Lays items out in rows; designer items that stand in columns side by side (each wholly left
+        /// or right of an x) are laid out column by column, the left one at its designer width.
+        /// </summary>
+        private static void ArrangeItems(List<BaseLayoutItem> items, Rectangle r)
+        {
+            int left = items.Count == 0 ? 0 : (int)items.Min(i => i.ColKey);
+            int split = items.All(i => i.Width > 0) ? items.Select(i => (int)i.ColKey)
+                .Where(x => x > left && items.All(o => o.ColKey >= x || o.ColKey + o.Width <= x)).DefaultIfEmpty().Min() : 0;
+            if (split > 0)
+            {
+                int w = Math.Min(r.Width, split - left);
+                ArrangeItems(items.Where(i => i.ColKey < split).ToList(), new Rectangle(r.X, r.Y, w, r.Height));
+                ArrangeItems(items.Where(i => i.ColKey >= split).ToList(), new Rectangle(r.X + w, r.Y, r.Width - w, r.Height));
+                return;
+            }
             int y = r.Y;
-            foreach (var row in Rows())
+            foreach (var row in items.GroupBy(i => i.RowKey).OrderBy(g => g.Key).Select(g => g.OrderBy(i => i.ColKey).ToList()))
             {
                 int h = row.Max(i => i.Size.Height);
                 int fixedWidth = row.Where(i => i.MaxSize.Width > 0).Sum(i => i.MaxSize.Width);
