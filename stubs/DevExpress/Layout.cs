@@ -82,15 +82,18 @@ namespace DevExpress.XtraLayout
             set { ColKey = value.X; RowKey = value.Y; }
         }
 
-        /// <summary>Designer size if set, else what the item needs.</summary>
+        /// <summary>Designer size if set, else what the item needs (a group filled at run time: its rows).</summary>
         public Size Size
         {
-            get => size.Height > 0 ? size : new Size(size.Width, PreferredHeight());
+            get => size.Height > 0 && !(this is LayoutControlGroup g && g.Items.Any(i => i.AddedInRow)) ? size : new Size(size.Width, PreferredHeight());
             set => size = value;
         }
 
         public int Width { get => Size.Width; set => size = new Size(value, size.Height); }
         public int Height { get => Size.Height; set => size = new Size(size.Width, value); }
+
+        /// <summary>Placed in a new row when added, not at a designer location.</summary>
+        internal bool AddedInRow { get; set; }
 
         /// <summary>Row and column order within the parent group.</summary>
         internal double RowKey { get; set; }
@@ -124,7 +127,8 @@ namespace DevExpress.XtraLayout
         private Control control;
         private readonly Label caption = new Label { AutoSize = false, TextAlign = ContentAlignment.MiddleLeft };
 
-        public LayoutControlItem() { }
+        /// <summary>An item keeps 2 px around its control, as the designer sizes count it.</summary>
+        public LayoutControlItem() { Padding = new Utils.Padding(2); }
         public LayoutControlItem(LayoutControlGroup parent, bool addToGroup) : this()
         {
             if (addToGroup) parent.AddItem(this);
@@ -256,7 +260,7 @@ namespace DevExpress.XtraLayout
         public void Add(BaseLayoutItem item)
         {
             // Designer items keep their Location; others go in a new row below.
-            if (item.RowKey >= 1e6) { item.RowKey = (Items.Count == 0 ? 0 : Items.Max(i => i.RowKey)) + 1; item.ColKey = 0; }
+            if (item.RowKey >= 1e6) { item.RowKey = (Items.Count == 0 ? 0 : Items.Max(i => i.RowKey)) + 1; item.ColKey = 0; item.AddedInRow = true; }
             item.Parent = this;
             Items.AddItem(item);
             if (item is LayoutControlItem ci && ci.Control != null && Owner != null && ci.Control.Parent != Owner) Owner.Controls.Add(ci.Control);

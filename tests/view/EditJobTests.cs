@@ -123,11 +123,10 @@ public class EditJobTests : IDisposable
     }
 
     [Fact]
-    public void The_edit_dialog_from_the_ribbon_opens_on_the_selected_activity()
+    public void The_edit_dialog_from_the_ribbon_writes_what_is_typed_into_the_selected_activity()
     {
-        // The settings the program ships hold no edit-form columns (SystemConfig.EditForm), so the
-        // dialog has no field to type into: it is checked to open on the activity selected on the
-        // SyncGantt view, and closed with OK, which leaves an unchanged activity as it was.
+        // The settings ship the edit form's columns (SystemConfig.EditForm); the activity grid's
+        // editable one, Description, takes typing.
         var (main, form) = Editing();
         using var _ = main;
         var activity = Select(form, a => true);
@@ -138,11 +137,13 @@ public class EditJobTests : IDisposable
         {
             if (dialog is not ActivityEditForm edit) return false;
             shown = edit.Activity.Id;
+            Descendants(dialog).Single(c => c.Name == "Description").Text = "typed in the dialog";
             ((IButtonControl)dialog.AcceptButton).PerformClick();
             return true;
         }, () => form.activityEditBtn.PerformClick());
 
         Assert.Equal(activity.Id, shown);
+        Assert.Equal("typed in the dialog", form.Model.GetActivityById(activity.Id).Description);
         Assert.Equal(start, form.Model.GetActivityById(activity.Id).StartTime);
     }
 
