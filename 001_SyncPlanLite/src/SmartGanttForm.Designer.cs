@@ -867,6 +867,7 @@ namespace SyncPlanLite
             this.gridDockPanel.Name = "gridDockPanel";
             this.gridDockPanel.Text = "Grid";
             this.gridDockPanel.Dock = DockingStyle.Bottom;
+            this.gridDockPanel.Height = 300;
             this.gridDockPanel.Visibility = DockVisibility.Hidden;
             this.gridPanel.Dock = DockStyle.Fill;
             this.gridPanel.Name = "gridPanel";
@@ -876,6 +877,7 @@ namespace SyncPlanLite
             this.propertyDockPanel.Name = "propertyDockPanel";
             this.propertyDockPanel.Text = "Property";
             this.propertyDockPanel.Dock = DockingStyle.Right;
+            this.propertyDockPanel.Width = 380;
             this.propertyDockPanel.Visibility = DockVisibility.Hidden;
             this.activityProperty.Dock = DockStyle.Fill;
             this.activityProperty.Name = "activityProperty";
@@ -885,6 +887,7 @@ namespace SyncPlanLite
             this.resourcePropertyDockPanel.Name = "resourcePropertyDockPanel";
             this.resourcePropertyDockPanel.Text = "ResourceProperty";
             this.resourcePropertyDockPanel.Dock = DockingStyle.Right;
+            this.resourcePropertyDockPanel.Width = 380;
             this.resourcePropertyDockPanel.Visibility = DockVisibility.Hidden;
             this.resourceProperty.Dock = DockStyle.Fill;
             this.resourceProperty.Name = "resourceProperty";
