@@ -145,7 +145,9 @@ public partial class GanttChartControl
         {
             var x = TimeToX(t);
             g.DrawLine(Pens.Silver, x, 0, x, half);
-            g.DrawString(upperLabel(t), Font, Brushes.Black, Math.Max(0, x) + 2, 2);
+            // Each label stays in its unit: the one held at the left edge is cut where the next begins.
+            var left = Math.Max(0, x) + 2;
+            g.DrawString(upperLabel(t), Font, Brushes.Black, new RectangleF(left, 2, Math.Max(0, TimeToX(NextUnit(t, upper)) - left), half));
         }
         var labelWidth = g.MeasureString(UnitLabel(_viewStart, _zoom), Font).Width + 4;
         var every = Math.Max(1, (int)Math.Ceiling(labelWidth / Math.Max(1, _pixelsPerUnit)));
