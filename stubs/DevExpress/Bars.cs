@@ -80,7 +80,18 @@ namespace DevExpress.XtraBars
 
         public string Caption { get => caption; set { caption = value ?? ""; UpdateViews(); } }
         public bool Enabled { get => enabled; set { enabled = value; UpdateViews(); } }
-        public BarItemVisibility Visibility { get => visibility; set { visibility = value; UpdateViews(); } }
+        public BarItemVisibility Visibility
+        {
+            get => visibility;
+            set
+            {
+                bool changed = visibility != value;
+                visibility = value;
+                UpdateViews();
+                // A ribbon lays out only the items it shows.
+                if (changed) foreach (var ribbon in Links.Select(l => l.Ribbon).Where(r => r != null).Distinct().ToList()) ribbon.Rebuild();
+            }
+        }
         public SuperToolTip SuperTip { get => superTip; set { superTip = value; UpdateViews(); } }
         public string Hint { get => hint; set { hint = value; UpdateViews(); } }
         public string Name { get; set; }

@@ -513,6 +513,8 @@ namespace DevExpress.XtraEditors
 
         protected override void ShowValueCore()
         {
+            // A value that is no number (put into a bar edit item in code) leaves the box as it is.
+            if (EditValue is string text && !decimal.TryParse(text, NumberStyles.Number, CultureInfo.CurrentCulture, out _)) return;
             decimal v = Value;
             if (v < spin.Minimum) v = spin.Minimum;
             if (v > spin.Maximum) v = spin.Maximum;

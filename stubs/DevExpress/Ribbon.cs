@@ -2,9 +2,10 @@
 // groups, status bar, gallery click args, the view-info classes a ribbon subclass overrides) and
 // DevExpress.XtraBars.Navigation (SelectedPageChangedEventArgs). Written from the callers in this
 // repository. A ribbon shows as a tab control: one tab per visible page, one captioned box of
-// clickable items per group; items raise ItemClick (also on the ribbon). The status bar shows its
-// links as a ToolStrip. View infos and item calculators are plain classes: nothing is painted
-// through them.
+// clickable items per group, in columns of three rows (a page wider than the window scrolls; a
+// minimized ribbon shows a page over the window on a tab click); items raise ItemClick (also on
+// the ribbon). The status bar shows its links as a ToolStrip. View infos and item calculators
+// are plain classes: nothing is painted through them.
 using System.Collections.ObjectModel;
 using System.ComponentModel;
 
@@ -28,10 +29,10 @@ namespace DevExpress.XtraBars.Ribbon
         private bool visible = true;
         public RibbonPageGroup() { ItemLinks = new BarItemLinkCollection(this); ItemLinks.Changed += (s, e) => Page?.Ribbon?.Rebuild(); }
         public RibbonPageGroup(string text) : this() { this.text = text; }
-        public string Text { get => text; set { text = value; Page?.Ribbon?.Rebuild(); } }
+        public string Text { get => text; set { if (text == value) return; text = value; Page?.Ribbon?.Rebuild(); } }
         public string Name { get; set; }
         public object Tag { get; set; }
-        public bool Visible { get => visible; set { visible = value; Page?.Ribbon?.Rebuild(); } }
+        public bool Visible { get => visible; set { if (visible == value) return; visible = value; Page?.Ribbon?.Rebuild(); } }
         private bool enabled = true;
         public bool Enabled { get => enabled; set { enabled = value; Page?.Ribbon?.Rebuild(); } }
         public DevExpress.Utils.ImageOptions ImageOptions { get; } = new DevExpress.Utils.ImageOptions();
@@ -56,10 +57,10 @@ namespace DevExpress.XtraBars.Ribbon
         private bool visible = true;
         public RibbonPage() { Groups = new RibbonPageGroupCollection(this); }
         public RibbonPage(string text) : this() { this.text = text; }
-        public string Text { get => text; set { text = value; Ribbon?.Rebuild(); } }
+        public string Text { get => text; set { if (text == value) return; text = value; Ribbon?.Rebuild(); } }
         public string Name { get; set; }
         public object Tag { get; set; }
-        public bool Visible { get => visible; set { visible = value; Ribbon?.Rebuild(); } }
+        public bool Visible { get => visible; set { if (visible == value) return; visible = value; Ribbon?.Rebuild(); } }
         public RibbonPageGroupCollection Groups { get; }
         public RibbonControl Ribbon { get; internal set; }
         public DevExpress.Utils.ImageOptions ImageOptions { get; } = new DevExpress.Utils.ImageOptions();
@@ -77,12 +78,15 @@ namespace DevExpress.XtraBars.Ribbon
     /// <summary>Shows the pages as tabs of item boxes; raises ItemClick for every item clicked.</summary>
     public class RibbonControl : Control, ISupportInitialize
     {
+        /// <summary>The height with a page shown: the tabs over the groups' three rows and captions.</summary>
+        private const int ExpandedHeight = 140;
         private readonly TabControl tabs = new TabControl { Dock = DockStyle.Fill };
         private readonly Dictionary<TabPage, RibbonPage> tabPages = new Dictionary<TabPage, RibbonPage>();
         private int initializing;
         private bool minimized;
         private CommandLayout commandLayout;
         private RibbonViewInfo viewInfo;
+        private readonly ToolStripDropDown pagePopup = new ToolStripDropDown { Padding = Padding.Empty };
 
         public RibbonControl()
         {
@@ -90,8 +94,9 @@ namespace DevExpress.XtraBars.Ribbon
             Items = new RibbonBarItems(this);
             Manager = new BarManager();
             Dock = DockStyle.Top;
-            Height = 120;
+            Height = ExpandedHeight;
             Controls.Add(tabs);
+            tabs.MouseUp += (s, e) => ShowMinimizedPage();
         }
 
         public RibbonPageCollection Pages { get; }
@@ -153,7 +158,7 @@ namespace DevExpress.XtraBars.Ribbon
             {
                 if (minimized == value) return;
                 minimized = value;
-                Height = value ? tabs.ItemSize.Height + 6 : 120;
+                Height = value ? tabs.ItemSize.Height + 6 : ExpandedHeight;
                 MinimizedChanged?.Invoke(this, EventArgs.Empty);
             }
         }
@@ -172,7 +177,23 @@ namespace DevExpress.XtraBars.Ribbon
 
         protected virtual RibbonViewInfo CreateViewInfo() => new RibbonViewInfo(this);
 
-        internal void RaiseItemClick(ItemClickEventArgs e) => ItemClick?.Invoke(this, e);
+        internal void RaiseItemClick(ItemClickEventArgs e)
+        {
+            pagePopup.Close();
+            ItemClick?.Invoke(this, e);
+        }
+
+        /// <summary>A minimized ribbon shows the clicked tab's page over the window until an item or the window is clicked.</summary>
+        private void ShowMinimizedPage()
+        {
+            if (!minimized || SelectedPage == null) return;
+            foreach (ToolStripItem old in pagePopup.Items.Cast<ToolStripItem>().ToList()) old.Dispose();
+            var content = PageView(SelectedPage);
+            content.Dock = DockStyle.None;
+            content.Size = new Size(Width, ExpandedHeight);
+            pagePopup.Items.Add(new ToolStripControlHost(content) { AutoSize = false, Size = content.Size, Margin = Padding.Empty, Font = Font });
+            pagePopup.Show(PointToScreen(new Point(0, Height)));
+        }
 
         /// <summary>Lays the pages out again.</summary>
         public void LayoutChanged() => Rebuild();
@@ -183,7 +204,9 @@ namespace DevExpress.XtraBars.Ribbon
         internal void Rebuild()
         {
             if (initializing > 0) return;
+            pagePopup.Close();
             var selected = SelectedPage;
+            var scrolled = tabPages.ToDictionary(kv => kv.Value, kv => ((ScrollableControl)kv.Key.Controls[0]).AutoScrollPosition);
             tabs.SuspendLayout();
             foreach (TabPage old in tabs.TabPages.Cast<TabPage>().ToList()) old.Dispose();
             tabs.TabPages.Clear();
@@ -191,21 +214,38 @@ namespace DevExpress.XtraBars.Ribbon
             foreach (var page in Pages.Where(p => p.Visible))
             {
                 var tab = new TabPage(page.Text);
-                var flow = new FlowLayoutPanel { Dock = DockStyle.Fill, WrapContents = false };
-                foreach (var group in page.Groups.Where(g => g.Visible))
-                {
-                    var box = new GroupBox { Text = group.Text, Enabled = group.Enabled, AutoSize = true, AutoSizeMode = AutoSizeMode.GrowAndShrink, Padding = new Padding(3, 3, 3, 3) };
-                    var strip = new ToolStrip { GripStyle = ToolStripGripStyle.Hidden, Dock = DockStyle.Fill, AutoSize = true, LayoutStyle = ToolStripLayoutStyle.Flow };
-                    foreach (var link in group.ItemLinks) PopupMenu.AddViews(strip.Items, link);
-                    box.Controls.Add(strip);
-                    flow.Controls.Add(box);
-                }
-                tab.Controls.Add(flow);
+                tab.Controls.Add(PageView(page));
                 tabs.TabPages.Add(tab);
                 tabPages[tab] = page;
             }
             if (selected != null) SelectedPage = selected;
             tabs.ResumeLayout(true);
+            // Each page keeps where it was scrolled to.
+            foreach (var kv in tabPages.Where(kv => scrolled.ContainsKey(kv.Value)))
+                ((ScrollableControl)kv.Key.Controls[0]).AutoScrollPosition = new Point(-scrolled[kv.Value].X, -scrolled[kv.Value].Y);
+        }
+
+        /// <summary>A page's groups side by side (a page wider than the window scrolls), each a captioned box of its shown items.</summary>
+        private FlowLayoutPanel PageView(RibbonPage page)
+        {
+            var flow = new FlowLayoutPanel { Dock = DockStyle.Fill, WrapContents = false, AutoScroll = true };
+            foreach (var group in page.Groups.Where(g => g.Visible))
+            {
+                var links = group.ItemLinks.Where(l => l.Visible && l.Item.ShownAtRuntime).ToList();
+                // The items in columns of three rows, left to right: one row a link.
+                var table = new TableLayoutPanel { AutoSize = true, AutoSizeMode = AutoSizeMode.GrowAndShrink, Location = new Point(3, 16), RowCount = 3, ColumnCount = Math.Max(1, (links.Count + 2) / 3) };
+                for (int c = 0; c < table.ColumnCount; c++) table.ColumnStyles.Add(new ColumnStyle(SizeType.AutoSize));
+                for (int i = 0; i < links.Count; i++)
+                {
+                    var strip = new ToolStrip { GripStyle = ToolStripGripStyle.Hidden, Dock = DockStyle.None, AutoSize = true, Margin = Padding.Empty };
+                    PopupMenu.AddViews(strip.Items, links[i]);
+                    table.Controls.Add(strip, i / 3, i % 3);
+                }
+                var box = new GroupBox { Text = group.Text, Enabled = group.Enabled, AutoSize = true, AutoSizeMode = AutoSizeMode.GrowAndShrink, Padding = Padding.Empty };
+                box.Controls.Add(table);
+                flow.Controls.Add(box);
+            }
+            return flow;
         }
     }
 
