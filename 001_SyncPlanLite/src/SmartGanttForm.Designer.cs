@@ -390,29 +390,31 @@ namespace SyncPlanLite
             this.ribbon.MinimizedChanged += new System.EventHandler(this.Ribbon_MinimizedChanged);
             this.ribbon.CommandLayoutChanged += new System.EventHandler<CommandLayoutChangedEventArgs>(this.Ribbon_CommandLayoutChanged);
             // homeRibbonPage
-            this.homeRibbonPage.Groups.AddRange(new RibbonPageGroup[] { this.scenarioRibbonPageGroup, this.editRibbonPageGroup, this.viewRibbonPageGroup, this.settingRibbonPageGroup });
+            // The Activity page shows only with a selected bar and the Chart page only with the human or inventory chart on
+            // (AccessModule.VisibleRibbonPage): what needs no selection, and the chart buttons, sit on the Home page.
+            this.homeRibbonPage.Groups.AddRange(new RibbonPageGroup[] { this.scenarioRibbonPageGroup, this.editRibbonPageGroup, this.viewRibbonPageGroup, this.navigationRibbonPageGroup, this.colorRibbonPageGroup, this.recalcRibbonPageGroup, this.detailChartRibbonPageGroup, this.settingRibbonPageGroup });
             this.homeRibbonPage.Name = "homeRibbonPage";
             this.homeRibbonPage.Text = "Home";
             this.scenarioRibbonPageGroup.ItemLinks.AddRange(new DevExpress.XtraBars.BarItem[] { this.loginBtn, this.logoutBtn, this.selectScenarioBtn, this.searchBtn, this.openLatestScenarioBtn, this.saveBtn, this.scenarioConfirmBtn, this.scenarioPublishBtn, this.scheduleBtn, this.rescheduleBtn });
             this.scenarioRibbonPageGroup.Name = "scenarioRibbonPageGroup";
             this.scenarioRibbonPageGroup.Text = "Scenario";
-            this.editRibbonPageGroup.ItemLinks.AddRange(new DevExpress.XtraBars.BarItem[] { this.undoBtn, this.redoBtn, this.editModeBtn, this.pointerModeBtn, this.panningModeBtn, this.monitoringModeBtn });
+            this.editRibbonPageGroup.ItemLinks.AddRange(new DevExpress.XtraBars.BarItem[] { this.undoBtn, this.redoBtn, this.editModeBtn, this.pointerModeBtn, this.panningModeBtn, this.monitoringModeBtn, this.newActivityBarButtonItem, this.activityRefreshBtn, this.allActivityStartShiftBtn, this.resourceQuantityEditBtn });
             this.editRibbonPageGroup.Name = "editRibbonPageGroup";
             this.editRibbonPageGroup.Text = "Edit";
             this.viewRibbonPageGroup.ItemLinks.AddRange(new DevExpress.XtraBars.BarItem[] { this.gridViewBtn, this.propertyViewBtn, this.resourcePropertyViewBtn, this.multiDataGridBtn, this.subGridBtn, this.invGridToggleSwitch, this.customUIBtn, this.activityFilterBtn, this.detailViewBtn });
             this.viewRibbonPageGroup.Name = "viewRibbonPageGroup";
             this.viewRibbonPageGroup.Text = "View";
-            this.settingRibbonPageGroup.ItemLinks.AddRange(new DevExpress.XtraBars.BarItem[] { this.settingBtn, this.logSendBtn, this.accessUserListBtn, this.dataAccessRightBtn });
+            this.settingRibbonPageGroup.ItemLinks.AddRange(new DevExpress.XtraBars.BarItem[] { this.settingBtn, this.logSendBtn, this.accessUserListBtn, this.dataAccessRightBtn, this.activityHelpBtn, this.ribbonClassicBarCheckItem, this.ribbonSimplifiedBarCheckItem, this.ribbonShowBarCheckItem, this.ribbonAutoHideBarCheckItem, this.fontBarEditItem, this.fontSizeBarEditItem, this.initFontBarButtonItem });
             this.settingRibbonPageGroup.Name = "settingRibbonPageGroup";
             this.settingRibbonPageGroup.Text = "Setting";
             // nodeRibbonPage
-            this.nodeRibbonPage.Groups.AddRange(new RibbonPageGroup[] { this.activityRibbonPageGroup, this.fixRibbonPageGroup, this.recalcRibbonPageGroup, this.colorRibbonPageGroup, this.navigationRibbonPageGroup });
+            this.nodeRibbonPage.Groups.AddRange(new RibbonPageGroup[] { this.activityRibbonPageGroup, this.fixRibbonPageGroup });
             this.nodeRibbonPage.Name = "nodeRibbonPage";
             this.nodeRibbonPage.Text = "Activity";
-            this.activityRibbonPageGroup.ItemLinks.AddRange(new DevExpress.XtraBars.BarItem[] { this.activityEditBtn, this.activityDeleteBtn, this.activityDivisionBtn, this.activityMergeCriterionBtn, this.activityMergeTargetBtn, this.activityMergeBtn, this.activityQuantityMoveBtn, this.activityUnassignedBtn, this.activitySwitchButton, this.activityRefreshBtn, this.activityCopyBtn, this.activityCutBtn, this.activityPasteBtn, this.newActivityBarButtonItem, this.activityBatchSelectBtn, this.activityHelpBtn });
+            this.activityRibbonPageGroup.ItemLinks.AddRange(new DevExpress.XtraBars.BarItem[] { this.activityEditBtn, this.activityDeleteBtn, this.activityDivisionBtn, this.activityMergeCriterionBtn, this.activityMergeTargetBtn, this.activityMergeBtn, this.activityQuantityMoveBtn, this.activityUnassignedBtn, this.activitySwitchButton, this.activityCopyBtn, this.activityCutBtn, this.activityPasteBtn, this.activityBatchSelectBtn });
             this.activityRibbonPageGroup.Name = "activityRibbonPageGroup";
             this.activityRibbonPageGroup.Text = "Activity";
-            this.fixRibbonPageGroup.ItemLinks.AddRange(new DevExpress.XtraBars.BarItem[] { this.fixedBtn, this.unFixedBtn, this.fixPreviousActivitiesButton, this.unfixPreviousActivitiesButton, this.allActivityStartShiftBtn, this.resourceQuantityEditBtn });
+            this.fixRibbonPageGroup.ItemLinks.AddRange(new DevExpress.XtraBars.BarItem[] { this.fixedBtn, this.unFixedBtn, this.fixPreviousActivitiesButton, this.unfixPreviousActivitiesButton });
             this.fixRibbonPageGroup.Name = "fixRibbonPageGroup";
             this.fixRibbonPageGroup.Text = "Fix";
             this.recalcRibbonPageGroup.ItemLinks.AddRange(new DevExpress.XtraBars.BarItem[] { this.recalcBtn, this.calcInvBtn });
@@ -421,11 +423,11 @@ namespace SyncPlanLite
             this.colorRibbonPageGroup.ItemLinks.AddRange(new DevExpress.XtraBars.BarItem[] { this.colorCombo, this.highlightToggleSwitchItem, this.ignoreTaskRelationToggleSwitchItem, this.barEditItem1 });
             this.colorRibbonPageGroup.Name = "colorRibbonPageGroup";
             this.colorRibbonPageGroup.Text = "Color";
-            this.navigationRibbonPageGroup.ItemLinks.AddRange(new DevExpress.XtraBars.BarItem[] { this.zoomInBtn, this.zoomOutBtn, this.zoomInTimeBtn, this.zoomOutTimeBtn, this.zoomInHeightBtn, this.zoomOutHeightBtn, this.zoomInitBtn, this.viewAllBtn, this.movePreviousDayBtn, this.moveTodayBtn, this.moveNextDayBtn, this.moveDatePickerItem, this.moveWorkCombo, this.moveWorkTextBox, this.moveWorkBtn });
+            this.navigationRibbonPageGroup.ItemLinks.AddRange(new DevExpress.XtraBars.BarItem[] { this.zoomInBtn, this.zoomOutBtn, this.zoomInTimeBtn, this.zoomOutTimeBtn, this.zoomInHeightBtn, this.zoomOutHeightBtn, this.zoomInitBtn, this.viewAllBtn, this.movePreviousDayBtn, this.moveTodayBtn, this.moveNextDayBtn, this.moveDatePickerItem, this.moveBtn, this.moveWorkCombo, this.moveWorkTextBox, this.moveWorkBtn });
             this.navigationRibbonPageGroup.Name = "navigationRibbonPageGroup";
             this.navigationRibbonPageGroup.Text = "Navigation";
             // chartRibbonPage
-            this.chartRibbonPage.Groups.AddRange(new RibbonPageGroup[] { this.detailChartRibbonPageGroup, this.humanResourceRibbonPageGroup, this.curveRibbonPageGroup });
+            this.chartRibbonPage.Groups.AddRange(new RibbonPageGroup[] { this.humanResourceRibbonPageGroup, this.curveRibbonPageGroup });
             this.chartRibbonPage.Name = "chartRibbonPage";
             this.chartRibbonPage.Text = "Chart";
             this.detailChartRibbonPageGroup.ItemLinks.AddRange(new DevExpress.XtraBars.BarItem[] { this.histogramBtn, this.invChartBtn, this.humanChartBtn, this.subResourceChartBtn, this.customChartBtn, this.sCurveChartBtn, this.resourceUsageGridBtn, this.invRealValueToggleSwitchItem, this.invLogScaleToggleSwitchItem, this.invGridOrientationSwitch, this.invGridShowDetailSwitch });
@@ -793,6 +795,7 @@ namespace SyncPlanLite
             this.fontBarEditItem.Edit = this.fontComboBox;
             this.fontSizeBarEditItem.Edit = this.fontSizeSpinEdit;
             this.performanceProgressItem.Edit = this.performanceProgressBar;
+            // The Setting group shows these items; the menu keeps them too, as AccessModule reads each item's pair from it.
             this.displayRibbonPopupMenu.AddItems(new DevExpress.XtraBars.BarItem[] { this.ribbonClassicBarCheckItem, this.ribbonSimplifiedBarCheckItem, this.ribbonShowBarCheckItem, this.ribbonAutoHideBarCheckItem, this.fontBarEditItem, this.fontSizeBarEditItem, this.initFontBarButtonItem });
             this.displayRibbonPopupMenu.Ribbon = this.ribbon;
             // ribbonStatusBar
