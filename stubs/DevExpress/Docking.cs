@@ -150,12 +150,17 @@ namespace DevExpress.XtraBars.Docking
                         e.Cancel = true;
                         Close();
                     };
-                    floatForm.ResizeEnd += (s, e) => { FloatSize = floatForm.Size; FloatLocation = floatForm.Location; };
+                    floatForm.Move += (s, e) => FloatLocation = floatForm.Location;
+                    floatForm.Resize += (s, e) => FloatSize = floatForm.Size;
                 }
                 base.Dock = DockStyle.Fill;
                 if (Parent != floatForm) floatForm.Controls.Add(this);
                 base.Visible = true;
-                if (shown && !floatForm.Visible) floatForm.Show(host?.FindForm());
+                if (shown && !floatForm.Visible)
+                {
+                    floatForm.Bounds = new Rectangle(FloatLocation, FloatSize);
+                    floatForm.Show(host?.FindForm());
+                }
                 if (!shown && floatForm.Visible) floatForm.Hide();
                 return;
             }
@@ -176,7 +181,7 @@ namespace DevExpress.XtraBars.Docking
             if (host != null && Parent != host)
             {
                 host.Controls.Add(this);
-                if (dock != DockingStyle.Fill) BringToFront();
+                if (dock == DockingStyle.Fill) BringToFront();
                 DockManager.KeepTopControlsOnTop();
             }
             base.Visible = shown;
@@ -255,15 +260,30 @@ namespace DevExpress.XtraBars.Docking
         {
             if (form == null) return;
             foreach (Control c in form.Controls.Cast<Control>().ToList())
-                if (TopZIndexControls.Contains(c.GetType().FullName) || c is DevExpress.XtraBars.BarDockControl || c is DevExpress.XtraBars.Ribbon.RibbonControl)
+                if (TopZIndexControls.Contains(c.GetType().FullName) || c is DevExpress.XtraBars.BarDockControl || c is DevExpress.XtraBars.Ribbon.RibbonControl || c is DevExpress.XtraBars.Ribbon.RibbonStatusBar)
                     c.SendToBack();
         }
 
-        public void ForceInitialize() { foreach (var p in Panels) p.Place(); }
+        /// <summary>
+        /// Places every panel and lays the form out: the bars and ribbons outermost, then the docked
+        /// panels, the form's own content in what is left. The paints already asked for run first:
+        /// on Mono a control that paints through user32 alone (WebView2) is sent its first paint
+        /// without end when it is resized before that paint.
+        /// </summary>
+        public void ForceInitialize()
+        {
+            PlacePanels();
+            Application.DoEvents();
+            foreach (var p in Panels.Where(p => p.Parent == form && p.Dock != DockingStyle.Fill)) p.SendToBack();
+            KeepTopControlsOnTop();
+            form?.PerformLayout();
+        }
+
+        private void PlacePanels() { foreach (var p in Panels) p.Place(); }
         public void BeginUpdate() { }
-        public void EndUpdate() => ForceInitialize();
+        public void EndUpdate() => PlacePanels();
         public void BeginInit() { }
-        public void EndInit() => ForceInitialize();
+        public void EndInit() => PlacePanels();
 
         /// <summary>Writes each panel's name, dock, size and visibility as XML.</summary>
         public void SaveLayoutToStream(Stream stream)

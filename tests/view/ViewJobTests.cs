@@ -148,6 +148,37 @@ public class ViewJobTests
     }
 
     [Fact]
+    public void The_panels_dock_beside_the_chart_after_each_load_and_the_centred_edit_floats_the_property_panel_at_the_centre()
+    {
+        var (main, loop) = Window.ShownOnTestDatabase();
+        using var _ = main;
+        var form = main.SmartGantt;
+        form.propertyViewBtn.Checked = true;
+        form.gridViewBtn.Checked = true;
+        void Docked()
+        {
+            Application.DoEvents();
+            var property = form.propertyDockPanel;
+            Assert.Equal(new Rectangle(form.ClientSize.Width - property.Width, form.ribbon.Bottom, property.Width, form.ribbonStatusBar.Top - form.ribbon.Bottom), property.Bounds);
+            Assert.Equal(new Rectangle(0, form.ribbonStatusBar.Top - form.gridDockPanel.Height, property.Left, form.gridDockPanel.Height), form.gridDockPanel.Bounds);
+            Assert.Equal(Rectangle.FromLTRB(0, form.ribbon.Bottom, property.Left, form.gridDockPanel.Top), form.ganttPanelControl.Bounds);
+        }
+        Docked();
+
+        // The centred edit floats the panel where CenteredActivityProperty puts it; the next load (the
+        // settings' ShowActivityProperty) docks it again.
+        form.CenteredProperty.Show(form.Model.Activities.First(a => !a.IsUnassigned()));
+        Application.DoEvents();
+        var floating = form.propertyDockPanel.FloatForm;
+        Assert.True(floating.Visible);
+        var size = modules.property.PropertyFloatLayout.CalcSize(form.Bounds);
+        Assert.Equal(new Rectangle(modules.property.PropertyFloatLayout.CalcLocation(form.Bounds, size), size), floating.Bounds);
+        form.searchBtn.PerformClick();
+        Window.Until(loop, () => !floating.Visible && form.propertyDockPanel.Visibility == DevExpress.XtraBars.Docking.DockVisibility.Visible);
+        Docked();
+    }
+
+    [Fact]
     public void A_description_typed_into_the_property_panel_and_applied_goes_into_the_activity_and_undo_takes_it_back()
     {
         // The settings' panel columns (MoCode, Quantity, Description); the grid's editable column
