@@ -160,6 +160,20 @@ public class SettingsJobTests : IClassFixture<ServerProcess>
     }
 
     [Fact]
+    public void The_charts_resource_name_column_is_as_wide_in_pixels_as_the_settings_say()
+    {
+        // The left table's widths are pixels at 96 DPI, as the legacy chart takes them.
+        var (main, _) = Window.StartWithDemo();
+        using var __ = main;
+        var form = main.SmartGantt;
+        var grid = Window.Chart(form).GetGanttGridView();
+        using var graphics = grid.CreateGraphics();
+
+        var name = grid.Columns.Cast<DataGridViewColumn>().Single(c => c.DataPropertyName == "Name");
+        Assert.Equal((int)(form.SystemConfig.GanttLeftTable.ResourceColumnWidth * graphics.DpiX / 96), name.Width);
+    }
+
+    [Fact]
     public void Hiding_a_panel_saves_the_dock_layout_and_showing_it_loads_it_back()
     {
         var (main, loop) = Window.StartWithDemo();

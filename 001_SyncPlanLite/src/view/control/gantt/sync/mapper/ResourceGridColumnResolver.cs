@@ -86,17 +86,16 @@ public static class ResourceGridColumnResolver
     private static bool IsHidden(bool visible, int width) => !visible || width <= 0;
 
     /// <summary>
-    /// 設定上の幅を px へ換算する（96DPI 基準で <see cref="CentiMillimetersPerPixel"/> 単位 = 1px）。
+    /// 設定上の幅（旧チャートと同じく 96DPI 基準の px）を表示 DPI の px へ換算する。
     /// 端数は切り捨て、最小 1px。
     /// </summary>
-    internal static int ToPixels(int centiMillimeters, int dpi = DefaultDpi)
+    internal static int ToPixels(int width, int dpi = DefaultDpi)
     {
         // A zero or negative DPI falls back to 96.
         var effectiveDpi = dpi > 0 ? dpi : DefaultDpi;
-        // For example, 1100 units give 100px at 96 DPI and 150px at 144 DPI.
-        var px = centiMillimeters / CentiMillimetersPerPixel * effectiveDpi / 96.0;
-        // The result is truncated, with a minimum of 1px. For example, 5 units give 0.45, which
-        // becomes 1px.
+        // For example, 100 gives 100px at 96 DPI and 150px at 144 DPI.
+        var px = width * effectiveDpi / 96.0;
+        // The result is truncated, with a minimum of 1px.
         return Math.Max(1, (int)px);
     }
 
@@ -106,11 +105,6 @@ public static class ResourceGridColumnResolver
         // Blank localized text becomes null, so the grid sees no header text.
         return string.IsNullOrWhiteSpace(text) ? null : text;
     }
-
-    /// <summary>
-    /// 96DPI における 1px あたりの設定幅単位数。
-    /// </summary>
-    private const double CentiMillimetersPerPixel = 11.0;
 
     /// <summary>標準表示解像度（96DPI）。DPI 取得不能時のフォールバック。</summary>
     internal const int DefaultDpi = 96;
