@@ -815,15 +815,17 @@ namespace SyncPlanLite
             this.ganttPanel.Name = "ganttPanel";
             this.ganttPanel.Dock = DockStyle.Fill;
             this.ganttPanelControl.Controls.Add(this.ganttPanel);
-            // orderGanttPanel
+            // orderGanttPanel, unassignedPanel: the legacy chart's order and unassigned strips, hidden: the start
+            // makes no legacy order or unassigned chart (the SyncGantt view shows its own strips).
             this.orderGanttPanel.Name = "orderGanttPanel";
             this.orderGanttPanel.Dock = DockStyle.Bottom;
             this.orderGanttPanel.Height = 200;
+            this.orderGanttPanel.Visible = false;
             this.ganttPanelControl.Controls.Add(this.orderGanttPanel);
-            // unassignedPanel
             this.unassignedPanel.Name = "unassignedPanel";
             this.unassignedPanel.Dock = DockStyle.Bottom;
             this.unassignedPanel.Height = 120;
+            this.unassignedPanel.Visible = false;
             this.ganttPanelControl.Controls.Add(this.unassignedPanel);
             // chartLegendPanel
             this.chartLegendPanel.Name = "chartLegendPanel";
