@@ -11,7 +11,8 @@ namespace SyncPlanLite.Tests.view;
 /// <summary>
 /// Issue 11, the rest of "Gantt editing" and "View": each job run from the entry point the window
 /// wires (ribbon item, key, context menu item of the SyncGantt view, chart event) on the demo plan,
-/// in memory (nothing saved).
+/// in memory (nothing saved); issue 20: what the jobs that make orders or approve write, saved with
+/// Ctrl+S on the test database and read back.
 /// </summary>
 [Collection(PlanDatabaseCollection.Name)]
 public class PlanEditJobTests : IDisposable
@@ -91,6 +92,36 @@ public class PlanEditJobTests : IDisposable
         item.PerformClick();
     }
 
+    /// <summary>
+    /// The window on the test database with editing on, for the jobs whose save is read back; the
+    /// test database is built again afterwards, so the other tests read the demo plan.
+    /// </summary>
+    private static void OnTestDatabase(Action<SmartGanttForm, Window.Loop> test)
+    {
+        var (main, loop) = ShownOnTestDatabase();
+        try
+        {
+            using (main)
+            {
+                main.SmartGantt.EditModeBtn.Checked = true;
+                test(main.SmartGantt, loop);
+            }
+        }
+        finally
+        {
+            MySqlConnector.MySqlConnection.ClearAllPools();
+            _ = new PlanDatabase();
+        }
+    }
+
+    /// <summary>Saves with Ctrl+S, as the planner does, and waits for the save to end.</summary>
+    private static void Save(SmartGanttForm form, Window.Loop loop)
+    {
+        Key(form, Keys.Control | Keys.S);
+        Until(loop, () => !form.DoSaving);
+        Assert.False(form.Model.Dirty);
+    }
+
     [Fact]
     public void Copy_and_paste_on_the_ribbon_put_a_copy_of_the_selected_activity_after_the_target()
     {
@@ -111,6 +142,25 @@ public class PlanEditJobTests : IDisposable
         Assert.True(copy.StartTime >= target.StartTime);
         Assert.True(form.SyncGanttView.ExistNode(copy.Id.ToString()));
         Assert.True(form.UndoBtn.Enabled);
+    }
+
+    [Fact]
+    public void A_copy_is_saved_with_an_order_of_its_own_under_the_code_of_the_demand()
+    {
+        OnTestDatabase((form, loop) =>
+        {
+            var before = form.Model.Activities.Select(a => a.Id).ToList();
+            // MO-003 of demand DM-002, whose customer CUST-B the chart shows beside the code.
+            Select(form, Demo(form, 5));
+            form.activityCopyBtn.PerformClick();
+            Select(form, Demo(form, 5));
+            form.activityPasteBtn.PerformClick();
+            var copy = Assert.Single(form.Model.Activities.Where(a => !before.Contains(a.Id)));
+
+            Save(form, loop);
+
+            Assert.Equal("DM-002", PlanDatabase.Scalar($"SELECT DEMAND_CODE FROM spp_mfg_order WHERE MO_CODE = '{copy.MoCode}'"));
+        });
     }
 
     [Fact]

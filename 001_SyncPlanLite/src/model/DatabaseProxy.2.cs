@@ -73,7 +73,7 @@ namespace SyncPlanLite.model
                         ITEM_ID = mo.ItemId,
                         ITEM_CODE = mo.ItemCode,
                         PRODUCT_VER = mo.MfgOrderData.ProductVer,
-                        DEMAND_CODE = mo.GetDemandCode(),
+                        DEMAND_CODE = mo.MfgOrderData.GetDemandCode(),
                         DEMAND_TYPE = mo.GetDemandType(),
                         OPERATION_CODE = mo.OperationCode,
                         OPERATION_STATUS = mo.OperationStatus,
