@@ -304,6 +304,41 @@ public class PlanEditJobTests : IDisposable
     }
 
     [Fact]
+    public void Orders_cropped_and_saved_keep_their_quantities_over_the_next_save_of_another_crop()
+    {
+        OnTestDatabase((form, loop) =>
+        {
+            // Crops the activity at the middle of its bar; gives the part cut off.
+            Activity Crop(Activity activity)
+            {
+                var before = form.Model.Activities.Select(a => a.Id).ToList();
+                InDialog(dialog =>
+                {
+                    if (dialog is not ModifyStartEndTimeForm) return false;
+                    Ok(dialog);
+                    return true;
+                }, () => ContextMenu(form, activity, "ActivityCropMenu"));
+                return Assert.Single(form.Model.Activities.Where(a => !before.Contains(a.Id)));
+            }
+            decimal Quantity(string moCode) => Convert.ToDecimal(PlanDatabase.Scalar($"SELECT QUANTITY FROM spp_mfg_order WHERE MO_CODE = '{moCode}'"));
+
+            var part = Crop(Demo(form, 5));
+            Save(form, loop);
+            Assert.Equal(Demo(form, 5).Quantity, Quantity("MO-003"));
+            Assert.Equal(part.Quantity, Quantity(part.MoCode));
+            var stamped = PlanDatabase.Scalar("SELECT UPDATED_AT FROM spp_mfg_order WHERE MO_CODE = 'MO-003'");
+
+            // The saved part is cropped in turn and saved: MO-003 has no change in this save.
+            Crop(part);
+            Save(form, loop);
+
+            Assert.Equal(Demo(form, 5).Quantity, Quantity("MO-003"));
+            Assert.Equal(stamped, PlanDatabase.Scalar("SELECT UPDATED_AT FROM spp_mfg_order WHERE MO_CODE = 'MO-003'"));
+            Assert.Equal(part.Quantity, Quantity(part.MoCode));
+        });
+    }
+
+    [Fact]
     public void Quantity_move_on_the_ribbon_shares_the_quantity_of_the_two_selected_activities()
     {
         var (main, form) = Editing();

@@ -2538,6 +2538,8 @@ namespace SyncPlanLite.entity
             TaskAdded = false;
             Updated = false;
             MfgOrderData.SetMoUpdated(false);
+            MfgOrderData.SetMoAdded(false);
+            MfgOrderData.SetMoQuantityUpdated(false);
             MfgOrderData.MoFixedUpdatedSeq = 0;
         }
 

@@ -388,9 +388,7 @@ namespace SyncPlanLite.viewmodel
             Activities.RemoveAll(a => a.Removed);
             foreach (var activity in Activities)
             {
-                activity.Added = false;
-                activity.Updated = false;
-                activity.TaskAdded = false;
+                activity.Reset();
                 activity.TaskRemoved = false;
             }
             foreach (var resource in Resources.Values)
