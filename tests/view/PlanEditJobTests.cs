@@ -502,6 +502,35 @@ public class PlanEditJobTests : IDisposable
     }
 
     [Fact]
+    public void Bom_co_product_change_on_the_context_menu_replaces_the_activity_by_one_of_the_co_product_saved_with_its_order()
+    {
+        OnTestDatabase((form, loop) =>
+        {
+            var activity = Demo(form, 5);
+            var quantity = activity.Quantity;
+            var before = form.Model.Activities.Select(a => a.Id).ToList();
+
+            InDialog(dialog =>
+            {
+                if (dialog is not ChangeActivityBomCoItemForm) return false;
+                var grid = (DevExpress.XtraGrid.Views.Grid.GridView)Field(dialog, "coItemGridView");
+                grid.FocusedRowHandle = 0;
+                grid.SelectRow(0);
+                Ok(dialog);
+                return true;
+            }, () => ContextMenu(form, activity, "ActivityChangeBomCoItemMenu"));
+            var replaced = Assert.Single(form.Model.Activities.Where(a => !before.Contains(a.Id)));
+            Assert.Equal("SF-210", replaced.ItemCode);
+            Assert.True(Demo(form, 5).Removed);
+
+            Save(form, loop);
+
+            Assert.Equal(quantity, Convert.ToDecimal(PlanDatabase.Scalar($"SELECT QUANTITY FROM spp_operation_schedule WHERE MO_CODE = '{replaced.MoCode}'")));
+            Assert.Equal(quantity, Convert.ToDecimal(PlanDatabase.Scalar($"SELECT QUANTITY FROM spp_mfg_order WHERE MO_CODE = '{replaced.MoCode}'")));
+        });
+    }
+
+    [Fact]
     public void Recalculate_on_the_ribbon_pushes_the_next_activity_behind_the_selected_one()
     {
         var (main, form) = Editing();

@@ -149,7 +149,7 @@ namespace SyncPlanLite.viewmodel
         /// </summary>
         public virtual entity.Activity ChangeActivityBomCoItem(entity.Activity oldActivity, string changeItemId)
         {
-            return NewActivity(oldActivity, changeItemId, null);
+            return NewActivity(oldActivity, changeItemId, null, oldActivity.OperationCode);
         }
 
         /// <summary>
