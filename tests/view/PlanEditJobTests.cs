@@ -390,6 +390,9 @@ public class PlanEditJobTests : IDisposable
         InDialog(dialog =>
         {
             if (dialog is not ChangeActivityItemCodeForm) return false;
+            // The list shows the items of the group by code and name, as the shipped settings give its columns.
+            var table = Descendants(dialog).OfType<DataGridView>().Single();
+            Assert.Contains(("FG-110", "Gear box"), table.Rows.Cast<DataGridViewRow>().Select(r => (r.Cells[0].FormattedValue, r.Cells[1].FormattedValue)));
             var grid = (DevExpress.XtraGrid.Views.Grid.GridView)Field(dialog, "itemGridView");
             var row = Enumerable.Range(0, grid.RowCount).First(i => ((Item)grid.GetRow(i)).ItemCode == "FG-110");
             grid.ClearSelection();
