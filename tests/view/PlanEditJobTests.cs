@@ -505,7 +505,7 @@ public class PlanEditJobTests : IDisposable
     }
 
     [Fact]
-    public void Bom_co_product_change_on_the_context_menu_replaces_the_activity_by_one_of_the_co_product_saved_with_its_order()
+    public void Bom_co_product_change_on_the_context_menu_puts_a_bar_of_the_co_product_in_place_of_the_activity_saved_with_its_order()
     {
         OnTestDatabase((form, loop) =>
         {
@@ -525,6 +525,9 @@ public class PlanEditJobTests : IDisposable
             var replaced = Assert.Single(form.Model.Activities.Where(a => !before.Contains(a.Id)));
             Assert.Equal("SF-210", replaced.ItemCode);
             Assert.True(Demo(form, 5).Removed);
+            // The chart shows the new bar in place of the old one.
+            Assert.False(form.SyncGanttView.ExistNode("5"));
+            Assert.True(form.SyncGanttView.ExistNode(replaced.Id.ToString()));
 
             Save(form, loop);
 

@@ -853,6 +853,7 @@ internal sealed class ActivityEditService
                 _host.AddNewPrecedence(activity.Id, newAct.Id);
 
                 _host.RefreshNodes();
+                _host.RefreshSyncGanttView();
                 _host.RefreshGrid(newAct);
                 return true;
             }
