@@ -362,18 +362,18 @@ public class PlanEditJobTests : IDisposable
     }
 
     [Fact]
-    public void Approval_status_on_the_context_menu_gives_the_activity_the_approval_status_of_the_user()
+    public void Approval_status_on_the_context_menu_saves_the_status_after_A_for_a_user_logged_in_at_the_database()
     {
-        var (main, form) = Editing();
-        using var _ = main;
-        var activity = Demo(form, 2);
-        Assert.True(activity.IsApprovalStatus);
-        activity.ApprovalStatus = "OTHER";
+        OnTestDatabase((form, loop) =>
+        {
+            // The database gives the user no approval levels: it writes every status, as level A does.
+            Assert.Empty(form.Model.LoginUser.AccessData.GanttActivity);
+            ContextMenu(form, Demo(form, 2), "ActivityApprovalStatusMenu");
+            Save(form, loop);
 
-        ContextMenu(form, activity, "ActivityApprovalStatusMenu");
-
-        Assert.Equal(form.Model.LoginUser.AccessData.GetApprovalStatus(), Demo(form, 2).ApprovalStatus);
-        Assert.True(Demo(form, 2).Updated);
+            Assert.Equal("B", PlanDatabase.Scalar("SELECT APPROVAL_STATUS FROM spp_operation_schedule WHERE ID = 102"));
+            Assert.Equal("planner", PlanDatabase.Scalar("SELECT UPDATER FROM spp_operation_schedule WHERE ID = 102"));
+        });
     }
 
     [Fact]

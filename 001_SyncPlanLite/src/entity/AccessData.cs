@@ -177,9 +177,11 @@ namespace SyncPlanLite.entity
         /// </summary>
         public string GetApprovalStatus()
         {
+            // With no gantt_activity rights (a database log-in) the user writes every code, as level
+            // A does in GetApprovalStatus(code): its approval gives the status after A.
             if (GanttActivity.Count == 0)
             {
-                return string.Empty;
+                return Constants.ApprovalStatusB;
             }
 
             var levels = GanttActivity.Keys
