@@ -515,6 +515,14 @@ namespace DevExpress.XtraEditors
         {
             SetInner(spin);
             spin.ValueChanged += (s, e) => UserChanged(spin.Value);
+            // Mono's NumericUpDown raises no KeyUp and takes a typed number only when it is left:
+            // its text box gives the key and the number as typed (within the box's bounds).
+            var box = spin.Controls.OfType<TextBox>().Single();
+            box.KeyUp += (s, e) => OnKeyUp(e);
+            box.TextChanged += (s, e) =>
+            {
+                if (decimal.TryParse(box.Text, NumberStyles.Number, CultureInfo.CurrentCulture, out var typed)) UserChanged(Math.Min(Math.Max(typed, spin.Minimum), spin.Maximum));
+            };
             EditValue = 0m;
             ApplyProperties();
         }

@@ -155,18 +155,24 @@ public class EditJobTests : IDisposable
         var activity = Select(form, a => a.Quantity > 1 && form.Model.IsSplittable(a));
         var quantity = activity.Quantity;
         var before = form.Model.Activities.Select(a => a.Id).ToList();
+        decimal shownRest = 0;
 
         InDialog(dialog =>
         {
             if (dialog is not QuantityDivisionForm) return false;
+            // The planner types the first part; the read-only second part shows the rest.
+            var edits = Descendants(dialog).OfType<DevExpress.XtraEditors.SpinEdit>().ToDictionary(e => e.Name);
+            Type(edits["spinEdit001"], "31");
+            shownRest = edits["spinEdit002"].Value;
             ((IButtonControl)dialog.AcceptButton).PerformClick();
             return true;
         }, () => form.activityDivisionBtn.PerformClick());
 
         var added = form.Model.Activities.Where(a => !before.Contains(a.Id)).ToList();
         var part = Assert.Single(added);
-        Assert.True(form.Model.GetActivityById(activity.Id).Quantity < quantity);
-        Assert.Equal(quantity, form.Model.GetActivityById(activity.Id).Quantity + part.Quantity);
+        Assert.Equal(quantity - 31, shownRest);
+        Assert.Equal(31, form.Model.GetActivityById(activity.Id).Quantity);
+        Assert.Equal(quantity - 31, part.Quantity);
         Assert.True(form.SyncGanttView.ExistNode(part.Id.ToString()));
     }
 

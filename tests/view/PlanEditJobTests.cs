@@ -261,19 +261,24 @@ public class PlanEditJobTests : IDisposable
         var (first, second) = (Demo(form, 1), Demo(form, 3));
         var total = first.Quantity + second.Quantity;
         Select(form, first, second);
+        decimal shared = 0;
 
         InDialog(dialog =>
         {
             if (dialog is not QuantityDivisionForm) return false;
-            // The planner applies the same quantity to both, then OK.
+            // The planner applies the same quantity to both, types the first, then OK: the last row balances.
             var panel = Descendants(dialog).OfType<SyncPlanLite.view.control.ButtonPanel>().First();
+            var edits = Descendants(dialog).OfType<DevExpress.XtraEditors.SpinEdit>().ToDictionary(e => e.Name);
             panel.OptionalButton.PerformClick();
+            shared = edits["spinEdit002"].Value;
+            Type(edits["spinEdit001"], "70");
             panel.OkButton.PerformClick();
             return true;
         }, () => form.activityQuantityMoveBtn.PerformClick());
 
-        Assert.Equal(total / 2, Demo(form, 1).Quantity);
-        Assert.Equal(total / 2, Demo(form, 3).Quantity);
+        Assert.Equal(total / 2, shared);
+        Assert.Equal(70, Demo(form, 1).Quantity);
+        Assert.Equal(total - 70, Demo(form, 3).Quantity);
     }
 
     [Fact]

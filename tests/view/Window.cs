@@ -159,6 +159,14 @@ internal static class Window
         action();
     }
 
+    /// <summary>Types a number into a spin editor's box as the planner does: the text, then the key's release.</summary>
+    internal static void Type(DevExpress.XtraEditors.SpinEdit edit, string number)
+    {
+        var box = Descendants(edit).OfType<TextBox>().Single();
+        box.Text = number;
+        typeof(Control).GetMethod("OnKeyUp", Any)!.Invoke(box, new object[] { new KeyEventArgs(Keys.D0 + number.Last() - '0') });
+    }
+
     /// <summary>Answers the next message box the action opens with the given button, as the planner clicks it.</summary>
     internal static void Answering(DialogResult answer, Action action) => InDialog(box =>
     {
