@@ -126,10 +126,11 @@ public class EditJobTests : IDisposable
     public void The_edit_dialog_from_the_ribbon_writes_what_is_typed_into_the_selected_activity()
     {
         // The settings ship the edit form's columns (SystemConfig.EditForm); the activity grid's
-        // editable one, Description, takes typing.
+        // editable one, Description, takes typing, and Quantity when the settings make it editable.
         var (main, form) = Editing();
         using var _ = main;
-        var activity = Select(form, a => true);
+        form.SystemConfig.ActivityDataGrid.EditableColumns = [.. form.SystemConfig.ActivityDataGrid.EditableColumns, new() { Code = "Quantity" }];
+        var activity = Select(form, a => a.Quantity != 75);
         var start = activity.StartTime;
         long? shown = null;
 
@@ -138,12 +139,14 @@ public class EditJobTests : IDisposable
             if (dialog is not ActivityEditForm edit) return false;
             shown = edit.Activity.Id;
             Descendants(dialog).Single(c => c.Name == "Description").Text = "typed in the dialog";
+            Type(Descendants(dialog).OfType<DevExpress.XtraEditors.SpinEdit>().Single(c => c.Name == "Quantity"), "75");
             ((IButtonControl)dialog.AcceptButton).PerformClick();
             return true;
         }, () => form.activityEditBtn.PerformClick());
 
         Assert.Equal(activity.Id, shown);
         Assert.Equal("typed in the dialog", form.Model.GetActivityById(activity.Id).Description);
+        Assert.Equal(75, form.Model.GetActivityById(activity.Id).Quantity);
         Assert.Equal(start, form.Model.GetActivityById(activity.Id).StartTime);
     }
 

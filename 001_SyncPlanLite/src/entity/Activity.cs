@@ -1707,11 +1707,11 @@ namespace SyncPlanLite.entity
             ResourceCode = editActivity.ResourceCode;
             SubResourceCode = editActivity.SubResourceCode;
             SubResource2Code = editActivity.SubResource2Code;
-            // The later OriginQuantity and MakeQuantity setters recompute Quantity, so the copied
-            // value only lasts when the two sides agree.
-            Quantity = editActivity.Quantity;
+            // The OriginQuantity and MakeQuantity setters recompute Quantity, so the edited
+            // Quantity is copied after them.
             OriginQuantity = editActivity.OriginQuantity;
             MakeQuantity = editActivity.MakeQuantity;
+            Quantity = editActivity.Quantity;
             Updated = true;
             MfgOrderData.SetMoUpdated(editActivity.GetMoUpdated());
         }
