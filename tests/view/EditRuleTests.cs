@@ -78,10 +78,10 @@ public class EditRuleTests : IDisposable
     public void Merge_on_the_ribbon_of_activities_of_different_items_is_refused_with_the_merge_criteria_and_merges_nothing()
     {
         // ActivityEditService.MergeActivity: Model.IsMergeable is false when a target's merge
-        // value (SystemConfig.MergeCriteriaColumn, here the item code) differs from the criterion's.
+        // value (SystemConfig.MergeCriteriaColumn, the item code in the shipped settings) differs
+        // from the criterion's.
         var (main, form) = Editing();
         using var _ = main;
-        form.SystemConfig.MergeCriteriaColumn = "{ItemCode}";
         var first = form.Model.Activities.First(a => !a.IsUnassigned() && !a.ReadOnly);
         var second = form.Model.Activities.First(a => !a.IsUnassigned() && !a.ReadOnly && a.ItemCode != first.ItemCode);
         Select(form, first, second);
