@@ -126,10 +126,11 @@ public class EditJobTests : IDisposable
     public void The_edit_dialog_from_the_ribbon_writes_what_is_typed_into_the_selected_activity()
     {
         // The settings ship the edit form's columns (SystemConfig.EditForm); the activity grid's
-        // editable one, Description, takes typing.
+        // editable one, Description, takes typing, and Quantity when the settings make it editable.
         var (main, form) = Editing();
         using var _ = main;
-        var activity = Select(form, a => true);
+        form.SystemConfig.ActivityDataGrid.EditableColumns = [.. form.SystemConfig.ActivityDataGrid.EditableColumns, new() { Code = "Quantity" }];
+        var activity = Select(form, a => a.Quantity != 75);
         var start = activity.StartTime;
         long? shown = null;
 
@@ -138,12 +139,14 @@ public class EditJobTests : IDisposable
             if (dialog is not ActivityEditForm edit) return false;
             shown = edit.Activity.Id;
             Descendants(dialog).Single(c => c.Name == "Description").Text = "typed in the dialog";
+            Type(Descendants(dialog).OfType<DevExpress.XtraEditors.SpinEdit>().Single(c => c.Name == "Quantity"), "75");
             ((IButtonControl)dialog.AcceptButton).PerformClick();
             return true;
         }, () => form.activityEditBtn.PerformClick());
 
         Assert.Equal(activity.Id, shown);
         Assert.Equal("typed in the dialog", form.Model.GetActivityById(activity.Id).Description);
+        Assert.Equal(75, form.Model.GetActivityById(activity.Id).Quantity);
         Assert.Equal(start, form.Model.GetActivityById(activity.Id).StartTime);
     }
 
@@ -155,18 +158,24 @@ public class EditJobTests : IDisposable
         var activity = Select(form, a => a.Quantity > 1 && form.Model.IsSplittable(a));
         var quantity = activity.Quantity;
         var before = form.Model.Activities.Select(a => a.Id).ToList();
+        decimal shownRest = 0;
 
         InDialog(dialog =>
         {
             if (dialog is not QuantityDivisionForm) return false;
+            // The planner types the first part; the read-only second part shows the rest.
+            var edits = Descendants(dialog).OfType<DevExpress.XtraEditors.SpinEdit>().ToDictionary(e => e.Name);
+            Type(edits["spinEdit001"], "31");
+            shownRest = edits["spinEdit002"].Value;
             ((IButtonControl)dialog.AcceptButton).PerformClick();
             return true;
         }, () => form.activityDivisionBtn.PerformClick());
 
         var added = form.Model.Activities.Where(a => !before.Contains(a.Id)).ToList();
         var part = Assert.Single(added);
-        Assert.True(form.Model.GetActivityById(activity.Id).Quantity < quantity);
-        Assert.Equal(quantity, form.Model.GetActivityById(activity.Id).Quantity + part.Quantity);
+        Assert.Equal(quantity - 31, shownRest);
+        Assert.Equal(31, form.Model.GetActivityById(activity.Id).Quantity);
+        Assert.Equal(quantity - 31, part.Quantity);
         Assert.True(form.SyncGanttView.ExistNode(part.Id.ToString()));
     }
 
