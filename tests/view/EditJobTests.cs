@@ -1,4 +1,5 @@
 using System.Reflection;
+using SmartGanttConfiguration.info;
 using SyncPlanLite.entity;
 using SyncPlanLite.Tests.data;
 using SyncPlanLite.view.form;
@@ -148,6 +149,35 @@ public class EditJobTests : IDisposable
     }
 
     [Fact]
+    public void A_later_start_in_the_edit_dialog_moves_the_bar_it_pushes_aside_on_the_chart()
+    {
+        // The settings the program ships let the dialog edit the description alone: the start is
+        // made editable, with the recalculation that re-places the activity.
+        var (main, form) = Editing();
+        using var _ = main;
+        form.SystemConfig.ActivityDataGrid.EditableColumns = new[] { new RecalculationColumn { Code = "StartTime", Recalculate = true } };
+        var pair = form.Model.Activities.Where(a => !a.IsUnassigned() && !a.ReadOnly).GroupBy(a => a.ResourceCode)
+            .First(g => g.Count() >= 2).OrderBy(a => a.StartTime).Take(2).ToList();
+        var (first, next) = (pair[0], pair[1]);
+        var nextStart = next.StartTime;
+        form.SyncGanttView.SelectNodes(new[] { first.Id.ToString() });
+        Application.DoEvents();
+
+        InDialog(dialog =>
+        {
+            if (dialog is not ActivityEditForm) return false;
+            ((DevExpress.XtraEditors.BaseEdit)Descendants(dialog).Single(c => c.Name == "StartTime")).EditValue = first.StartTime.AddMinutes(60);
+            ((IButtonControl)dialog.AcceptButton).PerformClick();
+            return true;
+        }, () => form.activityEditBtn.PerformClick());
+
+        var pushed = form.Model.GetActivityById(next.Id);
+        Assert.True(pushed.StartTime > nextStart);
+        Assert.True(pushed.StartTime >= form.Model.GetActivityById(first.Id).TeardownEndTime);
+        Assert.Equal(pushed.StartTime, form.SyncGanttView.GetTaskStartTime(next.Id.ToString()));
+    }
+
+    [Fact]
     public void Division_on_the_ribbon_splits_the_selected_activity_by_the_quantity_of_the_dialog()
     {
         var (main, form) = Editing();
@@ -171,10 +201,13 @@ public class EditJobTests : IDisposable
     }
 
     [Fact]
-    public void Switch_on_the_ribbon_swaps_the_places_of_the_two_selected_activities()
+    public void Switch_on_the_ribbon_swaps_the_places_of_the_two_selected_activities_and_moves_the_bars_it_pushes_aside()
     {
         var (main, form) = Editing();
         using var _ = main;
+        // The planner's setting that moves a bar with the activities that follow it (alone only with Ctrl).
+        form.UserConfig.Gantt.IsMoveAloneByPressTheCtrl = true;
+        var starts = form.Model.Activities.ToDictionary(a => a.Id, a => a.StartTime);
         var pair = form.Model.Activities.Where(a => !a.IsUnassigned() && !a.ReadOnly).GroupBy(a => a.ResourceCode)
             .First(g => g.Count() >= 2).OrderBy(a => a.StartTime).Take(2).ToList();
         var (first, second) = (pair[0], pair[1]);
@@ -188,6 +221,11 @@ public class EditJobTests : IDisposable
         Assert.True(form.Model.GetActivityById(first.Id).StartTime > firstStart);
         Assert.Equal(form.Model.GetActivityById(second.Id).StartTime, form.SyncGanttView.GetTaskStartTime(second.Id.ToString()));
         Assert.Equal(form.Model.GetActivityById(first.Id).StartTime, form.SyncGanttView.GetTaskStartTime(first.Id.ToString()));
+        // The later place of the first pushes the activities that follow it: their bars move too.
+        var pushed = form.Model.Activities.Where(a => a.Id != first.Id && a.Id != second.Id && a.StartTime != starts[a.Id]).ToList();
+        Assert.NotEmpty(pushed);
+        foreach (var activity in pushed)
+            Assert.Equal(activity.StartTime, form.SyncGanttView.GetTaskStartTime(activity.Id.ToString()));
     }
 
     [Fact]

@@ -204,14 +204,15 @@ public class PlanEditJobTests : IDisposable
     }
 
     [Fact]
-    public void Dragging_a_bar_from_the_unassigned_strip_onto_a_row_assigns_it_to_that_resource()
+    public void Dragging_a_bar_from_the_unassigned_strip_onto_a_row_assigns_it_to_that_resource_and_the_other_parked_bar_stays_in_the_strip()
     {
         var (main, form) = Editing();
         using var _ = main;
-        var activity = Demo(form, 3);
-        Select(form, activity);
+        // 4 is parked too, later than 3, so the strip's first bar is 3's.
+        Select(form, Demo(form, 3), Demo(form, 4));
         form.activityUnassignedBtn.PerformClick();
         Assert.True(Demo(form, 3).IsUnassigned());
+        Assert.Equal(2, Window.Chart(form).UnassignedParking.Count);
 
         // The drop point: on the M1 row, after its remaining bar.
         var row = Bar(form, Demo(form, 1));
@@ -229,6 +230,8 @@ public class PlanEditJobTests : IDisposable
 
         Assert.Equal("M1", Demo(form, 3).ResourceCode);
         Assert.Equal("M1", form.SyncGanttView.GetTaskResourceCode("3"));
+        Assert.True(Demo(form, 4).IsUnassigned());
+        Assert.Equal(1, Window.Chart(form).UnassignedParking.Count);
     }
 
     [Fact]
@@ -417,10 +420,13 @@ public class PlanEditJobTests : IDisposable
     }
 
     [Fact]
-    public void Recalculate_on_the_ribbon_pushes_the_next_activity_behind_the_selected_one()
+    public void Recalculate_on_the_ribbon_pushes_the_next_activity_behind_the_selected_one_and_leaves_a_parked_bar_in_the_strip()
     {
         var (main, form) = Editing();
         using var _ = main;
+        Select(form, Demo(form, 5));
+        form.activityUnassignedBtn.PerformClick();
+        Assert.Equal(1, Window.Chart(form).UnassignedParking.Count);
         // The first activity is put later in memory, over the next one on M1, as an edit without recalculation leaves it.
         var first = Demo(form, 1);
         first.UpdateStartTimeWithoutBreak(first.StartTime.AddMinutes(60));
@@ -431,6 +437,7 @@ public class PlanEditJobTests : IDisposable
 
         Assert.True(Demo(form, 3).StartTime >= Demo(form, 1).TeardownEndTime);
         Assert.Equal(Demo(form, 3).StartTime, form.SyncGanttView.GetTaskStartTime("3"));
+        Assert.Equal(1, Window.Chart(form).UnassignedParking.Count);
     }
 
     [Fact]

@@ -804,8 +804,8 @@ internal sealed class ActivityEditService
         }
 
         _host.RefreshNodes();
-        _host.SyncGantt?.UpdateTask(biggerStartTimeAct);
-        _host.SyncGantt?.UpdateTask(smallerStartTimeAct);
+        // The bars of the two and of the activities their new places pushed aside.
+        _host.RefreshSyncGanttTasks();
 
         // The Ctrl state is captured at entry and reset here. An early return leaves it set.
         _host.PressCtrlKey = false;
@@ -1446,8 +1446,9 @@ internal sealed class ActivityEditService
             activity.UpdateSiblingProductVersions(updateActivity, _host.Session);
         }
 
+        // The bars of the activity and of those its new place pushed aside.
         if (isNodeUpdate)
-            _host.SyncGanttView?.UpdateTask(activity);
+            _host.RefreshSyncGanttTasks();
 
         if (!isNodeUpdate && !isActivityUpdate && form.IsRefresh)
         {

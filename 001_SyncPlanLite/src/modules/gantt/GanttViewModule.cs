@@ -245,7 +245,9 @@ internal sealed partial class GanttViewModule : IGanttColoring, IGanttTaskSelect
         // Without full access rights, only visible activities get a bar.
         foreach (var activity in changedActivities.Where(a => a.Visible || fullAccessRight))
         {
-            _host.SyncGanttView.UpsertTask(activity);
+            // A parked bar is updated in the unassigned strip: an upsert puts it on the rows, out of the strip.
+            if (activity.IsUnassigned()) _host.SyncGanttView.UpdateTask(activity);
+            else _host.SyncGanttView.UpsertTask(activity);
         }
 
         _host.RefreshSyncGanttViolations(changedActivities);
