@@ -318,6 +318,7 @@ public partial class SmartGanttForm : XtraUserControl
 			{
 				Activity prevActivity = mergeList[idx - 1];
 				act.StartTime = prevActivity.TeardownEndTime;
+				act.Updated = true;
 				act.PrevActivityId = prevActivity.Id;
 				// The last two list entries take their next link from the last entry of acts,
 				// which joins the chain back onto what followed the original campaign.

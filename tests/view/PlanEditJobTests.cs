@@ -11,7 +11,7 @@ namespace SyncPlanLite.Tests.view;
 /// <summary>
 /// Issue 11, the rest of "Gantt editing" and "View": each job run from the entry point the window
 /// wires (ribbon item, key, context menu item of the SyncGantt view, chart event) on the demo plan,
-/// in memory (nothing saved).
+/// in memory (nothing saved; the campaign merge and split are saved to the test database).
 /// </summary>
 [Collection(PlanDatabaseCollection.Name)]
 public class PlanEditJobTests : IDisposable
@@ -353,22 +353,42 @@ public class PlanEditJobTests : IDisposable
     }
 
     [Fact]
-    public void Campaign_merge_and_split_on_the_context_menu_chain_the_selected_activities_and_part_them_again()
+    public void Campaign_merge_and_split_on_the_context_menu_chain_the_selected_activities_part_them_again_and_are_saved()
     {
-        var (main, form) = Editing();
-        using var _ = main;
-        // The demo plan has no campaigns: the first activity is given one.
-        Demo(form, 1).CampaignId = "C-1";
-        Select(form, Demo(form, 1), Demo(form, 5));
+        // The demo plan has no campaigns: the first activity (schedule row 101) is given one in the test database.
+        PlanDatabase.Scalar("UPDATE spp_operation_schedule SET CAMPAIGN_ID = 'C-1' WHERE ID = 101");
+        try
+        {
+            var (main, loop) = ShownOnTestDatabase();
+            using var _ = main;
+            var form = main.SmartGantt;
+            form.EditModeBtn.Checked = true;
+            Select(form, Demo(form, 1), Demo(form, 5));
 
-        Answering(DialogResult.OK, () => ContextMenu(form, Demo(form, 5), "ActivityCampaignMergeMenu"));
-        Assert.Equal("C-1", Demo(form, 5).CampaignId);
-        Assert.Equal(Demo(form, 1).TeardownEndTime, Demo(form, 5).StartTime);
+            Answering(DialogResult.OK, () => ContextMenu(form, Demo(form, 5), "ActivityCampaignMergeMenu"));
+            Assert.Equal("C-1", Demo(form, 5).CampaignId);
+            Assert.Equal(Demo(form, 1).TeardownEndTime, Demo(form, 5).StartTime);
+            Key(form, Keys.Control | Keys.S);
+            Until(loop, () => !form.DoSaving);
+            Assert.Equal("C-1", PlanDatabase.Scalar("SELECT CAMPAIGN_ID FROM spp_operation_schedule WHERE ID = 105"));
+            // 09:40 local, the end of the first, is stored as 00:40 UTC.
+            Assert.Equal(new DateTime(2025, 3, 3, 0, 40, 0), PlanDatabase.Scalar("SELECT START_TIME FROM spp_operation_schedule WHERE ID = 105"));
 
-        Select(form, Demo(form, 5));
-        Answering(DialogResult.OK, () => ContextMenu(form, Demo(form, 5), "ActivityCampaignDivisionMenu"));
-        Assert.Equal(string.Empty, Demo(form, 5).CampaignId);
-        Assert.Equal("C-1", Demo(form, 1).CampaignId);
+            Select(form, Demo(form, 5));
+            Answering(DialogResult.OK, () => ContextMenu(form, Demo(form, 5), "ActivityCampaignDivisionMenu"));
+            Assert.Equal(string.Empty, Demo(form, 5).CampaignId);
+            Assert.Equal("C-1", Demo(form, 1).CampaignId);
+            Key(form, Keys.Control | Keys.S);
+            Until(loop, () => !form.DoSaving);
+            Assert.Equal(string.Empty, PlanDatabase.Scalar("SELECT CAMPAIGN_ID FROM spp_operation_schedule WHERE ID = 105"));
+        }
+        finally
+        {
+            // The rows as db/data.sql has them.
+            PlanDatabase.Scalar("UPDATE spp_operation_schedule SET CAMPAIGN_ID = NULL WHERE ID IN (101, 105)");
+            PlanDatabase.Scalar("UPDATE spp_operation_schedule SET PREPARE_START_TIME = '2025-03-02 23:00:00', PREPARE_END_TIME = '2025-03-02 23:00:00', START_TIME = '2025-03-02 23:00:00', "
+                                + "END_TIME = '2025-03-03 00:40:00', TEARDOWN_START_TIME = '2025-03-03 00:40:00', TEARDOWN_END_TIME = '2025-03-03 00:40:00' WHERE ID = 105");
+        }
     }
 
     [Fact]

@@ -182,6 +182,7 @@ internal sealed class GanttCommandModule
             // to come from one campaign.
             campaignId = activity.CampaignId;
             activity.CampaignId = string.Empty;
+            activity.Updated = true;
             selectedActivities.Add(activity);
         }
         
@@ -262,6 +263,7 @@ internal sealed class GanttCommandModule
             {
                 var prevActivity = activities[index - 1];
                 activity.CampaignId = campaignId;
+                activity.Updated = true;
                 activity.StartTime = prevActivity.TeardownEndTime;
                 _host.SetDisplayLabel(activity);
                 _host.Model.RecalcDuration(activity);
