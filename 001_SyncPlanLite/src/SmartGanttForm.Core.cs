@@ -747,6 +747,8 @@ public partial class SmartGanttForm : IAccessHost, IChartHost, IInventoryGridHos
     public void ActivityDeleteItem_ItemClick(object sender, ItemClickEventArgs e) => RunActivityCommand(ActivityCommands.DeleteCommand);
     public void ActivityFixItem_ItemClick(object sender, ItemClickEventArgs e) => RunActivityCommand(ActivityCommands.FixCommand);
     public void ActivityUnfixItem_ItemClick(object sender, ItemClickEventArgs e) => RunActivityCommand(ActivityCommands.UnfixCommand);
+    public void ActivityFixPreviousItem_ItemClick(object sender, ItemClickEventArgs e) => RunActivityCommand(ActivityCommands.FixPreviousCommand);
+    public void ActivityUnfixPreviousItem_ItemClick(object sender, ItemClickEventArgs e) => RunActivityCommand(ActivityCommands.UnfixPreviousCommand);
     public void ActivityDivideItem_ItemClick(object sender, ItemClickEventArgs e) => RunActivityCommand(ActivityCommands.DivideCommand);
     public void ActivitySwitchItem_ItemClick(object sender, ItemClickEventArgs e) => RunActivityCommand(ActivityCommands.SwitchCommand);
     public void ActivityShiftAllStartsItem_ItemClick(object sender, ItemClickEventArgs e) => RunActivityCommand(ActivityCommands.ShiftAllStartsCommand);

@@ -599,10 +599,10 @@ namespace SyncPlanLite
             this.unFixedBtn.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(this.ActivityUnfixItem_ItemClick);
             this.fixPreviousActivitiesButton.Name = "fixPreviousActivitiesButton";
             this.fixPreviousActivitiesButton.Caption = "FixPreviousActivitiesButton";
-            this.fixPreviousActivitiesButton.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(this.FixPreviousActivitiesButton_ItemClick);
+            this.fixPreviousActivitiesButton.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(this.ActivityFixPreviousItem_ItemClick);
             this.unfixPreviousActivitiesButton.Name = "unfixPreviousActivitiesButton";
             this.unfixPreviousActivitiesButton.Caption = "UnfixPreviousActivitiesButton";
-            this.unfixPreviousActivitiesButton.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(this.UnfixPreviousActivitiesButton_ItemClick);
+            this.unfixPreviousActivitiesButton.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(this.ActivityUnfixPreviousItem_ItemClick);
             this.allActivityStartShiftBtn.Name = "allActivityStartShiftBtn";
             this.allActivityStartShiftBtn.Caption = "AllActivityStartShiftBtn";
             this.allActivityStartShiftBtn.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(this.ActivityShiftAllStartsItem_ItemClick);

@@ -10,7 +10,8 @@ namespace SyncPlanLite.Tests.view;
 
 /// <summary>
 /// Issue 11, Gantt editing on the chart the window shows (the SyncGantt view): drag, ribbon edit
-/// items and undo / redo, in memory (nothing saved).
+/// items and undo / redo, in memory (nothing saved; fix and unfix of the earlier ones are saved to
+/// the test database).
 /// </summary>
 [Collection(PlanDatabaseCollection.Name)]
 public class EditJobTests : IDisposable
@@ -72,6 +73,30 @@ public class EditJobTests : IDisposable
         Assert.True(form.Model.GetActivityById(activity.Id).IsFixed);
         form.unFixedBtn.PerformClick();
         Assert.False(form.Model.GetActivityById(activity.Id).IsFixed);
+    }
+
+    [Fact]
+    public void Fix_and_unfix_earlier_ones_on_the_ribbon_save_the_flag_of_the_selected_activity_and_those_before_it_on_its_resource()
+    {
+        var (main, loop) = ShownOnTestDatabase();
+        using var _ = main;
+        var form = main.SmartGantt;
+        form.EditModeBtn.Checked = true;
+        // The second activity on M1 (schedule row 103); the first (101) starts before it, M2's (105) is on another resource.
+        var activity = form.Model.Activities.Single(a => a.ScheduleId == 103);
+        form.SyncGanttView.SelectNodes(new[] { activity.Id.ToString() });
+        Application.DoEvents();
+        string Fixed() => PlanDatabase.Scalar("SELECT GROUP_CONCAT(FIXED ORDER BY ID) FROM spp_operation_schedule WHERE ID IN (101, 103, 105)").ToString();
+
+        form.fixPreviousActivitiesButton.PerformClick();
+        Key(form, Keys.Control | Keys.S);
+        Until(loop, () => !form.DoSaving);
+        Assert.Equal("1,1,0", Fixed());
+
+        form.unfixPreviousActivitiesButton.PerformClick();
+        Key(form, Keys.Control | Keys.S);
+        Until(loop, () => !form.DoSaving);
+        Assert.Equal("0,0,0", Fixed());
     }
 
     [Fact]
