@@ -87,16 +87,23 @@ public class EditJobTests : IDisposable
         form.SyncGanttView.SelectNodes(new[] { activity.Id.ToString() });
         Application.DoEvents();
         string Fixed() => PlanDatabase.Scalar("SELECT GROUP_CONCAT(FIXED ORDER BY ID) FROM spp_operation_schedule WHERE ID IN (101, 103, 105)").ToString();
+        try
+        {
+            form.fixPreviousActivitiesButton.PerformClick();
+            Key(form, Keys.Control | Keys.S);
+            Until(loop, () => !form.DoSaving);
+            Assert.Equal("1,1,0", Fixed());
 
-        form.fixPreviousActivitiesButton.PerformClick();
-        Key(form, Keys.Control | Keys.S);
-        Until(loop, () => !form.DoSaving);
-        Assert.Equal("1,1,0", Fixed());
-
-        form.unfixPreviousActivitiesButton.PerformClick();
-        Key(form, Keys.Control | Keys.S);
-        Until(loop, () => !form.DoSaving);
-        Assert.Equal("0,0,0", Fixed());
+            form.unfixPreviousActivitiesButton.PerformClick();
+            Key(form, Keys.Control | Keys.S);
+            Until(loop, () => !form.DoSaving);
+            Assert.Equal("0,0,0", Fixed());
+        }
+        finally
+        {
+            // The test database as db/ makes it, for the tests after this one.
+            new PlanDatabase();
+        }
     }
 
     [Fact]

@@ -384,10 +384,8 @@ public class PlanEditJobTests : IDisposable
         }
         finally
         {
-            // The rows as db/data.sql has them.
-            PlanDatabase.Scalar("UPDATE spp_operation_schedule SET CAMPAIGN_ID = NULL WHERE ID IN (101, 105)");
-            PlanDatabase.Scalar("UPDATE spp_operation_schedule SET PREPARE_START_TIME = '2025-03-02 23:00:00', PREPARE_END_TIME = '2025-03-02 23:00:00', START_TIME = '2025-03-02 23:00:00', "
-                                + "END_TIME = '2025-03-03 00:40:00', TEARDOWN_START_TIME = '2025-03-03 00:40:00', TEARDOWN_END_TIME = '2025-03-03 00:40:00' WHERE ID = 105");
+            // The test database as db/ makes it, for the tests after this one.
+            new PlanDatabase();
         }
     }
 
