@@ -11,8 +11,8 @@ namespace SyncPlanLite.Tests.view;
 /// <summary>
 /// Issue 11, the rest of "Gantt editing" and "View": each job run from the entry point the window
 /// wires (ribbon item, key, context menu item of the SyncGantt view, chart event) on the demo plan,
-/// in memory (nothing saved); issue 20: what the jobs that make orders or approve write, saved with
-/// Ctrl+S on the test database and read back.
+/// in memory (nothing saved); issue 20: what the jobs that make orders or approve write and the
+/// campaign merge and split, saved on the test database and read back.
 /// </summary>
 [Collection(PlanDatabaseCollection.Name)]
 public class PlanEditJobTests : IDisposable
@@ -254,14 +254,15 @@ public class PlanEditJobTests : IDisposable
     }
 
     [Fact]
-    public void Dragging_a_bar_from_the_unassigned_strip_onto_a_row_assigns_it_to_that_resource()
+    public void Dragging_a_bar_from_the_unassigned_strip_onto_a_row_assigns_it_to_that_resource_and_the_other_parked_bar_stays_in_the_strip()
     {
         var (main, form) = Editing();
         using var _ = main;
-        var activity = Demo(form, 3);
-        Select(form, activity);
+        // 4 is parked too, later than 3, so the strip's first bar is 3's.
+        Select(form, Demo(form, 3), Demo(form, 4));
         form.activityUnassignedBtn.PerformClick();
         Assert.True(Demo(form, 3).IsUnassigned());
+        Assert.Equal(2, Window.Chart(form).UnassignedParking.Count);
 
         // The drop point: on the M1 row, after its remaining bar.
         var row = Bar(form, Demo(form, 1));
@@ -279,6 +280,8 @@ public class PlanEditJobTests : IDisposable
 
         Assert.Equal("M1", Demo(form, 3).ResourceCode);
         Assert.Equal("M1", form.SyncGanttView.GetTaskResourceCode("3"));
+        Assert.True(Demo(form, 4).IsUnassigned());
+        Assert.Equal(1, Window.Chart(form).UnassignedParking.Count);
     }
 
     [Fact]
@@ -443,22 +446,40 @@ public class PlanEditJobTests : IDisposable
     }
 
     [Fact]
-    public void Campaign_merge_and_split_on_the_context_menu_chain_the_selected_activities_and_part_them_again()
+    public void Campaign_merge_and_split_on_the_context_menu_chain_the_selected_activities_part_them_again_and_are_saved()
     {
-        var (main, form) = Editing();
-        using var _ = main;
-        // The demo plan has no campaigns: the first activity is given one.
-        Demo(form, 1).CampaignId = "C-1";
-        Select(form, Demo(form, 1), Demo(form, 5));
+        // The demo plan has no campaigns: the first activity (schedule row 101) is given one in the test database.
+        PlanDatabase.Scalar("UPDATE spp_operation_schedule SET CAMPAIGN_ID = 'C-1' WHERE ID = 101");
+        try
+        {
+            var (main, loop) = ShownOnTestDatabase();
+            using var _ = main;
+            var form = main.SmartGantt;
+            form.EditModeBtn.Checked = true;
+            Select(form, Demo(form, 1), Demo(form, 5));
 
-        Answering(DialogResult.OK, () => ContextMenu(form, Demo(form, 5), "ActivityCampaignMergeMenu"));
-        Assert.Equal("C-1", Demo(form, 5).CampaignId);
-        Assert.Equal(Demo(form, 1).TeardownEndTime, Demo(form, 5).StartTime);
+            Answering(DialogResult.OK, () => ContextMenu(form, Demo(form, 5), "ActivityCampaignMergeMenu"));
+            Assert.Equal("C-1", Demo(form, 5).CampaignId);
+            Assert.Equal(Demo(form, 1).TeardownEndTime, Demo(form, 5).StartTime);
+            Key(form, Keys.Control | Keys.S);
+            Until(loop, () => !form.DoSaving);
+            Assert.Equal("C-1", PlanDatabase.Scalar("SELECT CAMPAIGN_ID FROM spp_operation_schedule WHERE ID = 105"));
+            // 09:40 local, the end of the first, is stored as 00:40 UTC.
+            Assert.Equal(new DateTime(2025, 3, 3, 0, 40, 0), PlanDatabase.Scalar("SELECT START_TIME FROM spp_operation_schedule WHERE ID = 105"));
 
-        Select(form, Demo(form, 5));
-        Answering(DialogResult.OK, () => ContextMenu(form, Demo(form, 5), "ActivityCampaignDivisionMenu"));
-        Assert.Equal(string.Empty, Demo(form, 5).CampaignId);
-        Assert.Equal("C-1", Demo(form, 1).CampaignId);
+            Select(form, Demo(form, 5));
+            Answering(DialogResult.OK, () => ContextMenu(form, Demo(form, 5), "ActivityCampaignDivisionMenu"));
+            Assert.Equal(string.Empty, Demo(form, 5).CampaignId);
+            Assert.Equal("C-1", Demo(form, 1).CampaignId);
+            Key(form, Keys.Control | Keys.S);
+            Until(loop, () => !form.DoSaving);
+            Assert.Equal(string.Empty, PlanDatabase.Scalar("SELECT CAMPAIGN_ID FROM spp_operation_schedule WHERE ID = 105"));
+        }
+        finally
+        {
+            // The test database as db/ makes it, for the tests after this one.
+            new PlanDatabase();
+        }
     }
 
     [Fact]
@@ -542,10 +563,13 @@ public class PlanEditJobTests : IDisposable
     }
 
     [Fact]
-    public void Recalculate_on_the_ribbon_pushes_the_next_activity_behind_the_selected_one()
+    public void Recalculate_on_the_ribbon_pushes_the_next_activity_behind_the_selected_one_and_leaves_a_parked_bar_in_the_strip()
     {
         var (main, form) = Editing();
         using var _ = main;
+        Select(form, Demo(form, 5));
+        form.activityUnassignedBtn.PerformClick();
+        Assert.Equal(1, Window.Chart(form).UnassignedParking.Count);
         // The first activity is put later in memory, over the next one on M1, as an edit without recalculation leaves it.
         var first = Demo(form, 1);
         first.UpdateStartTimeWithoutBreak(first.StartTime.AddMinutes(60));
@@ -556,6 +580,7 @@ public class PlanEditJobTests : IDisposable
 
         Assert.True(Demo(form, 3).StartTime >= Demo(form, 1).TeardownEndTime);
         Assert.Equal(Demo(form, 3).StartTime, form.SyncGanttView.GetTaskStartTime("3"));
+        Assert.Equal(1, Window.Chart(form).UnassignedParking.Count);
     }
 
     [Fact]
