@@ -205,7 +205,7 @@ public partial class SmartGanttForm : XtraUserControl
                 ClearHybridView();
             }
 
-            CloseDetailViews();
+            ChartModule.CloseDetailViews();
             DeleteAutoSave();
         }
 

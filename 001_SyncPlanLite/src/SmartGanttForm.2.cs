@@ -366,7 +366,7 @@ public partial class SmartGanttForm : XtraUserControl
             }
         }
 
-        SetControlByUserConfig();
+        AccessModule.SetControlByUserConfig();
         UpdateWebPageLink();
     }
 
@@ -731,7 +731,7 @@ public partial class SmartGanttForm : XtraUserControl
             ClearHybridView();
         }
 
-        CloseDetailViews();
+        ChartModule.CloseDetailViews();
         DeleteAutoSave();
     }
 

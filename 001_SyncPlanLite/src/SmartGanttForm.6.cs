@@ -72,7 +72,7 @@ namespace SyncPlanLite
                 ExportUserConfiguration();
 
                 SetPerformanceConfig();
-                SetControlByUserConfig();
+                AccessModule.SetControlByUserConfig();
                 UpdateAutoFixedOnEdit();
                 UpdateAutoFixedOnFixStartTime();
                 UpdateActivityFixedEndTime();
@@ -469,32 +469,36 @@ namespace SyncPlanLite
 
         public virtual void Undo()
         {
-            // After undo, the button states, grid, property panel, dirty flag, node marking and
-            // detail charts are refreshed from the command manager and model state.
-            UndoHistory.Undo();
+            // After undo, the button states, grid, property panel, dirty flag, the selection of the restored
+            // activity on the shown chart and the detail charts are refreshed from the history and model state.
+            var entry = UndoHistory.Undo();
             redoBtn.Enabled = UndoHistory.CanRedo;
             undoBtn.Enabled = UndoHistory.CanUndo;
             RefreshGrid(false);
             RefreshActivityProperty();
             SetModifyMode(Model.IsDirty());
-            if (!mainGantt.IsEmptySelectNodeIds())
-                mainGantt.MarkingNode(mainGantt.GetLastSelectNode());
+            if (entry != null)
+                GanttViewModule.SelectSyncGanttUndoTarget(ActivitiesChangedBy(entry));
 
             // The open detail chart is the SyncGantt view's aux chart (ChartModule), as after an edit.
             RecalcDetailChartData();
         }
         public virtual void Redo()
         {
-            UndoHistory.Redo();
+            var entry = UndoHistory.Redo();
             redoBtn.Enabled = UndoHistory.CanRedo;
             undoBtn.Enabled = UndoHistory.CanUndo;
             RefreshGrid(false);
             RefreshActivityProperty();
             SetModifyMode(Model.IsDirty());
-            if (!mainGantt.IsEmptySelectNodeIds())
-                mainGantt.MarkingNode(mainGantt.GetLastSelectNode());
+            if (entry != null)
+                GanttViewModule.SelectSyncGanttUndoTarget(ActivitiesChangedBy(entry));
             RecalcDetailChartData();
         }
+
+        // The activities an undo or redo put back, and the one its request focused on: the shown chart selects one of them.
+        private static application.ActivitiesChanged ActivitiesChangedBy(application.IUndoEntry entry)
+            => new(entry.PrevState.Where(s => s.StateType == typeof(Activity)).Select(s => s.Id).ToList(), (entry as application.UndoEntry)?.FocusActivityId);
 
         protected virtual void MoveWorkTextBox_KeyDown(object sender, KeyEventArgs e)
         {

@@ -99,6 +99,8 @@ public partial class SmartGanttForm : IAccessHost, IChartHost, IInventoryGridHos
     private List<Action> _preHybridButtonRestoreActions;
     private Dictionary<DockPanel, DockVisibility> _preHybridPanelVisibilities;
     private bool _pressCtrlKey;
+    private static readonly TimeSpan AutoSaveInterval = TimeSpan.FromMinutes(5);
+    private readonly System.Threading.Timer _autoSaveTimer;
     private List<string> _selectedCurves = new();
     private List<string> _selectedItems = new();
 
@@ -141,6 +143,9 @@ public partial class SmartGanttForm : IAccessHost, IChartHost, IInventoryGridHos
         ActivityPropertyModule = new ActivityPropertyModule(this);
         ResourceModule = new ResourceModule(this);
         ScenarioModule = new ScenarioModule(this);
+        // The auto-save's interval is not in the sources: the changed plan is written every five minutes.
+        _autoSaveTimer = new System.Threading.Timer(ScenarioModule.AutoSaveCallback, null, AutoSaveInterval, AutoSaveInterval);
+        Disposed += (_, _) => _autoSaveTimer.Dispose();
         ScheduleModule = new ScheduleModule(this);
         SettingsModule = new SettingsModule(this);
         StartupModule = new StartupModule(this);
@@ -174,6 +179,8 @@ public partial class SmartGanttForm : IAccessHost, IChartHost, IInventoryGridHos
         GanttSelection = new GanttSelectionViewModel();
         GanttDisplay = new GanttDisplayViewModel(() => Session, () => new SyncGanttViewport(() => SyncGanttView), () => GanttViewModule, () => GanttViewModule);
         // The colour map the combo shows is the criterion the SyncGantt view colours and highlights by.
+        // The ignore-relations toggle shows GanttDisplay's value, which the user settings set at log-in (AccessModule.SetControlByUserConfig).
+        RibbonBinder.BindChecked(ignoreTaskRelationToggleSwitchItem, GanttDisplay, nameof(GanttDisplay.IgnoreTaskRelation), () => GanttDisplay.IgnoreTaskRelation, v => GanttDisplay.IgnoreTaskRelation = v);
         RibbonBinder.BindEditValue(colorCombo, GanttDisplay, nameof(GanttDisplay.ColorCriterion), () => GanttDisplay.ColorCriterion, v => GanttDisplay.ColorCriterion = v?.ToString());
         GanttMode = new GanttModeViewModel(() => new SyncGanttViewport(() => SyncGanttView), () => panningModeBtn.Enabled, () => editModeBtn.Enabled,
             () => MonitoringMode, () => _isEditable, SetEditMode);
@@ -537,6 +544,9 @@ public partial class SmartGanttForm : IAccessHost, IChartHost, IInventoryGridHos
     string IStartupHost.ConfigurationPath => ConfigurationPath;
     bool ISettingsHost.DesignMode => DesignMode;
     void ICenteredPropertyHost.SetActivityPropertyControl(Activity activity) => SetActivityPropertyControl(activity);
+    // The modules close the detail views through ChartModule's, which also closes the S-curve and usage grid and docks a floating property panel.
+    void ISettingsHost.CloseDetailViews() => ChartModule.CloseDetailViews();
+    void ILoginHost.CloseDetailViews() => ChartModule.CloseDetailViews();
 
     internal void BindRibbonEntry(Component item, RibbonEvent kind, string entry)
     {
@@ -683,6 +693,7 @@ public partial class SmartGanttForm : IAccessHost, IChartHost, IInventoryGridHos
     public void SelectAlphaVersionButton_ItemClick(object sender, ItemClickEventArgs e) => StartupModule.SelectAlphaVersionButton_ItemClickBody(sender, e);
     public void ResourcePropertyViewBtn_CheckedChanged(object sender, ItemClickEventArgs e) => ResourceModule.ResourcePropertyViewBtn_CheckedChangedBody(sender, e);
     // Resource quantity, break calendar and break-day update have a body in a partial (on mainGantt) and in ResourceModule (on the SyncGantt view): the item and the edit services run the module's.
+    public void DetailViewBtn_ItemClickHost(object sender, ItemClickEventArgs e) => ChartModule.DetailViewBtn_ItemClickBody(sender, e);
     public void ResourceQuantityEditBtn_ItemClickHost(object sender, ItemClickEventArgs e) => ResourceModule.ResourceQuantityEditBtn_ItemClickBody(sender, e);
     void IEditHost.RefreshBreakCalendar(string resourceCode) => ResourceModule.RefreshBreakCalendar(resourceCode);
     void IEditHost.UpdateActivityInResourceBreak(string resourceCode, DateTime breakStart) => ResourceModule.UpdateActivityInResourceBreak(resourceCode, breakStart);
@@ -892,6 +903,9 @@ public partial class SmartGanttForm : IAccessHost, IChartHost, IInventoryGridHos
         TextExtender.SetLocale(UserConfig.Locale);
         // DM mode is set first: in it the system settings come from the local file the user settings name.
         StartupModule.SetDM();
+        // The first start asks for the error-report consent, which decides whether logs are collected and sent.
+        DiagnosticsModule.ShowErrorReportingDialog();
+        DiagnosticsModule.DeleteLogFiles();
         SystemConfig = SettingsModule.GetSystemConfig();
         DiagnosticsModule.StartupLogServerSync();
         ConfigureMainGantt();

@@ -531,7 +531,7 @@ namespace SyncPlanLite
             this.activityFilterBtn.CheckedChanged += new DevExpress.XtraBars.ItemClickEventHandler(this.ActivityFilterBtn_CheckedChangedHost);
             this.detailViewBtn.Name = "detailViewBtn";
             this.detailViewBtn.Caption = "DetailViewBtn";
-            this.detailViewBtn.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(this.DetailViewBtn_ItemClick);
+            this.detailViewBtn.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(this.DetailViewBtn_ItemClickHost);
             this.settingBtn.Name = "settingBtn";
             this.settingBtn.Caption = "SettingBtn";
             this.settingBtn.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(this.SettingBtn_ItemClick);

@@ -181,4 +181,30 @@ public class DiagnosticsJobTests : IDisposable
             PlanDatabase.Scalar($"UPDATE spp_operation_schedule SET DESCRIPTION = NULL WHERE MO_CODE = '{activity.MoCode}'");
         }
     }
+
+    [Fact]
+    public void The_first_start_asks_for_the_error_report_consent_once_and_deletes_logs_older_than_a_week() => Keeping(YamlConfigurationReader.GetConfigFilePath(BaseDir), () =>
+    {
+        File.Copy(YamlConfigurationReader.GetConfigDistFilePath(BaseDir), YamlConfigurationReader.GetConfigFilePath(BaseDir), true);
+        var logs = Directory.CreateDirectory("logs").FullName;
+        var old = Path.Combine(logs, "SmartGantt-old.log");
+        var recent = Path.Combine(logs, "SmartGantt-recent.log");
+        File.WriteAllText(old, "");
+        File.SetLastWriteTime(old, DateTime.Today.AddDays(-8));
+        File.WriteAllText(recent, "");
+        try
+        {
+            MainForm main = null!;
+            Assert.Single(Answering(() => main = Window.Start(consentAnswered: false).Main, DialogResult.OK));
+            Assert.True(main.SmartGantt.IsLogCollectEnabled);
+            main.Dispose();
+            Assert.False(File.Exists(old));
+            Assert.True(File.Exists(recent));
+
+            // The answer is kept in the user settings: the next start asks nothing.
+            Assert.Empty(Answering(() => main = Window.Start(consentAnswered: false).Main, DialogResult.OK));
+            main.Dispose();
+        }
+        finally { File.Delete(recent); }
+    });
 }

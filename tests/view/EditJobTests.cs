@@ -139,6 +139,8 @@ public class EditJobTests : IDisposable
         form.UndoBtn.PerformClick();
         Assert.False(form.Model.GetActivityById(activity.Id).Removed);
         Assert.True(form.SyncGanttView.ExistNode(id));
+        // The restored activity is selected on the shown chart.
+        Assert.Equal(new[] { id }, form.SyncGanttView.GetSelectNodeIds());
     }
 
     [Fact]

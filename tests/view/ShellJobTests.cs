@@ -26,8 +26,11 @@ public class ShellJobTests
         form.fixedBtn.PerformClick();
         form.undoBtn.PerformClick();
         Assert.True(form.UndoHistory.CanRedo);
+        form.SCurveChartBtn.Checked = true;
+        form.ResourceUsageGridBtn.Checked = true;
 
         form.LogoutBtn.PerformClick();
+        Assert.False(form.SCurveChartBtn.Checked || form.ResourceUsageGridBtn.Checked);
         Assert.False(form.Model.LoggedIn());
         Assert.Empty(form.Model.Activities);
         Assert.False(form.SyncGanttView.ExistNode("1"));
@@ -35,13 +38,17 @@ public class ShellJobTests
         Assert.True(form.LoginBtn.Visible);
         Assert.False(form.LogoutBtn.Visible);
 
-        // What the dialog's OK runs, then what the window does after an OK.
+        // What the dialog's OK runs, then what the window does after an OK: it applies the user's view settings.
+        form.UserConfig.Gantt.HideNonWorking = true;
+        form.UserConfig.IgnoreTaskRelation = "True";
         using (var login = new Window.Typed(form, form.TextExtender))
         {
             Assert.True(login.Type("planner", "planner123"));
             Assert.True(form.LoginModule.ApplyLoginSuccess(login.LoginUser, login.Locale, false));
         }
         Assert.Equal("planner", form.Model.LoginUser.LoginId);
+        Assert.True(form.GanttDisplay.HideNonWorking);
+        Assert.True(form.ignoreTaskRelationToggleSwitchItem.Checked);
         Assert.True(form.LogoutBtn.Visible);
         Assert.False(form.LoginBtn.Visible);
     }
@@ -187,8 +194,9 @@ public class ShellJobTests
         var moved = new DateTime(2025, 3, 3, 13, 0, 0);
         var activity = Move(form, "MO-003", "M2", moved, 100);
 
-        Assert.True(form.AutoSave());
-        Assert.True(File.Exists("SmartGantt.gsv"));
+        // The window's auto-save timer, due now instead of in five minutes.
+        ((System.Threading.Timer)typeof(SmartGanttForm).GetField("_autoSaveTimer", BindingFlags.Instance | BindingFlags.NonPublic)!.GetValue(form)).Change(0, Timeout.Infinite);
+        Until(loop, () => File.Exists("SmartGantt.gsv"));
         // The window goes away without a log-out (a log-out deletes the file), as when it fails.
         main.Dispose();
 

@@ -206,6 +206,20 @@ public class ViewJobTests
     }
 
     [Fact]
+    public void The_detail_view_item_shows_the_activity_page_while_a_bar_is_selected_on_the_chart()
+    {
+        var (main, _) = Window.StartWithDemo();
+        using var __ = main;
+        var form = main.SmartGantt;
+        form.SyncGanttView.SelectNodes(new[] { "1" });
+        Application.DoEvents();
+        form.NodeRibbonPage.Visible = false;
+
+        form.detailViewBtn.PerformClick();
+        Assert.True(form.NodeRibbonPage.Visible);
+    }
+
+    [Fact]
     public void The_resource_property_view_opens_and_closes()
     {
         var (main, loop) = Window.StartWithDemo();

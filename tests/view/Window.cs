@@ -70,12 +70,14 @@ internal static class Window
     /// Starts the window as Program does (MainForm), on the settings the program ships, with the
     /// test thread as its message loop.
     /// </summary>
-    public static (MainForm Main, Loop Loop) Start()
+    public static (MainForm Main, Loop Loop) Start(bool consentAnswered = true)
     {
         // A first start tells in a message box that it made the user settings: here they are made before.
         var baseDir = AppDomain.CurrentDomain.BaseDirectory;
         var userSettings = SmartGanttConfiguration.reader.YamlConfigurationReader.GetConfigFilePath(baseDir);
         if (!File.Exists(userSettings)) File.Copy(SmartGanttConfiguration.reader.YamlConfigurationReader.GetConfigDistFilePath(baseDir), userSettings);
+        // It also asks for the error-report consent: answered before too (no), unless the test asks it.
+        if (consentAnswered) File.WriteAllText(userSettings, File.ReadAllText(userSettings).Replace("ErrorReporting: ''", "ErrorReporting: False"));
         // Mono's own context would post to the thread of the first window any test made.
         WindowsFormsSynchronizationContext.AutoInstall = false;
         var loop = new Loop();

@@ -66,7 +66,7 @@ internal sealed class AccessModule
             else _host.SetEditMode(_host.Model.LoginUser?.IsAdmin ?? false);
         }
 
-        _host.SetControlByUserConfig();
+        SetControlByUserConfig();
     }
 
     public void SetEnabledControl(Permission permission, ControlUseType controlUseType)

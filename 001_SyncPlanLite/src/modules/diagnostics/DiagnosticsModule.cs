@@ -48,7 +48,7 @@ internal sealed class DiagnosticsModule
     /// </summary>
     public void DeleteLogFiles()
     {
-        System.IO.DirectoryInfo oDir = new System.IO.DirectoryInfo(System.IO.Directory.GetCurrentDirectory() + "\\logs\\");
+        System.IO.DirectoryInfo oDir = new System.IO.DirectoryInfo(System.IO.Path.Combine(System.IO.Directory.GetCurrentDirectory(), "logs"));
 
         if (!oDir.Exists)
         {
