@@ -806,6 +806,7 @@ namespace SyncPlanLite
             statusMsg.Caption = "재고 재계산중";
             Model.ClearInventoryTrends();
             Model.CalculateInventoryTrend();
+            RefreshSyncGanttAuxData();
             SetModifyMode(true);
         }
 

@@ -187,19 +187,6 @@ public class ChartJobTests : IDisposable
         Assert.Equal((true, AuxChartMode.ResourceUsageGrid), Aux(form));
     }
 
-    [Fact]
-    public void Recalculate_inventory_rebuilds_the_trends_and_marks_the_plan_changed()
-    {
-        var (main, _, form) = ShownWithChartData();
-        using var _ = main;
-        form.invChartBtn.PerformClick();
-        form.Model.ClearInventoryTrends();
-
-        form.calcInvBtn.PerformClick();
-        Assert.NotEmpty(form.Model.InventoryTrends);
-        Assert.True(form.Model.Dirty);
-    }
-
     /// <summary>Clicks the bar of the activity on the chart canvas with the mouse, as the planner selects it.</summary>
     private static void ClickBar(SmartGanttForm form, SyncPlanLite.entity.Activity activity)
     {
@@ -258,5 +245,39 @@ public class ChartJobTests : IDisposable
         Assert.True((bool)typeof(SyncPlanLite.view.control.HybridView).GetField("_webViewInitFailed", Any)!.GetValue(form.hybridView));
         Assert.False(main.IsDisposed);
         Assert.True(form.SyncGanttView.Visible);
+    }
+
+    [Fact]
+    public void Recalculate_inventory_rebuilds_the_trends_redraws_the_chart_marks_the_plan_changed_and_saves_no_row_ending_before_it_starts()
+    {
+        // SmartGanttForm.CalcInvBtn_ItemClick, then the save's DatabaseProxy.SyncInventoryTrend (the demands
+        // are due after the scenario end, the last teardown end plus a day).
+        var (main, loop) = Window.ShownOnTestDatabase();
+        try
+        {
+            using (main)
+            {
+                var form = main.SmartGantt;
+                loop.Run(form.ScenarioModule.LoadDetailChartData().ContinueWith(_ => true));
+                form.invChartBtn.PerformClick();
+                // The plan changes in memory: the SF-200 turning ends an hour later, and so does its output.
+                var turning = form.Model.Activities.Single(a => a.ItemCode == "SF-200");
+                turning.EndTime = turning.EndTime.AddHours(1);
+
+                form.calcInvBtn.PerformClick();
+                Assert.Contains(Loaded(form, "InventoryPoints").Cast<SyncGantt.Models.InventoryTrendPoint>(), p => p.ItemCode == "SF-200" && p.Time == turning.EndTime);
+                Assert.True(form.Model.Dirty);
+
+                Key(form, Keys.Control | Keys.S);
+                Until(loop, () => !form.DoSaving);
+                Assert.NotEqual(0L, Convert.ToInt64(PlanDatabase.Scalar("SELECT COUNT(*) FROM spp_inventory_trend")));
+                Assert.Equal(0L, Convert.ToInt64(PlanDatabase.Scalar("SELECT COUNT(*) FROM spp_inventory_trend WHERE END_TIME < START_TIME")));
+            }
+        }
+        finally
+        {
+            MySqlConnector.MySqlConnection.ClearAllPools();
+            _ = new PlanDatabase();
+        }
     }
 }

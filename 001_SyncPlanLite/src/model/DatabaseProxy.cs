@@ -436,7 +436,8 @@ namespace SyncPlanLite.model
                     .Where(i => i.ItemCode == it.ItemCode && i.StartTime > it.StartTime)
                     .OrderBy(i => i.StartTime)
                     .FirstOrDefault();
-                DateTime endTime = nextIt == null ? syncArgs.ScenarioEndTime : nextIt.StartTime;
+                // The last row runs to the scenario end; one that starts after it (a demand due later) ends where it starts.
+                DateTime endTime = nextIt?.StartTime ?? (syncArgs.ScenarioEndTime > it.StartTime ? syncArgs.ScenarioEndTime : it.StartTime);
                 SPP_INVENTORY_TREND inventoryTrend = new SPP_INVENTORY_TREND
                 {
                     SCENARIO_NAME = scenarioName,
