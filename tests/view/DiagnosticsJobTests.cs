@@ -84,12 +84,10 @@ public class DiagnosticsJobTests : IDisposable
         using var _ = main;
         var form = main.SmartGantt;
         form.UserConfig.SetErrorConfig(true);
-        // The report is zipped in the code's "file" folder. Its Windows paths are, on this machine, file
-        // names beside the output folder: what an earlier report left there is cleared first.
-        var zip = $"{BaseDir}\\file\\error-report-{DateTime.Now:yyyy-MM-dd}.zip";
-        var output = BaseDir.TrimEnd('/');
-        var staged = Path.GetFileName(output) + "\\file";
-        foreach (var left in Directory.GetFiles(Path.GetDirectoryName(output)).Where(f => Path.GetFileName(f).StartsWith(staged))) File.Delete(left);
+        // The report is zipped in the "file" folder beside the program (CrashReport.MakeZipFile).
+        var folder = Path.Combine(BaseDir, "file");
+        var zip = Path.Combine(folder, $"error-report-{DateTime.Now:yyyy-MM-dd}.zip");
+        if (File.Exists(zip)) File.Delete(zip);
 
         // The chart behind the view raises its error event as the vendor chart does.
         var vcGantt = typeof(SyncPlanLite.view.control.gantt.BaseGantt).GetField("vcGantt", Any)!.GetValue(form.MainGantt);
@@ -103,6 +101,11 @@ public class DiagnosticsJobTests : IDisposable
             // The report is zipped for the crash tracker; the tracker's calls fail here, and Jira logs
             // those failures itself (its addresses are fixed in util/crash/jira.cs).
             Assert.True(File.Exists(zip));
+            using (var archive = System.IO.Compression.ZipFile.OpenRead(zip))
+                Assert.Equal(new[] { "LauncherConfiguration.json", $"SmartGantt-{DateTime.Now:yyyy-MM-dd}.log", "SystemConfiguration.json", "config.yml", "userPreference.txt" },
+                    archive.Entries.Select(e => e.Name).OrderBy(n => n, StringComparer.Ordinal));
+            // The files staged for it are gone: the folder holds the zip alone.
+            Assert.Equal(new[] { zip }, Directory.GetFiles(folder));
         }
         finally
         {

@@ -272,7 +272,7 @@ public class SettingsRuleTests : IDisposable
         if (consented) form.UserConfig.SetErrorConfig(true);
         var systemFile = JsonConfigurationReader.GetSystemConfigFullPath(BaseDir);
         var systemSettings = File.ReadAllText(systemFile);
-        var zip = $"{BaseDir}\\file\\error-report-{DateTime.Now:yyyy-MM-dd}.zip";
+        var zip = Path.Combine(BaseDir, "file", $"error-report-{DateTime.Now:yyyy-MM-dd}.zip");
         if (File.Exists(zip)) File.Delete(zip);
 
         // The chart behind the view raises its error event as the vendor chart does.

@@ -55,7 +55,7 @@ public class CrashReport
     {
         // All report files are staged in the "file" folder under the application directory,
         // created by the constructor.
-        return $"{CurrentDomainBaseDirectory()}\\{FolderName}";
+        return Path.Combine(CurrentDomainBaseDirectory(), FolderName);
     }
 
     #region UserPreferences
@@ -69,7 +69,7 @@ public class CrashReport
 
     public string GetUserPreferencesPath()
     {
-        return $"{GetFolderPath()}\\{UserPreferenceName}";
+        return Path.Combine(GetFolderPath(), UserPreferenceName);
     }
 
     private string GetUserPreferences()
@@ -153,7 +153,7 @@ public class CrashReport
 
     public string GetCopyUserConfigYmlPath()
     {
-        return $"{GetFolderPath()}\\{ConfigName}";
+        return Path.Combine(GetFolderPath(), ConfigName);
     }
 
     public string GetUserConfigYmlPath()
@@ -175,7 +175,7 @@ public class CrashReport
 
     public string GetCopySystemConfigPath()
     {
-        return GetFolderPath() + "\\" + JsonConfigurationReader.GetSystemConfigurationFileName();
+        return Path.Combine(GetFolderPath(), JsonConfigurationReader.GetSystemConfigurationFileName());
     }
 
     public string GetSystemConfigPath()
@@ -197,7 +197,7 @@ public class CrashReport
 
     public string GetCopyLauncherConfigPath()
     {
-        return GetFolderPath() + "\\" + JsonConfigurationReader.GetLauncherConfigurationFileName();
+        return Path.Combine(GetFolderPath(), JsonConfigurationReader.GetLauncherConfigurationFileName());
     }
 
     public string GetLauncherConfigPath()
@@ -260,7 +260,7 @@ public class CrashReport
 
     public string GetCopyLogPath()
     {
-        return GetFolderPath() + "\\" + GetLogFileName();
+        return Path.Combine(GetFolderPath(), GetLogFileName());
     }
 
     private string GetLogFileName()
@@ -325,7 +325,7 @@ public class CrashReport
         {
             if (files == null) return;
             if (files.Count == 0) return;
-            var tempDirectory = new DirectoryInfo($"{GetFolderPath()}\\temporary");
+            var tempDirectory = new DirectoryInfo(Path.Combine(GetFolderPath(), "temporary"));
             // If "temporary" survived an earlier failure, nothing is zipped and staged files stay
             // behind.
             if (tempDirectory.Exists == false)
@@ -334,7 +334,7 @@ public class CrashReport
                 foreach (var file in files)
                 {
                     var fi = new FileInfo(file);
-                    File.Copy(file, tempDirectory.FullName + "\\" + fi.Name);
+                    File.Copy(file, Path.Combine(tempDirectory.FullName, fi.Name));
                 }
 
                 // CreateFromDirectory fails on an existing file, and the name only changes per
@@ -366,7 +366,7 @@ public class CrashReport
         
     private string GetZipPath()
     {
-        return GetFolderPath() + "\\" + GetZipFileName();
+        return Path.Combine(GetFolderPath(), GetZipFileName());
     }
         
     private string GetZipFileName()
