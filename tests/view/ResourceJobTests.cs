@@ -160,6 +160,8 @@ public class ResourceJobTests : IDisposable
             var division = form.Model.GetResources().Where(r => r.ResourceCode != "unassigned" && r.DivisionName == resource.DivisionName).Select(r => r.ResourceCode);
             Assert.Equal(division.OrderBy(c => c), form.UserConfig.ResourceFilter.OrderBy(c => c));
             Assert.Equal(form.TextExtender.GetString("ResourceFiltering"), editor.Text);
+            // Closing the list leaves the shown chart the division's rows.
+            Assert.Equal(division.OrderBy(c => c), ShownRows(form));
         }
         finally
         {

@@ -300,7 +300,9 @@ public class ResourceRuleTests : IDisposable
         {
             filter.Clear();
             filter.AddRange(new[] { "M1", "M2" });
+            // As at a plan's load, the saved filter is applied to the shown chart.
             form.SetResourceFilter();
+            Assert.Equal(new[] { "M1", "M2" }, ShownRows(form));
             var editor = Descendants(form).OfType<DevExpress.XtraEditors.GridLookUpEdit>().Single(e => e.Properties == form.repositoryItemGridLookUpEdit1);
             var view = form.repositoryItemGridLookUpEdit1.View;
 

@@ -263,6 +263,14 @@ internal static class Window
     internal static SyncGantt.Controls.GanttChartControl Chart(SmartGanttForm form)
         => (SyncGantt.Controls.GanttChartControl)form.SyncGanttView.GetType().GetField("_gantt", Any)!.GetValue(form.SyncGanttView);
 
+    /// <summary>The resource codes of the rows the chart shows.</summary>
+    internal static IEnumerable<string> ShownRows(SmartGanttForm form)
+    {
+        var ids = (Dictionary<string, int>)form.SyncGanttView.GetType().GetField("_resourceIdByCode", Any)!.GetValue(form.SyncGanttView);
+        var shown = (List<SyncGantt.Models.Resource>)typeof(SyncGantt.Controls.GanttChartControl).GetField("_shownResources", Any)!.GetValue(Chart(form));
+        return shown.Select(r => ids.Single(i => i.Value == r.Id).Key).OrderBy(c => c);
+    }
+
     /// <summary>The chart's aux strip: shown or not, and in which mode.</summary>
     internal static (bool Visible, SyncGantt.Controls.AuxChartMode Mode) Aux(SmartGanttForm form)
     {

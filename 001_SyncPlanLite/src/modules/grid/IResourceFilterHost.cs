@@ -4,6 +4,7 @@ using SmartGanttConfiguration.info;
 using SmartGanttConfiguration.util;
 using SyncPlanLite.util;
 using SyncPlanLite.view.control;
+using SyncPlanLite.view.control.gantt.sync;
 using SyncPlanLite.viewmodel;
 using DevExpress.XtraBars;
 using DevExpress.XtraEditors.Repository;
@@ -33,6 +34,7 @@ internal interface IResourceFilterHost
     /// Column definitions for the resource lookup grid shown through the lookup repository item.
     /// </summary>
     DataTableColumn[] SmartGanttResourceColumns                    { get; }
+    SyncGanttView SyncGanttView                                    { get; }
     ControlTextExtender TextExtender                               { get; }
     UserConfiguration UserConfig                                   { get; }
 }

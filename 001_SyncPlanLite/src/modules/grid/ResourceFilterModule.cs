@@ -75,6 +75,8 @@ internal sealed class ResourceFilterModule
             // Tells the next Popup to restore the saved selection once from UserConfig instead of
             // just re-expanding groups.
             _host.InitResourceFilter = true;
+            // A loaded plan's chart shows the saved filter, as the look-up's text tells.
+            repositoryItemGridLookUpEdit1_CloseUp(null, null);
         }
     }
 
@@ -169,6 +171,8 @@ internal sealed class ResourceFilterModule
 
     public void repositoryItemGridLookUpEdit1_CloseUp(object sender, CloseUpEventArgs e)
     {
+        // The shown chart keeps the rows of the chosen resources; no choice shows every row.
+        _host.SyncGanttView.ApplyResourceFilter(_host.UserConfig.ResourceFilter.Count > 0 ? _host.UserConfig.ResourceFilter : null);
     }
 
     public void repositoryItemGridLookUpEdit1View_PopupMenuShowing(object sender, PopupMenuShowingEventArgs e)
