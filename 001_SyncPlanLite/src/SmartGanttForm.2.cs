@@ -285,6 +285,7 @@ public partial class SmartGanttForm : XtraUserControl
         // invisible, so rows would go stale.
         activityDataGrid.DataSource.Clear();
         gridPanel.Hide();
+        ActivityGrid.IsVisible = false;
         SetStatusMsg(string.Empty);
     }
 

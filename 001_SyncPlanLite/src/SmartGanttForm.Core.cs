@@ -320,6 +320,9 @@ public partial class SmartGanttForm : IAccessHost, IChartHost, IInventoryGridHos
     EventHandler IActivityGridHost.ActivityDataGridViewLoad => ActivityDataGridViewLoad;
     bool IAccessHost.IsWithPermission(object item) => IsWithPermission(item);
     void IActivityGridHost.SetFieldValue(DataRow row, int index, object value) => SetFieldValue(row, index, value);
+    // The grid's search has a body in a partial (mainGantt's filter) and in ActivityGridModule (the running activity filter): the module's runs.
+    void IActivityGridHost.SearchGrid() => ActivityGridModule.SearchGrid();
+    void IScenarioHost.SearchGrid() => ActivityGridModule.SearchGrid();
 
     // The focused control's handle, from the active form's chain of active controls: Mono's WinForms
     // has no user32 GetFocus.

@@ -651,6 +651,7 @@ public class PlanEditJobTests : IDisposable
         using var _ = main;
         // The settings the program ships name no filter column: the item code is given.
         form.SystemConfig.GanttNode.ActivityFilterColumn = "ItemCode";
+        form.gridViewBtn.Checked = true;
         var rows = (System.Collections.IList)Field(Chart(form).Gantt, "_shownResources");
         var all = rows.Count;
         Select(form, Demo(form, 5));
@@ -658,6 +659,8 @@ public class PlanEditJobTests : IDisposable
         form.activityFilterBtn.Checked = true;
         rows = (System.Collections.IList)Field(Chart(form).Gantt, "_shownResources");
         Assert.Equal(new[] { "M2" }, rows.Cast<object>().Select(r => form.SyncGanttView.GetType().GetMethod("ResolveResourceCodeById", Any)!.Invoke(form.SyncGanttView, new object[] { r.GetType().GetProperty("Id")!.GetValue(r) })));
+        // The shown activity grid keeps the rows of the same item.
+        Assert.Equal(form.Model.Activities.Where(a => a.ItemCode == Demo(form, 5).ItemCode).Select(a => a.Id), form.activityDataGrid.DataSource.Rows.Cast<System.Data.DataRow>().Select(r => Convert.ToInt64(r["Id"])).OrderBy(id => id));
 
         form.activityFilterBtn.Checked = false;
         Assert.Equal(all, ((System.Collections.IList)Field(Chart(form).Gantt, "_shownResources")).Count);

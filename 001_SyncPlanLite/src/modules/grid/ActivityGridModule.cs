@@ -306,6 +306,7 @@ internal sealed class ActivityGridModule
 
         _host.SaveDockLayoutFlag = true;
         _host.GridPanel.Show();
+        _host.ActivityGrid.IsVisible = true;
 
         _host.SearchGrid();
         _host.SetGridEditable(_host.IsEditable);
@@ -610,6 +611,8 @@ internal sealed class ActivityGridModule
             _host.PopupInformationNotification("NoSelectActivity");
             return;
         }
+        // SearchGrid keeps only the filtered activities while the filter runs.
+        _host.ActivityGrid.IsFilterOn = on;
         ActivityFilter(firstActivity, on);
     }
 
