@@ -171,6 +171,11 @@ public class ChartJobTests : IDisposable
         Assert.Equal((true, AuxChartMode.SubResource), Aux(form));
         Assert.Contains("BLUE", Loaded(form, "SubResources").Cast<SyncGantt.Models.SubResource>().Select(r => r.Code));
         Assert.NotEmpty(Loaded(form, "SubResourceUsages"));
+
+        // Turned on again with the bar still selected, the chart shows its plan guides at once.
+        form.customChartBtn.PerformClick();
+        form.customChartBtn.PerformClick();
+        Assert.Contains("BLUE", Loaded(form, "SubResources").Cast<SyncGantt.Models.SubResource>().Select(r => r.Code));
     }
 
     [Fact]

@@ -456,13 +456,13 @@ namespace SyncPlanLite.modules.chart
                 _host.UpdateSyncGanttAuxVisibility();
                 return;
             }
-            // The custom chart has no recalculation branch; it only refreshes the aux chart.
+            // The custom chart has no recalculation branch; it only refreshes the aux chart with the selection's plan guides.
             if (_host.LoadingHistogram()) { item.Checked = false; return; }
             _host.RecalcRibbonPageGroup.Visible = false;
             _host.CurveSearchGroup.Visible = false;
             _host.HumanResourceGroup.Visible = false;
             _host.UncheckDetailChartButtons(item);
-            _host.RefreshSyncGanttAuxChart();
+            _host.RefreshSyncGanttAuxData();
         }
 
         #region 화면 닫기
