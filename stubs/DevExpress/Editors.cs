@@ -802,7 +802,7 @@ namespace DevExpress.XtraEditors
             combo.SelectedIndexChanged += (s, e) =>
             {
                 if (combo.SelectedIndex >= 0 && combo.SelectedIndex < rows.Count)
-                    UserChanged(LookUpProperties.GetValue(rows[combo.SelectedIndex]));
+                    RowPicked(rows[combo.SelectedIndex]);
             };
             combo.DropDownClosed += (s, e) =>
             {
@@ -820,6 +820,9 @@ namespace DevExpress.XtraEditors
 
         /// <summary>Runs as the list opens, before Popup is raised.</summary>
         protected virtual void OnPopup() { }
+
+        /// <summary>A row picked in the list becomes the value.</summary>
+        protected virtual void RowPicked(object row) => UserChanged(LookUpProperties.GetValue(row));
 
         /// <summary>The text of a row in the list.</summary>
         protected virtual string RowText(object row) => LookUpProperties.GetDisplay(row);
@@ -885,6 +888,16 @@ namespace DevExpress.XtraEditors
             var view = Properties.View;
             if (view.GridControl == null) new DevExpress.XtraGrid.GridControl().MainView = view;
             if (view.GridControl.DataSource != Properties.DataSource) view.GridControl.DataSource = Properties.DataSource;
+        }
+
+        /// <summary>With a multi-select view, a picked row is selected in the view, or unselected when it was (the value stays).</summary>
+        protected override void RowPicked(object row)
+        {
+            var view = Properties.View;
+            if (!view.OptionsSelection.MultiSelect) { base.RowPicked(row); return; }
+            int handle = Enumerable.Range(0, view.DataRowCount).First(h => view.GetRow(h) == row);
+            if (view.IsRowSelected(handle)) view.UnselectRow(handle); else view.SelectRow(handle);
+            ShowValue();
         }
 
         /// <summary>Without a display member, a row reads as the popup's grid shows it: its view's visible columns.</summary>

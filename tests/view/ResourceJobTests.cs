@@ -154,7 +154,8 @@ public class ResourceJobTests : IDisposable
             var resource = (Resource)view.GetRow(0);
             // A row of the list reads as the popup's grid shows it: the division.
             Assert.Equal(resource.DivisionName, ((ComboBox)editor.Controls[0]).Items[0]);
-            view.SelectRow(0);
+            // The planner picks the row in the list.
+            ((ComboBox)editor.Controls[0]).SelectedIndex = 0;
             ((ComboBox)editor.Controls[0]).DroppedDown = false;
 
             var division = form.Model.GetResources().Where(r => r.ResourceCode != "unassigned" && r.DivisionName == resource.DivisionName).Select(r => r.ResourceCode);
