@@ -916,6 +916,8 @@ namespace SyncPlanLite
             this.hybridViewPanel.Name = "hybridViewPanel";
             this.hybridDockPanel.ControlContainer.Controls.Add(this.hybridViewPanel);
             this.dockManager1.AddPanel(DockingStyle.Bottom, this.hybridDockPanel);
+            // Once the panels are in, docking, floating, hiding or showing one schedules the layout save.
+            this.dockManager1.LayoutChanged += new System.EventHandler(this.DockPanel_LayoutChangedHost);
             // ganttPanelControl
             this.ganttPanelControl.Name = "ganttPanelControl";
             this.ganttPanelControl.Dock = DockStyle.Fill;

@@ -2,8 +2,8 @@
 // and DevExpress.XtraBars.Docking2010 (custom header buttons). Written from the callers in this
 // repository. A dock panel is a panel with a caption bar (its text, its custom header buttons and
 // a close button) docked to a side of the manager's form, or shown in a float window; Visibility
-// hides and shows it, and closing raises ClosedPanel. Layout saving keeps each
-// panel's dock, size and visibility.
+// hides and shows it, and closing raises ClosedPanel; docking, floating, hiding or showing a
+// panel raises the manager's LayoutChanged. Layout saving keeps each panel's dock, size and visibility.
 using System.Collections.ObjectModel;
 using System.Collections.Specialized;
 using System.ComponentModel;
@@ -85,7 +85,9 @@ namespace DevExpress.XtraBars.Docking
                 bool changed = dock != value;
                 dock = value;
                 Place();
-                if (changed) DockManager?.RaiseEndDocking(this);
+                if (!changed) return;
+                DockManager?.RaiseEndDocking(this);
+                DockManager?.RaiseLayoutChanged(this);
             }
         }
 
@@ -97,6 +99,7 @@ namespace DevExpress.XtraBars.Docking
                 if (visibility == value) return;
                 visibility = value;
                 Place();
+                DockManager?.RaiseLayoutChanged(this);
             }
         }
 
@@ -225,8 +228,11 @@ namespace DevExpress.XtraBars.Docking
         public event DockPanelEventHandler ClosedPanel;
         public event EventHandler EndDocking;
         public event EventHandler EndSizing;
+        /// <summary>Raised when a panel is docked, floated, hidden or shown.</summary>
+        public event EventHandler LayoutChanged;
         internal void RaiseEndDocking(DockPanel panel) => EndDocking?.Invoke(panel, EventArgs.Empty);
         internal void RaiseEndSizing(DockPanel panel) => EndSizing?.Invoke(panel, EventArgs.Empty);
+        internal void RaiseLayoutChanged(DockPanel panel) => LayoutChanged?.Invoke(panel, EventArgs.Empty);
         internal void RaiseClosedPanel(DockPanelEventArgs e) => ClosedPanel?.Invoke(this, e);
 
         public DockPanel AddPanel(DockingStyle dock)

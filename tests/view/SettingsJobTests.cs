@@ -294,4 +294,18 @@ public class SettingsJobTests : IClassFixture<ServerProcess>
             YamlConfigurationReader.GetConfigDistFilePath(BaseDir), typeof(SmartGanttConfiguration.UserConfiguration)).Import();
         Assert.Equal("a1", saved.AlphaVersionName);
     });
+
+    [Fact]
+    public void Closing_a_panel_with_its_close_button_saves_the_dock_layout()
+    {
+        var (main, loop) = Window.StartWithDemo();
+        using var _ = main;
+        var form = main.SmartGantt;
+
+        form.gridViewBtn.Checked = true;
+        form.GridDockPanel.Height = 233;
+        Click(Descendants(form.GridDockPanel).OfType<Button>().Single(b => b.Text == "×"));
+        Assert.Equal(DockVisibility.Hidden, form.GridDockPanel.Visibility);
+        Until(loop, () => System.Text.Encoding.UTF8.GetString(form.UserConfig.DockLayoutStream).Contains("Height=\"233\""));
+    }
 }
