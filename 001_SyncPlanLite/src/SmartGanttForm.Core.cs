@@ -727,6 +727,8 @@ public partial class SmartGanttForm : IAccessHost, IChartHost, IInventoryGridHos
     public void fontBarEditItem_EditValueChanged(object sender, EventArgs e) => SettingsModule.fontBarEditItem_EditValueChanged(sender, e);
     public void fontSizeBarEditItem_EditValueChanged(object sender, EventArgs e) => SettingsModule.fontSizeBarEditItem_EditValueChanged(sender, e);
     public void DockPanel_LayoutChangedHost(object sender, EventArgs e) => SettingsModule.DockPanel_LayoutChanged(sender, e);
+    public void SkinRibbonGalleryBarItem_GalleryItemClickHost(object sender, GalleryItemClickEventArgs e) => SettingsModule.skinRibbonGalleryBarItem_GalleryItemClick(sender, e);
+    public void SkinPaletteRibbonGalleryBarItem_GalleryItemClickHost(object sender, GalleryItemClickEventArgs e) => SettingsModule.skinPaletteRibbonGalleryBarItem_GalleryItemClick(sender, e);
     public void logSendBtn_ItemClick(object sender, ItemClickEventArgs e) => DiagnosticsModule.logSendBtn_ItemClickBody(sender, e);
     // The inventory grid has a body in a partial (on mainGantt's selection) and in InventoryGridModule (on the SyncGantt view's): the item and the module's host calls run the module's.
     public void InvGridBtn_CheckedChangedHost(object sender, ItemClickEventArgs e) => InventoryGridModule.InvGridBtn_CheckedChangedBody(sender, e);

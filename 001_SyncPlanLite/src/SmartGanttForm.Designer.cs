@@ -147,6 +147,8 @@ namespace SyncPlanLite
         internal BarEditItem fontBarEditItem;
         internal BarEditItem fontSizeBarEditItem;
         internal BarButtonItem initFontBarButtonItem;
+        internal SkinRibbonGalleryBarItem skinRibbonGalleryBarItem;
+        internal SkinPaletteRibbonGalleryBarItem skinPaletteRibbonGalleryBarItem;
         internal PermissionBarStaticItem statusMsg;
         internal PermissionBarStaticItem loginIdLabel;
         internal PermissionBarStaticItem editModeStatusLabel;
@@ -336,6 +338,8 @@ namespace SyncPlanLite
             this.fontBarEditItem = new BarEditItem();
             this.fontSizeBarEditItem = new BarEditItem();
             this.initFontBarButtonItem = new BarButtonItem();
+            this.skinRibbonGalleryBarItem = new SkinRibbonGalleryBarItem();
+            this.skinPaletteRibbonGalleryBarItem = new SkinPaletteRibbonGalleryBarItem();
             this.statusMsg = new PermissionBarStaticItem();
             this.loginIdLabel = new PermissionBarStaticItem();
             this.editModeStatusLabel = new PermissionBarStaticItem();
@@ -382,7 +386,7 @@ namespace SyncPlanLite
             this.ribbon.BeginInit();
             this.SuspendLayout();
             // ribbon
-            this.ribbon.Items.AddRange(new DevExpress.XtraBars.BarItem[] { this.loginBtn, this.logoutBtn, this.selectScenarioBtn, this.searchBtn, this.openLatestScenarioBtn, this.saveBtn, this.scenarioConfirmBtn, this.scenarioPublishBtn, this.scheduleBtn, this.rescheduleBtn, this.undoBtn, this.redoBtn, this.editModeBtn, this.pointerModeBtn, this.panningModeBtn, this.monitoringModeBtn, this.gridViewBtn, this.propertyViewBtn, this.resourcePropertyViewBtn, this.multiDataGridBtn, this.subGridBtn, this.invGridToggleSwitch, this.customUIBtn, this.activityFilterBtn, this.detailViewBtn, this.settingBtn, this.logSendBtn, this.accessUserListBtn, this.dataAccessRightBtn, this.activityEditBtn, this.activityDeleteBtn, this.activityDivisionBtn, this.activityMergeCriterionBtn, this.activityMergeTargetBtn, this.activityMergeBtn, this.activityQuantityMoveBtn, this.activityUnassignedBtn, this.activitySwitchButton, this.activityRefreshBtn, this.activityCopyBtn, this.activityCutBtn, this.activityPasteBtn, this.newActivityBarButtonItem, this.activityBatchSelectBtn, this.activityHelpBtn, this.fixedBtn, this.unFixedBtn, this.fixPreviousActivitiesButton, this.unfixPreviousActivitiesButton, this.allActivityStartShiftBtn, this.resourceQuantityEditBtn, this.recalcBtn, this.calcInvBtn, this.colorCombo, this.highlightToggleSwitchItem, this.ignoreTaskRelationToggleSwitchItem, this.barEditItem1, this.zoomInBtn, this.zoomOutBtn, this.zoomInTimeBtn, this.zoomOutTimeBtn, this.zoomInHeightBtn, this.zoomOutHeightBtn, this.zoomInitBtn, this.viewAllBtn, this.movePreviousDayBtn, this.moveTodayBtn, this.moveNextDayBtn, this.moveDatePickerItem, this.moveWorkCombo, this.moveWorkTextBox, this.moveWorkBtn, this.histogramBtn, this.invChartBtn, this.humanChartBtn, this.subResourceChartBtn, this.customChartBtn, this.sCurveChartBtn, this.resourceUsageGridBtn, this.invRealValueToggleSwitchItem, this.invLogScaleToggleSwitchItem, this.invGridOrientationSwitch, this.invGridShowDetailSwitch, this.humanResourceGroup, this.humanResourceTextBox, this.humanResourceSearchBtn, this.curveSearchGroup, this.curveLabel, this.curveText, this.curveSearchBtn, this.curveRemoveBtn, this.hybridBarToggleSwitchItem, this.loadLocalConfigStaticLabel, this.openLocalConfigStaticItem, this.loadLocalConfigButton, this.selectAlphaVersionButton, this.useAlphaVersionItem, this.useAlphaVersionNameItem, this.ribbonClassicBarCheckItem, this.ribbonSimplifiedBarCheckItem, this.ribbonShowBarCheckItem, this.ribbonAutoHideBarCheckItem, this.fontBarEditItem, this.fontSizeBarEditItem, this.initFontBarButtonItem, this.statusMsg, this.loginIdLabel, this.editModeStatusLabel, this.headerScenarioNameStaticItem, this.performanceProgressItem, this.webPageLinkItem, this.moveBtn });
+            this.ribbon.Items.AddRange(new DevExpress.XtraBars.BarItem[] { this.loginBtn, this.logoutBtn, this.selectScenarioBtn, this.searchBtn, this.openLatestScenarioBtn, this.saveBtn, this.scenarioConfirmBtn, this.scenarioPublishBtn, this.scheduleBtn, this.rescheduleBtn, this.undoBtn, this.redoBtn, this.editModeBtn, this.pointerModeBtn, this.panningModeBtn, this.monitoringModeBtn, this.gridViewBtn, this.propertyViewBtn, this.resourcePropertyViewBtn, this.multiDataGridBtn, this.subGridBtn, this.invGridToggleSwitch, this.customUIBtn, this.activityFilterBtn, this.detailViewBtn, this.settingBtn, this.logSendBtn, this.accessUserListBtn, this.dataAccessRightBtn, this.activityEditBtn, this.activityDeleteBtn, this.activityDivisionBtn, this.activityMergeCriterionBtn, this.activityMergeTargetBtn, this.activityMergeBtn, this.activityQuantityMoveBtn, this.activityUnassignedBtn, this.activitySwitchButton, this.activityRefreshBtn, this.activityCopyBtn, this.activityCutBtn, this.activityPasteBtn, this.newActivityBarButtonItem, this.activityBatchSelectBtn, this.activityHelpBtn, this.fixedBtn, this.unFixedBtn, this.fixPreviousActivitiesButton, this.unfixPreviousActivitiesButton, this.allActivityStartShiftBtn, this.resourceQuantityEditBtn, this.recalcBtn, this.calcInvBtn, this.colorCombo, this.highlightToggleSwitchItem, this.ignoreTaskRelationToggleSwitchItem, this.barEditItem1, this.zoomInBtn, this.zoomOutBtn, this.zoomInTimeBtn, this.zoomOutTimeBtn, this.zoomInHeightBtn, this.zoomOutHeightBtn, this.zoomInitBtn, this.viewAllBtn, this.movePreviousDayBtn, this.moveTodayBtn, this.moveNextDayBtn, this.moveDatePickerItem, this.moveWorkCombo, this.moveWorkTextBox, this.moveWorkBtn, this.histogramBtn, this.invChartBtn, this.humanChartBtn, this.subResourceChartBtn, this.customChartBtn, this.sCurveChartBtn, this.resourceUsageGridBtn, this.invRealValueToggleSwitchItem, this.invLogScaleToggleSwitchItem, this.invGridOrientationSwitch, this.invGridShowDetailSwitch, this.humanResourceGroup, this.humanResourceTextBox, this.humanResourceSearchBtn, this.curveSearchGroup, this.curveLabel, this.curveText, this.curveSearchBtn, this.curveRemoveBtn, this.hybridBarToggleSwitchItem, this.loadLocalConfigStaticLabel, this.openLocalConfigStaticItem, this.loadLocalConfigButton, this.selectAlphaVersionButton, this.useAlphaVersionItem, this.useAlphaVersionNameItem, this.ribbonClassicBarCheckItem, this.ribbonSimplifiedBarCheckItem, this.ribbonShowBarCheckItem, this.ribbonAutoHideBarCheckItem, this.fontBarEditItem, this.fontSizeBarEditItem, this.initFontBarButtonItem, this.skinRibbonGalleryBarItem, this.skinPaletteRibbonGalleryBarItem, this.statusMsg, this.loginIdLabel, this.editModeStatusLabel, this.headerScenarioNameStaticItem, this.performanceProgressItem, this.webPageLinkItem, this.moveBtn });
             this.ribbon.Pages.AddRange(new RibbonPage[] { this.homeRibbonPage, this.nodeRibbonPage, this.chartRibbonPage, this.hybridRibbonPage, this.dmRibbonPage });
             this.ribbon.StatusBar = this.ribbonStatusBar;
             this.ribbon.Dock = DockStyle.Top;
@@ -404,7 +408,7 @@ namespace SyncPlanLite
             this.viewRibbonPageGroup.ItemLinks.AddRange(new DevExpress.XtraBars.BarItem[] { this.gridViewBtn, this.propertyViewBtn, this.resourcePropertyViewBtn, this.multiDataGridBtn, this.subGridBtn, this.invGridToggleSwitch, this.customUIBtn, this.activityFilterBtn, this.detailViewBtn });
             this.viewRibbonPageGroup.Name = "viewRibbonPageGroup";
             this.viewRibbonPageGroup.Text = "View";
-            this.settingRibbonPageGroup.ItemLinks.AddRange(new DevExpress.XtraBars.BarItem[] { this.settingBtn, this.logSendBtn, this.accessUserListBtn, this.dataAccessRightBtn, this.activityHelpBtn, this.ribbonClassicBarCheckItem, this.ribbonSimplifiedBarCheckItem, this.ribbonShowBarCheckItem, this.ribbonAutoHideBarCheckItem, this.fontBarEditItem, this.fontSizeBarEditItem, this.initFontBarButtonItem });
+            this.settingRibbonPageGroup.ItemLinks.AddRange(new DevExpress.XtraBars.BarItem[] { this.settingBtn, this.logSendBtn, this.accessUserListBtn, this.dataAccessRightBtn, this.activityHelpBtn, this.ribbonClassicBarCheckItem, this.ribbonSimplifiedBarCheckItem, this.ribbonShowBarCheckItem, this.ribbonAutoHideBarCheckItem, this.fontBarEditItem, this.fontSizeBarEditItem, this.initFontBarButtonItem, this.skinRibbonGalleryBarItem, this.skinPaletteRibbonGalleryBarItem });
             this.settingRibbonPageGroup.Name = "settingRibbonPageGroup";
             this.settingRibbonPageGroup.Text = "Setting";
             // nodeRibbonPage
@@ -759,6 +763,12 @@ namespace SyncPlanLite
             this.initFontBarButtonItem.Name = "initFontBarButtonItem";
             this.initFontBarButtonItem.Caption = "InitFontBarButtonItem";
             this.initFontBarButtonItem.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(this.initFontBarButtonItem_ItemClick);
+            this.skinRibbonGalleryBarItem.Name = "skinRibbonGalleryBarItem";
+            this.skinRibbonGalleryBarItem.Caption = "SkinRibbonGalleryBarItem";
+            this.skinRibbonGalleryBarItem.GalleryItemClick += new System.EventHandler<GalleryItemClickEventArgs>(this.SkinRibbonGalleryBarItem_GalleryItemClickHost);
+            this.skinPaletteRibbonGalleryBarItem.Name = "skinPaletteRibbonGalleryBarItem";
+            this.skinPaletteRibbonGalleryBarItem.Caption = "SkinPaletteRibbonGalleryBarItem";
+            this.skinPaletteRibbonGalleryBarItem.GalleryItemClick += new System.EventHandler<GalleryItemClickEventArgs>(this.SkinPaletteRibbonGalleryBarItem_GalleryItemClickHost);
             this.statusMsg.Name = "statusMsg";
             this.statusMsg.Caption = "StatusMsg";
             this.loginIdLabel.Name = "loginIdLabel";

@@ -1,11 +1,12 @@
 // Stand-in for DevExpress WinForms: DevExpress.XtraBars.Ribbon (ribbon control, pages, page
-// groups, status bar, gallery click args, the view-info classes a ribbon subclass overrides) and
-// DevExpress.XtraBars.Navigation (SelectedPageChangedEventArgs). Written from the callers in this
-// repository. A ribbon shows as a tab control: one tab per visible page, one captioned box of
-// clickable items per group, in columns of three rows (a page wider than the window scrolls; a
-// minimized ribbon shows a page over the window on a tab click); items raise ItemClick (also on
-// the ribbon). The status bar shows its links as a ToolStrip. View infos and item calculators
-// are plain classes: nothing is painted through them.
+// groups, status bar, the skin and palette galleries, gallery click args, the view-info classes a
+// ribbon subclass overrides) and DevExpress.XtraBars.Navigation (SelectedPageChangedEventArgs).
+// Written from the callers in this repository. A ribbon shows as a tab control: one tab per visible
+// page, one captioned box of clickable items per group, in columns of three rows (a page wider than
+// the window scrolls; a minimized ribbon shows a page over the window on a tab click); items raise
+// ItemClick (also on the ribbon). A gallery is a drop-down list of names (skins; palettes of the
+// skin). The status bar shows its links as a ToolStrip. View infos and item calculators are plain
+// classes: nothing is painted through them.
 using System.Collections.ObjectModel;
 using System.ComponentModel;
 
@@ -21,6 +22,63 @@ namespace DevExpress.XtraBars.Ribbon
     {
         public GalleryItemClickEventArgs(object item) { Item = item; }
         public object Item { get; }
+    }
+
+    /// <summary>
+    /// A gallery of names shown as a drop-down list: picking one raises GalleryItemClick with the name,
+    /// then applies it to UserLookAndFeel.Default (which raises StyleChanged).
+    /// </summary>
+    public abstract class NameGalleryBarItem : BarItem
+    {
+        /// <summary>The skins the galleries list, each with its palettes (the stand-in paints none of them).</summary>
+        protected static readonly Dictionary<string, string[]> Skins = new Dictionary<string, string[]>
+        {
+            ["Basic"] = new[] { "DefaultSkinPalette", "Blue Dark", "Pine Light" },
+            ["The Bezier"] = new[] { "DefaultSkinPalette", "Office White", "Dark" },
+            ["WXI"] = new[] { "DefaultSkinPalette", "Sharpness", "Calmness" },
+        };
+
+        public event EventHandler<GalleryItemClickEventArgs> GalleryItemClick;
+
+        /// <summary>The names listed, the one in use (checked in the list), and what a pick sets.</summary>
+        protected abstract IEnumerable<string> Names { get; }
+        protected abstract string Current { get; }
+        protected abstract void Apply(string name);
+
+        protected override IEnumerable<ToolStripItem> CreateViewsCore(BarItemLink link)
+        {
+            var button = new ToolStripDropDownButton(Caption) { Tag = link };
+            button.DropDownOpening += (s, e) =>
+            {
+                button.DropDownItems.Clear();
+                foreach (var name in Names)
+                    button.DropDownItems.Add(new ToolStripMenuItem(name, null, (_, _) => Pick(name)) { Checked = name == Current });
+            };
+            button.DropDownItems.Add(new ToolStripMenuItem(" "));
+            yield return button;
+        }
+
+        private void Pick(string name)
+        {
+            GalleryItemClick?.Invoke(this, new GalleryItemClickEventArgs(name));
+            Apply(name);
+        }
+    }
+
+    /// <summary>The skin gallery: a pick sets the skin with its first palette.</summary>
+    public class SkinRibbonGalleryBarItem : NameGalleryBarItem
+    {
+        protected override IEnumerable<string> Names => Skins.Keys;
+        protected override string Current => DevExpress.LookAndFeel.UserLookAndFeel.Default.SkinName;
+        protected override void Apply(string name) => DevExpress.LookAndFeel.UserLookAndFeel.Default.SetSkinStyle(name, Skins[name][0]);
+    }
+
+    /// <summary>The palette gallery: the palettes of the skin in use; a pick sets the palette.</summary>
+    public class SkinPaletteRibbonGalleryBarItem : NameGalleryBarItem
+    {
+        protected override IEnumerable<string> Names => Skins.TryGetValue(DevExpress.LookAndFeel.UserLookAndFeel.Default.SkinName, out var palettes) ? palettes : new[] { "DefaultSkinPalette" };
+        protected override string Current => DevExpress.LookAndFeel.UserLookAndFeel.Default.ActiveSvgPaletteName;
+        protected override void Apply(string name) => DevExpress.LookAndFeel.UserLookAndFeel.Default.SetSkinStyle(DevExpress.LookAndFeel.UserLookAndFeel.Default.SkinName, name);
     }
 
     public class RibbonPageGroup : Component

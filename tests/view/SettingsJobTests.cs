@@ -308,4 +308,38 @@ public class SettingsJobTests : IClassFixture<ServerProcess>
         Assert.Equal(DockVisibility.Hidden, form.GridDockPanel.Visibility);
         Until(loop, () => System.Text.Encoding.UTF8.GetString(form.UserConfig.DockLayoutStream).Contains("Height=\"233\""));
     }
+
+    [Fact]
+    public void A_skin_and_a_palette_picked_in_the_ribbons_galleries_are_kept_at_close_and_restored_at_the_next_start() => KeepingUserSettings(() =>
+    {
+        var look = DevExpress.LookAndFeel.UserLookAndFeel.Default;
+        var theme = SyncPlanLite.Properties.Settings.Default;
+        var (skin, palette, savedSkin, savedPalette) = (look.SkinName, look.ActiveSvgPaletteName, theme.SkinName, theme.Palette);
+        try
+        {
+            var (main, _, form) = ShownWithChartData();
+            void Pick(string item, string name)
+            {
+                var gallery = Descendants(form.Ribbon).OfType<ToolStrip>().SelectMany(s => s.Items.OfType<ToolStripDropDownButton>())
+                    .Single(b => (b.Tag as DevExpress.XtraBars.BarItemLink)?.Item == form.Ribbon.Items[item]);
+                gallery.ShowDropDown();
+                gallery.DropDownItems.Cast<ToolStripItem>().Single(i => i.Text == name).PerformClick();
+            }
+            Pick("skinRibbonGalleryBarItem", "The Bezier");
+            Pick("skinPaletteRibbonGalleryBarItem", "Dark");
+            Assert.Equal(("The Bezier", "Dark"), (look.SkinName, look.ActiveSvgPaletteName));
+            // The overlay the gallery's handler shows closes when the style has changed.
+            Assert.DoesNotContain(Application.OpenForms.Cast<Form>(), f => Descendants(f).Any(c => c.Text == "Loading..."));
+            main.Close();
+
+            look.SetSkinStyle("Basic", "DefaultSkinPalette");
+            using var next = Start().Main;
+            Assert.Equal(("The Bezier", "Dark"), (look.SkinName, look.ActiveSvgPaletteName));
+        }
+        finally
+        {
+            (look.SkinName, look.ActiveSvgPaletteName, theme.SkinName, theme.Palette) = (skin, palette, savedSkin, savedPalette);
+            theme.Save();
+        }
+    });
 }
