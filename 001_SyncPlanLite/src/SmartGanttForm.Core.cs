@@ -742,6 +742,7 @@ public partial class SmartGanttForm : IAccessHost, IChartHost, IInventoryGridHos
     public void subGridBtn_CheckedChanged(object sender, ItemClickEventArgs e) => SubGridModule.subGridBtn_CheckedChangedBody(sender, e);
     // Monitoring mode has a body in a partial (on mainGantt) and in the module (also on the SyncGantt view's left table): the item runs the module's.
     public void MonitoringModeBtn_CheckedChangedHost(object sender, ItemClickEventArgs e) => AccessModule.MonitoringModeBtn_CheckedChangedBody(sender, e);
+    public void Ribbon_CustomizationFormShowingHost(object sender, CustomizationFormShowingEventArgs e) => AccessModule.Ribbon_CustomizationFormShowing(sender, e);
 
     // Ribbon edit items on the selection of the SyncGantt view: the commands of ActivityCommands
     // (dispatcher requests, recorded in UndoHistory as the undo and redo buttons read it).

@@ -393,6 +393,7 @@ namespace SyncPlanLite
             this.ribbon.Name = "ribbon";
             this.ribbon.MinimizedChanged += new System.EventHandler(this.Ribbon_MinimizedChanged);
             this.ribbon.CommandLayoutChanged += new System.EventHandler<CommandLayoutChangedEventArgs>(this.Ribbon_CommandLayoutChanged);
+            this.ribbon.CustomizationFormShowing += new System.EventHandler<CustomizationFormShowingEventArgs>(this.Ribbon_CustomizationFormShowingHost);
             // homeRibbonPage
             // The Activity page shows only with a selected bar and the Chart page only with the human or inventory chart on
             // (AccessModule.VisibleRibbonPage): what needs no selection, and the chart buttons, sit on the Home page.

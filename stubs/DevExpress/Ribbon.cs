@@ -4,9 +4,10 @@
 // Written from the callers in this repository. A ribbon shows as a tab control: one tab per visible
 // page, one captioned box of clickable items per group, in columns of three rows (a page wider than
 // the window scrolls; a minimized ribbon shows a page over the window on a tab click); items raise
-// ItemClick (also on the ribbon). A gallery is a drop-down list of names (skins; palettes of the
-// skin). The status bar shows its links as a ToolStrip. View infos and item calculators are plain
-// classes: nothing is painted through them.
+// ItemClick (also on the ribbon). Its right-click menu opens the customisation form: a check for
+// each page and group, which the saved layout keeps. A gallery is a drop-down list of names (skins;
+// palettes of the skin). The status bar shows its links as a ToolStrip. View infos and item
+// calculators are plain classes: nothing is painted through them.
 using System.Collections.ObjectModel;
 using System.ComponentModel;
 
@@ -97,6 +98,8 @@ namespace DevExpress.XtraBars.Ribbon
         public BarItemLinkCollection ItemLinks { get; }
         public RibbonPage Page { get; internal set; }
         public RibbonControl Ribbon => Page?.Ribbon;
+        /// <summary>Unchecked in the customisation form: not shown, whatever Visible says.</summary>
+        internal bool HiddenByUser { get; set; }
         public BarItemLink AddItem(BarItem item) => ItemLinks.Add(item);
     }
 
@@ -122,6 +125,8 @@ namespace DevExpress.XtraBars.Ribbon
         public RibbonPageGroupCollection Groups { get; }
         public RibbonControl Ribbon { get; internal set; }
         public DevExpress.Utils.ImageOptions ImageOptions { get; } = new DevExpress.Utils.ImageOptions();
+        /// <summary>Unchecked in the customisation form: not shown, whatever Visible says.</summary>
+        internal bool HiddenByUser { get; set; }
     }
 
     public class RibbonPageCollection : Collection<RibbonPage>
@@ -155,6 +160,9 @@ namespace DevExpress.XtraBars.Ribbon
             Height = ExpandedHeight;
             Controls.Add(tabs);
             tabs.MouseUp += (s, e) => ShowMinimizedPage();
+            // The right-click menu opens the customisation form.
+            tabs.ContextMenuStrip = new ContextMenuStrip();
+            tabs.ContextMenuStrip.Items.Add("Customize the Ribbon...", null, (s, e) => ShowCustomizationForm());
         }
 
         public RibbonPageCollection Pages { get; }
@@ -165,6 +173,7 @@ namespace DevExpress.XtraBars.Ribbon
         public event ItemClickEventHandler ItemClick;
         public event EventHandler MinimizedChanged;
         public event EventHandler<CommandLayoutChangedEventArgs> CommandLayoutChanged;
+        public event EventHandler<CustomizationFormShowingEventArgs> CustomizationFormShowing;
 
         /// <summary>Classic or simplified layout of the pages (both shown as tabs of item boxes).</summary>
         public CommandLayout CommandLayout
@@ -178,15 +187,15 @@ namespace DevExpress.XtraBars.Ribbon
             }
         }
 
-        /// <summary>Saves the ribbon's state: minimized, layout, selected page, and each page's and group's visibility.</summary>
+        /// <summary>Saves the ribbon's state: minimized, layout, selected page, and each page's and group's check in the customisation form.</summary>
         public void SaveLayoutToXml(string path)
         {
             new System.Xml.Linq.XElement("Ribbon",
                 new System.Xml.Linq.XAttribute("Minimized", Minimized),
                 new System.Xml.Linq.XAttribute("CommandLayout", CommandLayout),
                 new System.Xml.Linq.XAttribute("SelectedPage", SelectedPage?.Name ?? ""),
-                Pages.Select(p => new System.Xml.Linq.XElement("Page", new System.Xml.Linq.XAttribute("Name", p.Name ?? ""), new System.Xml.Linq.XAttribute("Visible", p.Visible),
-                    p.Groups.Select(g => new System.Xml.Linq.XElement("Group", new System.Xml.Linq.XAttribute("Name", g.Name ?? ""), new System.Xml.Linq.XAttribute("Visible", g.Visible))))))
+                Pages.Select(p => new System.Xml.Linq.XElement("Page", new System.Xml.Linq.XAttribute("Name", p.Name ?? ""), new System.Xml.Linq.XAttribute("Visible", !p.HiddenByUser),
+                    p.Groups.Select(g => new System.Xml.Linq.XElement("Group", new System.Xml.Linq.XAttribute("Name", g.Name ?? ""), new System.Xml.Linq.XAttribute("Visible", !g.HiddenByUser))))))
                 .Save(path);
         }
 
@@ -199,13 +208,14 @@ namespace DevExpress.XtraBars.Ribbon
             {
                 var page = Pages.FirstOrDefault(p => !string.IsNullOrEmpty(p.Name) && p.Name == (string)pe.Attribute("Name"));
                 if (page == null) continue;
-                page.Visible = (bool)pe.Attribute("Visible");
+                page.HiddenByUser = !(bool)pe.Attribute("Visible");
                 foreach (var ge in pe.Elements("Group"))
                 {
                     var group = page.Groups.FirstOrDefault(g => !string.IsNullOrEmpty(g.Name) && g.Name == (string)ge.Attribute("Name"));
-                    if (group != null) group.Visible = (bool)ge.Attribute("Visible");
+                    if (group != null) group.HiddenByUser = !(bool)ge.Attribute("Visible");
                 }
             }
+            Rebuild();
             SelectedPage = Pages.FirstOrDefault(p => p.Name == (string)doc.Attribute("SelectedPage")) ?? SelectedPage;
         }
 
@@ -253,6 +263,43 @@ namespace DevExpress.XtraBars.Ribbon
             pagePopup.Show(PointToScreen(new Point(0, Height)));
         }
 
+        /// <summary>
+        /// The customisation form: each page and its groups with a check; OK shows the checked ones and
+        /// hides the others. CustomizationFormShowing is raised before it shows.
+        /// </summary>
+        private void ShowCustomizationForm()
+        {
+            using var form = new Form { Text = "Customize the Ribbon", StartPosition = FormStartPosition.CenterParent, Size = new Size(360, 480), MinimizeBox = false, MaximizeBox = false, ShowInTaskbar = false };
+            var tree = new TreeView { Dock = DockStyle.Fill, CheckBoxes = true };
+            foreach (var page in Pages)
+            {
+                var node = new TreeNode(page.Text) { Tag = page, Checked = !page.HiddenByUser };
+                foreach (var group in page.Groups) node.Nodes.Add(new TreeNode(group.Text) { Tag = group, Checked = !group.HiddenByUser });
+                tree.Nodes.Add(node);
+            }
+            tree.ExpandAll();
+            var buttons = new FlowLayoutPanel { Dock = DockStyle.Bottom, AutoSize = true, FlowDirection = FlowDirection.RightToLeft };
+            var cancel = new Button { Text = "Cancel", DialogResult = DialogResult.Cancel };
+            var ok = new Button { Text = "OK", DialogResult = DialogResult.OK };
+            buttons.Controls.AddRange(new Control[] { cancel, ok });
+            form.Controls.AddRange(new Control[] { tree, buttons });
+            form.AcceptButton = ok;
+            form.CancelButton = cancel;
+            // The checks take effect before the form closes: a FormClosed handler sees them.
+            form.FormClosing += (s, e) =>
+            {
+                if (form.DialogResult != DialogResult.OK) return;
+                foreach (TreeNode node in tree.Nodes)
+                {
+                    ((RibbonPage)node.Tag).HiddenByUser = !node.Checked;
+                    foreach (TreeNode child in node.Nodes) ((RibbonPageGroup)child.Tag).HiddenByUser = !child.Checked;
+                }
+                Rebuild();
+            };
+            CustomizationFormShowing?.Invoke(this, new CustomizationFormShowingEventArgs(form));
+            form.ShowDialog(FindForm());
+        }
+
         /// <summary>Lays the pages out again.</summary>
         public void LayoutChanged() => Rebuild();
 
@@ -269,7 +316,7 @@ namespace DevExpress.XtraBars.Ribbon
             foreach (TabPage old in tabs.TabPages.Cast<TabPage>().ToList()) old.Dispose();
             tabs.TabPages.Clear();
             tabPages.Clear();
-            foreach (var page in Pages.Where(p => p.Visible))
+            foreach (var page in Pages.Where(p => p.Visible && !p.HiddenByUser))
             {
                 var tab = new TabPage(page.Text);
                 tab.Controls.Add(PageView(page));
@@ -286,8 +333,8 @@ namespace DevExpress.XtraBars.Ribbon
         /// <summary>A page's groups side by side (a page wider than the window scrolls), each a captioned box of its shown items.</summary>
         private FlowLayoutPanel PageView(RibbonPage page)
         {
-            var flow = new FlowLayoutPanel { Dock = DockStyle.Fill, WrapContents = false, AutoScroll = true };
-            foreach (var group in page.Groups.Where(g => g.Visible))
+            var flow = new FlowLayoutPanel { Dock = DockStyle.Fill, WrapContents = false, AutoScroll = true, ContextMenuStrip = tabs.ContextMenuStrip };
+            foreach (var group in page.Groups.Where(g => g.Visible && !g.HiddenByUser))
             {
                 var links = group.ItemLinks.Where(l => l.Visible && l.Item.ShownAtRuntime).ToList();
                 // The items in columns of three rows, left to right: one row a link.

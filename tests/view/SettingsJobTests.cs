@@ -342,4 +342,35 @@ public class SettingsJobTests : IClassFixture<ServerProcess>
             theme.Save();
         }
     });
+
+    [Fact]
+    public void A_group_unchecked_in_the_ribbons_customisation_form_is_hidden_and_stays_hidden_at_the_next_start()
+    {
+        var (main, _) = Window.StartWithDemo();
+        var form = main.SmartGantt;
+        var view = form.viewRibbonPageGroup.Text;
+        bool Shown(SmartGanttForm f, string group) => Descendants(f.Ribbon).OfType<GroupBox>().Any(b => b.Text == group);
+        try
+        {
+            using (main)
+            {
+                Assert.True(Shown(form, view));
+                InDialog(box =>
+                {
+                    var groups = Descendants(box).OfType<TreeView>().Single().Nodes.Cast<TreeNode>().SelectMany(n => n.Nodes.Cast<TreeNode>());
+                    groups.Single(n => n.Text == view).Checked = false;
+                    ((IButtonControl)box.AcceptButton).PerformClick();
+                }, () => Descendants(form.Ribbon).OfType<TabControl>().Single().ContextMenuStrip.Items[0].PerformClick());
+                Assert.False(Shown(form, view));
+            }
+
+            using var next = Window.Start().Main;
+            Assert.False(Shown(next.SmartGantt, view));
+            Assert.True(Shown(next.SmartGantt, form.scenarioRibbonPageGroup.Text));
+        }
+        finally
+        {
+            File.Delete(form.RibbonSettingXml);
+        }
+    }
 }
