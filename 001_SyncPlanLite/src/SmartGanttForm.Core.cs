@@ -740,6 +740,9 @@ public partial class SmartGanttForm : IAccessHost, IChartHost, IInventoryGridHos
     public void initFontBarButtonItem_ItemClick(object sender, ItemClickEventArgs e) => SettingsModule.initFontBarButtonItem_ItemClickBody(sender, e);
     public void fontBarEditItem_EditValueChanged(object sender, EventArgs e) => SettingsModule.fontBarEditItem_EditValueChanged(sender, e);
     public void fontSizeBarEditItem_EditValueChanged(object sender, EventArgs e) => SettingsModule.fontSizeBarEditItem_EditValueChanged(sender, e);
+    public void DockPanel_LayoutChangedHost(object sender, EventArgs e) => SettingsModule.DockPanel_LayoutChanged(sender, e);
+    public void SkinRibbonGalleryBarItem_GalleryItemClickHost(object sender, GalleryItemClickEventArgs e) => SettingsModule.skinRibbonGalleryBarItem_GalleryItemClick(sender, e);
+    public void SkinPaletteRibbonGalleryBarItem_GalleryItemClickHost(object sender, GalleryItemClickEventArgs e) => SettingsModule.skinPaletteRibbonGalleryBarItem_GalleryItemClick(sender, e);
     public void logSendBtn_ItemClick(object sender, ItemClickEventArgs e) => DiagnosticsModule.logSendBtn_ItemClickBody(sender, e);
     // The inventory grid has a body in a partial (on mainGantt's selection) and in InventoryGridModule (on the SyncGantt view's): the item and the module's host calls run the module's.
     public void InvGridBtn_CheckedChangedHost(object sender, ItemClickEventArgs e) => InventoryGridModule.InvGridBtn_CheckedChangedBody(sender, e);
@@ -753,6 +756,7 @@ public partial class SmartGanttForm : IAccessHost, IChartHost, IInventoryGridHos
     public void subGridBtn_CheckedChanged(object sender, ItemClickEventArgs e) => SubGridModule.subGridBtn_CheckedChangedBody(sender, e);
     // Monitoring mode has a body in a partial (on mainGantt) and in the module (also on the SyncGantt view's left table): the item runs the module's.
     public void MonitoringModeBtn_CheckedChangedHost(object sender, ItemClickEventArgs e) => AccessModule.MonitoringModeBtn_CheckedChangedBody(sender, e);
+    public void Ribbon_CustomizationFormShowingHost(object sender, CustomizationFormShowingEventArgs e) => AccessModule.Ribbon_CustomizationFormShowing(sender, e);
 
     // Ribbon edit items on the selection of the SyncGantt view: the commands of ActivityCommands
     // (dispatcher requests, recorded in UndoHistory as the undo and redo buttons read it).

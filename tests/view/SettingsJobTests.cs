@@ -294,4 +294,83 @@ public class SettingsJobTests : IClassFixture<ServerProcess>
             YamlConfigurationReader.GetConfigDistFilePath(BaseDir), typeof(SmartGanttConfiguration.UserConfiguration)).Import();
         Assert.Equal("a1", saved.AlphaVersionName);
     });
+
+    [Fact]
+    public void Closing_a_panel_with_its_close_button_saves_the_dock_layout()
+    {
+        var (main, loop) = Window.StartWithDemo();
+        using var _ = main;
+        var form = main.SmartGantt;
+
+        form.gridViewBtn.Checked = true;
+        form.GridDockPanel.Height = 233;
+        Click(Descendants(form.GridDockPanel).OfType<Button>().Single(b => b.Text == "×"));
+        Assert.Equal(DockVisibility.Hidden, form.GridDockPanel.Visibility);
+        Until(loop, () => System.Text.Encoding.UTF8.GetString(form.UserConfig.DockLayoutStream).Contains("Height=\"233\""));
+    }
+
+    [Fact]
+    public void A_skin_and_a_palette_picked_in_the_ribbons_galleries_are_kept_at_close_and_restored_at_the_next_start() => KeepingUserSettings(() =>
+    {
+        var look = DevExpress.LookAndFeel.UserLookAndFeel.Default;
+        var theme = SyncPlanLite.Properties.Settings.Default;
+        var (skin, palette, savedSkin, savedPalette) = (look.SkinName, look.ActiveSvgPaletteName, theme.SkinName, theme.Palette);
+        try
+        {
+            var (main, _, form) = ShownWithChartData();
+            void Pick(string item, string name)
+            {
+                var gallery = Descendants(form.Ribbon).OfType<ToolStrip>().SelectMany(s => s.Items.OfType<ToolStripDropDownButton>())
+                    .Single(b => (b.Tag as DevExpress.XtraBars.BarItemLink)?.Item == form.Ribbon.Items[item]);
+                gallery.ShowDropDown();
+                gallery.DropDownItems.Cast<ToolStripItem>().Single(i => i.Text == name).PerformClick();
+            }
+            Pick("skinRibbonGalleryBarItem", "The Bezier");
+            Pick("skinPaletteRibbonGalleryBarItem", "Dark");
+            Assert.Equal(("The Bezier", "Dark"), (look.SkinName, look.ActiveSvgPaletteName));
+            // The overlay the gallery's handler shows closes when the style has changed.
+            Assert.DoesNotContain(Application.OpenForms.Cast<Form>(), f => Descendants(f).Any(c => c.Text == "Loading..."));
+            main.Close();
+
+            look.SetSkinStyle("Basic", "DefaultSkinPalette");
+            using var next = Start().Main;
+            Assert.Equal(("The Bezier", "Dark"), (look.SkinName, look.ActiveSvgPaletteName));
+        }
+        finally
+        {
+            (look.SkinName, look.ActiveSvgPaletteName, theme.SkinName, theme.Palette) = (skin, palette, savedSkin, savedPalette);
+            theme.Save();
+        }
+    });
+
+    [Fact]
+    public void A_group_unchecked_in_the_ribbons_customisation_form_is_hidden_and_stays_hidden_at_the_next_start()
+    {
+        var (main, _) = Window.StartWithDemo();
+        var form = main.SmartGantt;
+        var view = form.viewRibbonPageGroup.Text;
+        bool Shown(SmartGanttForm f, string group) => Descendants(f.Ribbon).OfType<GroupBox>().Any(b => b.Text == group);
+        try
+        {
+            using (main)
+            {
+                Assert.True(Shown(form, view));
+                InDialog(box =>
+                {
+                    var groups = Descendants(box).OfType<TreeView>().Single().Nodes.Cast<TreeNode>().SelectMany(n => n.Nodes.Cast<TreeNode>());
+                    groups.Single(n => n.Text == view).Checked = false;
+                    ((IButtonControl)box.AcceptButton).PerformClick();
+                }, () => Descendants(form.Ribbon).OfType<TabControl>().Single().ContextMenuStrip.Items[0].PerformClick());
+                Assert.False(Shown(form, view));
+            }
+
+            using var next = Window.Start().Main;
+            Assert.False(Shown(next.SmartGantt, view));
+            Assert.True(Shown(next.SmartGantt, form.scenarioRibbonPageGroup.Text));
+        }
+        finally
+        {
+            File.Delete(form.RibbonSettingXml);
+        }
+    }
 }
