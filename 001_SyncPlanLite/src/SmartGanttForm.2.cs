@@ -940,6 +940,7 @@ public partial class SmartGanttForm : XtraUserControl
 
                 ResourceModule.RefreshBreakCalendar(resourceCode);
                 RefreshNodes();
+                RefreshSyncGanttTasks();
                 break;
             case DialogResult.Cancel:
                 break;

@@ -58,7 +58,7 @@ public class ResourceJobTests : IDisposable
     }
 
     [Fact]
-    public void Break_add_from_the_chart_menu_adds_the_break_of_the_dialog_and_moves_the_activity_out_of_it()
+    public void Break_add_from_the_chart_menu_adds_the_break_of_the_dialog_and_moves_the_activity_and_its_bar_out_of_it()
     {
         var (main, form) = Editing();
         using var _ = main;
@@ -73,11 +73,13 @@ public class ResourceJobTests : IDisposable
         // click is looked for.
         var breaks = Breaks(form, "M2", at.Date);
         Assert.Contains(breaks, b => b.StartTime <= at && b.EndTime >= at.AddMinutes(60));
-        Assert.True(form.Model.GetActivityById(activity.Id).StartTime >= at.AddMinutes(60));
+        var moved = form.Model.GetActivityById(activity.Id).StartTime;
+        Assert.True(moved >= at.AddMinutes(60));
+        Assert.Equal(moved, form.SyncGanttView.GetTaskStartTime(activity.Id.ToString()));
     }
 
     [Fact]
-    public void Break_edit_from_the_chart_menu_writes_the_break_added_in_the_dialog_into_the_resource()
+    public void Break_edit_from_the_chart_menu_writes_the_break_added_in_the_dialog_into_the_resource_and_moves_the_bar_out_of_it()
     {
         var (main, form) = Editing();
         using var _ = main;
@@ -85,6 +87,8 @@ public class ResourceJobTests : IDisposable
         var at = activity.StartTime;
         var day = form.GetStartTimeAddDayStartTime(at);
         var before = Breaks(form, "A1", day).Count;
+        // The added break runs from the day start over the activity's start (09:40).
+        form.SystemConfig.BreakAddForm.DefaultBreakDuration = 120;
 
         InDialog(dialog =>
         {
@@ -94,6 +98,9 @@ public class ResourceJobTests : IDisposable
         }, () => Menu(form, ContextMenuTargetKind.Diagram, "A1", at, "BreakEditMenu"));
 
         Assert.Equal(before + 1, Breaks(form, "A1", day).Count);
+        var moved = form.Model.GetActivityById(activity.Id).StartTime;
+        Assert.True(moved >= day.AddMinutes(120));
+        Assert.Equal(moved, form.SyncGanttView.GetTaskStartTime(activity.Id.ToString()));
     }
 
     [Fact]

@@ -59,6 +59,7 @@ internal sealed class ResourceEditService
                 });
 
                 _host.RefreshNodes();
+                _host.RefreshSyncGanttTasks();
 
                 // Work calendars are updated only after the break and activity updates have been
                 // applied.
@@ -115,6 +116,7 @@ internal sealed class ResourceEditService
             _host.RefreshBreakCalendar(resource.ResourceCode);
             _host.UpdateActivityInResourceBreak(resource.ResourceCode, startTime);
             _host.RefreshNodes();
+            _host.RefreshSyncGanttTasks();
         }
         return true;
     }
@@ -213,6 +215,8 @@ internal sealed class ResourceEditService
                         _host.Model.AdjustTimes(activity, false);
                         _host.RefreshNodes();
                     }
+                    // The moved bars on the shown chart.
+                    _host.RefreshSyncGanttTasks();
                 }
             }
         }
