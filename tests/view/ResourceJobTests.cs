@@ -140,6 +140,25 @@ public class ResourceJobTests : IDisposable
     }
 
     [Fact]
+    public void The_shown_chart_shades_the_breaks_of_a_resource_row_with_the_shipped_settings()
+    {
+        var (main, form) = Editing(false);
+        using var _ = main;
+        var chart = Chart(form);
+        var canvas = (Control)chart.GetType().GetField("_canvas", Any)!.GetValue(chart);
+        float Call(string name, object arg) => (float)chart.GetType().GetMethod(name, Any)!.Invoke(chart, new[] { arg });
+        form.SyncGanttView.MoveDate(new DateTime(2025, 3, 3, 12, 0, 0));
+        Application.DoEvents();
+        using var shot = new Bitmap(canvas.Width, canvas.Height);
+        canvas.DrawToBitmap(shot, new Rectangle(Point.Empty, canvas.Size));
+
+        // M1 (the first row) stops for lunch at 12:00-13:00 and works, with no bar, at 14:30.
+        var y = (int)Call("RowTop", 0) + 5;
+        Color At(int hour, int minute) => shot.GetPixel((int)Call("TimeToX", new DateTime(2025, 3, 3, hour, minute, 0)), y);
+        Assert.NotEqual(At(14, 30).ToArgb(), At(12, 30).ToArgb());
+    }
+
+    [Fact]
     public void Resource_filter_row_selected_in_the_ribbon_look_up_puts_its_division_into_the_user_filter()
     {
         var (main, loop) = Window.StartWithDemo();
