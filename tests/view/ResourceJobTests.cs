@@ -10,7 +10,8 @@ namespace SyncPlanLite.Tests.view;
 
 /// <summary>
 /// Issue 11, resources and calendars on the chart the window shows (the SyncGantt view): the
-/// right-click menus of a resource row and of the chart, in memory (nothing saved).
+/// right-click menus of a resource row and of the chart, in memory (nothing saved); issue 21: breaks
+/// and day patterns saved on the test database and read back.
 /// </summary>
 [Collection(PlanDatabaseCollection.Name)]
 public class ResourceJobTests : IDisposable
@@ -192,5 +193,63 @@ public class ResourceJobTests : IDisposable
             form.UserConfig.ResourceFilter.Clear();
             form.UserConfig.ResourceFilter.AddRange(saved);
         }
+    }
+
+    /// <summary>
+    /// The window on the test database with editing on, with rows of the test's own added before the
+    /// load; the test database is built again afterwards.
+    /// </summary>
+    private static void OnTestDatabase(string rows, Action<SmartGanttForm, Window.Loop> test)
+    {
+        try
+        {
+            if (rows != null) PlanDatabase.Scalar(rows);
+            var (main, loop) = ShownOnTestDatabase();
+            using (main)
+            {
+                main.SmartGantt.EditModeBtn.Checked = true;
+                test(main.SmartGantt, loop);
+            }
+        }
+        finally
+        {
+            MySqlConnector.MySqlConnection.ClearAllPools();
+            _ = new PlanDatabase();
+        }
+    }
+
+    private static void Save(SmartGanttForm form, Window.Loop loop)
+    {
+        Key(form, Keys.Control | Keys.S);
+        Until(loop, () => !form.DoSaving);
+        Assert.False(form.Model.Dirty);
+    }
+
+    [Fact]
+    public void A_break_added_and_saved_is_deleted_from_the_database_by_the_break_edit_dialog_and_the_next_save()
+    {
+        OnTestDatabase(null, (form, loop) =>
+        {
+            // 14:00 local on M2, 05:00 UTC.
+            var at = new DateTime(2025, 3, 3, 14, 0, 0);
+            const string stored = "SELECT COUNT(*) FROM spp_resource_break WHERE RESOURCE_CODE = 'M2' AND START_TIME = '2025-03-03 05:00:00'";
+            InDialog(dialog => dialog is BreakAddForm && Ok(dialog),
+                () => Menu(form, ContextMenuTargetKind.Diagram, "M2", at, "BreakAddMenu"));
+            Save(form, loop);
+            Assert.Equal(1L, Convert.ToInt64(PlanDatabase.Scalar(stored)));
+
+            InDialog(dialog =>
+            {
+                if (dialog is not ResourceBreakEditForm) return false;
+                var rows = (System.Collections.IList)dialog.GetType().GetField("_rows", Any)!.GetValue(dialog);
+                var row = rows.Cast<ResourceBreakEditForm.BreakRow>().Single(r => r.StartTime == at);
+                ((DevExpress.XtraGrid.Views.Grid.GridView)dialog.GetType().GetField("breakGridView", Any)!.GetValue(dialog)).FocusedRowHandle = rows.IndexOf(row);
+                Descendants(dialog).OfType<Button>().Single(b => b.Name == "deleteButton").PerformClick();
+                return Ok(dialog);
+            }, () => Menu(form, ContextMenuTargetKind.Diagram, "M2", at, "BreakEditMenu"));
+            Save(form, loop);
+
+            Assert.Equal(0L, Convert.ToInt64(PlanDatabase.Scalar(stored)));
+        });
     }
 }

@@ -433,6 +433,9 @@ namespace SyncPlanLite.model
                     CREATED_AT = DateTime.UtcNow,
                 };
                 syncArgs.Context.spp_resource_break.Add(saveItem);
+                // After the save the break carries the id the database gave its row, so a later
+                // edit or delete finds the row.
+                syncArgs.Context.SavedChanges += (_, _) => patch.Id = saveItem.ID;
             }
         }
 
