@@ -225,6 +225,14 @@ public class ResourceJobTests : IDisposable
         Assert.False(form.Model.Dirty);
     }
 
+    private static void DailyWorktime(SmartGanttForm form, string resourceCode, DateTime at, string pattern)
+        => InDialog(dialog =>
+        {
+            if (dialog is not DailyWorktimeForm) return false;
+            Descendants(dialog).OfType<DevExpress.XtraEditors.RadioGroup>().Single().EditValue = pattern;
+            return Ok(dialog);
+        }, () => Menu(form, ContextMenuTargetKind.Diagram, resourceCode, at, "DailyWorktimeMenu"));
+
     [Fact]
     public void A_break_added_and_saved_is_deleted_from_the_database_by_the_break_edit_dialog_and_the_next_save()
     {
@@ -250,6 +258,27 @@ public class ResourceJobTests : IDisposable
             Save(form, loop);
 
             Assert.Equal(0L, Convert.ToInt64(PlanDatabase.Scalar(stored)));
+        });
+    }
+
+    [Fact]
+    public void A_pattern_whose_work_starts_before_the_day_start_keeps_the_day_work_and_moves_the_bar_out_of_its_break()
+    {
+        // EARLY: work 06:00-14:00 with a break 08:00-09:00; the day starts at 08:00.
+        OnTestDatabase("INSERT INTO spp_daily_worktime (SCENARIO_NAME, SCENARIO_VERSION, PLANT_CODE, PATTERN_NAME, START_TIME, END_TIME, PERIOD_TYPE) VALUES "
+                       + "('DEMO', 'V1', 'P1', 'EARLY', '0600', '1400', 'W'), ('DEMO', 'V1', 'P1', 'EARLY', '0800', '0900', 'B')", (form, _) =>
+        {
+            var activity = form.Model.Activities.Single(a => a.ResourceCode == "M2");
+            var day = form.GetStartTimeAddDayStartTime(activity.StartTime);
+
+            DailyWorktime(form, "M2", activity.StartTime, "EARLY");
+
+            // The break of the pattern and the rest after its work, to the next day's start.
+            Assert.Equal(new[] { (day, day.AddHours(1)), (day.AddHours(6), day.AddDays(1)) },
+                Breaks(form, "M2", day).OrderBy(b => b.StartTime).Select(b => (b.StartTime, b.EndTime)));
+            var moved = form.Model.GetActivityById(activity.Id).StartTime;
+            Assert.Equal(day.AddHours(1), moved);
+            Assert.Equal(moved, form.SyncGanttView.GetTaskStartTime(activity.Id.ToString()));
         });
     }
 }

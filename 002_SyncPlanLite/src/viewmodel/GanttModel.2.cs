@@ -83,10 +83,11 @@ namespace SyncPlanLite.viewmodel
                 var startTime = wt.GetStartDateTime(start);
 
                 var endTime = wt.GetEndDateTime(start);
-                // When the work time on the start day begins before start, the occurrence on the
-                // end day is used instead. An end not after the start also moves to the end day,
-                // which covers periods crossing midnight.
-                if (start.CompareTo(startTime) > 0)
+                // When the work time on the start day lies wholly before start, the occurrence on
+                // the end day is used instead; one that reaches past start keeps the day's part. An
+                // end not after the start also moves to the end day, which covers periods crossing
+                // midnight.
+                if (start.CompareTo(startTime) > 0 && start.CompareTo(endTime) >= 0)
                 {
                     startTime = wt.GetStartDateTime(end);
                 }
@@ -99,7 +100,7 @@ namespace SyncPlanLite.viewmodel
             list = [.. list.OrderBy(b => b.StartTime)];
 
             // Fills uncovered time with breaks: from start to the first period, between periods
-            // that do not touch, and from the last period to end. Input must already be sorted by
+            // that do not touch, and from the latest end to end. Input must already be sorted by
             // StartTime.
             var breaks = AddBreaksBetweenWorktimes(list, resource, start, end);
             list.AddRange(breaks);
@@ -129,11 +130,13 @@ namespace SyncPlanLite.viewmodel
                         result.Add(NewResourceBreak(resource, before.Value, bw.StartTime));
                     }
                 }
-                if (bw == workBreakTimes.Last() && end.CompareTo(bw.EndTime) > 0)
+                // The latest end so far: a period inside an earlier one (the lunch break inside the
+                // day's work) does not end the work.
+                if (bw.EndTime > before) before = bw.EndTime;
+                if (bw == workBreakTimes.Last() && end.CompareTo(before.Value) > 0)
                 {
-                    result.Add(NewResourceBreak(resource, bw.EndTime, end));
+                    result.Add(NewResourceBreak(resource, before.Value, end));
                 }
-                before = bw.EndTime;
             }
             return result;
         }
