@@ -281,4 +281,32 @@ public class ResourceJobTests : IDisposable
             Assert.Equal(moved, form.SyncGanttView.GetTaskStartTime(activity.Id.ToString()));
         });
     }
+
+    [Fact]
+    public void A_daily_worktime_saved_and_then_deleted_stays_deleted_at_the_later_saves()
+    {
+        OnTestDatabase(null, (form, loop) =>
+        {
+            var at = new DateTime(2025, 3, 3, 10, 0, 0);
+            const string stored = "SELECT COUNT(*) FROM sps_work_calendar WHERE RESOURCE_CODE = 'M2' AND WORK_DATE = '2025-03-03'";
+            DailyWorktime(form, "M2", at, "DAY");
+            Save(form, loop);
+            Assert.Equal(1L, Convert.ToInt64(PlanDatabase.Scalar(stored)));
+
+            InDialog(dialog =>
+            {
+                var yes = Descendants(dialog).OfType<IButtonControl>().FirstOrDefault(b => b.DialogResult == DialogResult.Yes);
+                yes?.PerformClick();
+                return yes != null;
+            }, () => Menu(form, ContextMenuTargetKind.Diagram, "M2", at, "DailyWorktimeDeleteMenu"));
+            Save(form, loop);
+            Assert.Equal(0L, Convert.ToInt64(PlanDatabase.Scalar(stored)));
+
+            // Another resource's pattern of the day, and its save.
+            DailyWorktime(form, "A1", at, "DAY");
+            Save(form, loop);
+
+            Assert.Equal(0L, Convert.ToInt64(PlanDatabase.Scalar(stored)));
+        });
+    }
 }

@@ -59,7 +59,8 @@ namespace SyncPlanLite.viewmodel
         {
             // Calendars that were only added locally are dropped outright, since the backend never
             // had them. Persisted ones are kept, flagged Removed, and re-added so the next Sync
-            // deletes them.
+            // deletes them, in place of the copy of the same day an earlier save left (which each
+            // Sync would write back).
             if (workCalendar.Added)
             {
                 WorkCalendars.Remove(workCalendar);
@@ -67,6 +68,7 @@ namespace SyncPlanLite.viewmodel
             else
             {
                 workCalendar.Removed = true;
+                WorkCalendars.RemoveAll(c => c.Key() == workCalendar.Key());
                 WorkCalendars.Add(workCalendar);
             }
         }
