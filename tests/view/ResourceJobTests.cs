@@ -10,7 +10,8 @@ namespace SyncPlanLite.Tests.view;
 
 /// <summary>
 /// Issue 11, resources and calendars on the chart the window shows (the SyncGantt view): the
-/// right-click menus of a resource row and of the chart, in memory (nothing saved).
+/// right-click menus of a resource row and of the chart, in memory (nothing saved); issue 21: breaks
+/// and day patterns saved on the test database and read back.
 /// </summary>
 [Collection(PlanDatabaseCollection.Name)]
 public class ResourceJobTests : IDisposable
@@ -58,7 +59,7 @@ public class ResourceJobTests : IDisposable
     }
 
     [Fact]
-    public void Break_add_from_the_chart_menu_adds_the_break_of_the_dialog_and_moves_the_activity_out_of_it()
+    public void Break_add_from_the_chart_menu_adds_the_break_of_the_dialog_and_moves_the_activity_and_its_bar_out_of_it()
     {
         var (main, form) = Editing();
         using var _ = main;
@@ -73,11 +74,13 @@ public class ResourceJobTests : IDisposable
         // click is looked for.
         var breaks = Breaks(form, "M2", at.Date);
         Assert.Contains(breaks, b => b.StartTime <= at && b.EndTime >= at.AddMinutes(60));
-        Assert.True(form.Model.GetActivityById(activity.Id).StartTime >= at.AddMinutes(60));
+        var moved = form.Model.GetActivityById(activity.Id).StartTime;
+        Assert.True(moved >= at.AddMinutes(60));
+        Assert.Equal(moved, form.SyncGanttView.GetTaskStartTime(activity.Id.ToString()));
     }
 
     [Fact]
-    public void Break_edit_from_the_chart_menu_writes_the_break_added_in_the_dialog_into_the_resource()
+    public void Break_edit_from_the_chart_menu_writes_the_break_added_in_the_dialog_into_the_resource_and_moves_the_bar_out_of_it()
     {
         var (main, form) = Editing();
         using var _ = main;
@@ -85,6 +88,8 @@ public class ResourceJobTests : IDisposable
         var at = activity.StartTime;
         var day = form.GetStartTimeAddDayStartTime(at);
         var before = Breaks(form, "A1", day).Count;
+        // The added break runs from the day start over the activity's start (09:40).
+        form.SystemConfig.BreakAddForm.DefaultBreakDuration = 120;
 
         InDialog(dialog =>
         {
@@ -94,6 +99,9 @@ public class ResourceJobTests : IDisposable
         }, () => Menu(form, ContextMenuTargetKind.Diagram, "A1", at, "BreakEditMenu"));
 
         Assert.Equal(before + 1, Breaks(form, "A1", day).Count);
+        var moved = form.Model.GetActivityById(activity.Id).StartTime;
+        Assert.True(moved >= day.AddMinutes(120));
+        Assert.Equal(moved, form.SyncGanttView.GetTaskStartTime(activity.Id.ToString()));
     }
 
     [Fact]
@@ -133,6 +141,25 @@ public class ResourceJobTests : IDisposable
     }
 
     [Fact]
+    public void The_shown_chart_shades_the_breaks_of_a_resource_row_with_the_shipped_settings()
+    {
+        var (main, form) = Editing(false);
+        using var _ = main;
+        var chart = Chart(form);
+        var canvas = (Control)chart.GetType().GetField("_canvas", Any)!.GetValue(chart);
+        float Call(string name, object arg) => (float)chart.GetType().GetMethod(name, Any)!.Invoke(chart, new[] { arg });
+        form.SyncGanttView.MoveDate(new DateTime(2025, 3, 3, 12, 0, 0));
+        Application.DoEvents();
+        using var shot = new Bitmap(canvas.Width, canvas.Height);
+        canvas.DrawToBitmap(shot, new Rectangle(Point.Empty, canvas.Size));
+
+        // M1 (the first row) stops for lunch at 12:00-13:00 and works, with no bar, at 14:30.
+        var y = (int)Call("RowTop", 0) + 5;
+        Color At(int hour, int minute) => shot.GetPixel((int)Call("TimeToX", new DateTime(2025, 3, 3, hour, minute, 0)), y);
+        Assert.NotEqual(At(14, 30).ToArgb(), At(12, 30).ToArgb());
+    }
+
+    [Fact]
     public void Resource_filter_row_selected_in_the_ribbon_look_up_puts_its_division_into_the_user_filter()
     {
         var (main, loop) = Window.StartWithDemo();
@@ -169,5 +196,120 @@ public class ResourceJobTests : IDisposable
             form.UserConfig.ResourceFilter.Clear();
             form.UserConfig.ResourceFilter.AddRange(saved);
         }
+    }
+
+    /// <summary>
+    /// The window on the test database with editing on, with rows of the test's own added before the
+    /// load; the test database is built again afterwards.
+    /// </summary>
+    private static void OnTestDatabase(string rows, Action<SmartGanttForm, Window.Loop> test)
+    {
+        try
+        {
+            if (rows != null) PlanDatabase.Scalar(rows);
+            var (main, loop) = ShownOnTestDatabase();
+            using (main)
+            {
+                main.SmartGantt.EditModeBtn.Checked = true;
+                test(main.SmartGantt, loop);
+            }
+        }
+        finally
+        {
+            MySqlConnector.MySqlConnection.ClearAllPools();
+            _ = new PlanDatabase();
+        }
+    }
+
+    private static void Save(SmartGanttForm form, Window.Loop loop)
+    {
+        Key(form, Keys.Control | Keys.S);
+        Until(loop, () => !form.DoSaving);
+        Assert.False(form.Model.Dirty);
+    }
+
+    private static void DailyWorktime(SmartGanttForm form, string resourceCode, DateTime at, string pattern)
+        => InDialog(dialog =>
+        {
+            if (dialog is not DailyWorktimeForm) return false;
+            Descendants(dialog).OfType<DevExpress.XtraEditors.RadioGroup>().Single().EditValue = pattern;
+            return Ok(dialog);
+        }, () => Menu(form, ContextMenuTargetKind.Diagram, resourceCode, at, "DailyWorktimeMenu"));
+
+    [Fact]
+    public void A_break_added_and_saved_is_deleted_from_the_database_by_the_break_edit_dialog_and_the_next_save()
+    {
+        OnTestDatabase(null, (form, loop) =>
+        {
+            // 14:00 local on M2, 05:00 UTC.
+            var at = new DateTime(2025, 3, 3, 14, 0, 0);
+            const string stored = "SELECT COUNT(*) FROM spp_resource_break WHERE RESOURCE_CODE = 'M2' AND START_TIME = '2025-03-03 05:00:00'";
+            InDialog(dialog => dialog is BreakAddForm && Ok(dialog),
+                () => Menu(form, ContextMenuTargetKind.Diagram, "M2", at, "BreakAddMenu"));
+            Save(form, loop);
+            Assert.Equal(1L, Convert.ToInt64(PlanDatabase.Scalar(stored)));
+
+            InDialog(dialog =>
+            {
+                if (dialog is not ResourceBreakEditForm) return false;
+                var rows = (System.Collections.IList)dialog.GetType().GetField("_rows", Any)!.GetValue(dialog);
+                var row = rows.Cast<ResourceBreakEditForm.BreakRow>().Single(r => r.StartTime == at);
+                ((DevExpress.XtraGrid.Views.Grid.GridView)dialog.GetType().GetField("breakGridView", Any)!.GetValue(dialog)).FocusedRowHandle = rows.IndexOf(row);
+                Descendants(dialog).OfType<Button>().Single(b => b.Name == "deleteButton").PerformClick();
+                return Ok(dialog);
+            }, () => Menu(form, ContextMenuTargetKind.Diagram, "M2", at, "BreakEditMenu"));
+            Save(form, loop);
+
+            Assert.Equal(0L, Convert.ToInt64(PlanDatabase.Scalar(stored)));
+        });
+    }
+
+    [Fact]
+    public void A_pattern_whose_work_starts_before_the_day_start_keeps_the_day_work_and_moves_the_bar_out_of_its_break()
+    {
+        // EARLY: work 06:00-14:00 with a break 08:00-09:00; the day starts at 08:00.
+        OnTestDatabase("INSERT INTO spp_daily_worktime (SCENARIO_NAME, SCENARIO_VERSION, PLANT_CODE, PATTERN_NAME, START_TIME, END_TIME, PERIOD_TYPE) VALUES "
+                       + "('DEMO', 'V1', 'P1', 'EARLY', '0600', '1400', 'W'), ('DEMO', 'V1', 'P1', 'EARLY', '0800', '0900', 'B')", (form, _) =>
+        {
+            var activity = form.Model.Activities.Single(a => a.ResourceCode == "M2");
+            var day = form.GetStartTimeAddDayStartTime(activity.StartTime);
+
+            DailyWorktime(form, "M2", activity.StartTime, "EARLY");
+
+            // The break of the pattern and the rest after its work, to the next day's start.
+            Assert.Equal(new[] { (day, day.AddHours(1)), (day.AddHours(6), day.AddDays(1)) },
+                Breaks(form, "M2", day).OrderBy(b => b.StartTime).Select(b => (b.StartTime, b.EndTime)));
+            var moved = form.Model.GetActivityById(activity.Id).StartTime;
+            Assert.Equal(day.AddHours(1), moved);
+            Assert.Equal(moved, form.SyncGanttView.GetTaskStartTime(activity.Id.ToString()));
+        });
+    }
+
+    [Fact]
+    public void A_daily_worktime_saved_and_then_deleted_stays_deleted_at_the_later_saves()
+    {
+        OnTestDatabase(null, (form, loop) =>
+        {
+            var at = new DateTime(2025, 3, 3, 10, 0, 0);
+            const string stored = "SELECT COUNT(*) FROM sps_work_calendar WHERE RESOURCE_CODE = 'M2' AND WORK_DATE = '2025-03-03'";
+            DailyWorktime(form, "M2", at, "DAY");
+            Save(form, loop);
+            Assert.Equal(1L, Convert.ToInt64(PlanDatabase.Scalar(stored)));
+
+            InDialog(dialog =>
+            {
+                var yes = Descendants(dialog).OfType<IButtonControl>().FirstOrDefault(b => b.DialogResult == DialogResult.Yes);
+                yes?.PerformClick();
+                return yes != null;
+            }, () => Menu(form, ContextMenuTargetKind.Diagram, "M2", at, "DailyWorktimeDeleteMenu"));
+            Save(form, loop);
+            Assert.Equal(0L, Convert.ToInt64(PlanDatabase.Scalar(stored)));
+
+            // Another resource's pattern of the day, and its save.
+            DailyWorktime(form, "A1", at, "DAY");
+            Save(form, loop);
+
+            Assert.Equal(0L, Convert.ToInt64(PlanDatabase.Scalar(stored)));
+        });
     }
 }
