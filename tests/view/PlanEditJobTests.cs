@@ -649,8 +649,6 @@ public class PlanEditJobTests : IDisposable
     {
         var (main, form) = Editing();
         using var _ = main;
-        // The settings the program ships name no filter column: the item code is given.
-        form.SystemConfig.GanttNode.ActivityFilterColumn = "ItemCode";
         var rows = (System.Collections.IList)Field(Chart(form).Gantt, "_shownResources");
         var all = rows.Count;
         Select(form, Demo(form, 5));

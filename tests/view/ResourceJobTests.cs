@@ -55,6 +55,11 @@ public class ResourceJobTests : IDisposable
         Menu(form, ContextMenuTargetKind.Group, "A1", null, "ResourceNoAutoPlanEditMenu");
 
         Assert.Equal(!before, form.Model.GetResource("A1").NoAutoPlan);
+        // The chart's resource list shows the flag in the no-auto-plan column the settings ship.
+        var grid = Chart(form).GetGanttGridView();
+        var column = grid.Columns.Cast<DataGridViewColumn>().Single(c => (c.Tag as string) == "NoAutoPlanDisplay");
+        var row = grid.Rows.Cast<DataGridViewRow>().Single(r => ((SyncGantt.Models.Resource)r.DataBoundItem).Code == "A1");
+        Assert.Equal(form.Model.GetResource("A1").NoAutoPlanDisplay, row.Cells[column.Index].FormattedValue);
     }
 
     [Fact]

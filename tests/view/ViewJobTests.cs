@@ -1,6 +1,5 @@
 using SyncPlanLite.Tests.data;
 using SyncPlanLite.entity;
-using SmartGanttConfiguration.info;
 using Xunit;
 
 namespace SyncPlanLite.Tests.view;
@@ -228,6 +227,10 @@ public class ViewJobTests
 
         form.resourcePropertyViewBtn.Checked = true;
         Assert.Equal(DevExpress.XtraBars.Docking.DockVisibility.Visible, form.resourcePropertyDockPanel.Visibility);
+        // A row picked in the chart's resource list shows the resource in the shipped columns.
+        Chart(form.SyncGanttView).GetGanttGridView().Rows[0].Selected = true;
+        Assert.Equal(new[] { "M1", "Machining center 1", "Machining", "1" },
+            new[] { "ResourceCode", "ResourceName", "DivisionName", "Quantity" }.Select(c => Window.Descendants(form.ResourceProperty).OfType<DevExpress.XtraEditors.BaseEdit>().Single(e => e.Name == "Resource" + c).Text));
         form.resourcePropertyViewBtn.Checked = false;
         Assert.Equal(DevExpress.XtraBars.Docking.DockVisibility.Hidden, form.resourcePropertyDockPanel.Visibility);
     }
@@ -241,7 +244,6 @@ public class ViewJobTests
         var chart = Chart(form.SyncGanttView);
         // The chart takes colours in panning mode only (pointer mode leaves it read-only).
         form.panningModeBtn.PerformClick();
-        form.SystemConfig.Ribbon.ColorInfos = form.SystemConfig.Ribbon.ColorInfos.Append(new CodeNameInfo { Code = "ItemCode", TableName = "Activity" }).ToArray();
         var expected = form.NewActivityBarColorMapper().BuildColors("ItemCode", form.Model.Activities.Where(a => !a.IsUnassigned()).ToList());
 
         // The combo's editor in the ribbon, as the user picks in it.
@@ -251,6 +253,8 @@ public class ViewJobTests
         Assert.Equal("ItemCode", form.GanttDisplay.ColorCriterion);
         Assert.Equal(expected.Values.Select(c => c.ToArgb()).Distinct().OrderBy(c => c),
             chart.GetTasks().Select(t => (int)(uint)t.BarColor.Value).Distinct().OrderBy(c => c));
+        // The shipped entry colours the demo's two items apart.
+        Assert.Equal(2, chart.GetTasks().Select(t => t.BarColor).Distinct().Count());
     }
 
     [Fact]
