@@ -35,34 +35,16 @@ public class ChartJobTests : IDisposable
         return true;
     }
 
-    /// <summary>Runs SQL with its values as parameters on the test database.</summary>
-    private static void Execute(string sql, params object[] values)
-    {
-        using var connection = new MySqlConnector.MySqlConnection($"server=127.0.0.1;port=3306;user id=syncplan;password=syncplan;database={PlanDatabase.Database}");
-        connection.Open();
-        using var command = new MySqlConnector.MySqlCommand(sql, connection);
-        for (var i = 0; i < values.Length; i++) command.Parameters.AddWithValue($"@p{i}", values[i]);
-        command.ExecuteNonQuery();
-    }
-
     /// <summary>
-    /// The window on the test database with rows the demo lacks (people, sub-resources, plan guides)
-    /// added before the load and taken out again after it, shown as <see cref="Window.ShownWithChartData"/> shows it.
+    /// The window on the test database (the demo's people, jig and plan guide as db/data.sql ships
+    /// them), shown as <see cref="Window.ShownWithChartData"/> shows it.
     /// </summary>
-    private static (MainForm Main, Window.Loop Loop, SmartGanttForm Form) ShownOnTestDatabase(Action add, Action remove)
+    private static (MainForm Main, Window.Loop Loop, SmartGanttForm Form) ShownWithChartDataOnTestDatabase()
     {
         var (main, loop) = Window.Start();
         var form = main.SmartGantt;
         LogInOnTestDatabase(form, loop);
-        add();
-        try
-        {
-            Assert.True(loop.Run(form.SearchGanttAsync(false)));
-        }
-        finally
-        {
-            remove();
-        }
+        Assert.True(loop.Run(form.SearchGanttAsync(false)));
         loop.Run(form.ScenarioModule.LoadDetailChartData().ContinueWith(_ => true));
         main.Show();
         main.Size = new Size(1600, 1000);
@@ -113,15 +95,14 @@ public class ChartJobTests : IDisposable
     [Fact]
     public void The_human_resource_chart_shows_the_people_and_its_people_are_chosen()
     {
-        var (main, _, form) = ShownOnTestDatabase(
-            () => Execute("INSERT INTO spp_human_resource (SCENARIO_NAME, SCENARIO_VERSION, PLANT_CODE, DIVISION_CODE, SKILL_CODE, QUANTITY, FIXED_QUANTITY, SLACK_PERCENT, IN_SCOPE, EFFECTIVE_DATE) VALUES ('DEMO', 'V1', 'P1', @p0, @p1, 3, 3, 0, 1, '2025-01-01')", "D1", "WELD"),
-            () => Execute("DELETE FROM spp_human_resource WHERE SCENARIO_NAME = 'DEMO' AND DIVISION_CODE = @p0 AND SKILL_CODE = @p1", "D1", "WELD"));
+        var (main, _, form) = ShownWithChartDataOnTestDatabase();
         using var _ = main;
 
         form.humanChartBtn.PerformClick();
         Assert.Equal((true, AuxChartMode.HumanResource), Aux(form));
         Assert.NotEmpty(form.Model.HumanResources);
-        Assert.NotEmpty(Loaded(form, "HumanUsages"));
+        // The demo's two operators of skill OP on FG-100's machining.
+        Assert.Contains(Loaded(form, "HumanUsages").Cast<SyncGantt.Models.HumanResourceUsagePoint>(), p => p.Quantity == 2);
 
         InDialog(PickFirst, () => form.humanResourceSearchBtn.PerformClick());
         Assert.Single(form.SelectedCurves);
@@ -131,46 +112,28 @@ public class ChartJobTests : IDisposable
     [Fact]
     public void The_sub_resource_chart_shows_the_sub_resource_usage()
     {
-        var (main, _, form) = ShownOnTestDatabase(
-            () =>
-            {
-                Execute("INSERT INTO spp_resource (SCENARIO_NAME, SCENARIO_VERSION, PLANT_CODE, RESOURCE_CODE, RESOURCE_NAME, RESOURCE_TYPE, DIVISION_CODE, QUANTITY, CAPA_FACTOR, BATCH_SIZE, SLACK_PERCENT, COST, STATUS, IS_BREAKABLE, DISPLAY_ORDER, IN_SCOPE, IS_VIRTUAL, DISPLAY, NO_AUTO_PLAN, EFFECTIVE_DATE) VALUES ('DEMO', 'V1', 'P1', @p0, 'Fixture', 'S', 'D1', 1, 1, 0, 0, 0, 'ACTIVE', 1, 9, 1, 0, 0, 0, '2025-01-01')", "T1");
-                Execute("UPDATE spp_bor SET SUB_RESOURCE_CODE = @p0 WHERE SCENARIO_NAME = 'DEMO'", "T1");
-            },
-            () =>
-            {
-                Execute("UPDATE spp_bor SET SUB_RESOURCE_CODE = NULL WHERE SCENARIO_NAME = 'DEMO' AND SUB_RESOURCE_CODE = @p0", "T1");
-                Execute("DELETE FROM spp_resource WHERE SCENARIO_NAME = 'DEMO' AND RESOURCE_CODE = @p0", "T1");
-            });
+        var (main, _, form) = ShownWithChartDataOnTestDatabase();
         using var _ = main;
 
         form.subResourceChartBtn.PerformClick();
         Assert.Equal((true, AuxChartMode.SubResource), Aux(form));
-        Assert.NotEmpty(Loaded(form, "SubResourceUsages"));
+        // The demo's jig J1, held by the shaft turning.
+        Assert.Contains(Loaded(form, "SubResourceUsages").Cast<SyncGantt.Models.SubResourceUsagePoint>(), p => p.SubResourceCode == "J1" && p.Quantity == 1);
     }
 
     [Fact]
     public void The_custom_chart_shows_the_plan_guides_of_the_selected_activity()
     {
-        var (main, _, form) = ShownOnTestDatabase(
-            () =>
-            {
-                Execute("UPDATE spp_item SET ITEM_ATTR01 = @p0 WHERE SCENARIO_NAME = 'DEMO' AND ITEM_CODE = @p1", "BLUE", "FG-100");
-                Execute("INSERT INTO spp_plan_guide (SCENARIO_NAME, SCENARIO_VERSION, GUIDE_CODE, OPERATION_CODE, ITEM_ATTR, ITEM_VALUE, START_TIME, END_TIME, GUIDE_VALUE, GUIDE_TYPE) VALUES ('DEMO', 'V1', @p0, '*', 'item_attr01', @p1, '2025-01-01', '2026-01-01', 2, 'MAX')", "G1", "BLUE");
-            },
-            () =>
-            {
-                Execute("DELETE FROM spp_plan_guide WHERE SCENARIO_NAME = 'DEMO' AND GUIDE_CODE = @p0", "G1");
-                Execute("UPDATE spp_item SET ITEM_ATTR01 = NULL WHERE SCENARIO_NAME = 'DEMO' AND ITEM_CODE = @p0", "FG-100");
-            });
+        var (main, _, form) = ShownWithChartDataOnTestDatabase();
         using var _ = main;
         var activity = form.Model.Activities.First(a => !a.IsUnassigned() && a.ItemCode == "FG-100");
 
         form.customChartBtn.PerformClick();
         form.MarkingSyncGanttNode(activity.Id.ToString());
         Assert.Equal((true, AuxChartMode.SubResource), Aux(form));
-        Assert.Contains("BLUE", Loaded(form, "SubResources").Cast<SyncGantt.Models.SubResource>().Select(r => r.Code));
-        Assert.NotEmpty(Loaded(form, "SubResourceUsages"));
+        Assert.Contains("GEARBOX", Loaded(form, "SubResources").Cast<SyncGantt.Models.SubResource>().Select(r => r.Code));
+        // The demo's guide weighs each gear box operation by its order's factor 1: two overlap at 09:40.
+        Assert.Equal(2, Loaded(form, "SubResourceUsages").Cast<SyncGantt.Models.SubResourceUsagePoint>().Max(p => p.Quantity));
     }
 
     [Fact]

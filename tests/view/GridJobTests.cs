@@ -147,17 +147,18 @@ public class GridJobTests : IDisposable
     [Fact]
     public void The_sub_grid_shows_the_co_products_of_the_selected_activity()
     {
-        var (main, form, _) = WithGrid();
+        var (main, _) = ShownOnTestDatabase();
         using var _ = main;
-        var activity = Select(form, a => true);
+        var form = main.SmartGantt;
+        Select(form, a => a.ItemCode == "SF-200");
 
         form.subGridBtn.Checked = true;
 
         Assert.Equal(DevExpress.XtraBars.Docking.DockVisibility.Visible, form.SubGridDockPanel.Visibility);
         var table = Assert.IsType<System.Data.DataTable>(Field<DevExpress.XtraGrid.GridControl>(form.subGrid, "subGridControl").DataSource);
         Assert.Equal(new[] { "ItemCode", "ItemName" }, table.Columns.Cast<System.Data.DataColumn>().Select(c => c.ColumnName));
-        // The demo items have no co-products.
-        Assert.Equal(activity.BomCoproducts.Count, table.Rows.Count);
+        // The demo's gear shaft gives the short gear shaft as its co-product.
+        Assert.Equal(new[] { "SF-210 Short gear shaft" }, table.Rows.Cast<System.Data.DataRow>().Select(r => $"{r[0]} {r[1]}"));
     }
 
     [Fact]
