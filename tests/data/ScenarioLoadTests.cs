@@ -51,8 +51,8 @@ public class ScenarioLoadTests
         Assert.Equal(100m, machining.GetProcessTime(model.TactTimeRoundingMode, model.CalculateProcessTimeUseQuantity));
         Assert.Equal(new[] { "M1", "M2" }, machining.Bors.Select(b => b.ResourceCode).OrderBy(c => c));
 
-        // The resources with their division names, plus the unassigned lane.
-        Assert.Equal(new[] { "A1", "M1", "M2", "unassigned" }, model.Resources.Keys.OrderBy(k => k));
+        // The resources with their division names (the jig J1 among them), plus the unassigned lane.
+        Assert.Equal(new[] { "A1", "J1", "M1", "M2", "unassigned" }, model.Resources.Keys.OrderBy(k => k));
         Assert.Equal("Machining", model.GetResource("M1").DivisionName);
         Assert.Equal("Assembly", model.GetResource("A1").DivisionName);
     }

@@ -92,7 +92,7 @@ public class ApiDataTests : IClassFixture<ServerProcess>
         // The parameters came through the API too: their UTC offset puts the plan at local time.
         Assert.Equal(new DateTime(2025, 3, 3, 8, 0, 0), model.Activities.Min(a => a.StartTime));
         Assert.NotEmpty(model.Holidays);
-        Assert.Equal(new[] { "A1", "M1", "M2", "unassigned" }, model.Resources.Keys.OrderBy(k => k));
+        Assert.Equal(new[] { "A1", "J1", "M1", "M2", "unassigned" }, model.Resources.Keys.OrderBy(k => k));
     }
 
     [Fact]

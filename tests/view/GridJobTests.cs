@@ -231,7 +231,8 @@ public class GridJobTests : IDisposable
             var panel = Field<DevExpress.XtraBars.Docking.DockManager>(form.customUIGridPanel, "dockManager1").Panels.Single(p => p.ID == setting.PanelGuid);
             var grid = Descendants(panel).OfType<CustomUIGridControl>().Single();
             var view = grid.GetGridView();
-            Assert.Equal(3, view.RowCount);
+            // The demo's three machines and its jig.
+            Assert.Equal(4, view.RowCount);
             var row = Enumerable.Range(0, view.RowCount).Single(h => (string)view.GetRowCellValue(h, "RESOURCE_CODE") == "M1");
 
             var table = Descendants(grid).OfType<DataGridView>().First();
