@@ -110,11 +110,11 @@ INSERT INTO `spp_operation` (`SCENARIO_NAME`, `SCENARIO_VERSION`, `PLANT_CODE`, 
 -- Bills of resources: minutes per ITEM_QUANTITY units (TACT_TIME). Machining of FG-100 runs on
 -- M1 (1 min/unit) or, slower, on M2 (1.5 min/unit). Shaft turning on M2 holds the jig J1 (a
 -- sub-resource).
-INSERT INTO `spp_bor` (`SCENARIO_NAME`, `SCENARIO_VERSION`, `PLANT_CODE`, `ROUTING_CODE`, `ROUTING_VER`, `OPERATION_CODE`, `RESOURCE_CODE`, `SUB_RESOURCE_CODE`, `ITEM_QUANTITY`, `PREPARE_TIME`, `TACT_TIME`, `FLOW_TIME`, `TEARDOWN_TIME`, `PRIORITY`, `IS_USED`, `OCCUPY_MODE`, `REQUIRE_CNT`, `BATCH_SIZE`, `EFFECTIVE_DATE`, `NO_AUTO_PLAN`) VALUES
-('DEMO', 'V1', 'P1', 'R-FG100', '1', '010', 'M1', NULL, 1, 0, 1.0, 0, 0, 1, 1, 'S', 1, 0, '2025-01-01 00:00:00', 0),
-('DEMO', 'V1', 'P1', 'R-FG100', '1', '010', 'M2', NULL, 1, 0, 1.5, 0, 0, 2, 1, 'S', 1, 0, '2025-01-01 00:00:00', 0),
-('DEMO', 'V1', 'P1', 'R-FG100', '1', '020', 'A1', NULL, 1, 0, 0.5, 0, 0, 1, 1, 'S', 1, 0, '2025-01-01 00:00:00', 0),
-('DEMO', 'V1', 'P1', 'R-SF200', '1', '010', 'M2', 'J1', 1, 0, 0.5, 0, 0, 1, 1, 'S', 1, 0, '2025-01-01 00:00:00', 0);
+INSERT INTO `spp_bor` (`SCENARIO_NAME`, `SCENARIO_VERSION`, `PLANT_CODE`, `ROUTING_CODE`, `ROUTING_VER`, `OPERATION_CODE`, `RESOURCE_CODE`, `SUB_RESOURCE_CODE`, `ITEM_QUANTITY`, `PREPARE_TIME`, `TACT_TIME`, `FLOW_TIME`, `TEARDOWN_TIME`, `PRIORITY`, `IS_USED`, `OCCUPY_MODE`, `REQUIRE_CNT`, `BATCH_SIZE`, `EFFECTIVE_DATE`, `NO_AUTO_PLAN`, `BOR_FACTOR01`) VALUES
+('DEMO', 'V1', 'P1', 'R-FG100', '1', '010', 'M1', NULL, 1, 0, 1.0, 0, 0, 1, 1, 'S', 1, 0, '2025-01-01 00:00:00', 0, 1),
+('DEMO', 'V1', 'P1', 'R-FG100', '1', '010', 'M2', NULL, 1, 0, 1.5, 0, 0, 2, 1, 'S', 1, 0, '2025-01-01 00:00:00', 0, 1),
+('DEMO', 'V1', 'P1', 'R-FG100', '1', '020', 'A1', NULL, 1, 0, 0.5, 0, 0, 1, 1, 'S', 1, 0, '2025-01-01 00:00:00', 0, 1),
+('DEMO', 'V1', 'P1', 'R-SF200', '1', '010', 'M2', 'J1', 1, 0, 0.5, 0, 0, 1, 1, 'S', 1, 0, '2025-01-01 00:00:00', 0, NULL);
 
 -- People: machining FG-100 on M1 takes two operators (skill OP of division Machining), of whom
 -- the division has two.
@@ -125,9 +125,9 @@ INSERT INTO `spp_human_resource` (`SCENARIO_NAME`, `SCENARIO_VERSION`, `PLANT_CO
 ('DEMO', 'V1', 'P1', 'D1', 'OP', 2, NULL, 0, 1, '2025-01-01 00:00:00');
 
 -- Plan guide: at most one operation of a gear box item (ITEM_ATTR01 GEARBOX) at a time, each
--- operation weighing the factor of its order (MO_ATTR01).
+-- operation weighing the factor of its bill of resources (BOR_FACTOR01).
 INSERT INTO `spp_plan_guide` (`SCENARIO_NAME`, `SCENARIO_VERSION`, `GUIDE_CODE`, `OPERATION_CODE`, `ITEM_ATTR`, `ITEM_VALUE`, `START_TIME`, `END_TIME`, `GUIDE_FACTOR_ATTR`, `GUIDE_VALUE`, `GUIDE_TYPE`) VALUES
-('DEMO', 'V1', 'G1', '*', 'item_attr01', 'GEARBOX', '2025-01-01 00:00:00', '2026-01-01 00:00:00', 'mo_attr01', 1, 'MAX');
+('DEMO', 'V1', 'G1', '*', 'item_attr01', 'GEARBOX', '2025-01-01 00:00:00', '2026-01-01 00:00:00', 'bor_factor01', 1, 'MAX');
 
 INSERT INTO `spp_bom` (`SCENARIO_NAME`, `SCENARIO_VERSION`, `PLANT_CODE`, `OPERATION_CODE`, `BOM_VER`, `BOM_TYPE`, `ITEM_ID`, `COMP_ITEM_ID`, `ITEM_QUANTITY`, `COMP_QUANTITY`) VALUES
 ('DEMO', 'V1', 'P1', '010', '1', 'M', 'FG-100', 'SF-200', 1, 2),
@@ -141,10 +141,10 @@ INSERT INTO `spp_demand` (`SCENARIO_NAME`, `SCENARIO_VERSION`, `DEMAND_CODE`, `D
 ('DEMO', 'V1', 'DM-001', 1, 'C', 'P1', 'FG-100', '1', '2025-02-24 00:00:00', '2025-03-07 08:00:00', '2025-03-08 00:00:00', 160, 160, 'CUST-A', 'SO-9001', '10', 1, 1, 'Gear boxes for customer A'),
 ('DEMO', 'V1', 'DM-002', 1, 'C', 'P1', 'SF-200', '1', '2025-02-24 00:00:00', '2025-03-05 08:00:00', '2025-03-06 00:00:00', 200, 200, 'CUST-B', 'SO-9002', '10', 2, 1, 'Spare shafts for customer B');
 
-INSERT INTO `spp_mfg_order` (`MO_CODE`, `SCENARIO_NAME`, `SCENARIO_VERSION`, `PLANT_CODE`, `ITEM_ID`, `ITEM_CODE`, `PRODUCT_VER`, `DEMAND_CODE`, `DEMAND_TYPE`, `OPERATION_STATUS`, `RELEASE_DATE`, `DUE_DATE`, `ORIGIN_QUANTITY`, `QUANTITY`, `MAKE_QUANTITY`, `PRIORITY`, `FIXED`, `IN_SCOPE`, `DESCRIPTION`, `ORDER_SEQ`, `MO_ATTR01`) VALUES
-('MO-001', 'DEMO', 'V1', 'P1', 'FG-100', 'FG-100', '1', 'DM-001', 1, 1, '2025-02-28 00:00:00', '2025-03-07 08:00:00', 100, 100, 0, 1, 0, 1, 'First lot of DM-001', 1, '1'),
-('MO-002', 'DEMO', 'V1', 'P1', 'FG-100', 'FG-100', '1', 'DM-001', 1, 1, '2025-02-28 00:00:00', '2025-03-07 08:00:00', 60, 60, 0, 2, 0, 1, 'Second lot of DM-001', 2, '1'),
-('MO-003', 'DEMO', 'V1', 'P1', 'SF-200', 'SF-200', '1', 'DM-002', 1, 1, '2025-02-28 00:00:00', '2025-03-05 08:00:00', 200, 200, 0, 1, 0, 1, 'Shafts of DM-002', 3, NULL);
+INSERT INTO `spp_mfg_order` (`MO_CODE`, `SCENARIO_NAME`, `SCENARIO_VERSION`, `PLANT_CODE`, `ITEM_ID`, `ITEM_CODE`, `PRODUCT_VER`, `DEMAND_CODE`, `DEMAND_TYPE`, `OPERATION_STATUS`, `RELEASE_DATE`, `DUE_DATE`, `ORIGIN_QUANTITY`, `QUANTITY`, `MAKE_QUANTITY`, `PRIORITY`, `FIXED`, `IN_SCOPE`, `DESCRIPTION`, `ORDER_SEQ`) VALUES
+('MO-001', 'DEMO', 'V1', 'P1', 'FG-100', 'FG-100', '1', 'DM-001', 1, 1, '2025-02-28 00:00:00', '2025-03-07 08:00:00', 100, 100, 0, 1, 0, 1, 'First lot of DM-001', 1),
+('MO-002', 'DEMO', 'V1', 'P1', 'FG-100', 'FG-100', '1', 'DM-001', 1, 1, '2025-02-28 00:00:00', '2025-03-07 08:00:00', 60, 60, 0, 2, 0, 1, 'Second lot of DM-001', 2),
+('MO-003', 'DEMO', 'V1', 'P1', 'SF-200', 'SF-200', '1', 'DM-002', 1, 1, '2025-02-28 00:00:00', '2025-03-05 08:00:00', 200, 200, 0, 1, 0, 1, 'Shafts of DM-002', 3);
 
 INSERT INTO `spp_operation_task` (`ID`, `SCENARIO_NAME`, `SCENARIO_VERSION`, `MO_CODE`, `SEQ_NO`, `ITEM_ID`, `PLANT_CODE`, `ITEM_CODE`, `ITEM_NAME`, `ROUTING_CODE`, `OPERATION_CODE`, `OPERATION_NAME`, `OPERATION_TYPE`, `BOM_VER`, `ROUTING_VER`, `QUANTITY`, `BREAKABLE`, `LAST_OP`, `SPT_MODEL`, `SCH_MODE`, `CAMPAIGN_ID`, `STARTABLE_TIME`, `PREPARE_TIME`, `TEARDOWN_TIME`) VALUES
 (1, 'DEMO', 'V1', 'MO-001', '1', 'FG-100', 'P1', 'FG-100', 'Gear box', 'R-FG100', '010', 'Machining', 'M', '1', '1', 100, 1, 0, 'SPT', 'V', NULL, 0, 0, 0),

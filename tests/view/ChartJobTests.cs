@@ -132,7 +132,7 @@ public class ChartJobTests : IDisposable
         form.MarkingSyncGanttNode(activity.Id.ToString());
         Assert.Equal((true, AuxChartMode.SubResource), Aux(form));
         Assert.Contains("GEARBOX", Loaded(form, "SubResources").Cast<SyncGantt.Models.SubResource>().Select(r => r.Code));
-        // The demo's guide weighs each gear box operation by its order's factor 1: two overlap at 09:40.
+        // The demo's guide weighs each gear box operation by its bill of resources' factor 1: two overlap at 09:40.
         Assert.Equal(2, Loaded(form, "SubResourceUsages").Cast<SyncGantt.Models.SubResourceUsagePoint>().Max(p => p.Quantity));
 
         // Turned on again with the bar still selected, the chart shows its plan guides at once.

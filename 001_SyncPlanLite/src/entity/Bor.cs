@@ -226,12 +226,10 @@ namespace SyncPlanLite.entity
 			var factor = boh.GetProperty(
 				guideFactorAttr,
 				BindingFlags.Instance | BindingFlags.Public | BindingFlags.IgnoreCase);
-			// All BorFactor properties are decimal?, whose PropertyType is Nullable<decimal>, not
-			// decimal. They fail this test and return zero; only non-nullable decimals such as
-			// PrepareTime or TactTime match.
-			if (factor != null && factor.PropertyType == typeof(decimal))
+			// The BorFactor properties are decimal?: a set value reads as a decimal, an unset one as null (zero).
+			if (factor?.GetValue(this) is decimal value)
 			{
-                return (decimal)factor.GetValue(this);
+                return value;
 			}
 
 			return decimal.Zero;
