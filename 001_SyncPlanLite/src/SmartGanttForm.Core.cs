@@ -654,14 +654,11 @@ public partial class SmartGanttForm : IAccessHost, IChartHost, IInventoryGridHos
 
     public Task<bool> SearchGanttAsync(bool isSelectPlan) => ScenarioModule.SearchGanttAsync(isSelectPlan);
 
-    // The rows of the four detail grids come from the multi-grid module, which the sources do not
-    // hold (README): the host clears the grids, and a search leaves them empty.
+    // The cached rows of the four detail grids belong to the multi-grid module, which the sources do
+    // not hold (README): there is nothing to reset, and the grids stay unbound (binding grid 4 sorts by
+    // the settings' columns, which it has only once shown).
     public void ClearMultiDataGridCache()
     {
-        multiDataGrid.SetDataGrid1DataSource(new List<IDataGridRowDto>());
-        multiDataGrid.SetDataGrid2DataSource(new List<IDataGridRowDto>());
-        multiDataGrid.SetDataGrid3DataSource(new List<IDataGridRowDto>());
-        multiDataGrid.SetDataGrid4DataSource(new List<IDataGridRowDto>());
     }
 
     public void SearchMultiDataGrid(bool withClear = false)

@@ -211,4 +211,31 @@ public class ShellJobTests
         Assert.Equal("M2", form.SyncGanttView.GetTaskResourceCode(recovered.Id.ToString()));
         Assert.True(form.SaveBtn.Enabled);
     }
+
+    [Fact]
+    public void A_reload_shows_the_database_rows_again_in_the_open_custom_ui_grid()
+    {
+        var (main, loop) = Window.ShownOnTestDatabase();
+        using var _ = main;
+        var form = main.SmartGantt;
+        form.customUIBtn.Checked = true;
+        Application.DoEvents();
+        string NameOfM1()
+        {
+            var view = Descendants(form.customUIGridPanel).OfType<SyncPlanLite.view.control.CustomUIGridControl>().Single().GetGridView();
+            return (string)view.GetRowCellValue(Enumerable.Range(0, view.RowCount).Single(h => (string)view.GetRowCellValue(h, "RESOURCE_CODE") == "M1"), "RESOURCE_NAME");
+        }
+        try
+        {
+            PlanDatabase.Scalar("UPDATE spp_resource SET RESOURCE_NAME = 'Renamed in the database' WHERE SCENARIO_NAME = 'DEMO' AND RESOURCE_CODE = 'M1'");
+            form.searchBtn.PerformClick();
+            Until(loop, () => !form.Model.LoadingData && form.Model.Resources.ContainsKey("M1") && form.Model.GetResource("M1").ResourceName == "Renamed in the database");
+            Application.DoEvents();
+            Assert.Equal("Renamed in the database", NameOfM1());
+        }
+        finally
+        {
+            new PlanDatabase();
+        }
+    }
 }
