@@ -167,4 +167,37 @@ public class ResourceJobTests : IDisposable
             form.UserConfig.ResourceFilter.AddRange(saved);
         }
     }
+
+    [Fact]
+    public void Undo_of_a_resource_quantity_takes_the_quantity_back_without_an_error()
+    {
+        var (main, form) = Editing();
+        using var _ = main;
+        var before = form.Model.GetResource("M2").Quantity;
+        InDialog(dialog =>
+        {
+            if (dialog is not QuantityEditForm) return false;
+            Descendants(dialog).OfType<NumericUpDown>().Single().Value = 2;
+            return Ok(dialog);
+        }, () => Menu(form, ContextMenuTargetKind.Group, "M2", null, "ResourceQuantityEditMenu"));
+        Assert.Equal(2, form.Model.GetResource("M2").Quantity);
+
+        // The errors the program logs while the undo runs.
+        var errors = new NLog.Targets.MemoryTarget("undo-errors") { Layout = "${logger} ${message}" };
+        var config = NLog.LogManager.Configuration;
+        config.AddRule(NLog.LogLevel.Error, NLog.LogLevel.Fatal, errors);
+        NLog.LogManager.Configuration = config;
+        try
+        {
+            form.undoBtn.PerformClick();
+        }
+        finally
+        {
+            config.RemoveTarget(errors.Name);
+            NLog.LogManager.Configuration = config;
+        }
+
+        Assert.Equal(before, form.Model.GetResource("M2").Quantity);
+        Assert.Empty(errors.Logs);
+    }
 }

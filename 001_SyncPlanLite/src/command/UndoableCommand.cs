@@ -356,8 +356,8 @@ namespace SyncPlanLite.command
 
 			GanttForm.RefreshResource(resource);
 			// Break calendars are drawn per resource code, so they are refreshed with the
-			// resource.
-			GanttForm.RefreshBreakCalendar(resource.ResourceCode);
+			// resource, on the shown SyncGantt view.
+			GanttForm.ResourceModule.RefreshBreakCalendar(resource.ResourceCode);
 		}
 
 		private void SetStateWorkCalendar(State state)
