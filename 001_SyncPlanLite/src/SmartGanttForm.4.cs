@@ -611,17 +611,15 @@ namespace SyncPlanLite
 
         public virtual void ZoomInTimeScale()
         {
-            int mainUnitWidth = mainGantt.ZoomInTimeScale();
-            DateTime leftDate = default, rightDate = default;
-            mainGantt.GetCurrentViewDates(ref leftDate, ref rightDate);
+            int mainUnitWidth = SyncGanttView.ZoomInTimeScale();
+            var (leftDate, _) = SyncGanttView.GetCurrentViewDates();
             SetZoomScale(mainUnitWidth, leftDate);
         }
 
         public virtual void ZoomOutTimeScale()
         {
-            int mainUnitWidth = mainGantt.ZoomOutTimeScale();
-            DateTime leftDate = default, rightDate = default;
-            mainGantt.GetCurrentViewDates(ref leftDate, ref rightDate);
+            int mainUnitWidth = SyncGanttView.ZoomOutTimeScale();
+            var (leftDate, _) = SyncGanttView.GetCurrentViewDates();
             SetZoomScale(mainUnitWidth, leftDate);
         }
 
@@ -630,8 +628,8 @@ namespace SyncPlanLite
             // The side charts copy the main chart's time scale and unit width, then align to its
             // left date. Alignment must come after rescaling, because rescaling changes the
             // visible range.
-            OrderGantt?.SetActiveTimeScale(mainGantt.GetActiveTimeScaleName(), 0, mainUnitWidth);
-            UnassignedGantt?.SetActiveTimeScale(mainGantt.GetActiveTimeScaleName(), 0, mainUnitWidth);
+            OrderGantt?.SetActiveTimeScale(SyncGanttView.GetActiveTimeScaleName(), 0, mainUnitWidth);
+            UnassignedGantt?.SetActiveTimeScale(SyncGanttView.GetActiveTimeScaleName(), 0, mainUnitWidth);
             UserConfig.Gantt.TimeScaleUnitWidth = mainUnitWidth;
             OrderGantt?.MoveDate(leftDate);
             UnassignedGantt?.MoveDate(leftDate);
@@ -679,11 +677,11 @@ namespace SyncPlanLite
             // Example: a range from 08:00 to 18:00 with ExtraHour 2 is shown from 06:00 to 20:00.
             startTime = startTime.AddHours(-1 * extraHour);
             endTime = endTime.AddHours(extraHour);
-            mainGantt.FitRangeIntoView(startTime, endTime, 10);
+            SyncGanttView.FitDateRangeIntoView(startTime, endTime, TimeSpan.FromMinutes(10));
             OrderGantt?.FitRangeIntoView(startTime, endTime, 10);
             UnassignedGantt?.FitRangeIntoView(startTime, endTime, 10);
             // The unit width is read back after fitting, because FitRangeIntoView chooses it.
-            UserConfig.Gantt.TimeScaleUnitWidth = mainGantt.GetActiveTimeScaleUnitWidth(0);
+            UserConfig.Gantt.TimeScaleUnitWidth = SyncGanttView.GetActiveTimeScaleUnitWidth(0);
         }
 
         protected virtual void ZoomInHeightBtn_ItemClick(object sender, ItemClickEventArgs e)

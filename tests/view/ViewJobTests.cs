@@ -259,4 +259,31 @@ public class ViewJobTests
         Assert.Equal((!ignored).ToString(), form.UserConfig.IgnoreTaskRelation);
         form.ignoreTaskRelationToggleSwitchItem.Checked = ignored;
     }
+
+    [Fact]
+    public void Time_zoom_and_view_all_change_the_time_scale_of_the_shown_chart()
+    {
+        var (main, _) = Window.StartWithDemo();
+        using var __ = main;
+        main.Show();
+        main.Size = new Size(1600, 1000);
+        Application.DoEvents();
+        var form = main.SmartGantt;
+        TimeSpan Shown() { var (left, right) = form.SyncGanttView.GetCurrentViewDates(); return right - left; }
+        var shown = Shown();
+
+        form.zoomInTimeBtn.PerformClick();
+        Assert.True(Shown() < shown);
+        Assert.Equal(form.SyncGanttView.GetActiveTimeScaleUnitWidth(), form.UserConfig.Gantt.TimeScaleUnitWidth);
+        form.zoomOutTimeBtn.PerformClick();
+        form.zoomOutTimeBtn.PerformClick();
+        Assert.True(Shown() > shown);
+
+        // View all fits the scheduled bars (the shipped criterion, no extra hours) into the view.
+        form.viewAllBtn.PerformClick();
+        var (start, end) = form.SyncGanttView.GetCurrentViewDates();
+        var bars = form.Model.Activities.Where(a => !a.IsUnassigned()).ToList();
+        Assert.True(start <= bars.Min(a => a.StartTime) && end >= bars.Max(a => a.EndTime));
+        Assert.True(end - start < shown);
+    }
 }
