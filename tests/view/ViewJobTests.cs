@@ -113,19 +113,23 @@ public class ViewJobTests
     [Fact]
     public void Next_and_previous_day_move_the_view_a_day_inside_the_plan()
     {
-        // The view moves only to dates inside its bars (SyncGanttView.MoveDate) and the demo plan
+        // The view moves only to the days of its bars (SyncGanttView.MoveDate) and the demo plan
         // spans one day: its last activity is put two days later in memory, as a longer plan has it.
+        // The shown window fits the plan into view (the default time scale): its left edge is
+        // before the first bar's start.
         var (main, _) = Window.StartWithDemo();
         using var __ = main;
+        main.Show();
+        main.Size = new Size(1600, 1000);
+        Application.DoEvents();
         var form = main.SmartGantt;
         var last = form.Model.Activities.Where(a => !a.IsUnassigned()).OrderBy(a => a.EndTime).Last();
         last.StartTime = last.StartTime.AddDays(2);
         last.EndTime = last.EndTime.AddDays(2);
         form.RefreshSyncGanttTask(last);
-        var first = form.Model.Activities.Where(a => !a.IsUnassigned()).Min(a => a.StartTime);
-        Assert.True(form.SyncGanttView.MoveDate(first));
         DateTime Left() => form.SyncGanttView.GetCurrentViewDates().Item1;
         var left = Left();
+        Assert.True(left < form.Model.Activities.Where(a => !a.IsUnassigned()).Min(a => a.StartTime));
 
         form.moveNextDayBtn.PerformClick();
         Assert.Equal(left.AddDays(1), Left());

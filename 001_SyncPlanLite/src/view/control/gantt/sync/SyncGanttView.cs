@@ -1596,13 +1596,13 @@ namespace SyncPlanLite.view.control.gantt.sync
 
         public bool MoveDate(DateTime date)
         {
-            // Scrolling is refused outside the span of loaded task dates, and the call returns
-            // false when there are no tasks.
+            // Scrolling is refused outside the span of loaded task dates (from the first task's
+            // day), and the call returns false when there are no tasks.
             if (!TryGetDataRange(out var min, out var max))
             {
                 return false;
             }
-            if (date < min || date > max)
+            if (date < min.Date || date > max)
             {
                 return false;
             }
