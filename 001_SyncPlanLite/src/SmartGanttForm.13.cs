@@ -253,22 +253,9 @@ namespace SyncPlanLite
             return true;
         }
         /// <summary>
-        /// 간트차트 선택 시 Property -> Activity별로 수정
+        /// 간트차트 선택 시 Property -> Activity별로 수정 (the shown SyncGantt view's selection)
         /// </summary>
-        public void RefreshActivityProperty()
-        {
-            var nodeIds = mainGantt.GetSelectNodes();
-            if (nodeIds == null || nodeIds.Count == 0)
-            {
-                return;
-            }
-            var activity = GetActivity(nodeIds.First());
-            if (activity == null)
-            {
-                return;
-            }
-            SetActivityPropertyControl(activity, false);
-        }
+        public void RefreshActivityProperty() => ActivityPropertyModule.RefreshActivityProperty();
         public void RefreshActivityProperty(long activityId)
         {
             Activity activity = Model.GetActivityById(activityId);

@@ -207,6 +207,7 @@ public class ViewJobTests
         Assert.False(form.ActivityProperty.HasPendingEdit);
         form.undoBtn.PerformClick();
         Assert.Equal(before, form.Model.GetActivityById(target.Id).Description);
+        Assert.Equal(before ?? "", Editors(form.ActivityProperty).Single(e => e.Name == "ActivityDescription").EditValue?.ToString() ?? "");
     }
 
     [Fact]

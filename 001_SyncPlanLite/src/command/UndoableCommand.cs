@@ -247,8 +247,11 @@ namespace SyncPlanLite.command
 			}
 
 			GanttForm.RefreshNodes(true, false);
-			// The SyncGantt view the window shows is reloaded from the restored model as well.
+			// The SyncGantt view the window shows is reloaded from the restored model as well, its
+			// selection kept as the legacy chart keeps it.
+			var selected = GanttForm.SyncGanttView.GetSelectNodeIds();
 			GanttForm.RefreshSyncGanttView();
+			GanttForm.SyncGanttView.SelectNodes(selected);
 			GanttForm.MainGantt.SuspendUpdate(false);
 			GanttForm.MainGantt.EndLoading();
 			GanttForm.UnassignedGantt?.EndLoading();
