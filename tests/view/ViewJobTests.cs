@@ -112,19 +112,23 @@ public class ViewJobTests
     [Fact]
     public void Next_and_previous_day_move_the_view_a_day_inside_the_plan()
     {
-        // The view moves only to dates inside its bars (SyncGanttView.MoveDate) and the demo plan
+        // The view moves only to the days of its bars (SyncGanttView.MoveDate) and the demo plan
         // spans one day: its last activity is put two days later in memory, as a longer plan has it.
+        // The shown window fits the plan into view (the default time scale): its left edge is
+        // before the first bar's start.
         var (main, _) = Window.StartWithDemo();
         using var __ = main;
+        main.Show();
+        main.Size = new Size(1600, 1000);
+        Application.DoEvents();
         var form = main.SmartGantt;
         var last = form.Model.Activities.Where(a => !a.IsUnassigned()).OrderBy(a => a.EndTime).Last();
         last.StartTime = last.StartTime.AddDays(2);
         last.EndTime = last.EndTime.AddDays(2);
         form.RefreshSyncGanttTask(last);
-        var first = form.Model.Activities.Where(a => !a.IsUnassigned()).Min(a => a.StartTime);
-        Assert.True(form.SyncGanttView.MoveDate(first));
         DateTime Left() => form.SyncGanttView.GetCurrentViewDates().Item1;
         var left = Left();
+        Assert.True(left < form.Model.Activities.Where(a => !a.IsUnassigned()).Min(a => a.StartTime));
 
         form.moveNextDayBtn.PerformClick();
         Assert.Equal(left.AddDays(1), Left());
@@ -202,6 +206,7 @@ public class ViewJobTests
         Assert.False(form.ActivityProperty.HasPendingEdit);
         form.undoBtn.PerformClick();
         Assert.Equal(before, form.Model.GetActivityById(target.Id).Description);
+        Assert.Equal(before ?? "", Editors(form.ActivityProperty).Single(e => e.Name == "ActivityDescription").EditValue?.ToString() ?? "");
     }
 
     [Fact]
@@ -276,5 +281,32 @@ public class ViewJobTests
         form.ignoreTaskRelationToggleSwitchItem.Checked = !ignored;
         Assert.Equal((!ignored).ToString(), form.UserConfig.IgnoreTaskRelation);
         form.ignoreTaskRelationToggleSwitchItem.Checked = ignored;
+    }
+
+    [Fact]
+    public void Time_zoom_and_view_all_change_the_time_scale_of_the_shown_chart()
+    {
+        var (main, _) = Window.StartWithDemo();
+        using var __ = main;
+        main.Show();
+        main.Size = new Size(1600, 1000);
+        Application.DoEvents();
+        var form = main.SmartGantt;
+        TimeSpan Shown() { var (left, right) = form.SyncGanttView.GetCurrentViewDates(); return right - left; }
+        var shown = Shown();
+
+        form.zoomInTimeBtn.PerformClick();
+        Assert.True(Shown() < shown);
+        Assert.Equal(form.SyncGanttView.GetActiveTimeScaleUnitWidth(), form.UserConfig.Gantt.TimeScaleUnitWidth);
+        form.zoomOutTimeBtn.PerformClick();
+        form.zoomOutTimeBtn.PerformClick();
+        Assert.True(Shown() > shown);
+
+        // View all fits the scheduled bars (the shipped criterion, no extra hours) into the view.
+        form.viewAllBtn.PerformClick();
+        var (start, end) = form.SyncGanttView.GetCurrentViewDates();
+        var bars = form.Model.Activities.Where(a => !a.IsUnassigned()).ToList();
+        Assert.True(start <= bars.Min(a => a.StartTime) && end >= bars.Max(a => a.EndTime));
+        Assert.True(end - start < shown);
     }
 }
