@@ -153,15 +153,15 @@ public class ResourceJobTests : IDisposable
         var chart = Chart(form);
         var canvas = (Control)chart.GetType().GetField("_canvas", Any)!.GetValue(chart);
         float Call(string name, object arg) => (float)chart.GetType().GetMethod(name, Any)!.Invoke(chart, new[] { arg });
-        form.SyncGanttView.MoveDate(new DateTime(2025, 3, 3, 12, 0, 0));
         Application.DoEvents();
         using var shot = new Bitmap(canvas.Width, canvas.Height);
         canvas.DrawToBitmap(shot, new Rectangle(Point.Empty, canvas.Size));
 
-        // M1 (the first row) stops for lunch at 12:00-13:00 and works, with no bar, at 14:30.
+        // The load shows the whole plan: M1 (the first row) rests until the day starts at 08:00 and
+        // works, with no bar, at 10:50.
         var y = (int)Call("RowTop", 0) + 5;
         Color At(int hour, int minute) => shot.GetPixel((int)Call("TimeToX", new DateTime(2025, 3, 3, hour, minute, 0)), y);
-        Assert.NotEqual(At(14, 30).ToArgb(), At(12, 30).ToArgb());
+        Assert.NotEqual(At(10, 50).ToArgb(), At(7, 55).ToArgb());
     }
 
     [Fact]

@@ -309,15 +309,22 @@ internal static class Window
         // The start that showing runs ends in the log-in dialog (planner is logged in already): it is cancelled.
         using (var cancel = new System.Windows.Forms.Timer { Interval = 100 })
         {
+            var cancelled = false;
             cancel.Tick += (_, _) =>
             {
-                foreach (var box in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList()) box.DialogResult = DialogResult.Cancel;
+                foreach (var box in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
+                {
+                    box.DialogResult = DialogResult.Cancel;
+                    cancelled = true;
+                }
             };
             cancel.Start();
             main.Show();
             main.Size = new Size(1600, 1000);
             Application.DoEvents();
-            loop.Run(Task.Delay(2000).ContinueWith(_ => true));
+            // On a busy machine the dialog may come late: the start is waited for until it was cancelled.
+            Until(loop, () => cancelled);
+            loop.Run(Task.Delay(1000).ContinueWith(_ => true));
         }
         var form = main.SmartGantt;
         Assert.Equal("planner", form.Model.LoginUser.LoginId);
