@@ -92,36 +92,6 @@ public class PlanEditJobTests : IDisposable
         item.PerformClick();
     }
 
-    /// <summary>
-    /// The window on the test database with editing on, for the jobs whose save is read back; the
-    /// test database is built again afterwards, so the other tests read the demo plan.
-    /// </summary>
-    private static void OnTestDatabase(Action<SmartGanttForm, Window.Loop> test)
-    {
-        var (main, loop) = ShownOnTestDatabase();
-        try
-        {
-            using (main)
-            {
-                main.SmartGantt.EditModeBtn.Checked = true;
-                test(main.SmartGantt, loop);
-            }
-        }
-        finally
-        {
-            MySqlConnector.MySqlConnection.ClearAllPools();
-            _ = new PlanDatabase();
-        }
-    }
-
-    /// <summary>Saves with Ctrl+S, as the planner does, and waits for the save to end.</summary>
-    private static void Save(SmartGanttForm form, Window.Loop loop)
-    {
-        Key(form, Keys.Control | Keys.S);
-        Until(loop, () => !form.DoSaving);
-        Assert.False(form.Model.Dirty);
-    }
-
     [Fact]
     public void Copy_and_paste_on_the_ribbon_put_a_copy_of_the_selected_activity_after_the_target()
     {

@@ -203,36 +203,6 @@ public class ResourceJobTests : IDisposable
         }
     }
 
-    /// <summary>
-    /// The window on the test database with editing on, with rows of the test's own added before the
-    /// load; the test database is built again afterwards.
-    /// </summary>
-    private static void OnTestDatabase(string rows, Action<SmartGanttForm, Window.Loop> test)
-    {
-        try
-        {
-            if (rows != null) PlanDatabase.Scalar(rows);
-            var (main, loop) = ShownOnTestDatabase();
-            using (main)
-            {
-                main.SmartGantt.EditModeBtn.Checked = true;
-                test(main.SmartGantt, loop);
-            }
-        }
-        finally
-        {
-            MySqlConnector.MySqlConnection.ClearAllPools();
-            _ = new PlanDatabase();
-        }
-    }
-
-    private static void Save(SmartGanttForm form, Window.Loop loop)
-    {
-        Key(form, Keys.Control | Keys.S);
-        Until(loop, () => !form.DoSaving);
-        Assert.False(form.Model.Dirty);
-    }
-
     private static void DailyWorktime(SmartGanttForm form, string resourceCode, DateTime at, string pattern)
         => InDialog(dialog =>
         {
@@ -244,7 +214,7 @@ public class ResourceJobTests : IDisposable
     [Fact]
     public void A_break_added_and_saved_is_deleted_from_the_database_by_the_break_edit_dialog_and_the_next_save()
     {
-        OnTestDatabase(null, (form, loop) =>
+        OnTestDatabase((form, loop) =>
         {
             // 14:00 local on M2, 05:00 UTC.
             var at = new DateTime(2025, 3, 3, 14, 0, 0);
@@ -273,8 +243,8 @@ public class ResourceJobTests : IDisposable
     public void A_pattern_whose_work_starts_before_the_day_start_keeps_the_day_work_and_moves_the_bar_out_of_its_break()
     {
         // EARLY: work 06:00-14:00 with a break 08:00-09:00; the day starts at 08:00.
-        OnTestDatabase("INSERT INTO spp_daily_worktime (SCENARIO_NAME, SCENARIO_VERSION, PLANT_CODE, PATTERN_NAME, START_TIME, END_TIME, PERIOD_TYPE) VALUES "
-                       + "('DEMO', 'V1', 'P1', 'EARLY', '0600', '1400', 'W'), ('DEMO', 'V1', 'P1', 'EARLY', '0800', '0900', 'B')", (form, _) =>
+        OnTestDatabase(rows: "INSERT INTO spp_daily_worktime (SCENARIO_NAME, SCENARIO_VERSION, PLANT_CODE, PATTERN_NAME, START_TIME, END_TIME, PERIOD_TYPE) VALUES "
+                       + "('DEMO', 'V1', 'P1', 'EARLY', '0600', '1400', 'W'), ('DEMO', 'V1', 'P1', 'EARLY', '0800', '0900', 'B')", test: (form, _) =>
         {
             var activity = form.Model.Activities.Single(a => a.ResourceCode == "M2");
             var day = form.GetStartTimeAddDayStartTime(activity.StartTime);
@@ -293,7 +263,7 @@ public class ResourceJobTests : IDisposable
     [Fact]
     public void A_daily_worktime_saved_and_then_deleted_stays_deleted_at_the_later_saves()
     {
-        OnTestDatabase(null, (form, loop) =>
+        OnTestDatabase((form, loop) =>
         {
             var at = new DateTime(2025, 3, 3, 10, 0, 0);
             const string stored = "SELECT COUNT(*) FROM sps_work_calendar WHERE RESOURCE_CODE = 'M2' AND WORK_DATE = '2025-03-03'";

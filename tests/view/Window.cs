@@ -336,6 +336,38 @@ internal static class Window
         return (main, loop);
     }
 
+    /// <summary>
+    /// The window on the test database with editing on, for the jobs whose save is read back, with
+    /// rows of the test's own added before the load; the test database is built again afterwards, so
+    /// the other tests read the demo plan.
+    /// </summary>
+    internal static void OnTestDatabase(Action<SmartGanttForm, Loop> test, string? rows = null)
+    {
+        try
+        {
+            if (rows != null) PlanDatabase.Scalar(rows);
+            var (main, loop) = ShownOnTestDatabase();
+            using (main)
+            {
+                main.SmartGantt.EditModeBtn.Checked = true;
+                test(main.SmartGantt, loop);
+            }
+        }
+        finally
+        {
+            MySqlConnector.MySqlConnection.ClearAllPools();
+            _ = new PlanDatabase();
+        }
+    }
+
+    /// <summary>Saves with Ctrl+S, as the planner does, and waits for the save to end.</summary>
+    internal static void Save(SmartGanttForm form, Loop loop)
+    {
+        Key(form, Keys.Control | Keys.S);
+        Until(loop, () => !form.DoSaving);
+        Assert.False(form.Model.Dirty);
+    }
+
     /// <summary>Clicks a button as the mouse does (its Click).</summary>
     internal static void Click(Button button) => typeof(Control).GetMethod("OnClick", Any)!.Invoke(button, new object[] { EventArgs.Empty });
 
