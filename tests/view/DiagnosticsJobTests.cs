@@ -54,8 +54,8 @@ public class DiagnosticsJobTests : IDisposable
         var (main, loop) = Window.StartWithDemo();
         using var _ = main;
         var form = main.SmartGantt;
-        // The log is a fixed file under the working folder (a Windows path: on this machine one name).
-        var logFile = $"performance\\log.{DateTime.Now:yyyy-MM-dd}.log";
+        // The log is a fixed file in the working folder's performance folder.
+        var logFile = Path.Combine("performance", $"log.{DateTime.Now:yyyy-MM-dd}.log");
         var existed = File.Exists(logFile);
         try
         {

@@ -377,8 +377,8 @@ public class CrashReport
 
     public void SendPerformanceLog()
     {
-        var logPath = $"{CurrentDomainBaseDirectory()}\\performance\\log.{DateTime.Now:yyyy-MM-dd}.log";
-        var copyLogPath = $"{CurrentDomainBaseDirectory()}\\file\\log.{DateTime.Now:yyyy-MM-dd}.log";
+        var logPath = Path.Combine(CurrentDomainBaseDirectory(), "performance", $"log.{DateTime.Now:yyyy-MM-dd}.log");
+        var copyLogPath = Path.Combine(CurrentDomainBaseDirectory(), "file", $"log.{DateTime.Now:yyyy-MM-dd}.log");
         if (File.Exists(logPath))
         {
             // File.Copy throws if the copy exists, for example after an earlier failed upload the

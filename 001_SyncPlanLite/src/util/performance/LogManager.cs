@@ -67,7 +67,7 @@ namespace SyncPlanLite.util.performance
 
         private static string GetFilePath()
         {
-            return $"{DirectoryName}\\log.{DateTime.Now:yyyy-MM-dd}.log";
+            return Path.Combine(DirectoryName, $"log.{DateTime.Now:yyyy-MM-dd}.log");
         }
 
         public void Log(string description)
