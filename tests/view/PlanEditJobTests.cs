@@ -254,6 +254,19 @@ public class PlanEditJobTests : IDisposable
         Assert.Equal(1, Window.Chart(form).UnassignedParking.Count);
     }
 
+    /// <summary>Crops the activity from its context menu at the clicked time, the dialog confirmed; gives the part cut off.</summary>
+    private static Activity Crop(SmartGanttForm form, Activity activity)
+    {
+        var before = form.Model.Activities.Select(a => a.Id).ToList();
+        InDialog(dialog =>
+        {
+            if (dialog is not ModifyStartEndTimeForm) return false;
+            Ok(dialog);
+            return true;
+        }, () => ContextMenu(form, activity, "ActivityCropMenu"));
+        return Assert.Single(form.Model.Activities.Where(a => !before.Contains(a.Id)));
+    }
+
     [Fact]
     public void Crop_on_the_context_menu_cuts_the_activity_at_the_clicked_time()
     {
@@ -261,16 +274,8 @@ public class PlanEditJobTests : IDisposable
         using var _ = main;
         var activity = Demo(form, 1);
         var quantity = activity.Quantity;
-        var before = form.Model.Activities.Select(a => a.Id).ToList();
 
-        InDialog(dialog =>
-        {
-            if (dialog is not ModifyStartEndTimeForm) return false;
-            Ok(dialog);
-            return true;
-        }, () => ContextMenu(form, activity, "ActivityCropMenu"));
-
-        var part = Assert.Single(form.Model.Activities.Where(a => !before.Contains(a.Id)));
+        var part = Crop(form, activity);
         Assert.True(Demo(form, 1).Quantity < quantity);
         Assert.Equal(quantity, Demo(form, 1).Quantity + part.Quantity);
         Assert.True(form.SyncGanttView.ExistNode(part.Id.ToString()));
@@ -281,28 +286,16 @@ public class PlanEditJobTests : IDisposable
     {
         OnTestDatabase((form, loop) =>
         {
-            // Crops the activity at the middle of its bar; gives the part cut off.
-            Activity Crop(Activity activity)
-            {
-                var before = form.Model.Activities.Select(a => a.Id).ToList();
-                InDialog(dialog =>
-                {
-                    if (dialog is not ModifyStartEndTimeForm) return false;
-                    Ok(dialog);
-                    return true;
-                }, () => ContextMenu(form, activity, "ActivityCropMenu"));
-                return Assert.Single(form.Model.Activities.Where(a => !before.Contains(a.Id)));
-            }
             decimal Quantity(string moCode) => Convert.ToDecimal(PlanDatabase.Scalar($"SELECT QUANTITY FROM spp_mfg_order WHERE MO_CODE = '{moCode}'"));
 
-            var part = Crop(Demo(form, 5));
+            var part = Crop(form, Demo(form, 5));
             Save(form, loop);
             Assert.Equal(Demo(form, 5).Quantity, Quantity("MO-003"));
             Assert.Equal(part.Quantity, Quantity(part.MoCode));
             var stamped = PlanDatabase.Scalar("SELECT UPDATED_AT FROM spp_mfg_order WHERE MO_CODE = 'MO-003'");
 
             // The saved part is cropped in turn and saved: MO-003 has no change in this save.
-            Crop(part);
+            Crop(form, part);
             Save(form, loop);
 
             Assert.Equal(Demo(form, 5).Quantity, Quantity("MO-003"));

@@ -31,10 +31,11 @@ public class ResourceJobTests : IDisposable
             .Where(b => !b.Removed && b.StartTime < day.AddDays(1) && b.EndTime > day).ToList();
 
     [Fact]
-    public void Resource_quantity_from_the_resource_row_menu_takes_the_quantity_of_the_dialog()
+    public void Resource_quantity_from_the_resource_row_menu_takes_the_quantity_of_the_dialog_and_undo_takes_it_back_without_an_error()
     {
         var (main, form) = Editing();
         using var _ = main;
+        var before = form.Model.GetResource("M2").Quantity;
 
         InDialog(dialog =>
         {
@@ -44,6 +45,24 @@ public class ResourceJobTests : IDisposable
         }, () => Menu(form, ContextMenuTargetKind.Group, "M2", null, "ResourceQuantityEditMenu"));
 
         Assert.Equal(2, form.Model.GetResource("M2").Quantity);
+
+        // The errors the program logs while the undo runs.
+        var errors = new NLog.Targets.MemoryTarget("undo-errors") { Layout = "${logger} ${message}" };
+        var config = NLog.LogManager.Configuration;
+        config.AddRule(NLog.LogLevel.Error, NLog.LogLevel.Fatal, errors);
+        NLog.LogManager.Configuration = config;
+        try
+        {
+            form.undoBtn.PerformClick();
+        }
+        finally
+        {
+            config.RemoveTarget(errors.Name);
+            NLog.LogManager.Configuration = config;
+        }
+
+        Assert.Equal(before, form.Model.GetResource("M2").Quantity);
+        Assert.Empty(errors.Logs);
     }
 
     [Fact]
@@ -286,38 +305,5 @@ public class ResourceJobTests : IDisposable
 
             Assert.Equal(0L, Convert.ToInt64(PlanDatabase.Scalar(stored)));
         });
-    }
-
-    [Fact]
-    public void Undo_of_a_resource_quantity_takes_the_quantity_back_without_an_error()
-    {
-        var (main, form) = Editing();
-        using var _ = main;
-        var before = form.Model.GetResource("M2").Quantity;
-        InDialog(dialog =>
-        {
-            if (dialog is not QuantityEditForm) return false;
-            Descendants(dialog).OfType<NumericUpDown>().Single().Value = 2;
-            return Ok(dialog);
-        }, () => Menu(form, ContextMenuTargetKind.Group, "M2", null, "ResourceQuantityEditMenu"));
-        Assert.Equal(2, form.Model.GetResource("M2").Quantity);
-
-        // The errors the program logs while the undo runs.
-        var errors = new NLog.Targets.MemoryTarget("undo-errors") { Layout = "${logger} ${message}" };
-        var config = NLog.LogManager.Configuration;
-        config.AddRule(NLog.LogLevel.Error, NLog.LogLevel.Fatal, errors);
-        NLog.LogManager.Configuration = config;
-        try
-        {
-            form.undoBtn.PerformClick();
-        }
-        finally
-        {
-            config.RemoveTarget(errors.Name);
-            NLog.LogManager.Configuration = config;
-        }
-
-        Assert.Equal(before, form.Model.GetResource("M2").Quantity);
-        Assert.Empty(errors.Logs);
     }
 }
