@@ -907,10 +907,11 @@ public partial class SmartGanttForm : IAccessHost, IChartHost, IInventoryGridHos
         TextExtender.SetLocale(UserConfig.Locale);
         // DM mode is set first: in it the system settings come from the local file the user settings name.
         StartupModule.SetDM();
-        // The first start asks for the error-report consent, which decides whether logs are collected and sent.
-        DiagnosticsModule.ShowErrorReportingDialog();
         DiagnosticsModule.DeleteLogFiles();
         SystemConfig = SettingsModule.GetSystemConfig();
+        // The first start asks for the error-report consent, which decides whether logs are collected and sent;
+        // its save of the user settings clears the system settings' modified flag, so they are read before.
+        DiagnosticsModule.ShowErrorReportingDialog();
         DiagnosticsModule.StartupLogServerSync();
         ConfigureMainGantt();
         GanttViewModule.InitSyncGanttView();

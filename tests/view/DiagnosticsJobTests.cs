@@ -195,11 +195,17 @@ public class DiagnosticsJobTests : IDisposable
         File.WriteAllText(old, "");
         File.SetLastWriteTime(old, DateTime.Today.AddDays(-8));
         File.WriteAllText(recent, "");
+        // The errors the program logs while it starts (the hybrid view's browser has no runtime here).
+        var errors = new NLog.Targets.MemoryTarget("start-errors") { Layout = "${logger} ${message}" };
+        var config = NLog.LogManager.Configuration;
+        config.AddRule(NLog.LogLevel.Error, NLog.LogLevel.Fatal, errors);
+        NLog.LogManager.Configuration = config;
         try
         {
             MainForm main = null!;
             Assert.Single(Answering(() => main = Window.Start(consentAnswered: false).Main, DialogResult.OK));
             Assert.True(main.SmartGantt.IsLogCollectEnabled);
+            Assert.DoesNotContain(errors.Logs, l => l.Contains("Object reference"));
             main.Dispose();
             Assert.False(File.Exists(old));
             Assert.True(File.Exists(recent));
@@ -208,6 +214,11 @@ public class DiagnosticsJobTests : IDisposable
             Assert.Empty(Answering(() => main = Window.Start(consentAnswered: false).Main, DialogResult.OK));
             main.Dispose();
         }
-        finally { File.Delete(recent); }
+        finally
+        {
+            File.Delete(recent);
+            config.RemoveTarget(errors.Name);
+            NLog.LogManager.Configuration = config;
+        }
     });
 }
