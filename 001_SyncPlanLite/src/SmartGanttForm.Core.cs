@@ -916,7 +916,6 @@ public partial class SmartGanttForm : IAccessHost, IChartHost, IInventoryGridHos
         ConfigureMainGantt();
         GanttViewModule.InitSyncGanttView();
         SettingsModule.InitDockLayout();
-        SettingsModule.InitFontControl();
         SettingsModule.ImportRibbonSettings();
         SettingsModule.ImportRibbonTheme();
         StartupModule.SetDebugUtil();
@@ -929,6 +928,8 @@ public partial class SmartGanttForm : IAccessHost, IChartHost, IInventoryGridHos
         // The start applies the settings and connects as UpdateSystemConfiguration does, without the reset
         // of a settings change: that deletes the auto-save file the log-in recovers.
         if (!SettingsModule.ApplySystemConfiguration()) return false;
+        // The font items show the table font after ApplySystemConfiguration's InitFont has put the user font in it.
+        SettingsModule.InitFontControl();
         await SettingsModule.ConnectSystemConfiguration();
         // The chart behind the SyncGantt view takes the settings too: the partials' view commands work on it.
         mainGantt.UpdateSystemConfiguration(SystemConfig);

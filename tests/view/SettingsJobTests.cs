@@ -141,7 +141,7 @@ public class SettingsJobTests : IClassFixture<ServerProcess>
     }
 
     [Fact]
-    public void The_font_items_set_the_charts_table_font_and_the_user_font()
+    public void The_font_items_set_the_charts_table_font_and_the_user_font() => KeepingUserSettings(() =>
     {
         var (main, loop) = Window.StartWithDemo();
         using var _ = main;
@@ -157,7 +157,14 @@ public class SettingsJobTests : IClassFixture<ServerProcess>
         Assert.Equal(system.Size, Convert.ToSingle(form.fontSizeBarEditItem.EditValue));
         Assert.DoesNotContain("14", form.UserConfig.UserFont);
         Assert.Equal(system.Size, (float)tableFontSize.GetValue(form.SyncGanttView));
-    }
+
+        // The user font is kept when the shown window closes, and the next start's font items show it.
+        main.Show();
+        form.fontSizeBarEditItem.EditValue = 14f;
+        main.Close();
+        using var next = Start().Main;
+        Assert.Equal(14f, Convert.ToSingle(next.SmartGantt.fontSizeBarEditItem.EditValue));
+    });
 
     [Fact]
     public void The_charts_resource_name_column_is_as_wide_in_pixels_as_the_settings_say()
