@@ -600,8 +600,14 @@ public partial class SmartGanttForm : IAccessHost, IChartHost, IInventoryGridHos
 
     public void MarkingSyncGanttNode(string activityId) => SyncGanttView.MarkingNode(activityId);
 
+    /// <summary>
+    /// The bar colours. The division colours are kept by division name (the settings dialog, UpdateDivisionColors)
+    /// and an activity carries its division's code: the mapper takes them keyed by the code.
+    /// </summary>
     public ActivityBarColorMapper NewActivityBarColorMapper()
-        => new(SmartGanttActivityColumns, UserConfig.Gantt.Colors);
+        => new(SmartGanttActivityColumns, new() { DivisionColors = Model.DivisionNameDictionary
+            .Where(d => UserConfig.Gantt.Colors.DivisionColors.ContainsKey(d.Value ?? ""))
+            .ToDictionary(d => d.Key, d => UserConfig.Gantt.Colors.DivisionColors[d.Value]) });
 
     public ChangeActivityItemCodeForm NewChangeActivityItemCodeForm(List<Item> items, string currentItemCode = null)
         => new(TextExtender, items, SystemConfig.ActivityChangeItemCodeForm, currentItemCode);

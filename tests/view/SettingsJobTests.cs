@@ -49,21 +49,33 @@ public class SettingsJobTests : IClassFixture<ServerProcess>
     }
 
     [Fact]
-    public void The_settings_dialog_takes_the_calendar_colours_and_writes_them_to_the_user_settings() => KeepingUserSettings(() =>
+    public void The_settings_dialog_takes_the_calendar_and_division_colours_and_writes_them_to_the_user_settings() => KeepingUserSettings(() =>
     {
         var (main, loop) = Window.StartWithDemo();
         using var _ = main;
         var form = main.SmartGantt;
+        // The bars are coloured by division, picked in the combo (the chart takes colours in panning mode only).
+        form.panningModeBtn.PerformClick();
+        Descendants(form).OfType<DevExpress.XtraEditors.BaseEdit>().First(e => e.Properties == form.colorComboLookUpEdit).EditValue = "DivisionName";
 
         InDialog(box =>
         {
             var dialog = Assert.IsType<SettingForm>(box);
             Descendants(dialog).Single(c => c.Name == "breakCalendarTextEdit").Text = "#FF0000";
+            // The division colours list Machining, then Assembly: Machining is given blue.
+            var table = Descendants(dialog).Single(c => c.Name == "divisionColorGridControl").Controls.OfType<DataGridView>().Single();
+            table.CurrentCell = table.Rows[0].Cells[1];
+            Assert.True(table.BeginEdit(true));
+            table.EditingControl.Text = "#0000FF";
+            Assert.True(table.EndEdit());
             ((IButtonControl)dialog.AcceptButton).PerformClick();
         }, () => form.settingBtn.PerformClick());
 
         Assert.Equal("#FF0000", form.UserConfig.Gantt.BreakCalendar);
         Assert.Contains("BreakCalendar: '#FF0000'", File.ReadAllText(YamlConfigurationReader.GetConfigFilePath(BaseDir)));
+        // Machining's three bars (M1, M2) are blue, Assembly's two (A1) keep no colour.
+        Assert.Equal(new[] { ("#ff0000ff", 3), ("#ffffffff", 2) },
+            Chart(form).GetTasks().GroupBy(t => t.BarColor.ToString()).Select(g => (g.Key, g.Count())).OrderBy(g => g.Key));
     });
 
     [Fact]

@@ -167,7 +167,6 @@ public class ViewShellRuleTests : IDisposable, IClassFixture<ServerProcess>
         var form = main.SmartGantt;
         // The chart takes colours in panning mode only.
         form.panningModeBtn.PerformClick();
-        form.SystemConfig.Ribbon.ColorInfos = form.SystemConfig.Ribbon.ColorInfos.Append(new CodeNameInfo { Code = "DivisionName", TableName = "Resource" }).ToArray();
         form.SyncGanttView.ClearSelectNodeIds(true);
         Application.DoEvents();
 

@@ -76,6 +76,8 @@ public class ActivityBarColorMapper
             "DisplayLabel0" => activity.DisplayLabel?.Split('\n')[0] ?? string.Empty,
             "DisplayLabel1" => activity.DisplayLabel?.Split('\n') is [_, var plannerNoticeNo, ..] ? plannerNoticeNo : string.Empty,
             "Description" => activity.GetDescription()!,
+            // An activity carries only its division's code; the division colours come keyed by it.
+            "DivisionName" => activity.DivisionCode,
             "FontColorKey" => GetFontColorKey(activity.GetDescription(), activity.PlannerNote),
             _ => activity.GetPropertyValue(columnInfo)!
         };
