@@ -93,6 +93,26 @@ public class ChartJobTests : IDisposable
     }
 
     [Fact]
+    public void A_bar_dragged_with_the_inventory_chart_open_recalculates_its_items_trends_as_the_full_recalculation_gives_them()
+    {
+        // The drag -> ChartModule.RecalcDetailChartData -> GanttModel.RecalcInventoryTrends, for the items the
+        // bar consumes and produces; recalculate inventory (CalcInvBtn) computes every trend again.
+        var (main, _, form) = ShownWithChartData();
+        using var _ = main;
+        form.EditModeBtn.Checked = true;
+        form.invChartBtn.PerformClick();
+        var (activity, rect, canvas) = BarInView(form, a => a.ItemCode == "FG-100" && !a.IsFixed && !a.ReadOnly);
+        var items = activity.Consume.Keys.Concat(activity.Produce.Keys).ToList();
+        List<(DateTime, decimal)> Trend(string item) => form.Model.InventoryTrends[item].Select(t => (t.StartTime, t.Quantity)).ToList();
+
+        Drag(canvas, rect, 120);
+        var recalculated = items.Select(Trend).ToList();
+
+        form.calcInvBtn.PerformClick();
+        Assert.Equal(items.Select(Trend), recalculated);
+    }
+
+    [Fact]
     public void The_human_resource_chart_shows_the_people_and_its_people_are_chosen()
     {
         var (main, _, form) = ShownWithChartDataOnTestDatabase();

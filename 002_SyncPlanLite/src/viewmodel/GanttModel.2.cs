@@ -404,28 +404,29 @@ namespace SyncPlanLite.viewmodel
         {
             var displayUnCriticalItemInventory = GetParameterDisplayUnCriticalItemInventory();
 
-            // Only the target items are recomputed, and their previous series are replaced whole.
+            // Only the target items' previous series are replaced, whole.
             // Other items keep the series they had.
             var targetItemCodes = new HashSet<string>(
                 InventoryChartRecalcTargetDatas.Select(t => t.ItemCode),
                 StringComparer.Ordinal);
 
+            // A target's trend takes every activity that makes or consumes it, from the lists the full
+            // calculation starts with: it loads them again, as CalculateInventoryTrend extends them with
+            // activity rows and strips them of merged demands.
             var activities = GetActivitiesExceptReplication()
-                .Where(a => a.ResourceCode != "unassigned" && targetItemCodes.Contains(a.ItemCode))
+                .Where(a => a.ResourceCode != "unassigned")
                 .ToList();
 
-            // This reuses the loaded lists, which CalculateInventoryTrend extends with activity
-            // rows and strips of merged demands.
             var recalculated = CalculateInventoryTrend(
-                SppInventories,
-                SppDemandInventories,
+                LoadInventories(displayUnCriticalItemInventory),
+                Proxy.LoadDemandInventory(ActiveScenario.Name, ActiveScenario.Version, displayUnCriticalItemInventory),
                 activities,
                 displayUnCriticalItemInventory);
 
             if (InventoryTrends == null)
                 InventoryTrends = [];
 
-            foreach (var item in recalculated)
+            foreach (var item in recalculated.Where(i => targetItemCodes.Contains(i.Key)))
             {
                 if (InventoryTrends.ContainsKey(item.Key))
                     InventoryTrends[item.Key] = item.Value;
