@@ -600,8 +600,14 @@ public partial class SmartGanttForm : IAccessHost, IChartHost, IInventoryGridHos
 
     public void MarkingSyncGanttNode(string activityId) => SyncGanttView.MarkingNode(activityId);
 
+    /// <summary>
+    /// The bar colours. The division colours are kept by division name (the settings dialog, UpdateDivisionColors)
+    /// and an activity carries its division's code: the mapper takes them keyed by the code.
+    /// </summary>
     public ActivityBarColorMapper NewActivityBarColorMapper()
-        => new(SmartGanttActivityColumns, UserConfig.Gantt.Colors);
+        => new(SmartGanttActivityColumns, new() { DivisionColors = Model.DivisionNameDictionary
+            .Where(d => UserConfig.Gantt.Colors.DivisionColors.ContainsKey(d.Value ?? ""))
+            .ToDictionary(d => d.Key, d => UserConfig.Gantt.Colors.DivisionColors[d.Value]) });
 
     public ChangeActivityItemCodeForm NewChangeActivityItemCodeForm(List<Item> items, string currentItemCode = null)
         => new(TextExtender, items, SystemConfig.ActivityChangeItemCodeForm, currentItemCode);
@@ -907,15 +913,15 @@ public partial class SmartGanttForm : IAccessHost, IChartHost, IInventoryGridHos
         TextExtender.SetLocale(UserConfig.Locale);
         // DM mode is set first: in it the system settings come from the local file the user settings name.
         StartupModule.SetDM();
-        // The first start asks for the error-report consent, which decides whether logs are collected and sent.
-        DiagnosticsModule.ShowErrorReportingDialog();
         DiagnosticsModule.DeleteLogFiles();
         SystemConfig = SettingsModule.GetSystemConfig();
+        // The first start asks for the error-report consent, which decides whether logs are collected and sent;
+        // its save of the user settings clears the system settings' modified flag, so they are read before.
+        DiagnosticsModule.ShowErrorReportingDialog();
         DiagnosticsModule.StartupLogServerSync();
         ConfigureMainGantt();
         GanttViewModule.InitSyncGanttView();
         SettingsModule.InitDockLayout();
-        SettingsModule.InitFontControl();
         SettingsModule.ImportRibbonSettings();
         SettingsModule.ImportRibbonTheme();
         StartupModule.SetDebugUtil();
@@ -928,6 +934,8 @@ public partial class SmartGanttForm : IAccessHost, IChartHost, IInventoryGridHos
         // The start applies the settings and connects as UpdateSystemConfiguration does, without the reset
         // of a settings change: that deletes the auto-save file the log-in recovers.
         if (!SettingsModule.ApplySystemConfiguration()) return false;
+        // The font items show the table font after ApplySystemConfiguration's InitFont has put the user font in it.
+        SettingsModule.InitFontControl();
         await SettingsModule.ConnectSystemConfiguration();
         // The chart behind the SyncGantt view takes the settings too: the partials' view commands work on it.
         mainGantt.UpdateSystemConfiguration(SystemConfig);

@@ -49,21 +49,33 @@ public class SettingsJobTests : IClassFixture<ServerProcess>
     }
 
     [Fact]
-    public void The_settings_dialog_takes_the_calendar_colours_and_writes_them_to_the_user_settings() => KeepingUserSettings(() =>
+    public void The_settings_dialog_takes_the_calendar_and_division_colours_and_writes_them_to_the_user_settings() => KeepingUserSettings(() =>
     {
         var (main, loop) = Window.StartWithDemo();
         using var _ = main;
         var form = main.SmartGantt;
+        // The bars are coloured by division, picked in the combo (the chart takes colours in panning mode only).
+        form.panningModeBtn.PerformClick();
+        Descendants(form).OfType<DevExpress.XtraEditors.BaseEdit>().First(e => e.Properties == form.colorComboLookUpEdit).EditValue = "DivisionName";
 
         InDialog(box =>
         {
             var dialog = Assert.IsType<SettingForm>(box);
             Descendants(dialog).Single(c => c.Name == "breakCalendarTextEdit").Text = "#FF0000";
+            // The division colours list Machining, then Assembly: Machining is given blue.
+            var table = Descendants(dialog).Single(c => c.Name == "divisionColorGridControl").Controls.OfType<DataGridView>().Single();
+            table.CurrentCell = table.Rows[0].Cells[1];
+            Assert.True(table.BeginEdit(true));
+            table.EditingControl.Text = "#0000FF";
+            Assert.True(table.EndEdit());
             ((IButtonControl)dialog.AcceptButton).PerformClick();
         }, () => form.settingBtn.PerformClick());
 
         Assert.Equal("#FF0000", form.UserConfig.Gantt.BreakCalendar);
         Assert.Contains("BreakCalendar: '#FF0000'", File.ReadAllText(YamlConfigurationReader.GetConfigFilePath(BaseDir)));
+        // Machining's three bars (M1, M2) are blue, Assembly's two (A1) keep no colour.
+        Assert.Equal(new[] { ("#ff0000ff", 3), ("#ffffffff", 2) },
+            Chart(form).GetTasks().GroupBy(t => t.BarColor.ToString()).Select(g => (g.Key, g.Count())).OrderBy(g => g.Key));
     });
 
     [Fact]
@@ -141,7 +153,7 @@ public class SettingsJobTests : IClassFixture<ServerProcess>
     }
 
     [Fact]
-    public void The_font_items_set_the_charts_table_font_and_the_user_font()
+    public void The_font_items_set_the_charts_table_font_and_the_user_font() => KeepingUserSettings(() =>
     {
         var (main, loop) = Window.StartWithDemo();
         using var _ = main;
@@ -157,7 +169,14 @@ public class SettingsJobTests : IClassFixture<ServerProcess>
         Assert.Equal(system.Size, Convert.ToSingle(form.fontSizeBarEditItem.EditValue));
         Assert.DoesNotContain("14", form.UserConfig.UserFont);
         Assert.Equal(system.Size, (float)tableFontSize.GetValue(form.SyncGanttView));
-    }
+
+        // The user font is kept when the shown window closes, and the next start's font items show it.
+        main.Show();
+        form.fontSizeBarEditItem.EditValue = 14f;
+        main.Close();
+        using var next = Start().Main;
+        Assert.Equal(14f, Convert.ToSingle(next.SmartGantt.fontSizeBarEditItem.EditValue));
+    });
 
     [Fact]
     public void The_charts_resource_name_column_is_as_wide_in_pixels_as_the_settings_say()
