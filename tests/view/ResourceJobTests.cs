@@ -287,6 +287,7 @@ public class ResourceJobTests : IDisposable
             var at = new DateTime(2025, 3, 3, 10, 0, 0);
             const string stored = "SELECT COUNT(*) FROM sps_work_calendar WHERE RESOURCE_CODE = 'M2' AND WORK_DATE = '2025-03-03'";
             DailyWorktime(form, "M2", at, "DAY");
+            DailyWorktime(form, "A1", at, "DAY");
             Save(form, loop);
             Assert.Equal(1L, Convert.ToInt64(PlanDatabase.Scalar(stored)));
 
@@ -299,11 +300,12 @@ public class ResourceJobTests : IDisposable
             Save(form, loop);
             Assert.Equal(0L, Convert.ToInt64(PlanDatabase.Scalar(stored)));
 
-            // Another resource's pattern of the day, and its save.
-            DailyWorktime(form, "A1", at, "DAY");
+            // Another resource's pattern of the day (its new row takes no id A1's row has), and its save.
+            DailyWorktime(form, "M1", at, "DAY");
             Save(form, loop);
 
             Assert.Equal(0L, Convert.ToInt64(PlanDatabase.Scalar(stored)));
+            Assert.Equal(1L, Convert.ToInt64(PlanDatabase.Scalar("SELECT COUNT(*) FROM sps_work_calendar WHERE RESOURCE_CODE = 'A1' AND WORK_DATE = '2025-03-03'")));
         });
     }
 }

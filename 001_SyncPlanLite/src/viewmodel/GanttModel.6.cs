@@ -604,9 +604,9 @@ namespace SyncPlanLite.viewmodel
             string segment = ActiveScenario.Segment ?? "";
             foreach (var res in resources)
             {
-                // The new id is the list count plus one, which can repeat an existing id once
-                // entries are replaced. A matching Key replaces the entry and marks it Updated.
-                long maxId = WorkCalendars.Count + 1;
+                // The new id is one past the highest in the list (the list shrinks when a save
+                // drops removed entries). A matching Key replaces the entry and marks it Updated.
+                long maxId = WorkCalendars.Select(w => w.Id).DefaultIfEmpty().Max() + 1;
                 WorkCalendar workCalendar = new WorkCalendar(maxId, res, preset, patternName, startTime, segment);
 
                 int idx = WorkCalendars.FindIndex(w => w.Key() == workCalendar.Key());
