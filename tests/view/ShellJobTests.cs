@@ -186,9 +186,9 @@ public class ShellJobTests
     }
 
     [Fact]
-    public void Auto_save_writes_the_changed_plan_and_the_next_log_in_recovers_it_onto_the_chart()
+    public void Auto_save_writes_the_changed_plan_and_the_next_log_in_recovers_it_onto_the_chart_and_Ctrl_S_saves_its_times()
     {
-        var (main, loop) = Window.StartWithDemo();
+        var (main, loop) = StartOnTestDatabase();
         var form = main.SmartGantt;
         form.DeleteAutoSave();
         var moved = new DateTime(2025, 3, 3, 13, 0, 0);
@@ -218,6 +218,18 @@ public class ShellJobTests
         Assert.Equal((moved, "M2"), (recovered.StartTime, recovered.ResourceCode));
         Assert.Equal("M2", form.SyncGanttView.GetTaskResourceCode(recovered.Id.ToString()));
         Assert.True(form.SaveBtn.Enabled);
+
+        // Ctrl+S writes it to the database it was loaded from: 13:00 local is stored as 04:00 UTC.
+        try
+        {
+            Save(form, loop);
+            Assert.Equal(new DateTime(2025, 3, 3, 4, 0, 0), (DateTime)PlanDatabase.Scalar("SELECT START_TIME FROM spp_operation_schedule WHERE MO_CODE = 'MO-003'"));
+        }
+        finally
+        {
+            MySqlConnector.MySqlConnection.ClearAllPools();
+            new PlanDatabase();
+        }
     }
 
     [Fact]

@@ -24,6 +24,7 @@ namespace SyncPlanLite.model
         [JsonProperty]
         protected DbName DbName;
 
+        [JsonProperty]
         public TimeConvert TimeConvert
         {
             get;

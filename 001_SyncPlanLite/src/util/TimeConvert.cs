@@ -18,6 +18,10 @@ namespace SyncPlanLite.util
             Offset = ParseOffset(utcOffset);
         }
 
+        // The auto-save keeps the offset, so a recovered plan saves the times it shows.
+        [Newtonsoft.Json.JsonConstructor]
+        private TimeConvert(TimeSpan offset) => Offset = offset;
+
         public DateTime ToLocalDateTime(DateTime utcTime) => utcTime.Add(Offset);
 
         public DateTime? ToLocalDateTime(DateTime? utcTime) => utcTime?.Add(Offset);
