@@ -192,6 +192,8 @@ public partial class SmartGanttForm : IAccessHost, IChartHost, IInventoryGridHos
         // A bar selected on the SyncGantt view asks for its activity's fields: the property module fills the panel.
         ActivityPropertyViewModel.ShowRequested += (_, e) => ActivityPropertyModule.ShowActivity(e.Activity);
         Messenger.RegisterAll(EditRibbon);
+        // The undo and redo items follow the history after each request the dispatcher runs (paste, crop, the edit dialog).
+        Messenger.Register<SmartGanttForm, UndoStackChanged>(this, (form, m) => { form.undoBtn.Enabled = m.CanUndo; form.redoBtn.Enabled = m.CanRedo; });
         toastNotificationsManager.Activated += NotificationModule.ToastNotificationsManagerOnActivated;
         // The ribbon asks the resource filter's text while the designer builds it: its text is wired once the module and the texts exist.
         repositoryItemGridLookUpEdit1.CustomDisplayText += ResourceFilterModule.repositoryItemGridLookUpEdit1_CustomDisplayText;

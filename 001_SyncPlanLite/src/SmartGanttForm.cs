@@ -796,6 +796,8 @@ public partial class SmartGanttForm : XtraUserControl
         Model.Clear(isLogout);
         // The edits of a cleared plan can no longer be undone or redone.
         UndoHistory.Clear();
+        redoBtn.Enabled = UndoHistory.CanRedo;
+        undoBtn.Enabled = UndoHistory.CanUndo;
         InitializeGantt(true);
         if (((Control)activityDataGrid).Visible)
         {

@@ -20,12 +20,14 @@ public class ShellJobTests
         var (main, loop) = Window.StartWithDemo();
         using var _ = main;
         var form = main.SmartGantt;
-        // An edit undone: its redo is on the history.
+        // Two edits, the second undone: the first's undo and the second's redo are on the history.
         form.EditModeBtn.Checked = true;
         form.SyncGanttView.SelectNodes(new[] { "1" });
         form.fixedBtn.PerformClick();
+        form.SyncGanttView.SelectNodes(new[] { "2" });
+        form.fixedBtn.PerformClick();
         form.undoBtn.PerformClick();
-        Assert.True(form.UndoHistory.CanRedo);
+        Assert.True(form.undoBtn.Enabled && form.redoBtn.Enabled);
         form.SCurveChartBtn.Checked = true;
         form.ResourceUsageGridBtn.Checked = true;
 
@@ -35,6 +37,7 @@ public class ShellJobTests
         Assert.Empty(form.Model.Activities);
         Assert.False(form.SyncGanttView.ExistNode("1"));
         Assert.False(form.UndoHistory.CanUndo || form.UndoHistory.CanRedo);
+        Assert.False(form.undoBtn.Enabled || form.redoBtn.Enabled);
         Assert.True(form.LoginBtn.Visible);
         Assert.False(form.LogoutBtn.Visible);
 
