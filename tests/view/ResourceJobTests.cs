@@ -149,10 +149,14 @@ public class ResourceJobTests : IDisposable
     [Fact]
     public void Daily_worktime_delete_from_the_chart_menu_removes_the_resource_calendar_of_the_day()
     {
-        // The demo gives M1 its own calendar on 2025-03-03 (DAY).
+        // The demo gives M1 its own calendar on 2025-03-03 (DAY), the database's row 6.
         var (main, form) = Editing();
         using var _ = main;
         var at = new DateTime(2025, 3, 3, 10, 0, 0);
+        // Six days of patterns first: none of them takes the id of the day the delete reads.
+        foreach (var day in new[] { 0, 1, 2 })
+            foreach (var code in new[] { "M2", "A1" })
+                DailyWorktime(form, code, at.AddDays(day), "DAY");
 
         InDialog(dialog =>
         {
@@ -162,6 +166,7 @@ public class ResourceJobTests : IDisposable
         }, () => Menu(form, ContextMenuTargetKind.Diagram, "M1", at, "DailyWorktimeDeleteMenu"));
 
         Assert.Contains(form.Model.WorkCalendars, c => c.ResourceCode == "M1" && c.Removed);
+        Assert.Equal(7, form.Model.WorkCalendars.Select(c => c.Id).Distinct().Count());
     }
 
     [Fact]

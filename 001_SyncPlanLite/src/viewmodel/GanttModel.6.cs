@@ -604,10 +604,11 @@ namespace SyncPlanLite.viewmodel
             string segment = ActiveScenario.Segment ?? "";
             foreach (var res in resources)
             {
-                // The new id is one past the highest in the list (the list shrinks when a save
-                // drops removed entries). A matching Key replaces the entry and marks it Updated.
-                long maxId = WorkCalendars.Select(w => w.Id).DefaultIfEmpty().Max() + 1;
-                WorkCalendar workCalendar = new WorkCalendar(maxId, res, preset, patternName, startTime, segment);
+                // The new id is one below the lowest in the list and below zero, so it is shared
+                // neither with another entry nor with a day read from the database (its own id) for
+                // a delete. A matching Key replaces the entry and marks it Updated.
+                long newId = Math.Min(0, WorkCalendars.Select(w => w.Id).DefaultIfEmpty().Min()) - 1;
+                WorkCalendar workCalendar = new WorkCalendar(newId, res, preset, patternName, startTime, segment);
 
                 int idx = WorkCalendars.FindIndex(w => w.Key() == workCalendar.Key());
                 if (idx >= 0)
