@@ -279,6 +279,8 @@ public class PlanEditJobTests : IDisposable
         Assert.True(Demo(form, 1).Quantity < quantity);
         Assert.Equal(quantity, Demo(form, 1).Quantity + part.Quantity);
         Assert.True(form.SyncGanttView.ExistNode(part.Id.ToString()));
+        // The property panel shows the cropped activity's new quantity.
+        Assert.Equal(Demo(form, 1).Quantity, decimal.Parse(Descendants(form.ActivityProperty).OfType<DevExpress.XtraEditors.BaseEdit>().Single(e => e.Name == "ActivityQuantity").Text));
     }
 
     [Fact]

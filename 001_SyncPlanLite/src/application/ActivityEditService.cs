@@ -1236,6 +1236,8 @@ internal sealed class ActivityEditService
             }
 
             _host.RefreshSyncGanttView();
+            // The view's refresh leaves no bar selected: the panel is filled from the activity it showed.
+            _host.SetActivityPropertyControl(activity, false);
 
             _host.SyncGanttView.HighlightSplitSet(splitKey);
         }
@@ -1463,6 +1465,7 @@ internal sealed class ActivityEditService
 
         _host.ApplySyncGanttTaskColors();
         _host.RefreshGrid(true);
+        _host.RefreshActivityProperty();
 
         return true;
     }
