@@ -411,6 +411,26 @@ public class PlanEditJobTests : IDisposable
     }
 
     [Fact]
+    public void The_saved_parts_of_a_cropped_order_merged_back_leave_the_next_bar_in_place()
+    {
+        OnTestDatabase((form, loop) =>
+        {
+            var quantity = Demo(form, 1).Quantity;
+            var next = Demo(form, 3).StartTime;
+            var part = Crop(form, Demo(form, 1));
+            Save(form, loop);
+
+            ContextMenu(form, Demo(form, 1), "ActivityMergeCriterionMenu");
+            Select(form, part);
+            ContextMenu(form, part, "ActivityMergeTargetMenu");
+
+            // The merged part is flagged removed, not dropped: it no longer holds its place on M1.
+            Assert.Equal(quantity, Demo(form, 1).Quantity);
+            Assert.Equal(next, Demo(form, 3).StartTime);
+        });
+    }
+
+    [Fact]
     public void Campaign_merge_and_split_on_the_context_menu_chain_the_selected_activities_part_them_again_and_are_saved()
     {
         // The demo plan has no campaigns: the first activity (schedule row 101) is given one in the test database.

@@ -367,8 +367,9 @@ namespace SyncPlanLite.viewmodel
             var sw = new Stopwatch();
             sw.Start();
             
-            // Replications are left out so that only originals are chained into Prev/Next links.
-            var activities = GetActivitiesExceptReplication()
+            // Replications and removed activities (a saved one deleted or merged away is only flagged)
+            // are left out so that only originals on the plan are chained into Prev/Next links.
+            var activities = GetActivitiesExceptReplication(a => !a.Removed)
                 .ToList();
             
             // A campaign counts as multi-activity only when its activities lie on more than one
