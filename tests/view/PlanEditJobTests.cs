@@ -411,7 +411,7 @@ public class PlanEditJobTests : IDisposable
     }
 
     [Fact]
-    public void The_saved_parts_of_a_cropped_order_merged_back_leave_the_next_bar_in_place()
+    public void The_saved_parts_of_a_cropped_order_merged_back_leave_the_next_bar_in_place_and_save_the_order_quantity()
     {
         OnTestDatabase((form, loop) =>
         {
@@ -427,6 +427,10 @@ public class PlanEditJobTests : IDisposable
             // The merged part is flagged removed, not dropped: it no longer holds its place on M1.
             Assert.Equal(quantity, Demo(form, 1).Quantity);
             Assert.Equal(next, Demo(form, 3).StartTime);
+            // The merged operation's order takes its quantity and is saved with it.
+            Assert.Equal(quantity, Demo(form, 1).MfgOrderData.Quantity);
+            Save(form, loop);
+            Assert.Equal(quantity, Convert.ToDecimal(PlanDatabase.Scalar("SELECT QUANTITY FROM spp_mfg_order WHERE MO_CODE = 'MO-001'")));
         });
     }
 

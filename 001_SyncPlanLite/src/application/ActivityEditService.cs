@@ -590,6 +590,11 @@ internal sealed class ActivityEditService
                 targetAct.SetEdited("Merge");
         }
 
+        // The criterion's order takes the merged quantity, flagged as the other quantity edits do.
+        mergeCriterionActivity.SetMoQuantity(mergeCriterionActivity.Quantity);
+        mergeCriterionActivity.MfgOrderData.MoUpdated = true;
+        mergeCriterionActivity.MfgOrderData.MoQuantityUpdated = true;
+
         // Sequences are refreshed on the resource currently held by the criterion, which may be
         // the last target's resource.
         _host.Model.RefreshSequences(mergeCriterionActivity.ResourceCode, false);
