@@ -279,6 +279,8 @@ public class PlanEditJobTests : IDisposable
         Assert.True(Demo(form, 1).Quantity < quantity);
         Assert.Equal(quantity, Demo(form, 1).Quantity + part.Quantity);
         Assert.True(form.SyncGanttView.ExistNode(part.Id.ToString()));
+        // The property panel shows the cropped activity's new quantity.
+        Assert.Equal(Demo(form, 1).Quantity, decimal.Parse(Descendants(form.ActivityProperty).OfType<DevExpress.XtraEditors.BaseEdit>().Single(e => e.Name == "ActivityQuantity").Text));
     }
 
     [Fact]
@@ -406,6 +408,30 @@ public class PlanEditJobTests : IDisposable
         Assert.Equal(total, Demo(form, 1).Quantity);
         Assert.True(Demo(form, 3).Removed);
         Assert.False(form.SyncGanttView.ExistNode("3"));
+    }
+
+    [Fact]
+    public void The_saved_parts_of_a_cropped_order_merged_back_leave_the_next_bar_in_place_and_save_the_order_quantity()
+    {
+        OnTestDatabase((form, loop) =>
+        {
+            var quantity = Demo(form, 1).Quantity;
+            var next = Demo(form, 3).StartTime;
+            var part = Crop(form, Demo(form, 1));
+            Save(form, loop);
+
+            ContextMenu(form, Demo(form, 1), "ActivityMergeCriterionMenu");
+            Select(form, part);
+            ContextMenu(form, part, "ActivityMergeTargetMenu");
+
+            // The merged part is flagged removed, not dropped: it no longer holds its place on M1.
+            Assert.Equal(quantity, Demo(form, 1).Quantity);
+            Assert.Equal(next, Demo(form, 3).StartTime);
+            // The merged operation's order takes its quantity and is saved with it.
+            Assert.Equal(quantity, Demo(form, 1).MfgOrderData.Quantity);
+            Save(form, loop);
+            Assert.Equal(quantity, Convert.ToDecimal(PlanDatabase.Scalar("SELECT QUANTITY FROM spp_mfg_order WHERE MO_CODE = 'MO-001'")));
+        });
     }
 
     [Fact]

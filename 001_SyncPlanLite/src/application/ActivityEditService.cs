@@ -590,6 +590,11 @@ internal sealed class ActivityEditService
                 targetAct.SetEdited("Merge");
         }
 
+        // The criterion's order takes the merged quantity, flagged as the other quantity edits do.
+        mergeCriterionActivity.SetMoQuantity(mergeCriterionActivity.Quantity);
+        mergeCriterionActivity.MfgOrderData.MoUpdated = true;
+        mergeCriterionActivity.MfgOrderData.MoQuantityUpdated = true;
+
         // Sequences are refreshed on the resource currently held by the criterion, which may be
         // the last target's resource.
         _host.Model.RefreshSequences(mergeCriterionActivity.ResourceCode, false);
@@ -1236,6 +1241,8 @@ internal sealed class ActivityEditService
             }
 
             _host.RefreshSyncGanttView();
+            // The view's refresh leaves no bar selected: the panel is filled from the activity it showed.
+            _host.SetActivityPropertyControl(activity, false);
 
             _host.SyncGanttView.HighlightSplitSet(splitKey);
         }
@@ -1463,6 +1470,7 @@ internal sealed class ActivityEditService
 
         _host.ApplySyncGanttTaskColors();
         _host.RefreshGrid(true);
+        _host.RefreshActivityProperty();
 
         return true;
     }
