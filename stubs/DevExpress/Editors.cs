@@ -33,6 +33,9 @@ namespace DevExpress.XtraEditors
         public DevExpress.LookAndFeel.UserLookAndFeel LookAndFeel { get; } = new DevExpress.LookAndFeel.UserLookAndFeel();
         public FormIconOptions IconOptions { get; } = new FormIconOptions();
         public AppearanceObject Appearance { get; } = new AppearanceObject();
+
+        /// <summary>An auto-sized form lays out its docked controls at its size (Mono's Form leaves them at their designer bounds).</summary>
+        protected override void OnLayout(LayoutEventArgs levent) { base.OnLayout(levent); if (AutoSize) LayoutEngine.Layout(this, levent); }
     }
 
     public class XtraUserControl : UserControl
