@@ -256,6 +256,7 @@ namespace DevExpress.XtraLayout
         public AppearanceObject AppearanceGroup { get; } = new AppearanceObject();
 
         public void AddRange(BaseLayoutItem[] items) { foreach (var i in items) Add(i); }
+        protected override void OnTextChanged() => border.Text = TextVisible ? Text : "";
 
         public void Add(BaseLayoutItem item)
         {
