@@ -109,6 +109,23 @@ namespace DevExpress.XtraEditors
             get => base.Text;
             set => base.Text = AllowHtmlString ? System.Text.RegularExpressions.Regex.Replace(value ?? "", "<[^>]+>", "") : value;
         }
+
+        /// <summary>With AutoSizeMode Vertical the label is as high as its lines.</summary>
+        protected override void OnTextChanged(EventArgs e)
+        {
+            base.OnTextChanged(e);
+            if (autoSizeMode == LabelAutoSizeMode.Vertical) Height = TextRenderer.MeasureText(Text, Font).Height;
+        }
+
+        /// <summary>A label not sized to its text keeps it on its lines, aligned as its appearance says (a Label wraps it at its width).</summary>
+        protected override void OnPaint(PaintEventArgs e)
+        {
+            if (AutoSize || Appearance.TextOptions.WordWrap == WordWrap.Wrap) { base.OnPaint(e); return; }
+            var align = Appearance.TextOptions.HAlignment switch { HorzAlignment.Far => StringAlignment.Far, HorzAlignment.Center => StringAlignment.Center, _ => StringAlignment.Near };
+            using var brush = new SolidBrush(Enabled ? ForeColor : SystemColors.GrayText);
+            using var format = new StringFormat(StringFormatFlags.NoWrap) { Alignment = align };
+            e.Graphics.DrawString(Text, Font, brush, ClientRectangle, format);
+        }
     }
 
     public class SimpleButtonImageOptions : ImageOptions
