@@ -804,6 +804,7 @@ namespace SyncPlanLite
             this.humanResourceTextBox.Edit = this.humanResourceTextEdit;
             this.curveText.Edit = this.curveTextEdit;
             this.fontBarEditItem.Edit = this.fontComboBox;
+            this.fontComboBox.Items.AddRange(FontFamily.Families.Select(f => f.Name).ToArray());
             this.fontSizeBarEditItem.Edit = this.fontSizeSpinEdit;
             this.performanceProgressItem.Edit = this.performanceProgressBar;
             // The Setting group shows these items; the menu keeps them too, as AccessModule reads each item's pair from it.
