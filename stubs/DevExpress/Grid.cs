@@ -974,6 +974,7 @@ namespace DevExpress.XtraGrid.Views.Base
                     dc.HeaderText = c.Caption;
                     dc.Name = string.IsNullOrEmpty(c.Name) ? c.FieldName : c.Name;
                     dc.Width = Math.Max(c.MinWidth, c.Width);
+                    dc.FillWeight = dc.Width;
                     dc.Tag = c;
                     dc.SortMode = DataGridViewColumnSortMode.Programmatic;
                     dc.HeaderCell.SortGlyphDirection = c.SortOrder switch
