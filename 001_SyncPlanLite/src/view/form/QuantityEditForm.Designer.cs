@@ -114,7 +114,7 @@ namespace SyncPlanLite.view.form
             // 
             this.AutoScaleDimensions = new System.Drawing.SizeF(7F, 14F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
-            this.ClientSize = new System.Drawing.Size(235, 106);
+            this.ClientSize = new System.Drawing.Size(300, 106);
             this.Controls.Add(this.panelControl);
             this.Controls.Add(this.buttonPanel);
             this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedSingle;
