@@ -890,12 +890,13 @@ namespace DevExpress.XtraEditors
             if (view.GridControl.DataSource != Properties.DataSource) view.GridControl.DataSource = Properties.DataSource;
         }
 
-        /// <summary>With a multi-select view, a picked row is selected in the view, or unselected when it was (the value stays).</summary>
+        /// <summary>A picked row (one picked with the list closed too) is focused in the view; with a multi-select view it is selected, or unselected when it was (the value stays).</summary>
         protected override void RowPicked(object row)
         {
             var view = Properties.View;
-            if (!view.OptionsSelection.MultiSelect) { base.RowPicked(row); return; }
+            OnPopup();
             int handle = Enumerable.Range(0, view.DataRowCount).First(h => view.GetRow(h) == row);
+            if (!view.OptionsSelection.MultiSelect) { view.FocusedRowHandle = handle; base.RowPicked(row); return; }
             if (view.IsRowSelected(handle)) view.UnselectRow(handle); else view.SelectRow(handle);
             ShowValue();
         }
@@ -909,7 +910,7 @@ namespace DevExpress.XtraEditors
         }
     }
 
-    public class SearchLookUpEdit : LookUpEditBase
+    public class SearchLookUpEdit : GridLookUpEdit
     {
         protected override RepositoryItem CreateRepositoryItem() => new RepositoryItemSearchLookUpEdit();
         public new RepositoryItemSearchLookUpEdit Properties => (RepositoryItemSearchLookUpEdit)base.Properties;

@@ -326,7 +326,7 @@ namespace DevExpress.XtraEditors.Repository
 
     public class RepositoryItemGridLookUpEdit : RepositoryItemGridLookUpEditBase { }
 
-    public class RepositoryItemSearchLookUpEdit : RepositoryItemGridLookUpEditBase
+    public class RepositoryItemSearchLookUpEdit : RepositoryItemGridLookUpEdit
     {
         protected override BaseEdit CreateEditorCore() => new SearchLookUpEdit();
     }

@@ -185,13 +185,12 @@ public class PlanEditJobTests : IDisposable
         InDialog(dialog =>
         {
             if (dialog is not NewActivityForm) return false;
-            // The item picked in the search list's popup: its grid rows are the item list and the row is focused.
+            // The planner picks SF-200 in the item look-up's list.
             var item = (DevExpress.XtraEditors.SearchLookUpEdit)Field(dialog, "itemSearchLookUpEdit");
-            var rows = (System.Collections.IList)item.Properties.DataSource;
-            var popup = new DevExpress.XtraGrid.GridControl { MainView = item.Properties.View };
-            popup.DataSource = rows;
-            item.Properties.View.FocusedRowHandle = Enumerable.Range(0, rows.Count).First(i => (string)rows[i].GetType().GetProperty("ITEM_ID")!.GetValue(rows[i]) == "SF-200");
-            item.EditValue = "SF-200";
+            var list = (ComboBox)item.Controls[0];
+            item.ShowPopup();
+            list.SelectedIndex = list.Items.IndexOf("SF-200");
+            list.DroppedDown = false;
             ((DevExpress.XtraEditors.TextEdit)Field(dialog, "quantityTextEdit")).Text = "40";
             Ok(dialog);
             return true;
