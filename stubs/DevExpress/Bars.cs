@@ -311,6 +311,15 @@ namespace DevExpress.XtraBars
 
         public event EventHandler EditValueChanged;
 
+        /// <summary>A click also activates the shown editor, scrolled into view (F4 then opens its list).</summary>
+        public override void PerformClick(BarItemLink link)
+        {
+            base.PerformClick(link);
+            var editor = editors.LastOrDefault(e => e.CanFocus);
+            editor?.Focus();
+            for (Control c = editor, p = c?.Parent; p != null; c = p, p = p.Parent) (p as ScrollableControl)?.ScrollControlIntoView(c);
+        }
+
         protected override IEnumerable<ToolStripItem> CreateViewsCore(BarItemLink link)
         {
             if (!string.IsNullOrEmpty(Caption)) yield return new ToolStripLabel(Caption) { Tag = link };

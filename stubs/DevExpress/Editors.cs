@@ -813,6 +813,7 @@ namespace DevExpress.XtraEditors
                 LookUpProperties.RaiseCloseUp(this, new CloseUpEventArgs(EditValue, true));
             };
             combo.DropDown += (s, e) => { ApplyProperties(); OnPopup(); LookUpProperties.RaisePopup(this); };
+            combo.KeyDown += (s, e) => { if (e.KeyCode == Keys.F4) combo.DroppedDown = true; };
         }
 
         protected override RepositoryItem CreateRepositoryItem() => new RepositoryItemLookUpEdit();

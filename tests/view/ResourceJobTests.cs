@@ -184,12 +184,10 @@ public class ResourceJobTests : IDisposable
     }
 
     [Fact]
-    public void Resource_filter_row_selected_in_the_ribbon_look_up_puts_its_division_into_the_user_filter()
+    public void Resource_filter_row_selected_in_the_ribbon_look_up_opened_from_the_row_menu_puts_its_division_into_the_user_filter()
     {
-        var (main, loop) = Window.StartWithDemo();
+        var (main, loop) = ShownOnTestDatabase();
         using var _ = main;
-        main.Show();
-        Application.DoEvents();
         var form = main.SmartGantt;
         // The shipped settings mark the division as the filter column: the look-up is filled with one
         // row per division, as the scenario load fills it.
@@ -201,7 +199,11 @@ public class ResourceJobTests : IDisposable
             var editor = Descendants(form).OfType<DevExpress.XtraEditors.GridLookUpEdit>().Single(e => e.Properties == form.repositoryItemGridLookUpEdit1);
             var view = form.repositoryItemGridLookUpEdit1.View;
 
-            editor.ShowPopup();
+            // The row menu's resource filter activates the ribbon's filter box and sends F4 to the focused
+            // control; Mono's SendKeys reaches no window here, so the F4 is given to it as Windows does.
+            Menu(form, ContextMenuTargetKind.Group, "M1", null, "ResourceFilterMenu");
+            typeof(Control).GetMethod("OnKeyDown", Any)!.Invoke(Descendants(main).Single(c => c.Focused), new object[] { new KeyEventArgs(Keys.F4) });
+            Assert.True(((ComboBox)editor.Controls[0]).DroppedDown);
             var resource = (Resource)view.GetRow(0);
             // A row of the list reads as the popup's grid shows it: the division.
             Assert.Equal(resource.DivisionName, ((ComboBox)editor.Controls[0]).Items[0]);
