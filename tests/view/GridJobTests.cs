@@ -25,11 +25,7 @@ public class GridJobTests : IDisposable
     /// <summary>The window shown with the activity grid on, as the planner turns it on in the ribbon.</summary>
     private static (MainForm Main, SmartGanttForm Form, ActivityDataGrid Grid) WithGrid(bool editing = false)
     {
-        var (main, _) = Window.StartWithDemo();
-        main.Show();
-        main.Size = new Size(1600, 1000);
-        Application.DoEvents();
-        var form = main.SmartGantt;
+        var (main, form) = Window.Shown();
         if (editing) form.EditModeBtn.Checked = true;
         form.gridViewBtn.Checked = true;
         Application.DoEvents();

@@ -33,11 +33,7 @@ public class GridPropertyRuleTests : IDisposable
     /// </summary>
     private static (MainForm Main, SmartGanttForm Form, GridView View, DataGridView Table) WithGrid(params string[] editable)
     {
-        var (main, _) = Window.StartWithDemo();
-        main.Show();
-        main.Size = new Size(1600, 1000);
-        Application.DoEvents();
-        var form = main.SmartGantt;
+        var (main, form) = Window.Shown();
         if (editable.Length > 0)
             form.SystemConfig.ActivityDataGrid.EditableColumns = editable.Select(c => new RecalculationColumn { Code = c }).ToArray();
         form.EditModeBtn.Checked = true;

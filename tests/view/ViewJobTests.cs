@@ -116,12 +116,8 @@ public class ViewJobTests
         // spans one day: its last activity is put two days later in memory, as a longer plan has it.
         // The shown window fits the plan into view (the default time scale): its left edge is
         // before the first bar's start.
-        var (main, _) = Window.StartWithDemo();
-        using var __ = main;
-        main.Show();
-        main.Size = new Size(1600, 1000);
-        Application.DoEvents();
-        var form = main.SmartGantt;
+        var (main, form) = Window.Shown();
+        using var _ = main;
         var last = form.Model.Activities.Where(a => !a.IsUnassigned()).OrderBy(a => a.EndTime).Last();
         last.StartTime = last.StartTime.AddDays(2);
         last.EndTime = last.EndTime.AddDays(2);
@@ -286,12 +282,8 @@ public class ViewJobTests
     [Fact]
     public void Time_zoom_and_view_all_change_the_time_scale_of_the_shown_chart()
     {
-        var (main, _) = Window.StartWithDemo();
-        using var __ = main;
-        main.Show();
-        main.Size = new Size(1600, 1000);
-        Application.DoEvents();
-        var form = main.SmartGantt;
+        var (main, form) = Window.Shown();
+        using var _ = main;
         TimeSpan Shown() { var (left, right) = form.SyncGanttView.GetCurrentViewDates(); return right - left; }
         var shown = Shown();
 

@@ -371,17 +371,23 @@ internal static class Window
     /// <summary>Clicks a button as the mouse does (its Click).</summary>
     internal static void Click(Button button) => typeof(Control).GetMethod("OnClick", Any)!.Invoke(button, new object[] { EventArgs.Empty });
 
+    /// <summary>The window with the demo plan shown as the planner sees it.</summary>
+    internal static (MainForm Main, SmartGanttForm Form) Shown()
+    {
+        var (main, _) = StartWithDemo();
+        main.Show();
+        main.Size = new Size(1600, 1000);
+        Application.DoEvents();
+        return (main, main.SmartGantt);
+    }
+
     /// <summary>
     /// The window with the demo plan shown, with editing on as the planner turns it on in the ribbon,
     /// or off as the planner turns it off (the pointer mode button).
     /// </summary>
     internal static (MainForm Main, SmartGanttForm Form) Editing(bool editing = true)
     {
-        var (main, _) = StartWithDemo();
-        main.Show();
-        main.Size = new Size(1600, 1000);
-        Application.DoEvents();
-        var form = main.SmartGantt;
+        var (main, form) = Shown();
         form.EditModeBtn.Checked = true;
         if (!editing) form.pointerModeBtn.PerformClick();
         Assert.Equal(editing, form.IsEditable);
