@@ -689,6 +689,8 @@ public partial class SmartGanttForm : XtraUserControl
 			SetModifyMode(true);
 			// The open detail chart is the SyncGantt view's aux chart (ChartModule), as after the dispatcher's requests.
 			RecalcDetailChartData();
+			// The property panel shows the edited values of the activity it shows (a reload of the chart drops the selection).
+			RefreshActivityProperty(activityProperty.EditingActivityId);
 		}
 		// The command goes to the history the dispatcher's requests go to, which undo and redo read.
 		CommandManager.Record(command, UndoHistory);

@@ -31,6 +31,10 @@ public class PlanEditJobTests : IDisposable
 
     private static Activity Demo(SmartGanttForm form, long id) => form.Model.GetActivityById(id);
 
+    /// <summary>The quantity the property panel shows.</summary>
+    private static decimal PanelQuantity(SmartGanttForm form)
+        => decimal.Parse(Descendants(form.ActivityProperty).OfType<DevExpress.XtraEditors.BaseEdit>().Single(e => e.Name == "ActivityQuantity").Text);
+
     /// <summary>Drags an activity's bar by dx pixels on the canvas.</summary>
     private static void Drag(SmartGanttForm form, Activity activity, int dx)
     {
@@ -176,38 +180,46 @@ public class PlanEditJobTests : IDisposable
     }
 
     [Fact]
-    public void New_activity_on_the_ribbon_adds_the_item_and_quantity_of_the_dialog_to_the_plan()
+    public void New_activity_on_the_ribbon_adds_the_item_and_quantity_of_the_dialog_to_the_plan_and_is_saved()
     {
-        var (main, form) = Editing();
-        using var _ = main;
-        var before = form.Model.Activities.Select(a => a.Id).ToList();
-
-        InDialog(dialog =>
+        OnTestDatabase((form, loop) =>
         {
-            if (dialog is not NewActivityForm) return false;
-            // The planner picks SF-200 in the item look-up's list.
-            var item = (DevExpress.XtraEditors.SearchLookUpEdit)Field(dialog, "itemSearchLookUpEdit");
-            var list = (ComboBox)item.Controls[0];
-            item.ShowPopup();
-            list.SelectedIndex = list.Items.IndexOf("SF-200");
-            list.DroppedDown = false;
-            ((DevExpress.XtraEditors.TextEdit)Field(dialog, "quantityTextEdit")).Text = "40";
-            Ok(dialog);
-            return true;
-        }, () => form.newActivityBarButtonItem.PerformClick());
+            var before = form.Model.Activities.Select(a => a.Id).ToList();
 
-        var added = Assert.Single(form.Model.Activities.Where(a => !before.Contains(a.Id)));
-        Assert.Equal("SF-200", added.ItemCode);
-        Assert.Equal(40, added.Quantity);
-        Assert.True(form.SyncGanttView.ExistNode(added.Id.ToString()));
+            InDialog(dialog =>
+            {
+                if (dialog is not NewActivityForm) return false;
+                // The planner picks SF-200 in the item look-up's list.
+                var item = (DevExpress.XtraEditors.SearchLookUpEdit)Field(dialog, "itemSearchLookUpEdit");
+                var list = (ComboBox)item.Controls[0];
+                item.ShowPopup();
+                list.SelectedIndex = list.Items.IndexOf("SF-200");
+                list.DroppedDown = false;
+                ((DevExpress.XtraEditors.TextEdit)Field(dialog, "quantityTextEdit")).Text = "40";
+                Ok(dialog);
+                return true;
+            }, () => form.newActivityBarButtonItem.PerformClick());
+
+            var added = Assert.Single(form.Model.Activities.Where(a => !before.Contains(a.Id)));
+            Assert.Equal("SF-200", added.ItemCode);
+            Assert.Equal(40, added.Quantity);
+            Assert.True(form.SyncGanttView.ExistNode(added.Id.ToString()));
+
+            // Saved on its own, with no other edit.
+            Save(form, loop);
+            Assert.Equal(40m, Convert.ToDecimal(PlanDatabase.Scalar($"SELECT QUANTITY FROM spp_operation_schedule WHERE MO_CODE = '{added.MoCode}' AND ITEM_CODE = 'SF-200'")));
+        });
     }
 
     [Fact]
-    public void Dragging_the_right_edge_of_a_bar_makes_the_activity_end_later()
+    public void Dragging_the_right_edge_of_a_bar_after_a_move_on_another_row_makes_the_activity_end_later_and_pushes_the_next_one()
     {
         var (main, form) = Editing();
         using var _ = main;
-        var activity = Demo(form, 5);
+        // A bar on M2 is moved first: the chain of M1 stays.
+        Drag(form, Demo(form, 5), 40);
+        var activity = Demo(form, 1);
+        Select(form, activity);
         var end = activity.EndTime;
         var rect = Bar(form, activity);
         var canvas = Chart(form).Canvas;
@@ -218,8 +230,11 @@ public class PlanEditJobTests : IDisposable
         Mouse(canvas, "OnMouseMove", MouseButtons.Left, new Point(at.X + 80, at.Y));
         Mouse(canvas, "OnMouseUp", MouseButtons.Left, new Point(at.X + 80, at.Y));
 
-        Assert.True(Demo(form, 5).EndTime > end);
-        Assert.Equal("M2", Demo(form, 5).ResourceCode);
+        Assert.True(Demo(form, 1).EndTime > end);
+        Assert.Equal("M1", Demo(form, 1).ResourceCode);
+        Assert.True(Demo(form, 3).StartTime >= Demo(form, 1).TeardownEndTime);
+        // The property panel shows the stretched activity's new quantity.
+        Assert.Equal(Math.Round(Demo(form, 1).Quantity), PanelQuantity(form));
     }
 
     [Fact]
@@ -279,7 +294,7 @@ public class PlanEditJobTests : IDisposable
         Assert.Equal(quantity, Demo(form, 1).Quantity + part.Quantity);
         Assert.True(form.SyncGanttView.ExistNode(part.Id.ToString()));
         // The property panel shows the cropped activity's new quantity.
-        Assert.Equal(Demo(form, 1).Quantity, decimal.Parse(Descendants(form.ActivityProperty).OfType<DevExpress.XtraEditors.BaseEdit>().Single(e => e.Name == "ActivityQuantity").Text));
+        Assert.Equal(Demo(form, 1).Quantity, PanelQuantity(form));
     }
 
     [Fact]
@@ -331,6 +346,8 @@ public class PlanEditJobTests : IDisposable
         Assert.Equal(total / 2, shared);
         Assert.Equal(70, Demo(form, 1).Quantity);
         Assert.Equal(total - 70, Demo(form, 3).Quantity);
+        // The property panel shows the activity picked last with its new quantity.
+        Assert.Equal(total - 70, PanelQuantity(form));
     }
 
     [Fact]
@@ -391,6 +408,8 @@ public class PlanEditJobTests : IDisposable
         Assert.Equal(total, Demo(form, 1).Quantity);
         Assert.True(Demo(form, 3).Removed);
         Assert.False(form.SyncGanttView.ExistNode("3"));
+        // The property panel shows the merged activity, not the merged-away part picked last.
+        Assert.Equal(total, PanelQuantity(form));
     }
 
     [Fact]

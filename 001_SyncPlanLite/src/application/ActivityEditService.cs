@@ -605,6 +605,8 @@ internal sealed class ActivityEditService
         // Passing a clone with the original resource moves the criterion back to its own resource,
         // with the times recomputed.
         _host.UpdateActivityByValues(mergeCriterionActivity, clone);
+        // The property panel shows the merged activity, not a merged-away part.
+        _host.SetActivityPropertyControl(mergeCriterionActivity);
 
         _host.MergeCriterionActivity = null;
         _host.MergeTargetActivities = null;

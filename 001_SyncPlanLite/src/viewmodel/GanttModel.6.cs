@@ -383,15 +383,7 @@ namespace SyncPlanLite.viewmodel
             
             var refreshResources = GetCampaignRefreshResources(activities, resourceCode);
 
-            // When refreshing one resource, activities outside the affected set get their links
-            // cleared. When refreshing everything (null set), nothing is cleared here, because
-            // every activity is relinked below.
-            foreach (var prevAct in activities.Where(a => refreshResources != null && !refreshResources.Contains(a.ResourceCode)))
-            {
-                prevAct.PrevActivityId = 0;
-                prevAct.NextActivityId = 0;
-            }
-            
+            // Only the affected resources are relinked; the chains of the other resources stay as they are.
             var sortedActivities = activities
                 .Where(a => refreshResources == null || refreshResources.Contains(a.ResourceCode))
                 .GroupBy(a => a.ResourceCode)

@@ -397,6 +397,7 @@ internal sealed class GanttCommandModule
                 Activity? activity = _host.Model.NewActivity(null, itemId, quantity, operationCode);
                 if (activity is not null)
                 {
+                    _host.SetModifyMode(true);
                     _host.Model.Activities.Add(activity);
                     _host.CreatedNode(activity);
                     _host.RefreshNodes();
