@@ -813,12 +813,19 @@ namespace DevExpress.XtraEditors
     /// EditValue is the ValueMember of the chosen row.</summary>
     public class LookUpEditBase : BaseEdit
     {
-        private readonly ComboBox combo = new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList };
+        private readonly ComboBox combo = new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList, DrawMode = DrawMode.OwnerDrawFixed };
         private List<object> rows = new List<object>();
 
         protected LookUpEditBase()
         {
             SetInner(combo);
+            // A value that is no row (none, or a multi-select view's) shows the item's display text, as CustomDisplayText leaves it.
+            combo.DrawItem += (s, e) =>
+            {
+                e.DrawBackground();
+                string text = e.Index >= 0 ? (string)combo.Items[e.Index] : (e.State & DrawItemState.ComboBoxEdit) != 0 ? Text : "";
+                TextRenderer.DrawText(e.Graphics, text, e.Font, e.Bounds, e.ForeColor, TextFormatFlags.Left | TextFormatFlags.VerticalCenter | TextFormatFlags.SingleLine);
+            };
             combo.SelectedIndexChanged += (s, e) =>
             {
                 if (combo.SelectedIndex >= 0 && combo.SelectedIndex < rows.Count)
