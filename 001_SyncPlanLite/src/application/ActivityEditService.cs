@@ -1243,8 +1243,6 @@ internal sealed class ActivityEditService
             }
 
             _host.RefreshSyncGanttView();
-            // The view's refresh leaves no bar selected: the panel is filled from the activity it showed.
-            _host.SetActivityPropertyControl(activity, false);
 
             _host.SyncGanttView.HighlightSplitSet(splitKey);
         }
@@ -1472,7 +1470,6 @@ internal sealed class ActivityEditService
 
         _host.ApplySyncGanttTaskColors();
         _host.RefreshGrid(true);
-        _host.RefreshActivityProperty();
 
         return true;
     }

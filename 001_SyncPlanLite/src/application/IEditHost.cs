@@ -54,7 +54,6 @@ internal interface IEditHost
     bool NodeUnassigned(Activity activity, bool created, ActivityTimeSlot? target = default);
     string NotMergeableMessage(Activity activity, List<Activity> targetActivities);
     void PopupInformationNotification(string contentText);
-    void RefreshActivityProperty();
     void RefreshBreakCalendar(string resourceCode);
     void RefreshGrid(bool updatedOnly = true);
     void RefreshGrid(Activity activity);
