@@ -6,4 +6,15 @@ sh ./setup.sh
 
 dotnet build SyncPlanLite.csproj
 dotnet build stubs/Servers/Servers.csproj
-xvfb-run -a dotnet test tests/SyncPlanLite.Tests.csproj
+# libgdiplus now and then crashes the test host (a font the finalizer thread deletes while a window
+# draws): the run then stops as aborted, or hangs, which the blame collector ends after 4 idle
+# minutes. Such a run, and no run with a failed test, is made once more.
+log=$(mktemp)
+for run in 1 2; do
+    status=0
+    xvfb-run -a dotnet test tests/SyncPlanLite.Tests.csproj --blame-hang-timeout 4m --blame-hang-dump-type none \
+        --results-directory "$log.results" > "$log" 2>&1 || status=$?
+    cat "$log"
+    if [ $status -eq 0 ] || ! grep -q "Test Run Aborted" "$log"; then exit $status; fi
+done
+exit 1

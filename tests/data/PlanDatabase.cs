@@ -7,6 +7,11 @@ using SyncPlanLite.ports;
 using SyncPlanLite.viewmodel;
 using Xunit;
 
+// Mono's WinForms and libgdiplus (pango) are not safe for controls made on two threads at once: a
+// control test beside a window test crashed the test host, so the test classes run one at a time
+// (on xUnit's one worker thread, which gives each test the thread's own synchronization context back).
+[assembly: CollectionBehavior(MaxParallelThreads = 1)]
+
 namespace SyncPlanLite.Tests.data;
 
 /// <summary>
