@@ -687,16 +687,24 @@ public partial class SmartGanttForm : XtraUserControl
 		if (commandManager.ExecuteCommand(command) && command is UndoableCommand)
 		{
 			SetModifyMode(true);
-			// The open detail chart is the SyncGantt view's aux chart (ChartModule), as after the dispatcher's requests.
-			RecalcDetailChartData();
-			// The property panel shows the edited values of the activity it shows (a reload of the chart drops the selection).
-			RefreshActivityProperty(activityProperty.EditingActivityId);
+			RefreshAfterEdit();
 		}
 		// The command goes to the history the dispatcher's requests go to, which undo and redo read.
 		CommandManager.Record(command, UndoHistory);
 		// Undo/redo buttons follow the command stack after every command that was not blocked.
 		redoBtn.Enabled = UndoHistory.CanRedo;
 		undoBtn.Enabled = UndoHistory.CanUndo;
+	}
+
+	/// <summary>
+	/// After a command or a dispatcher request that changed the plan: the open detail chart (the SyncGantt view's
+	/// aux chart, ChartModule) and the property panel show the edited values. The panel refills the activity it
+	/// shows, as a reload of the chart drops the selection.
+	/// </summary>
+	private void RefreshAfterEdit()
+	{
+		RecalcDetailChartData();
+		RefreshActivityProperty(activityProperty.EditingActivityId);
 	}
 
 	/// <summary>

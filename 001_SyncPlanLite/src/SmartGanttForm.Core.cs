@@ -166,8 +166,7 @@ public partial class SmartGanttForm : IAccessHost, IChartHost, IInventoryGridHos
             .AddSingleton(UndoBehavior)
             .AddSingleton<ICommandBehavior>(new EditGuardBehavior(Session, Session.Dialogs))
             .AddSingleton<ICommandBehavior>(UndoBehavior)
-            // After a change the property panel shows the edited values too, as after ExecuteCommand.
-            .AddSingleton<ICommandBehavior>(new ModifiedBehavior(Session, () => { RecalcDetailChartData(); RefreshActivityProperty(activityProperty.EditingActivityId); }))
+            .AddSingleton<ICommandBehavior>(new ModifiedBehavior(Session, RefreshAfterEdit))
             .AddSingleton<ICommandBehavior>(new UndoStackChangedBehavior(() => UndoHistory, Messenger))
             .AddSingleton<ICommandHandler<LegacyCommandRequest>>(new LegacyCommandHandler())
             .AddSingleton<ICommandHandler<PasteActivities>>(sp => new PasteActivitiesHandler(editor, Session, UndoBehavior))
