@@ -564,6 +564,11 @@ namespace DevExpress.XtraEditors
 
         protected override void ShowValueCore()
         {
+            // The box shows the value with the properties' decimals, and that text is no typed value: a
+            // value set in code stays as set (IsFloatValue limits what the planner types).
+            var p = Properties;
+            spin.ThousandsSeparator = (p.DisplayFormat.FormatString ?? "").Contains(",") || (p.MaskSettings.MaskExpression ?? "").StartsWith("N", StringComparison.OrdinalIgnoreCase);
+            spin.DecimalPlaces = p.IsFloatValue ? Math.Min(10, p.DecimalPlaces) : 0;
             // A value that is no number (put into a bar edit item in code) leaves the box as it is.
             if (EditValue is string text && !decimal.TryParse(text, NumberStyles.Number, CultureInfo.CurrentCulture, out _)) return;
             decimal v = Value;
@@ -582,8 +587,6 @@ namespace DevExpress.XtraEditors
             spin.Increment = p.Increment;
             spin.ReadOnly = p.ReadOnly;
             spin.InterceptArrowKeys = !p.ReadOnly;
-            spin.ThousandsSeparator = (p.DisplayFormat.FormatString ?? "").Contains(",") || (p.MaskSettings.MaskExpression ?? "").StartsWith("N", StringComparison.OrdinalIgnoreCase);
-            spin.DecimalPlaces = p.IsFloatValue ? Math.Min(10, p.DecimalPlaces) : 0;
             ShowValue();
         }
     }

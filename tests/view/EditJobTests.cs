@@ -249,6 +249,16 @@ public class EditJobTests : IDisposable
         Assert.Equal(quantity - 31, part.Quantity);
         Assert.True(form.SyncGanttView.ExistNode(part.Id.ToString()));
         Assert.Equal("31", Panel(form, "Quantity"));
+
+        // The odd rest split as the dialog suggests (half and the rest of it) keeps its quantity.
+        Select(form, a => a.Id == part.Id);
+        InDialog(dialog =>
+        {
+            if (dialog is not QuantityDivisionForm) return false;
+            ((IButtonControl)dialog.AcceptButton).PerformClick();
+            return true;
+        }, () => form.activityDivisionBtn.PerformClick());
+        Assert.Equal(quantity - 31, form.Model.Activities.Where(a => !before.Contains(a.Id)).Sum(a => a.Quantity));
     }
 
     [Fact]
