@@ -36,6 +36,17 @@ namespace DevExpress.XtraEditors
 
         /// <summary>An auto-sized form lays out its docked controls at its size (Mono's Form leaves them at their designer bounds).</summary>
         protected override void OnLayout(LayoutEventArgs levent) { base.OnLayout(levent); if (AutoSize) LayoutEngine.Layout(this, levent); }
+
+        /// <summary>Whether the form's code set its result or closed it while a button's click handlers ran (SimpleButton).</summary>
+        internal bool ResultGiven;
+
+        public new DialogResult DialogResult
+        {
+            get => base.DialogResult;
+            set { ResultGiven = true; base.DialogResult = value; }
+        }
+
+        protected override void OnFormClosing(FormClosingEventArgs e) { ResultGiven = true; base.OnFormClosing(e); }
     }
 
     public class XtraUserControl : UserControl
@@ -140,6 +151,27 @@ namespace DevExpress.XtraEditors
         public DevExpress.LookAndFeel.UserLookAndFeel LookAndFeel { get; } = new DevExpress.LookAndFeel.UserLookAndFeel();
         public bool AutoWidthInLayoutControl { get; set; }
         public IStyleController StyleController { get; set; }
+
+        /// <summary>
+        /// A click on a button with a result in a modal form: the click handlers have the last word on
+        /// the form's result, as on .NET. Mono closes a modal form as soon as its result is set, so the
+        /// button gives its result after the handlers, unless they set the form's result (None keeps
+        /// it open) or closed it.
+        /// </summary>
+        protected override void OnClick(EventArgs e)
+        {
+            var result = DialogResult;
+            if (result == DialogResult.None || FindForm() is not XtraForm form || !form.Modal)
+            {
+                base.OnClick(e);
+                return;
+            }
+            form.ResultGiven = false;
+            DialogResult = DialogResult.None;
+            try { base.OnClick(e); }
+            finally { DialogResult = result; }
+            if (!form.ResultGiven) form.DialogResult = result;
+        }
 
         protected override void OnCreateControl()
         {

@@ -329,14 +329,22 @@ public class PlanEditJobTests : IDisposable
         var total = first.Quantity + second.Quantity;
         Select(form, first, second);
         decimal shared = 0;
+        var sameApplied = false;
 
         InDialog(dialog =>
         {
             if (dialog is not QuantityDivisionForm) return false;
-            // The planner applies the same quantity to both, types the first, then OK: the last row balances.
+            // The planner applies the same quantity to both, and the dialog stays open; then types the
+            // first, then OK: the last row balances.
             var panel = Descendants(dialog).OfType<SyncPlanLite.view.control.ButtonPanel>().First();
             var edits = Descendants(dialog).OfType<DevExpress.XtraEditors.SpinEdit>().ToDictionary(e => e.Name);
-            panel.OptionalButton.PerformClick();
+            if (!sameApplied)
+            {
+                sameApplied = true;
+                panel.OptionalButton.PerformClick();
+                return false;
+            }
+            Assert.Equal(edits["spinEdit001"].Value, edits["spinEdit002"].Value);
             shared = edits["spinEdit002"].Value;
             Type(edits["spinEdit001"], "70");
             panel.OkButton.PerformClick();

@@ -80,6 +80,8 @@ public class ResourceRuleTests : IDisposable
 
     private static void Ok(Form dialog) => ((IButtonControl)dialog.AcceptButton).PerformClick();
 
+    private static void Cancel(Form dialog) => dialog.DialogResult = DialogResult.Cancel;
+
     /// <summary>The resource's breaks as (start, end, removed), to see them unchanged.</summary>
     private static List<(DateTime, DateTime, bool)> Breaks(SmartGanttForm form, string resourceCode)
         => form.Model.GetResource(resourceCode).NonWorkingIntervals.Select(b => (b.StartTime, b.EndTime, b.Removed)).ToList();
@@ -156,8 +158,7 @@ public class ResourceRuleTests : IDisposable
     public void Break_edit_dialog_refuses_a_break_ending_before_its_start_or_out_of_the_scenario_and_writes_nothing(bool pastScenario, string message)
     {
         // ResourceBreakEditForm's OK checks each row and warns before anything is written; it sets
-        // DialogResult None to stay open, but Mono closes a modal form as soon as the OK button sets
-        // its result, so here the dialog ends with None and EditResourceBreak returns false.
+        // DialogResult None to stay open for a correction, and the planner cancels it.
         var (main, form) = Editing();
         using var _ = main;
         var breaks = Breaks(form, "A1");
@@ -171,7 +172,7 @@ public class ResourceRuleTests : IDisposable
                 row.EndTime = end ?? row.StartTime;
                 Ok(d);
             }),
-            Box(DialogResult.OK));
+            Box(DialogResult.OK), In<ResourceBreakEditForm>(Cancel));
 
         Assert.Contains(form.TextExtender.GetString(message), Assert.Single(told));
         Assert.Equal(breaks, Breaks(form, "A1"));
@@ -267,15 +268,16 @@ public class ResourceRuleTests : IDisposable
     public void Daily_worktime_with_no_pattern_picked_asks_NotSelectDailyWorktime_and_applies_nothing(DialogResult answer)
     {
         // DailyWorktimeForm.ButtonPanel1_OkClick with no pattern: either answer leaves the work
-        // calendars and the breaks as they were, and no undo entry (on Mono the dialog ends at
-        // once: see the break edit test).
+        // calendars and the breaks as they were, and no undo entry (after Cancel the dialog stays
+        // open, and the planner cancels it).
         var (main, form) = Editing();
         using var _ = main;
         var calendars = form.Model.WorkCalendars.Count;
         var breaks = Breaks(form, "M2");
 
-        var told = Working(() => Menu(form, ContextMenuTargetKind.Diagram, "M2", Local(3, 10), "DailyWorktimeMenu"),
-            In<DailyWorktimeForm>(Ok), Box(answer));
+        var steps = new List<Step> { In<DailyWorktimeForm>(Ok), Box(answer) };
+        if (answer == DialogResult.Cancel) steps.Add(In<DailyWorktimeForm>(Cancel));
+        var told = Working(() => Menu(form, ContextMenuTargetKind.Diagram, "M2", Local(3, 10), "DailyWorktimeMenu"), steps.ToArray());
 
         Assert.Contains(form.TextExtender.GetString("NotSelectDailyWorktime"), Assert.Single(told));
         Assert.Equal(calendars, form.Model.WorkCalendars.Count);
