@@ -46,7 +46,7 @@ public class ChartJobTests : IDisposable
         LogInOnTestDatabase(form, loop);
         Assert.True(loop.Run(form.SearchGanttAsync(false)));
         loop.Run(form.ScenarioModule.LoadDetailChartData().ContinueWith(_ => true));
-        main.Show();
+        Window.Show(main);
         main.Size = new Size(1600, 1000);
         Application.DoEvents();
         return (main, loop, form);

@@ -140,7 +140,7 @@ public class DiagnosticsJobTests : IDisposable
         var form = main.SmartGantt;
         // Shown, the window runs its start again (OnLoad): it connects to the settings' database and
         // opens the log-in, here cancelled. The test database comes after it.
-        main.Show();
+        Window.Show(main);
         main.Size = new Size(1600, 1000);
         var shown = new List<string>();
         Answering(shown, () => Until(loop, () => shown.Count > 0), DialogResult.Cancel);

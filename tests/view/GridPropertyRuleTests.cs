@@ -104,7 +104,7 @@ public class GridPropertyRuleTests : IDisposable
         // ActivityGridModule.SetActivityDataGridDataSource: a column type not found.
         var (main, _) = Window.StartWithDemo();
         using var __ = main;
-        main.Show();
+        Window.Show(main);
         Application.DoEvents();
         var form = main.SmartGantt;
         form.SystemConfig.ActivityDataGrid.Columns.Single(c => c.Code == "MoCode").ClassName = "SyncPlanLite.entity.NoSuchClass";
@@ -250,7 +250,7 @@ public class GridPropertyRuleTests : IDisposable
     private static (MainForm Main, SmartGanttForm Form) WithProperties(params DetailedColumn[] columns)
     {
         var (main, _) = Window.StartWithDemo();
-        main.Show();
+        Window.Show(main);
         Application.DoEvents();
         var form = main.SmartGantt;
         form.EditModeBtn.Checked = true;

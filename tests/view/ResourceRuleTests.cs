@@ -293,7 +293,7 @@ public class ResourceRuleTests : IDisposable
         // InvalidRowHandle) rebuilds the filter from the selected rows; the empty filter reads "ResourceFilter".
         var (main, _) = Window.StartWithDemo();
         using var __ = main;
-        main.Show();
+        Window.Show(main);
         Application.DoEvents();
         var form = main.SmartGantt;
         var filter = form.UserConfig.ResourceFilter;

@@ -171,7 +171,7 @@ public class SettingsJobTests : IClassFixture<ServerProcess>
         Assert.Equal(system.Size, (float)tableFontSize.GetValue(form.SyncGanttView));
 
         // The user font is kept when the shown window closes, and the next start's font items show it.
-        main.Show();
+        Window.Show(main);
         form.fontSizeBarEditItem.EditValue = 14f;
         main.Close();
         using var next = Start().Main;

@@ -4,8 +4,8 @@ using Xunit;
 namespace SyncPlanLite.Tests.view;
 
 /// <summary>
-/// The program's start: the host window with its SmartGanttForm, on the demo database the program's
-/// own settings point at (configuration/SystemConfiguration.json).
+/// The program's start: the host window with its SmartGanttForm, on the database its own settings
+/// (configuration/SystemConfiguration.json) point at, here the test database (Window.Start).
 /// </summary>
 [Collection(PlanDatabaseCollection.Name)]
 public class StartTests

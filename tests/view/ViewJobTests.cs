@@ -97,7 +97,7 @@ public class ViewJobTests
         using var _ = main;
         var form = main.SmartGantt;
         // The grid builds its columns when it loads, that is when the window is shown.
-        main.Show();
+        Window.Show(main);
         Application.DoEvents();
 
         form.gridViewBtn.Checked = true;
@@ -184,7 +184,7 @@ public class ViewJobTests
         // (Description) opens for typing. The panel's apply button runs ActivityPropertyEditCommand.
         var (main, _) = Window.StartWithDemo();
         using var __ = main;
-        main.Show();
+        Window.Show(main);
         Application.DoEvents();
         var form = main.SmartGantt;
         form.EditModeBtn.Checked = true;

@@ -67,8 +67,8 @@ internal static class Window
     }
 
     /// <summary>
-    /// Starts the window as Program does (MainForm), on the settings the program ships, with the
-    /// test thread as its message loop.
+    /// Starts the window as Program does (MainForm), on the settings the program ships with the test
+    /// database in them (OnTestSettings), with the test thread as its message loop.
     /// </summary>
     public static (MainForm Main, Loop Loop) Start(bool consentAnswered = true)
     {
@@ -83,9 +83,28 @@ internal static class Window
         var loop = new Loop();
         SynchronizationContext.SetSynchronizationContext(loop);
         var main = new MainForm();
-        Assert.True(loop.Run(main.SmartGantt.StartAsync()));
+        Task<bool> started = null!;
+        OnTestSettings(() => started = main.SmartGantt.StartAsync());
+        Assert.True(loop.Run(started));
         return (main, loop);
     }
+
+    /// <summary>
+    /// Runs a start of the window (it reads its settings: Start, and again when the window is shown)
+    /// with the system settings naming the test database, which the test run builds from db/
+    /// (PlanDatabase), not the planner's own syncplan. The settings file is put back as shipped.
+    /// </summary>
+    private static void OnTestSettings(Action start)
+    {
+        var file = SmartGanttConfiguration.reader.JsonConfigurationReader.GetSystemConfigFullPath(AppDomain.CurrentDomain.BaseDirectory);
+        string shipped = "\"Database\": \"syncplan\"", test = $"\"Database\": \"{PlanDatabase.Database}\"";
+        File.WriteAllText(file, File.ReadAllText(file).Replace(shipped, test));
+        try { start(); }
+        finally { File.WriteAllText(file, File.ReadAllText(file).Replace(test, shipped)); }
+    }
+
+    /// <summary>Shows the window, which starts it again, on the test database (OnTestSettings).</summary>
+    internal static void Show(MainForm main) => OnTestSettings(main.Show);
 
     /// <summary>Starts the window, logs planner in and opens DEMO / V1 through the chooser.</summary>
     public static (MainForm Main, Loop Loop) StartWithDemo()
@@ -319,7 +338,7 @@ internal static class Window
                 }
             };
             cancel.Start();
-            main.Show();
+            Show(main);
             main.Size = new Size(1600, 1000);
             Application.DoEvents();
             // On a busy machine the dialog may come late: the start is waited for until it was cancelled.
@@ -375,7 +394,7 @@ internal static class Window
     internal static (MainForm Main, SmartGanttForm Form) Shown()
     {
         var (main, _) = StartWithDemo();
-        main.Show();
+        Show(main);
         main.Size = new Size(1600, 1000);
         Application.DoEvents();
         return (main, main.SmartGantt);
@@ -402,7 +421,7 @@ internal static class Window
     {
         var (main, loop) = StartWithDemo();
         loop.Run(main.SmartGantt.ScenarioModule.LoadDetailChartData().ContinueWith(_ => true));
-        main.Show();
+        Show(main);
         main.Size = new Size(1600, 1000);
         Application.DoEvents();
         return (main, loop, main.SmartGantt);
