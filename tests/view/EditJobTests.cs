@@ -56,10 +56,6 @@ public class EditJobTests : IDisposable
         return activity;
     }
 
-    /// <summary>The text the property panel shows for a column.</summary>
-    private static string Panel(SmartGanttForm form, string code)
-        => Descendants(form.ActivityProperty).OfType<DevExpress.XtraEditors.BaseEdit>().Single(e => e.Name == "Activity" + code).Text;
-
     [Fact]
     public void Fix_and_unfix_on_the_ribbon_set_the_flag_of_the_selected_activity_and_undo_takes_it_back()
     {
@@ -188,8 +184,8 @@ public class EditJobTests : IDisposable
         Assert.Equal(75, form.Model.GetActivityById(activity.Id).Quantity);
         Assert.Equal(start, form.Model.GetActivityById(activity.Id).StartTime);
         // The property panel shows the selected activity's new values.
-        Assert.Equal("typed in the dialog", Panel(form, "Description"));
-        Assert.Equal("75", Panel(form, "Quantity"));
+        Assert.Equal("typed in the dialog", PanelEditor(form, "Description").Text);
+        Assert.Equal("75", PanelEditor(form, "Quantity").Text);
     }
 
     [Fact]
@@ -248,7 +244,7 @@ public class EditJobTests : IDisposable
         Assert.Equal(31, form.Model.GetActivityById(activity.Id).Quantity);
         Assert.Equal(quantity - 31, part.Quantity);
         Assert.True(form.SyncGanttView.ExistNode(part.Id.ToString()));
-        Assert.Equal("31", Panel(form, "Quantity"));
+        Assert.Equal("31", PanelEditor(form, "Quantity").Text);
 
         // The odd rest split as the dialog suggests (half and the rest of it) keeps its quantity.
         Select(form, a => a.Id == part.Id);

@@ -260,9 +260,6 @@ public class GridPropertyRuleTests : IDisposable
         return (main, form);
     }
 
-    private static DevExpress.XtraEditors.BaseEdit Editor(SmartGanttForm form, string code)
-        => Descendants(form.ActivityProperty).OfType<DevExpress.XtraEditors.BaseEdit>().Single(e => e.Name == "Activity" + code);
-
     [Fact]
     public void The_property_panel_locks_its_editors_with_editing_off_and_on_a_read_only_activity_opens_only_the_settings_read_only_columns()
     {
@@ -276,18 +273,18 @@ public class GridPropertyRuleTests : IDisposable
         var pair = form.Model.Activities.Where(a => !a.IsUnassigned() && !a.ReadOnly).Take(2).ToArray();
 
         form.MarkingSyncGanttNode(pair[0].Id.ToString());
-        Assert.False(Editor(form, "Description").ReadOnly);
-        Assert.True(Editor(form, "Quantity").ReadOnly);
+        Assert.False(PanelEditor(form, "Description").ReadOnly);
+        Assert.True(PanelEditor(form, "Quantity").ReadOnly);
 
         form.pointerModeBtn.PerformClick();
         Assert.False(form.IsEditable);
         form.MarkingSyncGanttNode(pair[1].Id.ToString());
-        Assert.True(Editor(form, "Description").ReadOnly);
+        Assert.True(PanelEditor(form, "Description").ReadOnly);
 
         pair[0].ReadOnly = true;
         form.MarkingSyncGanttNode(pair[0].Id.ToString());
-        Assert.True(Editor(form, "Description").ReadOnly);
-        Assert.False(Editor(form, "Quantity").ReadOnly);
+        Assert.True(PanelEditor(form, "Description").ReadOnly);
+        Assert.False(PanelEditor(form, "Quantity").ReadOnly);
     }
 
     [Theory]
@@ -309,7 +306,7 @@ public class GridPropertyRuleTests : IDisposable
         activity.IsFixed = true;
         var description = activity.Description;
         form.MarkingSyncGanttNode(activity.Id.ToString());
-        var editor = Editor(form, "Description");
+        var editor = PanelEditor(form, "Description");
         editor.EditValue = "typed in the panel";
         Assert.True(form.ActivityProperty.HasPendingEdit);
 
@@ -335,7 +332,7 @@ public class GridPropertyRuleTests : IDisposable
         var pair = form.Model.Activities.Where(a => !a.IsUnassigned() && !a.ReadOnly).Take(2).ToArray();
         var description = pair[0].Description;
         form.MarkingSyncGanttNode(pair[0].Id.ToString());
-        Editor(form, "Description").EditValue = "typed in the panel";
+        PanelEditor(form, "Description").EditValue = "typed in the panel";
 
         form.MarkingSyncGanttNode(pair[1].Id.ToString());
 

@@ -33,7 +33,7 @@ public class PlanEditJobTests : IDisposable
 
     /// <summary>The quantity the property panel shows.</summary>
     private static decimal PanelQuantity(SmartGanttForm form)
-        => decimal.Parse(Descendants(form.ActivityProperty).OfType<DevExpress.XtraEditors.BaseEdit>().Single(e => e.Name == "ActivityQuantity").Text);
+        => decimal.Parse(PanelEditor(form, "Quantity").Text);
 
     /// <summary>Drags an activity's bar by dx pixels on the canvas.</summary>
     private static void Drag(SmartGanttForm form, Activity activity, int dx)

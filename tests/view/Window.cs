@@ -387,6 +387,10 @@ internal static class Window
         Assert.False(form.Model.Dirty);
     }
 
+    /// <summary>The property panel's editor of a column.</summary>
+    internal static DevExpress.XtraEditors.BaseEdit PanelEditor(SmartGanttForm form, string code)
+        => Descendants(form.ActivityProperty).OfType<DevExpress.XtraEditors.BaseEdit>().Single(e => e.Name == "Activity" + code);
+
     /// <summary>Clicks a button as the mouse does (its Click).</summary>
     internal static void Click(Button button) => typeof(Control).GetMethod("OnClick", Any)!.Invoke(button, new object[] { EventArgs.Empty });
 
