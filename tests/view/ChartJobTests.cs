@@ -43,7 +43,7 @@ public class ChartJobTests : IDisposable
     {
         var (main, loop) = Window.Start();
         var form = main.SmartGantt;
-        LogInOnTestDatabase(form, loop);
+        LogInOnTestDatabase(form);
         Assert.True(loop.Run(form.SearchGanttAsync(false)));
         loop.Run(form.ScenarioModule.LoadDetailChartData().ContinueWith(_ => true));
         Window.Show(main);

@@ -138,13 +138,13 @@ public class DiagnosticsJobTests : IDisposable
     {
         var (main, loop) = Window.Start();
         var form = main.SmartGantt;
-        // Shown, the window runs its start again (OnLoad): it connects to the settings' database and
-        // opens the log-in, here cancelled. The test database comes after it.
+        // Shown, the window runs its start again (OnLoad): it connects to the test database and opens
+        // the log-in, here cancelled.
         Window.Show(main);
         main.Size = new Size(1600, 1000);
         var shown = new List<string>();
         Answering(shown, () => Until(loop, () => shown.Count > 0), DialogResult.Cancel);
-        LogInOnTestDatabase(form, loop);
+        LogInOnTestDatabase(form);
         Assert.True(loop.Run(form.SearchGanttAsync(false)));
         Application.DoEvents();
         form.EditModeBtn.Checked = true;

@@ -106,7 +106,7 @@ public class ShellJobTests
     {
         var (main, loop) = Window.Start();
         var form = main.SmartGantt;
-        LogInOnTestDatabase(form, loop);
+        LogInOnTestDatabase(form);
         Assert.True(loop.Run(form.SearchGanttAsync(false)));
         return (main, loop);
     }

@@ -359,7 +359,7 @@ public class ViewShellRuleTests : IDisposable, IClassFixture<ServerProcess>
         var (main, loop) = Start();
         using var __ = main;
         var form = main.SmartGantt;
-        LogInOnTestDatabase(form, loop);
+        LogInOnTestDatabase(form);
         Assert.True(loop.Run(form.SearchGanttAsync(false)));
         PlanDatabase.Scalar("INSERT INTO cm_scenario_version (SCENARIO_NAME, VERSION, DESCRIPTION, IS_FINAL, STATUS, CREATED_AT, UPDATED_AT) "
                             + "VALUES ('DEMO', 'V2', 'Second plan', 0, 'DONE', '2025-03-01 09:00:00', '2025-03-01 09:00:00')");

@@ -319,8 +319,8 @@ internal static class Window
     }
 
     /// <summary>
-    /// The window shown (showing it runs its start again, on the settings' database), then pointed
-    /// at the test database and DEMO / V1 loaded from it.
+    /// The window shown (showing it runs its start again, on the test database, and its log-in is
+    /// cancelled), and DEMO / V1 loaded from the test database again.
     /// </summary>
     internal static (MainForm Main, Loop Loop) ShownOnTestDatabase()
     {
@@ -347,8 +347,6 @@ internal static class Window
         }
         var form = main.SmartGantt;
         Assert.Equal("planner", form.Model.LoginUser.LoginId);
-        form.SystemConfig.DB = PlanDatabase.Settings();
-        Assert.True(loop.Run(form.Model.SetDatabaseConnection(PlanDatabase.Settings())));
         form.Model.SetActiveScenario(form.Model.GetScenario("DEMO", "V1"));
         Assert.True(loop.Run(form.SearchGanttAsync(false)));
         loop.Run(Task.Delay(500).ContinueWith(_ => true));
@@ -432,13 +430,11 @@ internal static class Window
     }
 
     /// <summary>
-    /// Points the started window at the test database, logs the planner in through the log-in form's
-    /// own check and chooses DEMO / V1, as the chooser does (the load is the caller's).
+    /// Logs the planner in on the started window (connected to the test database, Start) through the
+    /// log-in form's own check and chooses DEMO / V1, as the chooser does (the load is the caller's).
     /// </summary>
-    internal static void LogInOnTestDatabase(SmartGanttForm form, Loop loop)
+    internal static void LogInOnTestDatabase(SmartGanttForm form)
     {
-        form.SystemConfig.DB = PlanDatabase.Settings();
-        Assert.True(loop.Run(form.Model.SetDatabaseConnection(PlanDatabase.Settings())));
         using (var login = new Typed(form, form.TextExtender))
         {
             Assert.True(login.Type("planner", "planner123"));
