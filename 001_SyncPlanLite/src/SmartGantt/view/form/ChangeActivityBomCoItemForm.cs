@@ -249,6 +249,8 @@ public partial class ChangeActivityBomCoItemForm : EscForm
         catch (Exception ex)
         {
             _log.Error("ChangeActivityBomCoItem Exception", ex);
+            newActivity = null;
+            DialogResult = DialogResult.None;
         }
     }
 }
