@@ -299,6 +299,10 @@ namespace SyncPlanLite {
                     // The time picked in the dialog replaces the clicked time. All quantities
                     // below use the picked time.
                     date = form.StartTime;
+                    if (activity.IsPrepareTime(date) || activity.IsTeardownTime(date)) {
+                        TextExtender.ShowMessageBox("작업 준비/정리시간을 자를 수 없습니다.", "자르기 불가능", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                        return false;
+                    }
                     // This is the quantity from the cut to the activity end, rounded up. Example:
                     // a quantity of 100 with 40 after the cut is divided into 60 and 40.
                     decimal leftQuantity = Model.GetActivityQuantityByDateTime(activity, date, activity.EndTime, RoundingModeCriteria.UpperWhenEndDate, 1);
