@@ -306,6 +306,8 @@ public partial class SmartGanttForm : XtraUserControl
 		// Links the activities in list order. The first keeps its start time and only gets a next
 		// link. Each later one starts at the previous activity's teardown end. For example, a
 		// teardown ending at 10:30 makes the next activity start at 10:30.
+		// What followed the whole group is read before the loop rewrites the links.
+		long lastNextActivityId = mergeList.OrderBy(a => a.StartTime).Last().NextActivityId;
 		foreach (Activity act in mergeList)
 		{
 			int idx = mergeList.IndexOf(act);
@@ -320,16 +322,16 @@ public partial class SmartGanttForm : XtraUserControl
 				act.StartTime = prevActivity.TeardownEndTime;
 				act.Updated = true;
 				act.PrevActivityId = prevActivity.Id;
-				// The last two list entries take their next link from the last entry of acts,
+				// The last list entry takes the next link that followed the whole group,
 				// which joins the chain back onto what followed the original campaign.
-				if (idx < mergeList.Count - 2)
+				if (idx < mergeList.Count - 1)
 				{
 					Activity nextAct = mergeList[idx + 1];
 					act.NextActivityId = nextAct.Id;
 				}
 				else
 				{
-					act.NextActivityId = acts[acts.Count - 1].NextActivityId;
+					act.NextActivityId = lastNextActivityId;
 				}
 
 				SetDisplayLabel(act);
