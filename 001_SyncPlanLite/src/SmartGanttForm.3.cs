@@ -301,15 +301,15 @@ public partial class SmartGanttForm : XtraUserControl
             curve = curveCltn.CurveByName(reverseCurveName);
             // The negative curve's fill reference is cleared before removal so it does not point
             // at a curve that has been removed.
-            curve.FillReference2Name = "";
+            if (curve != null)
+                curve.FillReference2Name = "";
             curveCltn.Remove(c);
             curveCltn.Remove(reverseCurveName);
         });
 
         // Thickness 2 marks the activity's own BOM and co-product items, and thickness 1 marks
         // filter-only items. Distinct compares both fields, so an item that is both BOM and
-        // selected appears twice. The ContainsKey-free Add below then relies on the CurveByName
-        // check being false only once per item.
+        // selected appears twice. Such an item keeps the larger thickness in the dictionary below.
         var activityNewBomList = activity.BomCoproducts.Select(c => new { c.ItemCode, Thickness = (short)2 });
         var selectedNewBomList = _selectedItems.Select(i => new { ItemCode = i, Thickness = (short)1 });
         var newBomList = bomList.Select(b => new { b.ItemCode, Thickness = (short)2 })
@@ -320,7 +320,8 @@ public partial class SmartGanttForm : XtraUserControl
         // curve.
         foreach (var newBom in newBomList)
             if (Model.GetInventoryTrend(newBom.ItemCode)?.Count > 0 && curveCltn.CurveByName(newBom.ItemCode) == null)
-                newBomDic.Add(newBom.ItemCode, newBom.Thickness);
+                newBomDic[newBom.ItemCode] = newBomDic.TryGetValue(newBom.ItemCode, out var thickness) &&
+                                             thickness > newBom.Thickness ? thickness : newBom.Thickness;
 
         // Only the thickness-2 (activity) items get a negative curve.
         foreach (var bom in newBomDic.Where(a => a.Value > 1))
@@ -347,9 +348,10 @@ public partial class SmartGanttForm : XtraUserControl
                 continue;
             curve.Clear();
             var inventoryTrends = Model.GetInventoryTrend(curve.Name);
+            if (inventoryTrends == null || inventoryTrends.Count == 0)
+                continue;
             allInventories.AddRange(inventoryTrends);
-            // Max throws if an item has no trend rows. The ?. further down does not guard against
-            // that.
+            // Items with no trend rows are skipped above, so Max always has values here.
             var maxValue = Math.Abs(inventoryTrends.Max(l => l.Quantity));
             decimal minValue = -1;
             // && binds tighter than ||, so the toggle alone always enables scaling. For example, a
@@ -375,7 +377,7 @@ public partial class SmartGanttForm : XtraUserControl
 
         // One is added so the top value does not touch the edge of the chart. For example, a
         // largest quantity of 40 gives a scale of 41.
-        decimal histogramMax = Math.Abs(allInventories.Max(i => i.Quantity)) + 1;
+        decimal histogramMax = Math.Abs(allInventories.Select(i => i.Quantity).DefaultIfEmpty().Max()) + 1;
         mainGantt.SetActiveHistogramNumericScale(histogramMax);
     }
 
