@@ -279,8 +279,8 @@ namespace SyncPlanLite
                 items = Model.GetHistogramData(divisionCode);
 
             // Each bar adds 1 to the scale maximum for headroom; quantities 3 and 7 give a maximum
-            // of 8. A null list falls back to 10, but an empty list makes Max throw.
-            decimal max = items?.Max(h => h.Quantity + diff) ?? 10;
+            // of 8. A null or empty list falls back to 10.
+            decimal max = items != null && items.Count > 0 ? items.Max(h => h.Quantity + diff) : 10;
             mainGantt.SetActiveHistogramNumericScale(max, false);
 
             // Each quantity is passed to the curve as text, one value per start time.
