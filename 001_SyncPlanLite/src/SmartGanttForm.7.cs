@@ -226,10 +226,10 @@ namespace SyncPlanLite
 
             // 필터링된 활동들 중에서 시작/끝 인덱스 찾기
             int startIndex = allActivities.FindIndex(a => a.Id == startAct.Id);
-            // Either index can be -1 when an endpoint's resource is hidden; a -1 start then
-            // becomes index 0 after the swap below, and a -1 end with a valid start leaves the
-            // loop empty.
+            // Either index can be -1 when an endpoint's resource is hidden; no range is selected
+            // then.
             int endIndex = allActivities.FindIndex(a => a.Id == endAct.Id);
+            if (startIndex < 0 || endIndex < 0) return;
 
             // A click on an activity that starts earlier than the anchor is handled by swapping
             // the indices.
