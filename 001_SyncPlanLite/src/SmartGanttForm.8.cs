@@ -402,7 +402,7 @@ namespace SyncPlanLite
                 if (selectedGroupCollection != null && selectedGroupCollection.Count > 0)
                 {
                     // The filter string is built from the first selected group's name without
-                    // escaping, and MarkingNode later reads it back with a digit-only pattern.
+                    // escaping, and MarkingNode later reads the quoted value back with a pattern.
                     activityDataGrid.GetGridView().Columns["ResourceCode"].FilterInfo = new ColumnFilterInfo($"[ResourceCode] == '{selectedGroupCollection.FirstGroup().Name}'");
                     activityDataGrid.GetGridView().Columns["StartTime"].SortOrder = DevExpress.Data.ColumnSortOrder.Ascending;
                 }
@@ -626,10 +626,10 @@ namespace SyncPlanLite
                 string filterString = activityDataGrid.GetGridView().Columns["ResourceCode"].FilterInfo.FilterString;
                 if (!string.IsNullOrEmpty(filterString))
                 {
-                    // The pattern only matches a ResourceCode filter whose value is all digits, as
+                    // The pattern reads the ResourceCode filter value, quoted or not, as
                     // written by MainGantt_VcGroupMarked; for any other filter, or a matching
                     // code, the filter and StartTime sort stay as they are.
-                    Match match = Regex.Match(filterString, @"= (\d+)");
+                    Match match = Regex.Match(filterString, @"= '?([^']+)'?");
                     if (match.Success)
                     {
                         string value = match.Groups[1].Value;
@@ -651,9 +651,9 @@ namespace SyncPlanLite
                     if (!string.IsNullOrEmpty(filterString))
                     {
                         // Same rule as the single-grid branch: the resource filter and sort are
-                        // cleared only when a digit-only filter names a resource other than the
+                        // cleared only when the filter names a resource other than the
                         // marked activity's.
-                        Match match = Regex.Match(filterString, @"= (\d+)");
+                        Match match = Regex.Match(filterString, @"= '?([^']+)'?");
                         if (match.Success)
                         {
                             string value = match.Groups[1].Value;
