@@ -222,10 +222,9 @@ namespace SyncPlanLite
             {
                 return false;
             }
-            // The resource count is reconciled only for non-parallel activities that use more than
-            // one resource, and it is done before olda is overwritten so the old values are still
-            // available.
-            if (!activity.IsParallel && (activity.ResourceCnt > 1))
+            // The resource count is reconciled only for non-parallel activities, and it is done
+            // before olda is overwritten so the old values are still available.
+            if (!activity.IsParallel)
             {
                 UpdateResourceCount(olda, activity);
             }

@@ -152,9 +152,8 @@ public partial class SmartGanttForm : XtraUserControl
 			activity.Update(editActivity);
 			activity.UpdateOwnProductVersion(editActivity, this);
 
-			// Replica counts are adjusted only for non-parallel activities with more than one
-			// resource.
-			if (!editActivity.IsParallel && editActivity.ResourceCnt > 1)
+			// Replica counts are adjusted only for non-parallel activities.
+			if (!editActivity.IsParallel)
 			{
 				UpdateResourceCount(activity, editActivity);
 			}

@@ -695,7 +695,7 @@ internal sealed class ActivityEditService
         originalEditActivity.StartTime = activity.StartTime;
         originalEditActivity.SetFixed(activity.IsFixed);
 
-        if (!activity.IsParallel && activity.ResourceCnt > 1)
+        if (!activity.IsParallel)
             _host.UpdateResourceCount(editActivity, activity);
 
         editActivity.Update(activity);                              // 이벤트모니터용 (데이터 저장이랑은 무관)
@@ -1444,7 +1444,7 @@ internal sealed class ActivityEditService
 
             activity.UpdateOwnProductVersion(updateActivity, _host.Session);
 
-            if (!updateActivity.IsParallel && updateActivity.ResourceCnt > 1)
+            if (!updateActivity.IsParallel)
                 _host.UpdateResourceCount(activity, updateActivity);
 
             // 뷰에서 일감 바(Node) 정보 갱신
