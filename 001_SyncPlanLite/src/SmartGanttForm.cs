@@ -573,7 +573,7 @@ public partial class SmartGanttForm : XtraUserControl
                             TextExtender.ShowErrorMessageBox("세부정보 컬럼 정보 설정이 잘못되었습니다.", "", "Error");
                             return;
                         }
-                        List<object> list3 = item.Where((o) => o.GetType() == type).ToList();
+                        List<object> list3 = item.Where((o) => o != null && o.GetType() == type).ToList();
                         object value;
                         if (type == typeof(KeyValuePair<string, object>))
                         {
