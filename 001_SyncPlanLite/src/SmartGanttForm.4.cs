@@ -779,17 +779,18 @@ namespace SyncPlanLite
                 return false;
             }
             // Each fix can clear or cause other violations, so the violation list is queried again
-            // after every update. The loop never ends if UpdateActivity and CheckViolation leave
-            // the first activity still in violation.
+            // after every update. Activities that UpdateActivity refuses are skipped on later
+            // passes.
+            var skipped = new HashSet<long>();
             while (activities.Any())
             {
                 Activity activity = activities.First();
                 VcNode node = this.mainGantt.GetNodeByID(activity.Id);
-                this.UpdateActivity(node, true, "");
+                if (!this.UpdateActivity(node, true, "")) skipped.Add(activity.Id);
                 this.Model.CheckViolation(activity);
                 activities = this.Model.GetActivities((Func<Activity, bool>)((a) =>
                 {
-                    return a.IsViolation && this.Model.IsEditableResource(a.ResourceCode);
+                    return a.IsViolation && this.Model.IsEditableResource(a.ResourceCode) && !skipped.Contains(a.Id);
                 }));
             }
             this.RefreshNodes(true, true);

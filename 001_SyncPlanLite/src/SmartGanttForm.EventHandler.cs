@@ -50,7 +50,7 @@ public partial class SmartGanttForm : XtraUserControl
 		if (!isNodeUpdate) clone.SetFixed(true);
 
 		// These notices only inform the user and do not stop the dialog. Whether editing is
-		// allowed is passed to the form as _isEditable & accessible in MakeEditForm.
+		// allowed is passed to the form as _isEditable & accessible & approval in MakeEditForm.
 		if (!accessible)
 			PopupInformationNotification("AccessRightMsg");
 		else if (!approval)
@@ -65,7 +65,7 @@ public partial class SmartGanttForm : XtraUserControl
 		if (mainGantt.EditStartTime.HasValue)
 			clone.StartTime = mainGantt.EditStartTime.HasValue ? (DateTime)mainGantt.EditStartTime : DateTime.Now;
 
-		using var form = MakeEditForm(clone, bors, productVersions, accessible, showOnlyStartTime);
+		using var form = MakeEditForm(clone, bors, productVersions, accessible && (approval || activity.ReadOnly), showOnlyStartTime);
 		form.AutoFixedOnFixStartTime = AutoFixedOnFixStartTime;
 
 		if (UserConfig.Gantt.IsMoveAloneByPressTheCtrl == false)

@@ -207,16 +207,17 @@ internal sealed class ActivityEditService
         }
 
         // The query is rerun after every fix, because re-placing one activity can clear or create
-        // violations on others. If UpdateActivityByValues refuses an activity and CheckViolation
-        // keeps flagging it, this loop never ends.
+        // violations on others. Activities that UpdateActivityByValues refuses are skipped on later
+        // passes.
+        var skipped = new HashSet<long>();
         while (violationActivities.Any())
         {
             var act = violationActivities.First();
 
-            _host.UpdateActivityByValues(act, act);
+            if (!_host.UpdateActivityByValues(act, act)) skipped.Add(act.Id);
             _host.Model.CheckViolation(act);
 
-            violationActivities = _host.Model.GetActivities(a => a.IsViolation && _host.Model.IsEditableResource(a.ResourceCode));
+            violationActivities = _host.Model.GetActivities(a => a.IsViolation && _host.Model.IsEditableResource(a.ResourceCode) && !skipped.Contains(a.Id));
         }
 
         _host.RefreshNodes();
@@ -460,9 +461,14 @@ internal sealed class ActivityEditService
         using var form = _host.GetModifyStartEndTimeForm(date);
         if (form.ShowDialog() == DialogResult.OK)
         {
-            // The user may change the cut time in the dialog, so the checks above were run against
-            // the originally clicked time, not the one actually used.
+            // The user may change the cut time in the dialog, so the prepare/teardown check is
+            // repeated for the time actually used.
             date = form.StartTime;
+            if (activity.IsPrepareTime(date) || activity.IsTeardownTime(date))
+            {
+                _host.TextExtender.ShowMessageBox("작업 준비/정리시간을 자를 수 없습니다.", "자르기 불가능", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                return false;
+            }
             // The quantity from the cut time to EndTime becomes the new activity. For example,
             // with 100 in total and 40 after the cut, the original keeps 60 and the new activity
             // gets 40.
@@ -1375,7 +1381,7 @@ internal sealed class ActivityEditService
         else if (!_host.IsEditable) _host.PopupInformationNotification("NotEditableMsg");
 
         using var form = _host.MakeEditForm(clone, bors, productVersions,
-            accessible,   // 읽기전용모드 일 땐 Editable일 수 없으므로 accessible로만 제한
+            accessible && (approvalStatusAccessible || activity.ReadOnly),   // 읽기전용모드 일 땐 Editable일 수 없으므로 accessible 및 승인상태로 제한
             showOnlyStartTime);
 
         form.AutoFixedOnFixStartTime = _host.AutoFixedOnFixStartTime;
@@ -1575,6 +1581,8 @@ internal sealed class ActivityEditService
     /// </summary>
     public void CampaignUnMerge(List<Activity> mergeList, List<Activity> acts)
     {
+        // What followed the whole group is read before the loop rewrites the links.
+        var lastNextActivityId = mergeList.OrderBy(a => a.StartTime).Last().NextActivityId;
         // unmerge될 첫 activity부터
         foreach (var merge in mergeList)
         {
@@ -1595,9 +1603,8 @@ internal sealed class ActivityEditService
                 merge.StartTime = prevAct.TeardownEndTime;
                 merge.PrevActivityId = prevAct.Id;
 
-                // The condition is Count − 2, so the last two entries both take the final
-                // NextActivityId from acts.
-                if (index < mergeList.Count - 2)
+                // Only the last entry takes the NextActivityId that followed the whole group.
+                if (index < mergeList.Count - 1)
                 {
                     // merge마지막순서가 아닐 경우 다음 act와의 연결정보삽입
                     var nextAct = mergeList[index + 1];
@@ -1605,7 +1612,7 @@ internal sealed class ActivityEditService
                 }
                 else
                 {
-                    merge.NextActivityId = acts[acts.Count - 1].NextActivityId;
+                    merge.NextActivityId = lastNextActivityId;
                 }
 
                 _host.SetDisplayLabel(merge);
