@@ -355,7 +355,7 @@ namespace SyncPlanLite.entity
                     return !ContainsForbidBreakType(c.BreakType);                    
                 }
                 return false;
-            }).ToList();
+            }).OrderBy(c => c.StartTime).ToList();
 
             ResourceBreak preRb = null;
             foreach (var rb in list)
