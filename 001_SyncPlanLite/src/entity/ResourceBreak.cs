@@ -51,13 +51,15 @@ namespace SyncPlanLite.entity
             List<ResourceBreak> list = new List<ResourceBreak>();
             if (workStart > StartTime && workEnd < EndTime)   //workStart ________ workEnd
             {                                                 //     START // END
-                // Both pieces are shallow clones and keep the same Id.
+                // Both pieces are shallow clones; the second is a new break without a stored row.
                 ResourceBreak r1 = this.Clone();
                 r1.UpdateEndTime(workStart);
                 list.Add(r1);
 
                 ResourceBreak r2 = this.Clone();
                 r2.UpdateStartTime(workEnd);
+                r2.Id = -1;
+                r2.Added = true;
                 list.Add(r2);
             }
             else if (workStart <= StartTime && workEnd < EndTime && workEnd > StartTime)// workStart ____ workEnd
