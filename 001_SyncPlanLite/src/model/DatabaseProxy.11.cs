@@ -404,12 +404,13 @@ namespace SyncPlanLite.model
                 {
                     try
                     {
-                        // The division lookup does not filter on plant code. Division-level rows
-                        // are therefore matched by division code alone, whatever plant they carry.
+                        // The division lookup filters on plant code as well. Division-level rows
+                        // are therefore matched by plant and division code together.
                         var divisionDailyWorkPattern = from wc in context.sps_work_calendar
                             where
                                 wc.PRESET_NAME == presetName
                                 && wc.WORK_DATE == date.Date
+                                && wc.PLANT_CODE == resource.PlantCode
                                 && wc.DIVISION_CODE == resource.DivisionCode
                                 && wc.RESOURCE_CODE == "*"
                             orderby wc.SOURCE_ID
