@@ -126,9 +126,9 @@ namespace SyncPlanLite.model
         protected static bool ExistTable(string tableName, Exception exception)
         {
             // The table counts as existing when there is no inner exception, or when the inner
-            // message matches the MySQL missing-table text for this name. The match ignores case.
+            // message does not match the MySQL missing-table text for this name. The match ignores case.
             return exception.InnerException == null ||
-                   exception.InnerException.Message.Contains($"Table '{tableName}' doesn't exist",
+                   !exception.InnerException.Message.Contains($"Table '{tableName}' doesn't exist",
                        StringComparison.OrdinalIgnoreCase);
         }
 
