@@ -209,7 +209,11 @@ namespace SyncPlanLite.model
                 }
 
                 cmd.CommandText = $"UPDATE {TableRef()} SET {string.Join(", ", sets)} WHERE {KeyWhere(cmd, dr)}";
-                return cmd.ExecuteNonQuery();
+                var updated = cmd.ExecuteNonQuery();
+                if (updated == 0 && concurrencyToken != null)
+                    throw new DbUpdateConcurrencyException(
+                        $"테이블 '{tableName}': 다른 사용자가 행을 변경하여 저장할 수 없습니다.");
+                return updated;
             }
 
             int DeleteRow(DataRow dr)
@@ -503,6 +507,8 @@ namespace SyncPlanLite.model
             // Names are compared trimmed and in lower case, so Oracle's "NUMBER" maps to decimal.
             // Any type not listed, such as varchar, maps to string.
             var dt = (dataType ?? string.Empty).Trim().ToLowerInvariant();
+            if (dt.StartsWith("timestamp", StringComparison.Ordinal))
+                return typeof(DateTime);
             switch (dt)
             {
                 case "int": case "integer": case "tinyint": case "smallint": case "mediumint":
