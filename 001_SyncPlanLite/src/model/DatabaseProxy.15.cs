@@ -234,7 +234,7 @@ namespace SyncPlanLite.model
                         // This matches every demand whose code, up to its first colon, equals the
                         // order's DemandCode. For example, "D1:1" and "D1:2" both match "D1", and
                         // a code with no colon is compared whole.
-                        var queryStr = db.spp_demand.Where(dm => dm.DEMAND_CODE.Split(":")[0] == demandStr).Select( s => new Demand() {
+                        var queryStr = db.spp_demand.Where(dm => dm.DEMAND_CODE == demandStr || dm.DEMAND_CODE.StartsWith(demandStr + ":")).Select( s => new Demand() {
                             DemandCode = s.DEMAND_CODE,
                             DemandType = s.DEMAND_TYPE,
                             ItemCode = s.ITEM_CODE,
@@ -309,7 +309,7 @@ namespace SyncPlanLite.model
                                                         h.EVENT_TYPE == 1 &&
                                                         h.WIP_TYPE == 1 &&
                                                         h.WIP_CODE == job_seg.MO_CODE &&  // mo_code
-                                                        h.LOCATION_CODE == partSegments[i].station.NODE_CODE &&
+                                                        h.LOCATION_CODE == job_seg.LOCATION_CODE &&
                                                         h.COUNTER == counter)                                                       
                                                             .Select(h => h.EVENT_TIME).FirstOrDefault();
                             // If there is no matching entry event, the segment is left unchanged
