@@ -291,6 +291,8 @@ namespace SyncPlanLite.model
                     mapNames.Add(col);
                 if (setUpdater)
                     mapNames.Add(updaterCol);
+                if (concurrencyToken != null)
+                    mapNames.Add(concurrencyToken);
                 if (updatedAtCol != null)
                     mapNames.Add(updatedAtCol);
 
