@@ -34,10 +34,10 @@ namespace SyncPlanLite.model
         public string TableName { get; }
 
         /// <summary>
-        /// 테이블명, 컬럼 목록, 동시성 토큰으로 만든 모델 캐시 구분 문자열.
+        /// 스키마, 테이블명, 컬럼 목록, 동시성 토큰으로 만든 모델 캐시 구분 문자열.
         /// </summary>
         public string ModelSignature =>
-            $"{TableName}|{string.Join(",", _mappedColumns.Select(c => c.Name).OrderBy(n => n, System.StringComparer.OrdinalIgnoreCase))}|{_concurrencyToken}";
+            $"{_oracleSchema}|{TableName}|{string.Join(",", _mappedColumns.Select(c => c.Name).OrderBy(n => n, System.StringComparer.OrdinalIgnoreCase))}|{_concurrencyToken}";
 
         public DynamicEntityContext(
             DbName dbName,
@@ -168,6 +168,12 @@ namespace SyncPlanLite.model
             foreach (var kv in keyValues)
             {
                 trackedData[kv.Key] = kv.Value;
+            }
+            // The token's pre-edit value belongs in the snapshot even when the token column is not edited.
+            var tokenName = _mappedColumns.FirstOrDefault(c => string.Equals(c.Name, _concurrencyToken, System.StringComparison.OrdinalIgnoreCase))?.Name;
+            if (tokenName != null && attachOriginals != null && attachOriginals.TryGetValue(tokenName, out System.Object tokenOriginal))
+            {
+                trackedData[tokenName] = tokenOriginal;
             }
             foreach (var kv in modifiedValues)
             {
