@@ -327,6 +327,9 @@ public class SPP_OPERATION_SCHEDULE_AUD
             RESOURCE_CNT = activity.ResourceCnt,
             RESOURCE_CNT_MOD = os.RESOURCE_CNT != activity.ResourceCnt,
 
+            OPERATION_DUE_DATE = timeConvert?.ToUtcDateTime(activity.OperationDueDate) ?? activity.OperationDueDate,
+            OPERATION_DUE_DATE_MOD = os.OPERATION_DUE_DATE != (timeConvert?.ToUtcDateTime(activity.OperationDueDate) ?? activity.OperationDueDate),
+
             _FIXED = activity.IsFixed,
             FIXED_MOD = os._FIXED != activity.IsFixed,
 
