@@ -743,6 +743,7 @@ public partial class SmartGanttForm : XtraUserControl
         invChartBtn.Checked = false;
         humanChartBtn.Checked = false;
         subResourceChartBtn.Checked = false;
+        customChartBtn.Checked = false;
         propertyViewBtn.Checked = false;
         resourcePropertyViewBtn.Checked = false;
         multiDataGridBtn.Checked = false;

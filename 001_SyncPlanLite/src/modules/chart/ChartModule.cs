@@ -481,6 +481,7 @@ namespace SyncPlanLite.modules.chart
             _host.SubResourceChartBtn.Checked = false;
             _host.SCurveChartBtn.Checked = false;
             _host.ResourceUsageGridBtn.Checked = false;
+            _host.CustomChartBtn.Checked = false;
             _host.PropertyViewBtn.Checked = false;
             _host.ResourcePropertyViewBtn.Checked = false;
             _host.MultiDataGridBtn.Checked = false;
