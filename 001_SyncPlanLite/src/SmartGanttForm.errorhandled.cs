@@ -110,8 +110,14 @@ namespace SyncPlanLite
                 try
                 {
                     SystemConfig.SetEncrypt();
-                    SmartGanttConfiguration.reader.JsonConfigurationReader.Export(configFile, SystemConfig);
-                    SystemConfig.SetDecrypt();
+                    try
+                    {
+                        SmartGanttConfiguration.reader.JsonConfigurationReader.Export(configFile, SystemConfig);
+                    }
+                    finally
+                    {
+                        SystemConfig.SetDecrypt();
+                    }
                 }
                 catch (Exception e)
                 {

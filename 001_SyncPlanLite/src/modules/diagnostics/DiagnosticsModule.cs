@@ -137,8 +137,14 @@ internal sealed class DiagnosticsModule
             try
             {
                 _host.SystemConfig.SetEncrypt();
-                JsonConfigurationReader.Export<SystemConfiguration>(configPath, _host.SystemConfig);
-                _host.SystemConfig.SetDecrypt();
+                try
+                {
+                    JsonConfigurationReader.Export<SystemConfiguration>(configPath, _host.SystemConfig);
+                }
+                finally
+                {
+                    _host.SystemConfig.SetDecrypt();
+                }
             }
             catch (Exception ex)
             {
