@@ -316,7 +316,7 @@ namespace SyncPlanLite
             if (eventActions == null)
                 return true;
 
-            bool result = false;
+            bool result = true;
             foreach (var eventAction in eventActions)
             {
                 switch (eventAction.Type)

@@ -209,8 +209,8 @@ public class SettingsRuleTests : IDisposable
     }
 
     [Theory]
-    // A type the code does not know leaves the result false: the drag is refused without a word.
-    [InlineData("RunScript", "", null, false)]
+    // A type the code does not know is skipped: no word, and the bar moves.
+    [InlineData("RunScript", "", null, true)]
     // A statement the database refuses: its failure message, and the drag is refused.
     [InlineData("ExecuteSql", "UPDATE rule_no_such_table SET X = 1 WHERE MO_CODE = {MoCode}", "Not saved", false)]
     // A statement that runs (a read: the demo database stays as it is): its success message, and the bar moves.

@@ -23,7 +23,7 @@ internal sealed class EventActionModule
             return true;
         }
 
-        bool result = false;
+        bool result = true;
         foreach (EventAction eventAction in eventActions)
         {
             switch (eventAction.Type)
