@@ -375,8 +375,10 @@ namespace SyncPlanLite {
         }
 
         public void ActivityBatchSelect(Activity activity, string name) {
-            // Only the reference activity's own selection is cleared here.
+            // Every earlier selection is cleared, so the batch result replaces it.
             ClearSelectedNodes(activity);
+            mainGantt.ClearSelectNodeIds(true);
+            UnassignedGantt?.ClearSelectNodeIds(true);
             ClearActivityDataGridSelection(activity);
 
             object? propValue = FieldUtil.GetPropValue(activity, name);

@@ -100,6 +100,7 @@ internal sealed class GanttCommandModule
     public void ActivityBatchSelect(Activity activity, string name)
     {
         ClearSelectedNodes(activity);
+        _host.SyncGanttView.ClearSelectNodeIds(true);
         _host.ClearActivityDataGridSelection(activity);
 
         var targetValue = FieldUtil.GetPropValue(activity, name);
