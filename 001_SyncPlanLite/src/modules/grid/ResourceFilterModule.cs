@@ -308,9 +308,9 @@ internal sealed class ResourceFilterModule
             for (int i = 0; i < childCount; i++)
             {
                 int childHandle = view.GetChildRowHandle(groupRowHandle, i);
-                // Negative handles are skipped because data rows under a group always have
-                // non-negative handles.
-                if (childHandle >= 0)
+                // Negative handles other than group rows are skipped because data rows under a
+                // group always have non-negative handles.
+                if (childHandle >= 0 || view.IsGroupRow(childHandle))
                 {
                     if (view.IsGroupRow(childHandle))
                     {
