@@ -11,7 +11,8 @@
 //   <Data>/alpha/<tag>/                 the alpha builds held, GET /api/gantt/win/update/tags ["tag", ...]
 //   <Data>/releases/<version>/          the deployed builds, GET /api/gantt/win/version/latest {"version": ...}
 // A version, default configuration or release it does not hold is answered 404 with a message
-// (the program then reads its local SystemConfiguration.json, or an empty latest version).
+// (for a version the program then asks for the default configuration; without that it reads its
+// local SystemConfiguration.json; without a release the latest version is empty).
 using System.Text.Json.Nodes;
 
 static class UpdateRoutes

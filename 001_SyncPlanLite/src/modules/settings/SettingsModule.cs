@@ -127,6 +127,11 @@ internal sealed class SettingsModule
             var client = new RestClient(_host.GetDownloadConfigApi(_host.UpdateServer, _host.GetFormVersionString()));
             var request = new RestRequest { Method = Method.Get };
             var result = client.Execute(request);
+            // config file 이 없으면 기본 config 읽기
+            if (result.StatusCode == HttpStatusCode.NotFound)
+            {
+                return GetSystemConfigByConfigApi(_host.UpdateServer);
+            }
             if (!result.IsSuccessful)
             {
                 return _host.ReadConfigFromLocalFile("SystemConfiguration.json");
