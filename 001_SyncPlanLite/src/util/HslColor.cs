@@ -30,11 +30,10 @@ namespace SyncPlanLite.util
 
         public static Color ColorFromHSL(Hsv hsl)
         {
-            // With zero saturation the lightness is cast straight to a channel byte, so a
-            // fractional lightness gives 0 or 1.
+            // With zero saturation the lightness is scaled to a channel byte, giving a grey.
             if (hsl.S == 0f)
             {
-                int BlackAndWhiteValue = (int)hsl.V;
+                int BlackAndWhiteValue = (int)(hsl.V * 255.0);
                 return Color.FromArgb(255, BlackAndWhiteValue, BlackAndWhiteValue, BlackAndWhiteValue);
             }
             double C, m1, m2;
