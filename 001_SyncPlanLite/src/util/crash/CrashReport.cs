@@ -326,8 +326,12 @@ public class CrashReport
             if (files == null) return;
             if (files.Count == 0) return;
             var tempDirectory = new DirectoryInfo(Path.Combine(GetFolderPath(), "temporary"));
-            // If "temporary" survived an earlier failure, nothing is zipped and staged files stay
-            // behind.
+            // If "temporary" survived an earlier failure, it is cleared before staging again.
+            if (tempDirectory.Exists)
+            {
+                tempDirectory.Delete(true);
+                tempDirectory.Refresh();
+            }
             if (tempDirectory.Exists == false)
             {
                 tempDirectory.Create();
