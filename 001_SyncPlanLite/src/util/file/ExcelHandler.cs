@@ -31,10 +31,10 @@ public class ExcelHandler
                 .Select(column => column.HeaderText.Replace("\n", "")).ToArray();
             var columnHeaderLine = string.Join(",", columns);
             content.Add(columnHeaderLine);
-            // Cell values are joined without quoting, so a comma or newline inside a value shifts
-            // or splits columns; a null value becomes an empty field.
+            // Cell values are quoted where needed, so a comma, quote or newline stays inside its
+            // field; a null value becomes an empty field.
             var noneChecked = dataGridView.Rows.Cast<DataGridViewRow>().Select(row => string.Join(",",
-                row.Cells.Cast<DataGridViewCell>().Where(cell => cell.Visible).Select(cell => cell.Value))).ToArray();
+                row.Cells.Cast<DataGridViewCell>().Where(cell => cell.Visible).Select(cell => CsvField(cell.Value)))).ToArray();
             content.AddRange(noneChecked);
             var csvFileSaveDialog = GetSaveDialog("csv", $"Smart Gantt {fileName} {DateTime.Now:yyyyMMddHHmmss}");
 
@@ -64,10 +64,10 @@ public class ExcelHandler
 
             if (headerColumn != null)
             {
-                // Unlike the first row, these names keep their newlines, which would break the
-                // line.
+                // As in the first row, newlines are removed from these names and each name is
+                // quoted where needed.
                 content.Add(string.Join(",", headerColumn.Where(a => a.Code != "Id" && a.Code != "Group")
-                    .Select(a => a.Name).ToList()));
+                    .Select(a => CsvField(a.Name?.Replace("\n", "").Replace("\r", ""))).ToList()));
             }
 
             // Commas are stripped here, unlike ExportCsv, so header cells cannot split.
@@ -76,7 +76,7 @@ public class ExcelHandler
             var columnHeaderLine = string.Join(",", columns);
             content.Add(columnHeaderLine);
             var noneChecked = dataGridView.Rows.Cast<DataGridViewRow>().Select(row => string.Join(",",
-                row.Cells.Cast<DataGridViewCell>().Where(cell => cell.Visible).Select(cell => cell.Value))).ToArray();
+                row.Cells.Cast<DataGridViewCell>().Where(cell => cell.Visible).Select(cell => CsvField(cell.Value)))).ToArray();
             content.AddRange(noneChecked);
             var csvFileSaveDialog = GetSaveDialog("csv", fileName);
 
@@ -108,5 +108,11 @@ public class ExcelHandler
         };
 
         return fileSaveDialog;
+    }
+
+    private static string CsvField(object value)
+    {
+        var text = value?.ToString() ?? "";
+        return text.IndexOfAny(new[] { ',', '"', '\r', '\n' }) >= 0 ? "\"" + text.Replace("\"", "\"\"") + "\"" : text;
     }
 }
