@@ -445,16 +445,19 @@ namespace SyncPlanLite.view.control
                     }
                     if(info.Code == "ProductVer")
                     {
+                        var lookUpEdit2 = (LookUpEdit)control;
                         if(_productVersions == null)
                         {
-                            // When no product versions are available, this returns from the whole
-                            // fill. Columns after this one are not filled and do not get their
-                            // read-only state set.
-                            return;
+                            // When no product versions are available, the lookup is emptied and
+                            // the fill goes on with the remaining columns.
+                            lookUpEdit2.Properties.DataSource = new BindingSource();
+                            lookUpEdit2.EditValue = "";
                         }
-                        var lookUpEdit2 = (LookUpEdit)control;
-                        lookUpEdit2.Properties.DataSource = _productVersions.ToList();
-                        lookUpEdit2.EditValue = Activity.GetProductVer();
+                        else
+                        {
+                            lookUpEdit2.Properties.DataSource = _productVersions.ToList();
+                            lookUpEdit2.EditValue = Activity.GetProductVer();
+                        }
                     }
                     // Read-only state is set after the value, on every fill, because it depends on
                     // the activity shown and on the `editable` argument.
@@ -507,10 +510,12 @@ namespace SyncPlanLite.view.control
                 var memoEdit = (MemoEdit)control;
                 cName = typeof(Activity).Name;
                 DetailedColumn? info = _columns?.Where(a => cName + a.Code == editName).FirstOrDefault();
-                // An empty value leaves the memo unchanged. In an editor that was cleared by
-                // `SetInitValue`, the memo stays blank.
+                // An empty value clears the memo, so no earlier activity's text stays shown.
                 if (string.IsNullOrEmpty(value.ToString()))
+                {
+                    memoEdit.Text = string.Empty;
                     return;
+                }
                 if (info != null && info.Type == "List")
                 {
                     if (info.Code == "BomCoproducts")
