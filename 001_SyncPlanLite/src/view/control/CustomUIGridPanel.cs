@@ -500,7 +500,15 @@ public partial class CustomUIGridPanel : XtraUserControl
                 return;
             }
             if (dr == DialogResult.Yes)
+            {
                 SaveGrid(gridControl, gridSetting);
+                // A save that failed or was refused leaves the edits pending; keep them.
+                if (gridControl.HasUnsavedChanges())
+                {
+                    _refreshingGridIds.Remove(gridSetting.Id);
+                    return;
+                }
+            }
         }
 
         SystemConfiguration systemConfig = _form.SystemConfig;
@@ -582,7 +590,7 @@ public partial class CustomUIGridPanel : XtraUserControl
         {
             Control control = GetGridControl(gridId);
             if (control is not CustomUIGridControl gridControl)
-                return;
+                continue;
             // FocusedRowChanged is handled as well as RowClick, so keyboard navigation also
             // updates the linked grids.
             gridControl.RowClick += (s, e) => GridControlOnRowClick(s, e, gridControl.GetGridId());
@@ -620,7 +628,7 @@ public partial class CustomUIGridPanel : XtraUserControl
         foreach (string key in filterSettings.Keys.ToList())
         {
             if (GetGridControl(key) is not CustomUIGridControl gridControl)
-                return;
+                continue;
 
             // Remove prior cross-grid handler so repeated selection does not stack duplicate subscribers.
             string handlerKey = $"{gridId}|{key}";
@@ -728,7 +736,7 @@ public partial class CustomUIGridPanel : XtraUserControl
         foreach (Control gridSetting in gridControls.Select(GetGridControl))
         {
             if (gridSetting is not CustomUIGridControl gridControl)
-                return;
+                continue;
             gridControl.SetActivity(activity);
         }
     }
@@ -764,7 +772,7 @@ public partial class CustomUIGridPanel : XtraUserControl
         foreach (string key in filterSettings.Keys.ToList())
         {
             if (GetGridControl(key) is not CustomUIGridControl gridControl)
-                return;
+                continue;
 
             List<FilterConditionInfo> filterInfos = filterSettings[key];
             List<CustomUIGridControl.FilterParameter> filterParameters = new List<CustomUIGridControl.FilterParameter>();
@@ -861,7 +869,7 @@ public partial class CustomUIGridPanel : XtraUserControl
         foreach (Control gridSetting in gridControls.Select(GetGridControl))
         {
             if (gridSetting is not CustomUIGridControl gridControl)
-                return;
+                continue;
             gridControl.SetActivity(null);
         }
 
