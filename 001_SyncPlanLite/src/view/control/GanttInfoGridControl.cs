@@ -110,7 +110,7 @@ namespace SyncPlanLite.view.control
             {
                 GridColumn column = this.gridView1.Columns[info.Code];
                 column.FieldName = info.Code;
-                column.Caption = info.GetName();
+                column.Caption = this._textExtender?.GetString(info.GetName()) ?? info.GetName();
                 column.Visible = info.Visible;
                 column.OptionsColumn.AllowEdit = false;
                 column.AppearanceHeader.TextOptions.HAlignment = DevExpress.Utils.HorzAlignment.Center;
