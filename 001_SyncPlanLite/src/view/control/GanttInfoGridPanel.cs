@@ -25,6 +25,7 @@ namespace SyncPlanLite.view.control
         /// _config.
         /// </summary>
         private bool _isInit = true;
+        private readonly Dictionary<string, List<(HighlightConditionInfo Info, object? Value)>> _activeHighlights = new Dictionary<string, List<(HighlightConditionInfo Info, object? Value)>>();
 
         public GanttInfoGridPanel()
         {
@@ -133,7 +134,7 @@ namespace SyncPlanLite.view.control
                 var control = this.GetGridControl(id);
                 if (control is not GanttInfoGridControl gridControl)
                 {
-                    return;
+                    continue;
                 }
                 gridControl.RowClick += (s, args) =>
                 {
@@ -175,8 +176,23 @@ namespace SyncPlanLite.view.control
             {
                 if (this.GetGridControl(targetGridId) is not GanttInfoGridControl gridControl)
                 {
-                    return;
+                    continue;
                 }
+
+                var highlightKey = $"{gridId}|{targetGridId}";
+                if (!_activeHighlights.TryGetValue(highlightKey, out var active))
+                {
+                    active = new List<(HighlightConditionInfo Info, object? Value)>();
+                    _activeHighlights[highlightKey] = active;
+                    gridControl.RowStyle += (s, args) =>
+                    {
+                        foreach (var entry in active.ToList())
+                        {
+                            this.GridControlOnRowStyle(s, args, entry.Info, entry.Value);
+                        }
+                    };
+                }
+                active.Clear();
 
                 foreach (var highlightConditionInfo in targetGridMap[targetGridId])
                 {
@@ -196,12 +212,9 @@ namespace SyncPlanLite.view.control
                             rowCellValue = highlightConditionInfo.CriterionValue;
                         }
                     }
-                    // The criterion value is captured now, so the handler keeps comparing against
+                    // The criterion value is stored now, so the handler keeps comparing against
                     // the row or activity clicked at this moment.
-                    gridControl.RowStyle += (s, args) =>
-                    {
-                        this.GridControlOnRowStyle(s, args, highlightConditionInfo, rowCellValue);
-                    };
+                    active.Add((highlightConditionInfo, rowCellValue));
                 }
             }
         }
@@ -287,7 +300,7 @@ namespace SyncPlanLite.view.control
             {
                 if (this.GetGridControl(targetGridId) is not GanttInfoGridControl gridControl)
                 {
-                    return;
+                    continue;
                 }
 
                 var filterConditions = targetGridMap[targetGridId];
@@ -310,7 +323,7 @@ namespace SyncPlanLite.view.control
                     }
                     // The value is always a quoted string literal with single quotes doubled:
                     // TargetColumn Code, operator = and value A'B give "[Code] = 'A''B'".
-                    filterParameters.Add(new GanttInfoGridControl.FilterParameter("[" + filterConditionInfo.TargetColumn + "]", $"[{filterConditionInfo.TargetColumn}] {filterConditionInfo.Operator} '{value?.ToString()?.Replace("'", "''")}'", value.ToString()));
+                    filterParameters.Add(new GanttInfoGridControl.FilterParameter("[" + filterConditionInfo.TargetColumn + "]", $"[{filterConditionInfo.TargetColumn}] {filterConditionInfo.Operator} '{value?.ToString()?.Replace("'", "''")}'", value?.ToString() ?? string.Empty));
                 }
                 // All conditions for one target are combined into a single expression that
                 // replaces the target's previous filter.
