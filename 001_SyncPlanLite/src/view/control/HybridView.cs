@@ -52,6 +52,10 @@ public sealed class HybridView : XtraUserControl
             {
                 _log.Error($"Unobserved exception in InitializeBrowser: {t.Exception.Flatten()}");
             }
+            else if (_isWebViewValid && _scenario != null)
+            {
+                BeginInvoke(new Action(SetWebViewSource));
+            }
         }, TaskScheduler.Default);
     }
 
@@ -164,9 +168,16 @@ public sealed class HybridView : XtraUserControl
                 webView21.NavigationCompleted -= WebView21_NavigationCompleted;
                 webView21.WebMessageReceived -= WebView21_WebMessageReceived;
 
-                if (webView21.CoreWebView2 != null)
+                try
                 {
-                    webView21.CoreWebView2.ProcessFailed -= WebView21_ProcessFailed;
+                    if (webView21.CoreWebView2 != null)
+                    {
+                        webView21.CoreWebView2.ProcessFailed -= WebView21_ProcessFailed;
+                    }
+                }
+                catch (InvalidOperationException ex)
+                {
+                    _log.Warn($"Could not detach ProcessFailed from old WebView2: {ex.Message}");
                 }
 
                 // Remove from controls collection
