@@ -250,11 +250,11 @@ namespace SyncPlanLite.view.control
         //BaseEdit 값 설정
         private static void SetEditValue(BaseEdit baseEdit, object value)
         {
-            // A memo is only written when the text is non-empty. An empty value leaves the
-            // previous text on screen.
+            // A memo is written through its Text property. An empty value clears the
+            // previous text.
             if (baseEdit is MemoEdit memo)
             {//memo의 경우 제대로 갱신이 안되어 예외처리
-                if (string.IsNullOrEmpty(value.ToString())) return;
+                if (string.IsNullOrEmpty(value?.ToString())) { memo.Text = string.Empty; return; }
                 memo.Text = value.ToString();
                 return;
             }
