@@ -1311,9 +1311,9 @@ namespace SyncPlanLite.view.control.gantt
                     {
                         prepareMapEntry.Color = ControlPaint.LightLight(color);
                     }
-                    // Returns right after the first match, so MapCollection.Update below only runs
-                    // when no map held the entry.
-                    return;
+                    // Stops at the first match, then MapCollection.Update below applies the
+                    // change.
+                    break;
                 }
 
                 mapCounts++;
