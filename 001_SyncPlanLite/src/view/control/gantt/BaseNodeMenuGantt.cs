@@ -466,10 +466,11 @@ namespace SyncPlanLite.view.control.gantt
             {
                 this.ActivityBatchSelectMenu.ImageOptions.SvgImage = SyncPlanLite.Properties.Resources.context_Appearance;
                 // The sub-items already got ActivityBatchSelectMenu_Click in CreateContextMenu, so
-                // this loop adds it a second time and one click raises the event twice. It also
+                // this loop detaches it before attaching it, keeping one handler per sub-item. It also
                 // assumes the drop-down is a PopupMenu and throws if it is not.
                 foreach (BarItemLink item in ((PopupMenu)this.ActivityBatchSelectMenu.DropDownControl).ItemLinks)
                 {
+                    item.Item.ItemClick -= this.ActivityBatchSelectMenu_Click;
                     item.Item.ItemClick += this.ActivityBatchSelectMenu_Click;
                 }
             }
