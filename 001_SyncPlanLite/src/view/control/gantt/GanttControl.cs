@@ -240,6 +240,7 @@ namespace SyncPlanLite.view.control.gantt
 
             curveCollection = customChart.CurveCollection;
             curveCollection.Remove(HistogramBaseLineName);
+            curve = curveCollection.Add(HistogramCapacityName);
             curve.LineColor = GanttColors.Red;
             curve.Source = VcCurveSource.VsCurveSource_Values;
             curve.PointsEquidistant = false;
@@ -1268,11 +1269,11 @@ namespace SyncPlanLite.view.control.gantt
 			var startTime = (DateTime)node.get_DataField(StartTimeIndex);
             var activityTime = new DateTime();
             var fieldValue = link.get_DataField(relationTypeIndex).ToString();
-            if (fieldValue?.Substring(0, 1) == "S")
+            if (fieldValue?.StartsWith("S", StringComparison.Ordinal) == true)
             {
 				activityTime = (DateTime)precNode.get_DataField(StartTimeIndex);
             }
-			else if (fieldValue?.Substring(0, 1) == "E")
+			else if (fieldValue?.StartsWith("E", StringComparison.Ordinal) == true)
 			{
 				activityTime = (DateTime)precNode.get_DataField(EndTimeIndex);
             }
@@ -1590,7 +1591,7 @@ namespace SyncPlanLite.view.control.gantt
 				}
 				else
 				{
-					RemoveHistogramCurve(histogramName, curve.Name);
+					curveCollection.Remove(curve.Name);
 				}
 			}
 			
@@ -1604,7 +1605,7 @@ namespace SyncPlanLite.view.control.gantt
 		public virtual void RemoveHistogramCurve(string histogramName, string curveName)
 		{
 			var activeHistogram = vcGantt.HistogramCollection.Active;
-			if (activeHistogram.Name != histogramName)
+			if (activeHistogram?.Name != histogramName)
 			{
 				return;
 			}
