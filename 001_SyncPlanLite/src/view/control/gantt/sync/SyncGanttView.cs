@@ -448,7 +448,12 @@ namespace SyncPlanLite.view.control.gantt.sync
                 if (!string.IsNullOrEmpty(activity.ResourceCode) && activity.ResourceCode != "unassigned"
                     && _resourceIdByCode.TryGetValue(activity.ResourceCode, out var resourceId))
                 {
-                    task.ResourceAllocations.Add(new ResourceAllocation { ResourceId = resourceId, TaskId = task.Id });
+                    task.ResourceAllocations.Add(new ResourceAllocation
+                    {
+                        ResourceId = resourceId,
+                        TaskId = task.Id,
+                        EstimatedHours = Math.Max(0d, (double)activity.ProcessTime / 60d)
+                    });
                 }
                 task.InvalidateResourceCache();
             }, false);
