@@ -173,7 +173,8 @@ public class ActivityEditForm : EscForm
         // Columns of the same GroupCode are laid out in pairs: the second, fourth and so on of a
         // group are moved to the right of the item added just before, giving two fields per row
         // with a 10-pixel left gap.
-        if (_columns.Where(c => c.GroupCode == info.GroupCode).ToList().IndexOf(info) % 2 > 0)
+        if (!_showOnlyStartTime &&
+            _columns.Where(c => c.GroupCode == info.GroupCode).ToList().IndexOf(info) % 2 > 0)
         {
             layoutControlItem.Move(layoutControlGroup1.Items[layoutControlGroup1.Items.Count - 2],
                 InsertType.Right);
