@@ -242,6 +242,7 @@ namespace SyncPlanLite.view.form {
             dateEdit1.Properties.EditFormat.FormatString = "MM-dd HH:mm";
             dateEdit1.Properties.EditFormat.FormatType = FormatType.Custom;
             dateEdit1.Properties.MaskSettings.Set("mask", "MM-dd HH:mm");
+            dateEdit1.Properties.AllowNullInput = DefaultBoolean.False;
             dateEdit1.Size = new Size(300, 20);
             dateEdit1.StyleController = layoutControl1;
             dateEdit1.TabIndex = 0;
@@ -269,6 +270,7 @@ namespace SyncPlanLite.view.form {
             dateEdit2.Properties.EditFormat.FormatString = "MM-dd HH:mm";
             dateEdit2.Properties.EditFormat.FormatType = FormatType.Custom;
             dateEdit2.Properties.MaskSettings.Set("mask", "MM-dd HH:mm");
+            dateEdit2.Properties.AllowNullInput = DefaultBoolean.False;
             dateEdit2.Size = new Size(300, 20);
             dateEdit2.StyleController = layoutControl1;
             dateEdit2.TabIndex = 4;
