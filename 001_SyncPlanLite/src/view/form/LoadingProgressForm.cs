@@ -210,6 +210,12 @@ namespace SyncPlanLite.view.form
             if (disposing)
             {
                 // Also covers a form that is disposed without ever being closed.
+                if (_ownerOverlayHandle != null)
+                {
+                    SplashScreenManager.CloseOverlayForm(_ownerOverlayHandle);
+                    _ownerOverlayHandle = null;
+                }
+
                 _updateTimer?.Stop();
                 _updateTimer?.Dispose();
                 _stopwatch?.Stop();
