@@ -64,7 +64,7 @@ namespace SyncPlanLite.view.form
                 return;
             }
 
-            gridView.FocusedRowHandle = SelectLayoutId;
+            gridView.FocusedRowHandle = gridView.LocateByValue("Id", SelectLayoutId);
             SetSelectLayout();
         }
 
@@ -72,9 +72,9 @@ namespace SyncPlanLite.view.form
         {
             var dt = (DataTable)gridControl.DataSource;
             var name = "새 레이아웃";
-            // The id comes from the current row count. With 3 rows the new id is 4, and the name
-            // gets "4" appended.
-            var id = dt.Rows.Count + 1;
+            // The id is one more than the highest existing id. With ids 1, 2, 3 the new id is 4,
+            // and the name gets "4" appended.
+            var id = Layouts.Select(l => l.LayoutId).DefaultIfEmpty(0).Max() + 1;
             name = $"{name}{id}";
             dt.Rows.Add(id, name);
 
