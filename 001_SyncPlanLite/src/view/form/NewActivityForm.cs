@@ -178,9 +178,9 @@ public class NewActivityForm : EscForm
 
     private void Ok_Click(object sender, EventArgs e)
     {
-        // Validation rereads the focused row instead of trusting earlier state, so the result
-        // always reflects the current popup focus.
-        var selectedRow = (itemSearchLookUpEdit.Properties.View as GridView)?.GetFocusedRow() as SppItemRow;
+        // Validation rereads the row bound to the editor's current value instead of trusting
+        // earlier state, so the result always reflects the displayed selection.
+        var selectedRow = itemSearchLookUpEdit.GetSelectedDataRow() as SppItemRow;
         string operationCode = operationSearchLookUpEdit.EditValue?.ToString();
 
         // Any missing item, operation or unparseable quantity rejects the whole input; zero or
