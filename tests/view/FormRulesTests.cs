@@ -37,6 +37,9 @@ public class FormRulesTests
         }
 
         public void SameQuantity() => ButtonPanel_ApplySameQuantityClick(this, EventArgs.Empty);
+
+        // A value changed without a key, as by the mouse wheel.
+        public void Wheel(int row, decimal value) => GetSpinEdits().Single(e => e.Name == $"spinEdit{row:000}").Value = value;
     }
 
     [Fact]
@@ -57,6 +60,9 @@ public class FormRulesTests
 
         form.Type(2, 80);
         Assert.Equal(new[] { 30m, 70m, 0m }, form.Amounts);
+
+        form.Wheel(2, 50);
+        Assert.Equal(new[] { 30m, 50m, 20m }, form.Amounts);
     }
 
     [Fact]
@@ -66,7 +72,12 @@ public class FormRulesTests
 
         form.SameQuantity();
 
-        Assert.Equal(new[] { 3m, 3m, 3m }, form.Amounts);
+        // The last row keeps the total: 3 + 3 + 4.
+        Assert.Equal(new[] { 3m, 3m, 4m }, form.Amounts);
+
+        using var uneven = new Division(1, Job("R1", 10), Job("R2", 80), Job("R3", 10));
+        uneven.SameQuantity();
+        Assert.Equal(new[] { 33m, 33m, 34m }, uneven.Amounts);
     }
 
     [Theory]

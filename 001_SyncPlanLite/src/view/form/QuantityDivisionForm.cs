@@ -24,6 +24,8 @@ public class QuantityDivisionForm : EscForm
     protected LayoutControlItem layoutControlItemSpinEdit001;
     protected List<entity.Activity> _activities = new();
     protected List<SpinEdit> _spinEdits = new();
+    // Set while the same quantity is written to every row, so those writes are not balanced one by one.
+    private bool _applyingSameQuantity;
     public List<decimal> Quantities { get; set; } = new ();
 
     public QuantityDivisionForm(util.ControlTextExtender textExtender, string itemCode, List<entity.Activity> activities, decimal refQuantity = 1)
@@ -179,6 +181,7 @@ public class QuantityDivisionForm : EscForm
         });
         spinEditNo.Properties.MaxValue = maximum;
         spinEditNo.KeyUp += SpinEdit_KeyUp;
+        spinEditNo.EditValueChanged += SpinEdit_EditValueChanged;
 
         var layoutControlItem = new LayoutControlItem
         {
@@ -240,13 +243,25 @@ public class QuantityDivisionForm : EscForm
         // Keeps the dialog open after this button is pressed.
         DialogResult = DialogResult.None;
         var spinEdits = GetSpinEdits().OrderBy(c => c.Name);
-        // Each row is rounded on its own, so the rows may not add up to the total. For example, 10
-        // over 3 rows gives 3 each, which sums to 9.
+        // Each row is rounded on its own, so the balancing row is recomputed afterwards to keep the
+        // total. For example, 10 over 3 rows gives 3, 3 and then 4 in the balancing row.
         var qty = _totalQuantity / spinEdits.Count();
+        _applyingSameQuantity = true;
         foreach (var spinEdit in spinEdits)
         {
             spinEdit.Value = Math.Round(qty);
         }
+        _applyingSameQuantity = false;
+        SetSpinEditValue(_spinEdits.Last());
+    }
+
+    private void SpinEdit_EditValueChanged(object sender, EventArgs e)
+    {
+        if (_applyingSameQuantity || sender is not SpinEdit spinEdit || spinEdit.ReadOnly || _spinEdits.Count == 0)
+        {
+            return;
+        }
+        SetSpinEditValue(spinEdit);
     }
 
     protected virtual void SpinEdit_KeyUp(Object sender, KeyEventArgs e)
@@ -375,6 +390,7 @@ public class QuantityDivisionForm : EscForm
             this.spinEdit001.StyleController = this.layoutControl;
             this.spinEdit001.TabIndex = 5;
             this.spinEdit001.KeyUp += new System.Windows.Forms.KeyEventHandler(this.SpinEdit_KeyUp);
+            this.spinEdit001.EditValueChanged += new System.EventHandler(this.SpinEdit_EditValueChanged);
             // 
             // Root
             // 
