@@ -20,10 +20,12 @@ namespace SyncPlanLite.view.form
 
             _textExtender = textExtender;
 
-            // The quantity must lie within the control's Minimum and Maximum (designer defaults 0
-            // to 100), or assigning Value throws.
+            // The quantity must lie within the control's Minimum and Maximum, or assigning Value
+            // throws. The designer leaves them at 0 to 100, so Maximum is widened to what a
+            // resource quantity can hold.
             // The old value is kept first: setting Value raises ValueChanged, which compares with it.
             _oldValue = (decimal)resource.Quantity;
+            numericUpDown1.Maximum = int.MaxValue;
             numericUpDown1.Value = (decimal)resource.Quantity;
 
             label.Text = resource.ResourceName;
