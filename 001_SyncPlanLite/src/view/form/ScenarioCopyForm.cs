@@ -104,7 +104,7 @@ namespace SyncPlanLite.view.form
         private void SaveBtn_Click(object sender, EventArgs e)
         {
             var srcScenarioVersion = this.srcVersionComboBoxEdit.SelectedItem?.ToString();
-            var newScenarioVersion = this.versionTextBoxEdit.EditValue.ToString();
+            var newScenarioVersion = this.versionTextBoxEdit.EditValue?.ToString();
             // 저장시 시나리오 버전의 설명 값을 추가
             var newScenarioDescription = this.descriptionTextBoxEdit.EditValue?.ToString() ?? "";
 
@@ -146,7 +146,7 @@ namespace SyncPlanLite.view.form
 
             // Cancelling Validating keeps focus on the empty editor until it has a value. The
             // error text key is the control name plus "Validate".
-            if (string.IsNullOrEmpty(control.EditValue.ToString()))
+            if (string.IsNullOrEmpty(control.EditValue?.ToString()))
             {
                 e.Cancel = true;
                 control.ErrorText = this._textExtender?.GetString(control.Name + "Validate");
