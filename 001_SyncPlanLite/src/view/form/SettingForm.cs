@@ -54,6 +54,7 @@ namespace SyncPlanLite.view.form
                 var startInfo = new ProcessStartInfo()
                 {
                     FileName = Path.Combine(directory, configEditorExe),
+                    UseShellExecute = true,
                     Verb = "runas"           // 管理者権限を要求
                 };
                 // Any failure to start the editor, such as a missing file, is caught below and
