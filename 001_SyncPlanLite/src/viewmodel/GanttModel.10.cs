@@ -424,9 +424,15 @@ namespace SyncPlanLite.viewmodel
         {
             var subResourceCode = subResource.ResourceCode;
 
-            // With no activities, the earlier usage list stays in place and is not cleared.
-            if (string.IsNullOrEmpty(subResourceCode) || !activities.Any())
+            // With no activities, the earlier usage list is removed.
+            if (string.IsNullOrEmpty(subResourceCode))
                 return;
+
+            if (!activities.Any())
+            {
+                SubResourceUsageData.Remove(subResourceCode);
+                return;
+            }
 
             // Same +1/-1 sweep as the histogram. Usage rises at prepare start and falls at
             // teardown end.
