@@ -68,16 +68,19 @@ public partial class GanttModel
     /// </summary>
     public virtual bool IsCampaignOutside(Activity activity, DateTime startTime)
     {
-        // A null activity is treated as not outside any campaign.
-        if (activity == null)
+        // A null activity, or one without a campaign id, is treated as not outside any campaign.
+        if (activity == null || string.IsNullOrWhiteSpace(activity.CampaignId))
         {
             return false;
         }
 
-        // The activity's own CampaignId is used unchecked, so activities with the same empty or
-        // null id are grouped together; if nothing matches, Min and Max throw on the empty
-        // sequence.
+        // Activities sharing the activity's CampaignId are grouped together; if nothing matches,
+        // the activity is treated as not outside.
         var campaignActs = this.GetActivities(a => a.CampaignId == activity.CampaignId);
+        if (!campaignActs.Any())
+        {
+            return false;
+        }
         var startDateMin = campaignActs.Min(a => a.PrepareStartTime);
         var endDateMax = campaignActs.Max(a => a.TeardownEndTime);
 
