@@ -129,6 +129,7 @@ namespace SyncPlanLite.viewmodel
             DailyWorktimes = LoadDailyWorktimes();
             _log.Debug("[로드 속도] LoadDailyWorktimes: {0:F3}초", stopwatch.Elapsed.TotalSeconds);
             stopwatch.Restart();
+            PlanGuides = LoadPlanGuides();
             _log.Debug("[로드 속도] LoadPlanGuides: {0:F3}초", stopwatch.Elapsed.TotalSeconds);
             stopwatch.Restart();
             SppCustomersList = LoadSppCustomers();
