@@ -566,9 +566,8 @@ namespace SyncPlanLite.viewmodel
             
             var setupTime = GetSetupTime(prevAct, activity);
             activity.SetSetupTime(setupTime);
-            // This measures back from the current PrepareStartTime, not from StartTime as the
-            // batch version does, so repeated calls move it earlier each time.
-            activity.PrepareStartTime = SubtractMinutes(resource, activity.PrepareStartTime, activity.GetConvertPrepareTime());
+            // This measures back from StartTime, as the batch version does.
+            activity.PrepareStartTime = SubtractMinutes(resource, activity.StartTime, activity.GetConvertPrepareTime());
             activity.Updated = true;
         }
 
