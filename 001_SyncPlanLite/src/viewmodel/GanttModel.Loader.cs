@@ -65,7 +65,7 @@ namespace SyncPlanLite.viewmodel
             var operationTask = LoadSppOperationsAsync();
             var routingTask = LoadSppRoutingsAsync();
             // This receives the model itself and stores no result here. Its continuation below
-            // only reports progress.
+            // only passes on a failure and reports progress.
             var inventoryNativeQueryTask = Proxy.LoadDataNativeQueryAsync(this, systemConfig);
             var spsProductTask = LoadSpsProductVersionsAsync();
             var sppProductTask = LoadSppProductVersionsAsync();
@@ -265,8 +265,9 @@ namespace SyncPlanLite.viewmodel
                     SppRoutingsList = t.Result;
                     progressReporter?.ReportDatabaseProgressThreadSafe(DatabaseLoadType.Default);
                 }),
-                inventoryNativeQueryTask.ContinueWith(_ =>
+                inventoryNativeQueryTask.ContinueWith(t =>
                 {
+                    t.Wait();
                     progressReporter?.ReportDatabaseProgressThreadSafe(DatabaseLoadType.Default);
                 }),
                 spsProductTask.ContinueWith(t =>
