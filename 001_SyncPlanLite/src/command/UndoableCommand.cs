@@ -328,7 +328,9 @@ namespace SyncPlanLite.command
 			}
 			else if (oldAdded)
 			{
-				// Recreates a link that was deleted, keeping its original Id.
+				// Recreates a link that was deleted, keeping its original Id. A link still in the
+				// model is updated in place and not listed twice.
+				bool isNew = precedence == null;
 				if (precedence == null)
 				{
 					precedence = new Precedence { Id = state.Id };
@@ -340,7 +342,10 @@ namespace SyncPlanLite.command
 				}
 
 				GanttForm.MainGantt.AddPrecedence(precedence);
-				GanttForm.Model.Precedences.Add(precedence);
+				if (isNew)
+				{
+					GanttForm.Model.Precedences.Add(precedence);
+				}
 			}
 		}
 

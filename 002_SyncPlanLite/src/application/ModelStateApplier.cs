@@ -119,6 +119,8 @@ public static class ModelStateApplier
     }
     if (bAdded)
     {
+      var isNew = prec == null;
+      var wasRemoved = prec != null && prec.Removed;
       if (prec == null)
       {
         prec = new Precedence() { Id = state.Id };
@@ -127,8 +129,14 @@ public static class ModelStateApplier
       {
         FieldUtil.SetPropValue(prec, item.Key, item.Value, null);
       }
-      model.Precedences.Add(prec);
-      model.ConnectActivityBy(prec);
+      if (isNew)
+      {
+        model.Precedences.Add(prec);
+      }
+      if (isNew || wasRemoved)
+      {
+        model.ConnectActivityBy(prec);
+      }
       view.PrecedenceRestored(prec);
     }
     else if (prec != null && prec.Removed)
