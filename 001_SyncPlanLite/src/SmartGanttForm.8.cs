@@ -142,11 +142,14 @@ namespace SyncPlanLite
             // single selection the target list is empty, so SetMergeTargetActivities keeps any
             // targets set earlier.
             SetMergeCriterionActivity(selectNodeIds.First());
-            // ActivityMergeCommand runs here without an IsMergeable check, unlike the criterion
-            // and target handlers.
+            // ActivityMergeCommand runs only after the IsMergeable check, as in the criterion and
+            // target handlers.
             SetMergeTargetActivities(selectNodeIds.Skip(1).ToList());
 
-            ExecuteCommand(new ActivityMergeCommand(this));
+            if (IsMergeable())
+            {
+                ExecuteCommand(new ActivityMergeCommand(this));
+            }
         }
 
         protected virtual void ActivityMergeBtn_ItemClick(object sender, ItemClickEventArgs e)
@@ -169,7 +172,10 @@ namespace SyncPlanLite
             SetMergeCriterionActivity(selectNodeIds.First());
             SetMergeTargetActivities(selectNodeIds.Skip(1).ToList());
 
-            ExecuteCommand(new ActivityMergeCommand(this));
+            if (IsMergeable())
+            {
+                ExecuteCommand(new ActivityMergeCommand(this));
+            }
         }
 
         protected virtual void MainGantt_ActivityMergeCriterionMenuClick(object sender, ItemClickEventArgs e)

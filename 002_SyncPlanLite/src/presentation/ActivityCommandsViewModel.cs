@@ -136,7 +136,8 @@ namespace SyncPlanLite.presentation
             // the dialog is shown if there are none.
             SetMergeCriterion(selectedIds.First());
             SetMergeTargets(selectedIds.Skip(1).ToList());
-            _dispatcher().Send(new MergeActivities());
+            if (IsMergeable)
+                _dispatcher().Send(new MergeActivities());
         }
 
         // 併工序工具列：將目前選取的第一個工序設為「目標工序」（舊版
