@@ -58,14 +58,14 @@ public sealed class PlanDatabase
     /// <summary>
     /// Logs planner in and loads scenario DEMO / V1, as login and scenario search do.
     /// </summary>
-    public static GanttModel LoadDemo()
+    public static GanttModel LoadDemo(SystemConfiguration config = null)
     {
         var model = Connect();
         var login = model.Login("planner", "planner123");
         Assert.True(login.IsSuccess, login.ErrorCode);
         model.SetLoginUser((User)login.ResultObject);
         model.SetActiveScenario(model.GetScenario("DEMO", "V1"));
-        model.Load(new UserConfiguration(), new SystemConfiguration(), null).Wait();
+        model.Load(new UserConfiguration(), config ?? new SystemConfiguration(), null).Wait();
         return model;
     }
 

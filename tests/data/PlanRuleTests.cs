@@ -82,6 +82,10 @@ public class PlanRuleTests
 
         Assert.Equal(120, m1.GetDuration(Local(3, 11), Local(3, 14)));
         Assert.Equal(Local(4, 9), m1.CalcEndTime(Local(3, 16), 120, SptType.Process, "SPT"));
+
+        // A break added after the loaded ones counts as well.
+        m1.AddNonWorkingInterval(-1, Local(3, 9), Local(3, 9, 30), "Rest", true);
+        Assert.Equal(Local(3, 9, 30), m1.GetStartTime(Local(3, 9, 10)));
     }
 
     [Fact]

@@ -40,6 +40,9 @@ public class SaveTests
         var rev = Convert.ToInt64(PlanDatabase.Scalar("SELECT MAX(REV) FROM CM_REVISION"));
         Assert.Equal(1, Convert.ToInt32(PlanDatabase.Scalar($"SELECT REVTYPE FROM spp_operation_schedule_aud WHERE ID = 105 AND REV = {rev}")));
         Assert.True(Convert.ToBoolean(PlanDatabase.Scalar($"SELECT START_TIME_MOD FROM spp_operation_schedule_aud WHERE ID = 105 AND REV = {rev}")));
+        // The due date stands in the audit row too, unchanged.
+        Assert.Equal(new DateTime(2025, 3, 5, 8, 0, 0), (DateTime)PlanDatabase.Scalar($"SELECT OPERATION_DUE_DATE FROM spp_operation_schedule_aud WHERE ID = 105 AND REV = {rev}"));
+        Assert.False(Convert.ToBoolean(PlanDatabase.Scalar($"SELECT OPERATION_DUE_DATE_MOD FROM spp_operation_schedule_aud WHERE ID = 105 AND REV = {rev}")));
         // The user's change is logged with its reason.
         Assert.Equal("after the tool change", PlanDatabase.Scalar("SELECT CHANGE_REASON FROM spt_operation_schedule WHERE OPERATION_SCHEDULE_ID = 105 AND CHANGE_TYPE = 'U' ORDER BY ID DESC LIMIT 1"));
 
@@ -53,6 +56,28 @@ public class SaveTests
         reloaded.UpdateByValues(new PlanSession(again), false, again.GetResource(oldResource), oldPrepare, oldStart, oldEnd, oldTeardown,
             reloaded.IsFixed, reloaded.MfgOrderData.GetDescription(), reloaded.ResourceCode, reloaded.StartTime);
         Assert.True(again.Sync(new HashSet<string> { "SPP_OPERATION_SCHEDULE" }, new SystemConfiguration()).Result);
+    }
+
+    [Fact]
+    public void Work_time_inside_a_break_saves_both_pieces_of_the_break()
+    {
+        var model = PlanDatabase.LoadDemo();
+        const string lunch = "FROM spp_resource_break WHERE RESOURCE_CODE = 'M1' AND START_TIME >= '2025-03-03 03:00' AND END_TIME <= '2025-03-03 04:00'";
+        try
+        {
+            // Work from 12:15 to 12:45 in M1's lunch break, 12:00 to 13:00 (03:00 to 04:00 UTC).
+            model.GetResource("M1").AddWorkTime(Local(3, 12, 15), Local(3, 12, 45));
+            Assert.True(model.Sync(new HashSet<string>(), new SystemConfiguration()).Result);
+
+            Assert.Equal(2L, Convert.ToInt64(PlanDatabase.Scalar($"SELECT COUNT(*) {lunch}")));
+            Assert.Equal(new DateTime(2025, 3, 3, 3, 15, 0), (DateTime)PlanDatabase.Scalar($"SELECT MIN(END_TIME) {lunch}"));
+            Assert.Equal(new DateTime(2025, 3, 3, 3, 45, 0), (DateTime)PlanDatabase.Scalar($"SELECT MAX(START_TIME) {lunch}"));
+        }
+        finally
+        {
+            PlanDatabase.Scalar($"DELETE {lunch}; INSERT INTO spp_resource_break (SCENARIO_NAME, SCENARIO_VERSION, PLANT_CODE, RESOURCE_CODE, START_TIME, END_TIME, BREAK_TYPE, DESCRIPTION) "
+                                + "VALUES ('DEMO', 'V1', 'P1', 'M1', '2025-03-03 03:00:00', '2025-03-03 04:00:00', 'Rest', 'Lunch')");
+        }
     }
 
     [Fact]

@@ -82,6 +82,27 @@ public class ScenarioLoadTests
         Assert.Equal("DEFAULT", calendar.PresetName);
         // M2 has no calendar of its own for the day: the plant's entry applies.
         Assert.Equal(("plant", "DAY"), model.LoadParentDailyWorkPattern(model.GetResource("M2"), Local(4, 0)));
+
+        // Another plant's entry for M2's division does not.
+        PlanDatabase.Scalar("INSERT INTO sps_work_calendar (SOURCE_ID, PRESET_NAME, SEGMENT, PLANT_CODE, DIVISION_CODE, RESOURCE_CODE, WORK_DATE, DAILY_WORK_PATTERN, RESOURCE_QUANTITY, CAPA_FACTOR) "
+                            + "VALUES ('APS', 'DEFAULT', 'S1', 'P2', 'D1', '*', '2025-03-04 00:00:00', 'NIGHT', 1, 1)");
+        try
+        {
+            Assert.Equal(("plant", "DAY"), model.LoadParentDailyWorkPattern(model.GetResource("M2"), Local(4, 0)));
+        }
+        finally
+        {
+            PlanDatabase.Scalar("DELETE FROM sps_work_calendar WHERE PLANT_CODE = 'P2'");
+        }
+    }
+
+    [Fact]
+    public void A_grid_query_that_fails_fails_the_load()
+    {
+        var config = new SmartGanttConfiguration.SystemConfiguration();
+        config.CustomUIGrid.GridSettings["Broken"] = new SmartGanttConfiguration.system.GridSettings { Sql = "SELECT X FROM no_such_table" };
+
+        Assert.ThrowsAny<Exception>(() => PlanDatabase.LoadDemo(config));
     }
 
     [Fact]

@@ -164,8 +164,11 @@ public class EditJobTests : IDisposable
         // editable one, Description, takes typing, and Quantity when the settings make it editable.
         var (main, form) = Editing();
         using var _ = main;
-        form.SystemConfig.ActivityDataGrid.EditableColumns = [.. form.SystemConfig.ActivityDataGrid.EditableColumns, new() { Code = "Quantity" }];
+        form.SystemConfig.ActivityDataGrid.EditableColumns = [.. form.SystemConfig.ActivityDataGrid.EditableColumns, new() { Code = "Quantity" }, new() { Code = "ResourceCnt" }];
+        // A site's settings may put the resource count in the dialog too.
+        form.SystemConfig.EditForm.Columns = [.. form.SystemConfig.EditForm.Columns, new() { Code = "ResourceCnt", Type = "Int32" }];
         var activity = Select(form, a => a.Quantity != 75);
+        activity.SetResourceCnt(2);
         var start = activity.StartTime;
         long? shown = null;
 
@@ -175,6 +178,7 @@ public class EditJobTests : IDisposable
             shown = edit.Activity.Id;
             Descendants(dialog).Single(c => c.Name == "Description").Text = "typed in the dialog";
             Type(Descendants(dialog).OfType<DevExpress.XtraEditors.SpinEdit>().Single(c => c.Name == "Quantity"), "75");
+            Type(Descendants(dialog).OfType<DevExpress.XtraEditors.SpinEdit>().Single(c => c.Name == "ResourceCnt"), "1");
             ((IButtonControl)dialog.AcceptButton).PerformClick();
             return true;
         }, () => form.activityEditBtn.PerformClick());
@@ -182,6 +186,7 @@ public class EditJobTests : IDisposable
         Assert.Equal(activity.Id, shown);
         Assert.Equal("typed in the dialog", form.Model.GetActivityById(activity.Id).Description);
         Assert.Equal(75, form.Model.GetActivityById(activity.Id).Quantity);
+        Assert.Equal(1, form.Model.GetActivityById(activity.Id).ResourceCnt);
         Assert.Equal(start, form.Model.GetActivityById(activity.Id).StartTime);
         // The property panel shows the selected activity's new values.
         Assert.Equal("typed in the dialog", PanelEditor(form, "Description").Text);

@@ -99,6 +99,22 @@ public class EditRuleTests : IDisposable
     }
 
     [Fact]
+    public void Merge_on_the_ribbon_of_an_activity_that_is_its_own_target_merges_nothing()
+    {
+        // ActivityCommandsViewModel.Merge: one selected activity keeps the targets picked before, here itself.
+        var (main, form) = Editing();
+        using var _ = main;
+        var first = form.Model.Activities.First(a => !a.IsUnassigned() && !a.ReadOnly);
+        Select(form, first);
+        form.activityMergeTargetBtn.PerformClick();
+        var plan = Plan(form);
+
+        Told(() => form.activityMergeBtn.PerformClick());
+
+        Assert.Equal(plan, Plan(form));
+    }
+
+    [Fact]
     public void Paste_on_the_ribbon_with_nothing_copied_warns_PasteMenuMessage_and_adds_nothing()
     {
         // GanttCommandModule.Paste: an empty clipboard.

@@ -9,7 +9,7 @@ namespace SyncPlanLite.Tests.view;
 
 /// <summary>
 /// The dialog rules the jobs rest on: QuantityDivisionForm's amounts, BreakAddForm's break range,
-/// ResourceGrid's picked resources and SameGridHighlight's row test.
+/// QuantityEditForm's range, ResourceGrid's picked resources and SameGridHighlight's row test.
 /// </summary>
 public class FormRulesTests
 {
@@ -94,6 +94,16 @@ public class FormRulesTests
 
         Assert.Equal(DateTime.Parse(start), form.GetStartTime());
         Assert.Equal(DateTime.Parse(end), form.GetEndTime());
+    }
+
+    [Fact]
+    public void The_resource_quantity_dialog_opens_on_a_quantity_over_100_and_takes_a_larger_one()
+    {
+        using var form = new QuantityEditForm(Texts(), new Resource { Quantity = 150, ResourceName = "M2" });
+        Assert.Equal(150, form.GetQuantity());
+
+        Window.Descendants(form).OfType<NumericUpDown>().Single().Value = 300;
+        Assert.Equal(300, form.GetQuantity());
     }
 
     [Fact]
