@@ -8,7 +8,7 @@ using static SyncPlanLite.Tests.view.Window;
 namespace SyncPlanLite.Tests.view;
 
 /// <summary>
-/// Issue 11, "Charts" and the order chart and hybrid view of "View": the detail charts under the
+/// "Charts" and the order chart and hybrid view of "View": the detail charts under the
 /// chart the window shows (the SyncGantt view), run from the ribbon items the designer wires.
 /// </summary>
 [Collection(PlanDatabaseCollection.Name)]

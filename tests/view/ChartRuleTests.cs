@@ -9,7 +9,7 @@ using static SyncPlanLite.Tests.view.Window;
 namespace SyncPlanLite.Tests.view;
 
 /// <summary>
-/// Issue 11, the rules the chart jobs rest on: the refusals and branches of the detail charts
+/// The rules the chart jobs rest on: the refusals and branches of the detail charts
 /// under the SyncGantt view and of the inventory grid (ChartModule, InventoryGridModule and the
 /// host calls of SmartGanttForm they go through), each run from the ribbon item, the grid's
 /// switch or the bar click the window wires, on the demo plan in memory (nothing saved). Each

@@ -10,7 +10,7 @@ using static SyncPlanLite.Tests.view.Window;
 namespace SyncPlanLite.Tests.view;
 
 /// <summary>
-/// Issue 11, "Diagnostics": toasts and the status bar, the performance log, the error report, sending
+/// "Diagnostics": toasts and the status bar, the performance log, the error report, sending
 /// the logs and the configured event actions, run from what the window wires.
 /// </summary>
 [Collection(PlanDatabaseCollection.Name)]

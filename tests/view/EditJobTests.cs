@@ -9,7 +9,7 @@ using static SyncPlanLite.Tests.view.Window;
 namespace SyncPlanLite.Tests.view;
 
 /// <summary>
-/// Issue 11, Gantt editing on the chart the window shows (the SyncGantt view): drag, ribbon edit
+/// Gantt editing on the chart the window shows (the SyncGantt view): drag, ribbon edit
 /// items and undo / redo, in memory (nothing saved; fix and unfix of the earlier ones are saved to
 /// the test database).
 /// </summary>

@@ -8,7 +8,7 @@ using static SyncPlanLite.Tests.view.Window;
 namespace SyncPlanLite.Tests.view;
 
 /// <summary>
-/// Issue 11, the rules the Gantt editing jobs rest on: the refusals and error paths of the
+/// The rules the Gantt editing jobs rest on: the refusals and error paths of the
 /// window's edit commands (ActivityCommandsViewModel, EditGuardBehavior, GanttCommandModule,
 /// ActivityEditService), each run from the ribbon item the window wires, on the demo plan in
 /// memory (nothing saved). Each test asserts the message or toast the code gives and that the

@@ -10,7 +10,7 @@ using static SyncPlanLite.Tests.view.Window;
 namespace SyncPlanLite.Tests.view;
 
 /// <summary>
-/// Issue 11, "Grids": the activity grid's jobs (edit a cell, search, CSV export, its menu) and the
+/// "Grids": the activity grid's jobs (edit a cell, search, CSV export, its menu) and the
 /// other grids of the window, on the demo plan the window shows.
 /// </summary>
 [Collection(PlanDatabaseCollection.Name)]

@@ -10,7 +10,7 @@ using static SyncPlanLite.Tests.view.Window;
 namespace SyncPlanLite.Tests.view;
 
 /// <summary>
-/// Issue 11, the rules the grid and property panel jobs rest on: the refusals and error paths of
+/// The rules the grid and property panel jobs rest on: the refusals and error paths of
 /// the activity grid's cell edit, load and menu (ActivityDataGrid, ActivityGridModule), the custom
 /// UI grid's refresh and save (CustomUIGridPanel) and the property panel's editors and commit
 /// (ActivityPropertyModule, ActivityProperty), each run from the grid, header button or panel the

@@ -9,9 +9,9 @@ using static SyncPlanLite.Tests.view.Window;
 namespace SyncPlanLite.Tests.view;
 
 /// <summary>
-/// Issue 11, the rest of "Gantt editing" and "View": each job run from the entry point the window
+/// The rest of "Gantt editing" and "View": each job run from the entry point the window
 /// wires (ribbon item, key, context menu item of the SyncGantt view, chart event) on the demo plan,
-/// in memory (nothing saved); issue 20: what the jobs that make orders or approve write and the
+/// in memory (nothing saved); and what the jobs that make orders or approve write and the
 /// campaign merge and split, saved on the test database and read back.
 /// </summary>
 [Collection(PlanDatabaseCollection.Name)]

@@ -9,8 +9,8 @@ using static SyncPlanLite.Tests.view.Window;
 namespace SyncPlanLite.Tests.view;
 
 /// <summary>
-/// Issue 11, resources and calendars on the chart the window shows (the SyncGantt view): the
-/// right-click menus of a resource row and of the chart, in memory (nothing saved); issue 21: breaks
+/// Resources and calendars on the chart the window shows (the SyncGantt view): the
+/// right-click menus of a resource row and of the chart, in memory (nothing saved); and breaks
 /// and day patterns saved on the test database and read back.
 /// </summary>
 [Collection(PlanDatabaseCollection.Name)]

@@ -11,7 +11,7 @@ using static SyncPlanLite.Tests.view.Window;
 namespace SyncPlanLite.Tests.view;
 
 /// <summary>
-/// Issue 11, the rules the resource and calendar jobs rest on: the refusals and error paths of
+/// The rules the resource and calendar jobs rest on: the refusals and error paths of
 /// the resource-row and chart menus (ResourceModule's guards, ResourceEditService, the break edit
 /// of SmartGanttForm and its ResourceBreakEditForm, DailyWorktimeForm) and the branches of the
 /// ribbon's resource filter (ResourceFilterModule), on the demo plan in memory (nothing saved).

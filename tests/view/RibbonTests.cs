@@ -7,7 +7,7 @@ using static SyncPlanLite.Tests.view.Window;
 namespace SyncPlanLite.Tests.view;
 
 /// <summary>
-/// Issue 19, the ribbon as the planner finds it: the pages AccessModule.VisibleRibbonPage shows (the
+/// The ribbon as the planner finds it: the pages AccessModule.VisibleRibbonPage shows (the
 /// Activity page with a selected bar, the Chart page with the human or inventory chart on), what
 /// needs no selection on a page shown without one, and each group's items in columns of three rows,
 /// clicked where they show.

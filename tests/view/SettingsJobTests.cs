@@ -11,7 +11,7 @@ using static SyncPlanLite.Tests.view.Window;
 namespace SyncPlanLite.Tests.view;
 
 /// <summary>
-/// Issue 11, "Settings and access" and the shell's DM mode: the settings dialog (and its label tab),
+/// "Settings and access" and the shell's DM mode: the settings dialog (and its label tab),
 /// the access views, the ribbon's layout, the font, the dock layout and the DM items, run from the
 /// items and keys the window wires.
 /// </summary>

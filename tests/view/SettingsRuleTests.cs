@@ -10,7 +10,7 @@ using static SyncPlanLite.Tests.view.Window;
 namespace SyncPlanLite.Tests.view;
 
 /// <summary>
-/// Issue 11, the rules the settings, access and diagnostics jobs rest on: the error paths of a
+/// The rules the settings, access and diagnostics jobs rest on: the error paths of a
 /// settings change (a database that does not answer, a system configuration that is not valid,
 /// a user settings file that is gone), the rights the log-in gives the ribbon (the no-permission
 /// toast, editing for Execute or an administrator), the configured event actions' branches that

@@ -5,7 +5,7 @@ using Xunit;
 namespace SyncPlanLite.Tests.view;
 
 /// <summary>
-/// Issue 11, "View", "Grids", "Property panel": the ribbon's view jobs on the chart the window shows
+/// "View", "Grids", "Property panel": the ribbon's view jobs on the chart the window shows
 /// (the SyncGantt view), run through the items the designer wires.
 /// </summary>
 [Collection(PlanDatabaseCollection.Name)]

@@ -10,7 +10,7 @@ using static SyncPlanLite.Tests.view.Window;
 namespace SyncPlanLite.Tests.view;
 
 /// <summary>
-/// Issue 11, the rules the view and shell jobs rest on: the limits and refusals of zoom, the view
+/// The rules the view and shell jobs rest on: the limits and refusals of zoom, the view
 /// history and find by code, the branches of highlight, ignore relations and batch select
 /// (SmartGanttForm's view partials, GanttNavigationModule, GanttViewModule, GanttDisplayViewModel,
 /// GanttCommandModule), and the shell's paths that stop or drop something (ScenarioModule's reload
