@@ -6,7 +6,7 @@ using System.Linq;
 namespace SyncPlanLite.viewmodel
 {
     // The GanttModel members that take SmartGanttForm (the NETRONIC chart path). The same checks
-    // through IPlanSession are in 002_SyncPlanLite/src/viewmodel/GanttModel.cs and .2.cs.
+    // through IPlanSession are in 002_SyncPlanLite/src/viewmodel/GanttModel.Placement.cs and GanttModel.InventoryTrends.cs.
     public partial class GanttModel
     {
         public virtual bool IsResourceMovable(SmartGanttForm form, Activity activity)
