@@ -9,7 +9,7 @@ namespace SyncPlanLite.entity
 {
     // The members of Activity that work on a chart node (VcNode) and on SmartGanttForm: the
     // drag, resize and paste paths of the NETRONIC chart. The same edits through IPlanSession are
-    // in 002_SyncPlanLite/src/entity/Activity.cs, the other part of this class.
+    // in 002_SyncPlanLite/src/entity/Activity.Edit.cs, the other part of this class.
     public partial class Activity
     {
         public VcNode GetNode(SmartGanttForm smartGanttForm)
