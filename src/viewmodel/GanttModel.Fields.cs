@@ -201,9 +201,9 @@ public partial class GanttModel
 
     #endregion
 
-    #region CW-78030 APS 설비Break 버튼추가 : 기존 Break 정보 조회
+    #region 설비 Break : 기존 Break 정보 조회
     protected List<SyncPlanLite.model.codefirst.SPP_RESOURCE_BREAK> SppResourceBreaks = new List<SyncPlanLite.model.codefirst.SPP_RESOURCE_BREAK>();
-    #endregion CW-78030 APS 설비Break 버튼추가 : 기존 Break
+    #endregion 설비 Break : 기존 Break 정보 조회
 
     protected List<SyncPlanLite.model.codefirst.SPP_OPERATION_TASK> SppOperationTasks = new List<SyncPlanLite.model.codefirst.SPP_OPERATION_TASK>();
     protected List<SyncPlanLite.model.codefirst.SPP_OPERATION_SCHEDULE> SppOperationSchedules = new List<SyncPlanLite.model.codefirst.SPP_OPERATION_SCHEDULE>();
@@ -307,7 +307,7 @@ public partial class GanttModel
 
     #region 하루 CTA
     /// <summary>
-    /// PD5810010018 APS 생산량 소요량의 하루CTA 지원 기능 (CW-76966 로직 원복 요청으로 기본값을 true로 변경)
+    /// 생산량 소요량의 하루CTA 지원 기능 (기본값 true)
     /// </summary>
     public bool CalculateInventoryTrendUseQuantity { get; set; } = true;
     #endregion
@@ -318,9 +318,9 @@ public partial class GanttModel
 
     #endregion
 
-    #region CW-85124 [APS] Ceil 값 소수 자리수 이슈 처리
+    #region Ceil 값 소수 자리수 처리
     public RoundingModeCriteria TactTimeRoundingMode { get; set; } = RoundingModeCriteria.ROUNDING;
-    #endregion [APS] Ceil 값 소수 자리수 이슈 처리
+    #endregion Ceil 값 소수 자리수 처리
 
     /// <summary>
     /// 쿼리 수행 결과를 담아두는 컬렉션.

@@ -11,7 +11,7 @@ namespace SyncPlanLite.modules.hybrid
 {
     /// <summary>
     /// 하이브리드 뷰 관련 로직을 SmartGanttForm 본체에서 분리.
-    /// 본문은 Phase 2-A(`2026-06_SmartGanttForm-partial-decomp.md`)의 기존 partial 그대로다.
+    /// 본문은 기존 partial 그대로다.
     /// </summary>
     internal sealed class HybridViewModule
     {
@@ -63,7 +63,7 @@ namespace SyncPlanLite.modules.hybrid
                 // hybrid view are never on together.
                 _host.GridViewBtn.Checked = !barCheckItem.Checked;
                 _host.CustomUIBtn.Checked = !barCheckItem.Checked;
-                // Phase 6d-12: 다중 데이터 그리드 탭도 하이브리드 하위 뷰이므로 동일하게 끈다.
+                // 다중 데이터 그리드 탭도 하이브리드 하위 뷰이므로 동일하게 끈다.
                 // 토글 체크 해제 시 서브그리드/자원용량 패널이 다시 열리는 문제를 막는 용도.
                 _host.MultiDataGridBtn.Checked = !barCheckItem.Checked;
                 _host.MultiDataGrid.GetBarToggleSwitchItem1().Checked = !barCheckItem.Checked;
@@ -174,7 +174,7 @@ namespace SyncPlanLite.modules.hybrid
             _host.UpdateDockLayoutBegin();
             try 
             {
-                // Phase 6d-10: 기존에는 매 체크 변경마다 GridDockPanel/PropertyDockPanel/SubGridDockPanel/
+                // 기존에는 매 체크 변경마다 GridDockPanel/PropertyDockPanel/SubGridDockPanel/
                 // ResourcePropertyDockPanel의 Visibility를 Visible로 강제 복원했다. 사용자가 하이브리드 모드에서
                 // 간트그리드를 켜 둔 상태로 다른 뷰(Chart/Inventory 등)로 전환될 때 setHybridViewVisible이 연달아
                 // 호출되며 간트그리드·속성창이 다시 나타나던 원인이다. 현재의 사용자 가시성을 스냅샷으로 보존해 두고

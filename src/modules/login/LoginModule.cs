@@ -12,7 +12,7 @@ namespace SyncPlanLite.modules.login
 {
     /// <summary>
     /// 로그인 관련 로직을 SmartGanttForm 본체에서 분리.
-    /// 본문은 Phase 2-A(`2026-06_SmartGanttForm-partial-decomp.md`)의 기존 partial 그대로다.
+    /// 본문은 기존 partial 그대로다.
     /// </summary>
     internal sealed class LoginModule
     {
@@ -115,7 +115,7 @@ namespace SyncPlanLite.modules.login
         }
 
         /// <summary>
-        /// Phase 6c-3: 시작 시 저장된 자격 증명으로 자동 로그인 시도.
+        /// 시작 시 저장된 자격 증명으로 자동 로그인 시도.
         /// 환경설정 OFF 또는 저장된 자격 증명이 없으면 false(아키텍처: 실패해도 수동 로그인 폴백).
         /// 네트워크 오류는 자격 증명 유지, 인증/계정 오류는 폐기 유도([util.AutoLoginPolicy]).
         /// </summary>
@@ -243,7 +243,7 @@ namespace SyncPlanLite.modules.login
 
         public void LogoutBtn_ItemClickBody(object sender, ItemClickEventArgs e)
         {
-            // Phase 6c-3: 명시 로그아웃 시 저장된 자격 증명도 폐기.
+            // 명시 로그아웃 시 저장된 자격 증명도 폐기.
             _host.CredentialStore.Clear();
             _host.Logout();
         }
