@@ -747,10 +747,10 @@ namespace SyncPlanLite
 
                 // Redrawing happens only when at least one non-empty sub-resource code has no
                 // curve yet. Both curves are rebuilt together.
-                bool flag = !string.IsNullOrEmpty(subResourceCode) && !IsSameCurve("SubResourceChart", subResourceCode);
-                bool flag2 = !string.IsNullOrEmpty(subResource2Code) &&
+                bool subResourceCurveMissing = !string.IsNullOrEmpty(subResourceCode) && !IsSameCurve("SubResourceChart", subResourceCode);
+                bool subResource2CurveMissing = !string.IsNullOrEmpty(subResource2Code) &&
                              !IsSameCurve("SubResourceChart", subResource2Code);
-                if (!flag && !flag2)
+                if (!subResourceCurveMissing && !subResource2CurveMissing)
                 {
                     return;
                 }

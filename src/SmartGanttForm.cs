@@ -56,18 +56,16 @@ public partial class SmartGanttForm : XtraUserControl
         RefreshUnassignedGanttNode(updatedOnly);
         if (Model.Activities.Count > 0)
         {
-            DateTime dateTime2;
             // The chart end is pushed to one day past the latest teardown end. For example, if the
             // latest teardown ends on the 10th at 15:00 and the scenario ends on the 9th, all
             // three charts stretch to the 11th. The scale is only ever extended, never shrunk.
-            DateTime dateTime = (dateTime2 = Model.Activities.Max((Activity a) => a.TeardownEndTime)).AddDays(1.0);
-            dateTime2 = Model.ActiveScenario.EndTime;
-            dateTime2 = dateTime2.Date;
-            if (dateTime2.CompareTo(dateTime.Date) < 0)
+            DateTime chartEnd = Model.Activities.Max((Activity a) => a.TeardownEndTime).AddDays(1.0);
+            DateTime scenarioEnd = Model.ActiveScenario.EndTime.Date;
+            if (scenarioEnd.CompareTo(chartEnd.Date) < 0)
             {
-                mainGantt.SetTimeScale(mainGantt.TimeScaleStartTime, dateTime.Date);
-                OrderGantt?.SetTimeScale(mainGantt.TimeScaleStartTime, dateTime.Date);
-                UnassignedGantt?.SetTimeScale(mainGantt.TimeScaleStartTime, dateTime.Date);
+                mainGantt.SetTimeScale(mainGantt.TimeScaleStartTime, chartEnd.Date);
+                OrderGantt?.SetTimeScale(mainGantt.TimeScaleStartTime, chartEnd.Date);
+                UnassignedGantt?.SetTimeScale(mainGantt.TimeScaleStartTime, chartEnd.Date);
             }
         }
         // Refresh flags are cleared only after the main and unassigned charts have both read them;
@@ -330,18 +328,18 @@ public partial class SmartGanttForm : XtraUserControl
         SetModifyMode(true);
         // The old resource code and start time are captured before UpdateByNode changes them, so
         // the update can compare against the earlier placement.
-        string resourceCode2 = activity.ResourceCode;
+        string oldResourceCode = activity.ResourceCode;
         Resource resource = Model.GetResource(resourceCode);
         if (resource == null)
         {
             return false;
         }
         DateTime startTime = activity.StartTime;
-        DebugUtil.TraceLog($"oldResourceCode = {resourceCode2}, newResourceCode = {resourceCode}");
-        DebugUtil.TraceActivity($"oldResourceCode = {resourceCode2}, newResourceCode = {resourceCode}");
+        DebugUtil.TraceLog($"oldResourceCode = {oldResourceCode}, newResourceCode = {resourceCode}");
+        DebugUtil.TraceActivity($"oldResourceCode = {oldResourceCode}, newResourceCode = {resourceCode}");
         try
         {
-            activity.UpdateByNode(this, node, pressCtrlKey, resource, resourceCode2, startTime);
+            activity.UpdateByNode(this, node, pressCtrlKey, resource, oldResourceCode, startTime);
             // An empty reason means the edit is not recorded as a user edit.
             if (editedReason != "")
             {
@@ -558,7 +556,7 @@ public partial class SmartGanttForm : XtraUserControl
             // when it is absent.
             foreach (object[] item in list)
             {
-                List<object> list2 = new List<object>();
+                List<object> rowValues = new List<object>();
                 ActivityDataGridColumn[] activityDataGridColumns = ActivityDataGridColumns;
                 for (int i = 0; i < activityDataGridColumns.Length; i++)
                 {
@@ -573,21 +571,21 @@ public partial class SmartGanttForm : XtraUserControl
                             TextExtender.ShowErrorMessageBox("세부정보 컬럼 정보 설정이 잘못되었습니다.", "", "Error");
                             return;
                         }
-                        List<object> list3 = item.Where((o) => o != null && o.GetType() == type).ToList();
+                        List<object> matches = item.Where((o) => o != null && o.GetType() == type).ToList();
                         object value;
                         if (type == typeof(KeyValuePair<string, object>))
                         {
-                            KeyValuePair<string, object>? keyValuePair = (KeyValuePair<string, object>?)list3.Find((t) => ((KeyValuePair<string, object>)t).Key == ((BaseColumn)activityDataGridColumn).Code);
+                            KeyValuePair<string, object>? keyValuePair = (KeyValuePair<string, object>?)matches.Find((t) => ((KeyValuePair<string, object>)t).Key == ((BaseColumn)activityDataGridColumn).Code);
                             value = keyValuePair?.Value ?? "";
                         }
                         else
                         {
-                            value = FieldUtil.GetPropValue(list3.FirstOrDefault(), ((BaseColumn)activityDataGridColumn).Code);
+                            value = FieldUtil.GetPropValue(matches.FirstOrDefault(), ((BaseColumn)activityDataGridColumn).Code);
                         }
-                        list2.Add(value);
+                        rowValues.Add(value);
                     }
                 }
-                dataTable.Rows.Add(list2.ToArray());
+                dataTable.Rows.Add(rowValues.ToArray());
             }
             dataTable.EndLoadData();
             activityDataGrid.DataSource = dataTable;
@@ -713,7 +711,7 @@ public partial class SmartGanttForm : XtraUserControl
                 propertyViewBtn.Checked = UserConfig.Gantt.ShowActivityProperty == "True";
             }
             ClearMultiDataGridCache();
-            bool @checked = multiDataGridBtn.Checked;
+            bool wasChecked = multiDataGridBtn.Checked;
             if (UserConfig.Gantt.ShowMultiDataGrid == "System")
             {
                 multiDataGridBtn.Checked = SystemConfig.ShowMultiDataGrid;
@@ -724,12 +722,12 @@ public partial class SmartGanttForm : XtraUserControl
             }
             // Set only when the multi-grid has just been switched on by this search; in that case
             // the custom panel is not initialised here.
-            bool flag = multiDataGridBtn.Checked && !@checked;
+            bool justSwitchedOn = multiDataGridBtn.Checked && !wasChecked;
             if (multiDataGridBtn.Checked)
             {
                 SearchMultiDataGrid(withClear: false);
             }
-            if (!flag)
+            if (!justSwitchedOn)
             {
                 InitializeCustomUiGridPanel();
             }

@@ -194,12 +194,12 @@ namespace SyncPlanLite.model
         {
             // This relies on LoadScenarios returning the newest scenario first. Only that
             // scenario's versions are examined.
-            var sciarenios = LoadScenarios();
-            if (sciarenios == null || sciarenios.Count == 0)
+            var scenarios = LoadScenarios();
+            if (scenarios == null || scenarios.Count == 0)
             {
                 return new Scenario();
             }
-            var latestScenario = sciarenios.FirstOrDefault();
+            var latestScenario = scenarios.FirstOrDefault();
             if (latestScenario != null)
             {
                 // Versions come back ordered by creation time, so they are re-sorted here to pick

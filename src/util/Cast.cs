@@ -14,17 +14,17 @@ namespace SyncPlanLite.util
         {
             // Copies public properties by matching name; values are assigned as-is, so a type
             // mismatch throws from SetValue and a null from throws.
-            var convto = typeof(T);
-            var fiartorTypes = from.GetType().GetProperties();
-            object result = Activator.CreateInstance(convto);
-            foreach (var property in fiartorTypes)
+            var targetType = typeof(T);
+            var sourceProperties = from.GetType().GetProperties();
+            object result = Activator.CreateInstance(targetType);
+            foreach (var property in sourceProperties)
             {
-                var convtoProperty = convto.GetProperty(property.Name);
-                if (convtoProperty != null)
+                var targetProperty = targetType.GetProperty(property.Name);
+                if (targetProperty != null)
                 {
                     var value = property.GetValue(from);
                     // Reference values are shared between source and result, not deep-copied.
-                    convtoProperty.SetValue(result, value);
+                    targetProperty.SetValue(result, value);
                 }
             }
 

@@ -492,9 +492,9 @@ namespace SyncPlanLite.viewmodel
             for (int i = 1; i < inventoryTrends.Count; i++)
             {
                 var inv = inventoryTrends[i];
-                var mnv = inventoryTrends[i - 1];
+                var previous = inventoryTrends[i - 1];
 
-                if (inv.ItemCode != mnv.ItemCode)
+                if (inv.ItemCode != previous.ItemCode)
                     continue;
 
                 if (demandInvtys.TryGetValue(inv.ItemCode, out var list))
@@ -512,16 +512,16 @@ namespace SyncPlanLite.viewmodel
                         // cover the demand. Demands left in the list are placed afterwards by the
                         // loop over the remaining demands.
                         if ((demand.StartTime == inv.StartTime && inv.Quantity < demand.Quantity)
-                        || (demand.StartTime < inv.StartTime && inv.Quantity + mnv.Quantity < demand.Quantity))
+                        || (demand.StartTime < inv.StartTime && inv.Quantity + previous.Quantity < demand.Quantity))
                             break;
 
-                        else if (demand.StartTime < inv.StartTime && mnv.Quantity >= demand.Quantity)
+                        else if (demand.StartTime < inv.StartTime && previous.Quantity >= demand.Quantity)
                         {
-                            demand.Quantity = mnv.Quantity - demand.Quantity;
-                            var durodi = inventoryTrends.FindIndex(a => a.ItemCode == demand.ItemCode && a.StartTime == demand.StartTime);
-                            if (durodi != -1)
+                            demand.Quantity = previous.Quantity - demand.Quantity;
+                            var existingIndex = inventoryTrends.FindIndex(a => a.ItemCode == demand.ItemCode && a.StartTime == demand.StartTime);
+                            if (existingIndex != -1)
                             {
-                                inventoryTrends[durodi] = demand;
+                                inventoryTrends[existingIndex] = demand;
                             }
                             else
                             {
@@ -530,7 +530,7 @@ namespace SyncPlanLite.viewmodel
                             // The inserted demand row now sits at i, so the index moves on to keep
                             // pointing at inv, and the new row becomes the previous balance.
                             i++;
-                            mnv = demand;
+                            previous = demand;
                         }
                         else
                         {
@@ -544,7 +544,7 @@ namespace SyncPlanLite.viewmodel
                     }
                 }
 
-                inv.Quantity += mnv.Quantity;
+                inv.Quantity += previous.Quantity;
             }
 
             if (removeIndex.Count != 0)

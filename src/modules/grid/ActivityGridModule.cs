@@ -92,20 +92,20 @@ internal sealed class ActivityGridModule
                     // Each row array holds the activity, its item and its resource, with null for
                     // an unmatched resource. Nulls are skipped here, so a column typed as Resource
                     // reads from an empty list when the activity has no resource.
-                    var arr = obj.Where(o => o?.GetType() == type).ToList();
+                    var matches = obj.Where(o => o?.GetType() == type).ToList();
                     // Cells are matched by exact runtime type, so a column whose ClassName
                     // resolves to KeyValuePair<string, object> reads the pair whose Key equals the
                     // column Code, and a missing pair becomes an empty string.
                     if (type == typeof(KeyValuePair<string, object>))
                     {
                         // KeyValuePair<string, object>리스트의 해당 컬럼의 key 에 해당하는 값을 가져온다.
-                        val = ((KeyValuePair<string, object>?)arr.Find(t => ((KeyValuePair<string, object>)t!).Key == column.Code))?.Value ?? ""; ;
+                        val = ((KeyValuePair<string, object>?)matches.Find(t => ((KeyValuePair<string, object>)t!).Key == column.Code))?.Value ?? ""; ;
                     }
                     else
                     {
                         // KeyValuePair<string, object> 가 아닌 객체는 리스트에서 단 하나의 아이템이 있는 것으로 가정한다. 
                         // Activity, Item
-                        val = FieldUtil.GetPropValue(arr.FirstOrDefault(), column.Code);
+                        val = FieldUtil.GetPropValue(matches.FirstOrDefault(), column.Code);
                     }
                     values.Add(val);
                 }
