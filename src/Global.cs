@@ -120,14 +120,14 @@ public static class GanttColors
     /// <summary>
     /// The second parameter is passed to HslColor together with the hash, and defaults to 0.85.
     /// </summary>
-    public static Color GetHashCodeColor(string value, double color = 0.85)
+    public static Color GetHashCodeColor(string value, double lightness = 0.85)
     {
         // The value is doubled around the separator before hashing, so "X" hashes as "X#X".
         // string.GetHashCode is randomised per process in .NET, so the colour for a value holds
         // within one run but can differ between runs.
-        var color2 = $"{value}{Constants.Separator}{value}";
-        HslColor hCategoryColorPalette = new HslColor(color2.GetHashCode(), color);
-        return hCategoryColorPalette.GetRgbColor();
+        var hashKey = $"{value}{Constants.Separator}{value}";
+        HslColor hslColor = new HslColor(hashKey.GetHashCode(), lightness);
+        return hslColor.GetRgbColor();
     }
 
     public static Color GetCategoryColor(int index) => CategoryColorPalette.Get(index);

@@ -636,12 +636,12 @@ namespace SyncPlanLite {
                 case "DivisionName":
                 case "IsDelay":
                     string mapName = gantt.GetMapName(VcMapType.vcColorMap, columnName, false);
-                    string mapName2 = gantt.GetMapName(VcMapType.vcColorMap, columnName, true);
+                    string prepareMapName = gantt.GetMapName(VcMapType.vcColorMap, columnName, true);
                     gantt.SetLayerColorMap("Started", tableName, mapName, columnName);
                     // Prepare and Teardown share the alternate map, while Started uses the main
                     // one.
-                    gantt.SetLayerColorMap("Prepare", tableName, mapName2, columnName);
-                    gantt.SetLayerColorMap("Teardown", tableName, mapName2, columnName);
+                    gantt.SetLayerColorMap("Prepare", tableName, prepareMapName, columnName);
+                    gantt.SetLayerColorMap("Teardown", tableName, prepareMapName, columnName);
                     break;
                 case "ApprovalStatus":
                     gantt.UpdateColorMap(VcMapType.vcColorMap, tableName, columnName, GanttConstants.ApprovalStatusList);
@@ -666,12 +666,12 @@ namespace SyncPlanLite {
             string tableName = SystemConfig.Ribbon.ColorInfos.FirstOrDefault(c => c.Code == columnName)?.TableName ?? "";
             
             String mapName = gantt.GetMapName(VcMapType.vcColorMap, columnName, false);
-            String mapName2 = gantt.GetMapName(VcMapType.vcColorMap, columnName, true);
+            String prepareMapName = gantt.GetMapName(VcMapType.vcColorMap, columnName, true);
             gantt.GetMap(mapName);
 
             gantt.SetLayerColorMap("Started", tableName, mapName, columnName);
-            gantt.SetLayerColorMap("Prepare", tableName, mapName2, columnName);
-            gantt.SetLayerColorMap("Teardown", tableName, mapName2, columnName);
+            gantt.SetLayerColorMap("Prepare", tableName, prepareMapName, columnName);
+            gantt.SetLayerColorMap("Teardown", tableName, prepareMapName, columnName);
         }
 
         protected virtual Color GetColor(String code, String value, int idx) {

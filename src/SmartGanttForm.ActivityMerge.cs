@@ -439,11 +439,11 @@ namespace SyncPlanLite
 
                     DateTime leftDate = default(DateTime);
                     DateTime rightDate = default(DateTime);
-                    double value1 = 0.00;
-                    double value2 = 0.00;
+                    double leftValue = 0.00;
+                    double rightValue = 0.00;
 
                     VcCurve curve = (VcCurve)e.HitObject;
-                    curve.GetValuesEx(date, ref leftDate, ref value1, ref rightDate, ref value2);
+                    curve.GetValuesEx(date, ref leftDate, ref leftValue, ref rightDate, ref rightValue);
 
                     // A year before 1900 from GetValuesEx is treated as no data point next to the
                     // cursor.
@@ -455,24 +455,24 @@ namespace SyncPlanLite
 
                     if (mainGantt.HistogramCollection.Active.Name == "InventoryChart")
                     {
-                        List<InventoryTrend> inventoryTrend = Model.GetInventoryTrend(curve.Name);
+                        List<InventoryTrend> itemTrends = Model.GetInventoryTrend(curve.Name);
                         // An exact StartTime match with the left sample date gives the trend's own
                         // quantity and item code. Otherwise the curve value and curve name are
                         // shown.
-                        InventoryTrend inventoryTrend2 =
-                            inventoryTrend?.Find(i => i.StartTime == leftDate);
+                        InventoryTrend trendAtLeftDate =
+                            itemTrends?.Find(i => i.StartTime == leftDate);
                         string name;
                         decimal quantity = default(decimal);
 
-                        if (inventoryTrend2 == null)
+                        if (trendAtLeftDate == null)
                         {
-                            quantity = Convert.ToDecimal(value1);
+                            quantity = Convert.ToDecimal(leftValue);
                             name = curve.Name;
                         }
                         else
                         {
-                            quantity = inventoryTrend2.Quantity;
-                            name = inventoryTrend2.ItemCode;
+                            quantity = trendAtLeftDate.Quantity;
+                            name = trendAtLeftDate.ItemCode;
                         }
 
                         e.Text =
@@ -486,14 +486,14 @@ namespace SyncPlanLite
                     {
                         e.Text =
                             $@"날짜 : {DateTime.Parse(leftDate.ToString()).ToString("yyyy-MM-dd HH:mm")}
-정상인수 : {Convert.ToDouble(value1).ToString("#,##0.###")}";
+정상인수 : {Convert.ToDouble(leftValue).ToString("#,##0.###")}";
                         break;
                     }
 
                     if (mainGantt.HistogramCollection.Active.Name == "CustomChart")
                     {
                         e.Text = string.Concat(curve.Name + " : ",
-                            Convert.ToDouble(value1).ToString("#,##0.###"));
+                            Convert.ToDouble(leftValue).ToString("#,##0.###"));
                     }
 
                     break;

@@ -424,19 +424,19 @@ public partial class SmartGanttForm : XtraUserControl
 		if (_mergeCriterionActivity is null || _mergeTargetActivities is null || _mergeTargetActivities.Count <= 0)
 			return false;
 
-		var criterionActvity = _mergeCriterionActivity;
+		var criterionActivity = _mergeCriterionActivity;
 		var targetActivities = _mergeTargetActivities;
 
 		var resourceCodes = targetActivities.GroupBy(t => t.ResourceCode).Select(t => t.Key).ToArray();
-		if (!(Model.IsEditableResource(criterionActvity.ResourceCode) && Model.IsEditableResources(resourceCodes) && Model.IsApprovalStatus(criterionActvity.ApprovalStatus)))
+		if (!(Model.IsEditableResource(criterionActivity.ResourceCode) && Model.IsEditableResources(resourceCodes) && Model.IsApprovalStatus(criterionActivity.ApprovalStatus)))
 		{
 			PopupInformationNotification("AccessRightMsg");
 			return false;
 		}
 
-		if (!Model.IsMergeable(SystemConfig.MergeCriteriaColumn, SystemConfig.MergeCriteriaMakeQuantity, criterionActvity, targetActivities))
+		if (!Model.IsMergeable(SystemConfig.MergeCriteriaColumn, SystemConfig.MergeCriteriaMakeQuantity, criterionActivity, targetActivities))
 		{
-			TextExtender.ShowMessageBox(NotMergeableMessage(criterionActvity, targetActivities), "Information",
+			TextExtender.ShowMessageBox(NotMergeableMessage(criterionActivity, targetActivities), "Information",
 				MessageBoxButtons.OK,
 				MessageBoxIcon.Information);
 
@@ -449,7 +449,7 @@ public partial class SmartGanttForm : XtraUserControl
 
 		// With a fixed duration, target process times are added to the criterion's. Otherwise only
 		// quantities are summed.
-		var isFixedDuration = criterionActvity.IsFixedDuration();
+		var isFixedDuration = criterionActivity.IsFixedDuration();
 		foreach (var targetAct in targetActivities)
 		{
 			RemoveActivity(targetAct.Id);
@@ -463,12 +463,12 @@ public partial class SmartGanttForm : XtraUserControl
 				mainGantt.GetLinkByID(link.Id)?.Delete();
 			}
 
-			if (isFixedDuration) criterionActvity.ProcessTime += targetAct.ProcessTime;
-			criterionActvity.SetQuantity(criterionActvity.Quantity + targetAct.Quantity);
+			if (isFixedDuration) criterionActivity.ProcessTime += targetAct.ProcessTime;
+			criterionActivity.SetQuantity(criterionActivity.Quantity + targetAct.Quantity);
 			// The criterion takes the resource of each differing target, so with several targets
 			// the last differing one wins.
-			if (criterionActvity.ResourceCode != targetAct.ResourceCode)
-				criterionActvity.ResourceCode = targetAct.ResourceCode;
+			if (criterionActivity.ResourceCode != targetAct.ResourceCode)
+				criterionActivity.ResourceCode = targetAct.ResourceCode;
 
 			// Add New Replication Activity
 			if (SystemConfig.UseReplicationActivity && targetAct.ResourceCnt > 1)
@@ -479,8 +479,8 @@ public partial class SmartGanttForm : XtraUserControl
 		}
 
 		// Sequences are rebuilt only for the criterion's final resource.
-		Model.RefreshSequences(criterionActvity.ResourceCode);
-		var criterionNode = mainGantt.GetNodeByID(criterionActvity.Id);
+		Model.RefreshSequences(criterionActivity.ResourceCode);
+		var criterionNode = mainGantt.GetNodeByID(criterionActivity.Id);
 		UpdateActivity(criterionNode, true, "");
 
 		RefreshNodes();

@@ -155,11 +155,11 @@ namespace SyncPlanLite
         /// </summary>
         public bool ActivityPropertyEdit(Activity activity, bool isRefresh)
         {
-            ActivityPropertyEditCommand apeCommand = new ActivityPropertyEditCommand(this, activity, isRefresh);
-            ExecuteCommand(apeCommand);
+            ActivityPropertyEditCommand editCommand = new ActivityPropertyEditCommand(this, activity, isRefresh);
+            ExecuteCommand(editCommand);
             // A non-empty PrevState is taken as the sign that the edit was applied. An edit
             // rejected inside the command leaves PrevState empty and returns false.
-            return apeCommand.PrevState.Count > 0;
+            return editCommand.PrevState.Count > 0;
         }
         /// <summary>
         /// 간트차트 줌인+ 눌러서 Update 될때만 UpdateActivityProperty()가 실행됨

@@ -457,9 +457,9 @@ namespace SyncPlanLite
             if (barCheckItem.Checked &&
                 sameGroupItem != null)
             {
-                if (sameGroupItem is PermissionBarCheckItem psameGroupItem && psameGroupItem.Checked)
+                if (sameGroupItem is PermissionBarCheckItem checkItem && checkItem.Checked)
                 {
-                    psameGroupItem.Checked = false;
+                    checkItem.Checked = false;
                 }
             }
 

@@ -884,7 +884,7 @@ internal sealed class ActivityEditService
     {
         // The overlay blocks the form during the shift of all activities. The finally block closes
         // it even if the shift throws.
-        var ovrCont = SplashScreenManager.ShowOverlayForm(_host.Form);
+        var overlay = SplashScreenManager.ShowOverlayForm(_host.Form);
         try
         {
             _host.Model.ShiftAllActivitiesEarlier(_host.AutoFixedOnEdit);
@@ -893,7 +893,7 @@ internal sealed class ActivityEditService
         }
         finally
         {
-            SplashScreenManager.CloseOverlayForm(ovrCont);
+            SplashScreenManager.CloseOverlayForm(overlay);
         }
 
         return true;

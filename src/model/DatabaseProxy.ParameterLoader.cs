@@ -257,7 +257,7 @@ namespace SyncPlanLite.model
                 {
                     try
                     {
-                        var sss = context.spc_strategy
+                        var strategyQuery = context.spc_strategy
                             .Where(
                                 s => s.MODULE_NAME == moduleName
                                 && s.SEGMENT == segment
@@ -271,8 +271,8 @@ namespace SyncPlanLite.model
                                     Apply = s.APPLY
                                 });
 
-                        query = sss.ToQueryString();
-                        parameters = sss.ToList();
+                        query = strategyQuery.ToQueryString();
+                        parameters = strategyQuery.ToList();
                     }
                     catch (Exception e)
                     {

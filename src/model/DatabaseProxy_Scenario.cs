@@ -299,7 +299,7 @@ namespace SyncPlanLite.model
             var boms = new List<Bom>();
             using (GetTransactionScope())
             {
-                var strQurey = string.Empty;
+                var sql = string.Empty;
                 using (var db = (SyncPlanContext)Convert.ChangeType(CreateInstance(), DbType))
                 {
                     try
@@ -321,7 +321,7 @@ namespace SyncPlanLite.model
                     }
                     catch (Exception e)
                     {
-                        ReportLoadLog(e, strQurey);
+                        ReportLoadLog(e, sql);
                     }
                 }
             }
@@ -340,7 +340,7 @@ namespace SyncPlanLite.model
             var trends = new List<InventoryTrend>();
             using (GetTransactionScope())
             {
-                var strQurey = string.Empty;
+                var sql = string.Empty;
                 using (var db = (SyncPlanContext)Convert.ChangeType(CreateInstance(), DbType))
                 {
                     try
@@ -355,12 +355,12 @@ namespace SyncPlanLite.model
                                 StartTime = i.START_TIME,
                                 Quantity = i.QUANTITY,
                             });
-                        strQurey = query.ToQueryString();
+                        sql = query.ToQueryString();
                         return query.ToList();
                     }
                     catch (Exception e)
                     {
-                        ReportLoadLog(e, strQurey);
+                        ReportLoadLog(e, sql);
                     }
                 }
             }
@@ -381,7 +381,7 @@ namespace SyncPlanLite.model
             var keyvalue = new Dictionary<string, List<InventoryTrend>>();
             using (GetTransactionScope())
             {
-                var strQurey = string.Empty;
+                var sql = string.Empty;
                 using (var db = (SyncPlanContext)Convert.ChangeType(CreateInstance(), DbType))
                 {
                     try
@@ -396,14 +396,14 @@ namespace SyncPlanLite.model
                                 StartTime = i.START_TIME,
                                 Quantity = i.QUANTITY,
                             });
-                        strQurey = query.ToQueryString();
+                        sql = query.ToQueryString();
 
                         var trends = query.ToList();
                         // The item lookup runs inside this transaction scope and is keyed by
                         // GetItemKey. Any trend whose item is not found is dropped from the result
                         // instead of being returned without a name.
                         var items = LoadItemsDictionary(scenarioName, scenarioVersion);
-                        var dataresult = new List<InventoryTrend>();
+                        var namedTrends = new List<InventoryTrend>();
                         foreach (var trend in trends)
                         {
                             // The conversion happens after materialisation, so StartTime is
@@ -414,19 +414,19 @@ namespace SyncPlanLite.model
                             if (item != null)
                             {
                                 trend.ItemName = item.ItemName;
-                                dataresult.Add(trend);
+                                namedTrends.Add(trend);
                             }
                         }
 
                         // GroupBy keeps the source order inside each group, so each item's list
                         // stays sorted by START_TIME as the query ordered it.
-                        keyvalue = dataresult
+                        keyvalue = namedTrends
                             .GroupBy(i => i.ItemCode)
                             .ToDictionary(d => d.Key, d => d.ToList());
                     }
                     catch (Exception e)
                     {
-                        ReportLoadLog(e, strQurey);
+                        ReportLoadLog(e, sql);
                     }
                 }
             }

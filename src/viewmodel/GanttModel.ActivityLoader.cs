@@ -208,7 +208,7 @@ namespace SyncPlanLite.viewmodel
             foreach (var coItem in bomCoproducts)
             {
                 // Coproduct items that are not in the loaded item list are dropped.
-                var coExistItem = Items.FirstOrDefault(cdc => cdc.ItemId == coItem.CoItem);
+                var coExistItem = Items.FirstOrDefault(item => item.ItemId == coItem.CoItem);
                 if (coExistItem != null)
                 {
                     result.Add(new BomCoproduct(coExistItem, coItem.ItemQuantity));
@@ -314,7 +314,7 @@ namespace SyncPlanLite.viewmodel
         }
         public virtual void SetDelay(bool updated = false, bool refresh = false)
         {
-            var cal = new Stopwatch(); cal.Start();
+            var stopwatch = new Stopwatch(); stopwatch.Start();
             // Every activity with the same MO, item and sequence as a last operation takes its
             // delay flag, and this includes the last operation itself.
             foreach (var lastOperation in Activities.Where(a => a.LastOp && !a.ReadOnly))
@@ -326,7 +326,7 @@ namespace SyncPlanLite.viewmodel
 
                 }
             }
-            cal.Stop(); _log.Debug("[로드 속도] SetDelay 데이터 저장 {0}", cal.Elapsed);
+            stopwatch.Stop(); _log.Debug("[로드 속도] SetDelay 데이터 저장 {0}", stopwatch.Elapsed);
         }
 
         /// <summary>

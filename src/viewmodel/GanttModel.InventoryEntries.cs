@@ -8,7 +8,7 @@ using Activity = SyncPlanLite.entity.Activity;
 
 namespace SyncPlanLite.viewmodel {
 	public partial class GanttModel {
-		public virtual List<InventoryTrend> AddInventoryTrends(Activity activity, Dictionary<string, decimal> items, DateTime date, bool isDisplayUncritical, Func<decimal, decimal> Fun)
+		public virtual List<InventoryTrend> AddInventoryTrends(Activity activity, Dictionary<string, decimal> items, DateTime date, bool isDisplayUncritical, Func<decimal, decimal> signQuantity)
 		{
 			List<InventoryTrend> result = new List<InventoryTrend>();
 			foreach (var item in items)
@@ -36,7 +36,7 @@ namespace SyncPlanLite.viewmodel {
 						itemName,
 						itemType,
 						date,
-						Fun(quantity * item.Value));
+						signQuantity(quantity * item.Value));
 					result.Add(trend);
 				}
 			}

@@ -460,10 +460,10 @@ namespace SyncPlanLite.viewmodel
                 {
                     // Consumption is booked negative at the start time and production positive at
                     // the end time, so stock falls when work starts and rises when it ends.
-                    var inInvqtys = AddInventoryTrends(activity, activity.Consume, activity.StartTime, isDisplayUncritical, d => -d);
-                    var outInvqtys = AddInventoryTrends(activity, activity.Produce, activity.EndTime, isDisplayUncritical, d => d);
-                    initInventoryTrends.AddRange(inInvqtys);
-                    initInventoryTrends.AddRange(outInvqtys);
+                    var consumed = AddInventoryTrends(activity, activity.Consume, activity.StartTime, isDisplayUncritical, d => -d);
+                    var produced = AddInventoryTrends(activity, activity.Produce, activity.EndTime, isDisplayUncritical, d => d);
+                    initInventoryTrends.AddRange(consumed);
+                    initInventoryTrends.AddRange(produced);
                 }
             }
             finally
@@ -477,11 +477,11 @@ namespace SyncPlanLite.viewmodel
             .Select(a => new entity.InventoryTrend(a.First().PlantCode, a.Key.ItemCode, a.First().ItemName, a.First().ItemType, a.Key.StartTime, a.Sum(i => i.Quantity)))
             .OrderBy(a => a.ItemCode).ThenBy(a => a.StartTime).ToList();
 
-            var demandInvtys = new Dictionary<string, List<entity.InventoryTrend>>(StringComparer.Ordinal);
+            var demandsByItem = new Dictionary<string, List<entity.InventoryTrend>>(StringComparer.Ordinal);
             foreach (var demand in demands)
             {
-                if (!demandInvtys.TryGetValue(demand.ItemCode, out var list))
-                    demandInvtys[demand.ItemCode] = list = new List<entity.InventoryTrend>();
+                if (!demandsByItem.TryGetValue(demand.ItemCode, out var list))
+                    demandsByItem[demand.ItemCode] = list = new List<entity.InventoryTrend>();
                 list.Add(demand);
             }
 
@@ -497,7 +497,7 @@ namespace SyncPlanLite.viewmodel
                 if (inv.ItemCode != previous.ItemCode)
                     continue;
 
-                if (demandInvtys.TryGetValue(inv.ItemCode, out var list))
+                if (demandsByItem.TryGetValue(inv.ItemCode, out var list))
                 {
                     for (int j = 0; j < list.Count;)
                     {

@@ -54,14 +54,14 @@ namespace SyncPlanLite.viewmodel
             var dailyWorkTimeTask = LoadDailyWorktimesAsync();
             var planGuideTask = LoadPlanGuidesAsync();
             var customerTask = LoadSppCustomersAsync();
-            var demandTask2 = LoadSppDemandsAsync();
+            var sppDemandTask = LoadSppDemandsAsync();
             var demandItemPeggingTask = LoadSppDemandItemPeggingsAsync();
             var ganttDemandColorSetTask = LoadSppGanttDemandColorSetsAsync();
             var ganttItemColorSetTask = LoadSppGanttItemColorSetsAsync();
             var ganttItemGroupTask = LoadSppGanttItemGroupsAsync();
             var ganttTaskColorSetTask = LoadSppGanttTaskColorSetsAsync();
             var inventoryTask = LoadSppInventoriesAsync();
-            var itemTask2 = LoadSppItemsAsync();
+            var sppItemTask = LoadSppItemsAsync();
             var operationTask = LoadSppOperationsAsync();
             var routingTask = LoadSppRoutingsAsync();
             // This receives the model itself and stores no result here. Its continuation below
@@ -215,7 +215,7 @@ namespace SyncPlanLite.viewmodel
                     SppCustomersList = t.Result;
                     progressReporter?.ReportDatabaseProgressThreadSafe(DatabaseLoadType.Customer);
                 }),
-                demandTask2.ContinueWith(t =>
+                sppDemandTask.ContinueWith(t =>
                 {
                     SppDemandsList = t.Result;
                     progressReporter?.ReportDatabaseProgressThreadSafe(DatabaseLoadType.Default);
@@ -250,7 +250,7 @@ namespace SyncPlanLite.viewmodel
                     SppInventoriesList = t.Result;
                     progressReporter?.ReportDatabaseProgressThreadSafe(DatabaseLoadType.Inventory);
                 }),
-                itemTask2.ContinueWith(t =>
+                sppItemTask.ContinueWith(t =>
                 {
                     SppItemsList = t.Result;
                     progressReporter?.ReportDatabaseProgressThreadSafe(DatabaseLoadType.Default);

@@ -199,9 +199,9 @@ namespace SyncPlanLite.viewmodel
                 // only ever appended at the end.
                 if (nw != null && nw.StartTime == hr.StartTime)
                 {
-                    var inw = temps.Find(ss => ss.StartTime == hr.StartTime);
-                    if (inw != null)
-                        inw.ManCnt += hr.ManCnt;
+                    var sameTimeStep = temps.Find(ss => ss.StartTime == hr.StartTime);
+                    if (sameTimeStep != null)
+                        sameTimeStep.ManCnt += hr.ManCnt;
                 }
                 else
                 {

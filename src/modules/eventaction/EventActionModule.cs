@@ -51,9 +51,9 @@ internal sealed class EventActionModule
     public bool ExecuteEventActionShowMessage(ShowMessageArg showMessage, System.EventArgs e, Activity activity, Resource resource)
     {
         System.Reflection.FieldInfo fieldInfo = typeof(System.Windows.Forms.MessageBoxButtons).GetField(showMessage.Buttons);
-        string temp = showMessage.Message;
+        string messageTemplate = showMessage.Message;
         var paramObjects = new List<object> { activity, resource };
-        var message = GeneralRegex.EntityColumnMessage(temp, paramObjects, "", "");
+        var message = GeneralRegex.EntityColumnMessage(messageTemplate, paramObjects, "", "");
 
         switch (_host.TextExtender.ShowMessageBox(message, "Question", (System.Windows.Forms.MessageBoxButtons?)fieldInfo?.GetValue(null) ?? System.Windows.Forms.MessageBoxButtons.OKCancel, MessageBoxIcon.Question))
         {
@@ -71,12 +71,12 @@ internal sealed class EventActionModule
 
     public bool ExecuteEventActionSql(ExecuteSqlArg executeSql, System.EventArgs e, Activity activity, Resource resource)
     {
-        string temp = executeSql.Sql;
+        string sqlTemplate = executeSql.Sql;
         var paramObjects = new List<object> { activity, resource };
-        var message1 = GeneralRegex.EntityColumnMessage(temp, paramObjects, "'", "'");
+        var sql = GeneralRegex.EntityColumnMessage(sqlTemplate, paramObjects, "'", "'");
         bool result;
 
-        result = _host.Model.ExecuteSql(message1);
+        result = _host.Model.ExecuteSql(sql);
 
         if (executeSql.DisplayMessage)
         {

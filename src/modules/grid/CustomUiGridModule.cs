@@ -37,17 +37,17 @@ namespace SyncPlanLite.modules.grid {
         public bool ShouldInitializeCustomUiGridPanelOnToggle() => true;
 
         public void customUIBtn_CheckedChangedBody(object sender, ItemClickEventArgs e) {
-            PermissionBarCheckItem hyb = (PermissionBarCheckItem)sender;
-            if (hyb.Checked) {
+            PermissionBarCheckItem customUIButton = (PermissionBarCheckItem)sender;
+            if (customUIButton.Checked) {
                 _host.ActivityDataGrid.Visible = false;
 
                 // This branch runs only when the button is checked, so every other grid toggle is
                 // set to false and only one grid view stays active.
-                _host.GridViewBtn.Checked = !hyb.Checked;
-                _host.MultiDataGridBtn.Checked = !hyb.Checked;
-                _host.MultiDataGrid.GetBarToggleSwitchItem1().Checked = !hyb.Checked;
-                _host.MultiDataGrid.GetBarToggleSwitchItem2().Checked = !hyb.Checked;
-                _host.InvGridToggleSwitch.Checked = !hyb.Checked;
+                _host.GridViewBtn.Checked = !customUIButton.Checked;
+                _host.MultiDataGridBtn.Checked = !customUIButton.Checked;
+                _host.MultiDataGrid.GetBarToggleSwitchItem1().Checked = !customUIButton.Checked;
+                _host.MultiDataGrid.GetBarToggleSwitchItem2().Checked = !customUIButton.Checked;
+                _host.InvGridToggleSwitch.Checked = !customUIButton.Checked;
                 _host.HybridView.HybridViewBtnChecked(false);
 
                 _host.CustomUIGridPanel.Visible = true;
@@ -91,8 +91,8 @@ namespace SyncPlanLite.modules.grid {
                 }
                 _host.CustomUIGridPanel.ApplySelectedActivity(_host.GetSelectedSyncActivity());
 
-                _host.HistogramBtn.Checked = !hyb.Checked;
-                _host.HumanChartBtn.Checked = !hyb.Checked;
+                _host.HistogramBtn.Checked = !customUIButton.Checked;
+                _host.HumanChartBtn.Checked = !customUIButton.Checked;
                 return;
             }
 

@@ -216,21 +216,21 @@ internal sealed partial class ScenarioModule : ISearchResultView, IPlanLoader, I
         {
             await _host.Model.Load(_host.UserConfig, _host.SystemConfig, progress);
         }
-        catch (MySqlException excep)
+        catch (MySqlException ex)
         {
             // This runs off the UI thread, so the message box is marshalled to the form with
             // BeginInvoke.
             _host.Form.BeginInvoke(new Action(() =>
             {
                 _host.TextExtender.ShowErrorMessageBox(
-                    "조회 중 에러가 발생하였습니다. DB를 확인해 주시기 바랍니다.\r\r" + excep.Message,
+                    "조회 중 에러가 발생하였습니다. DB를 확인해 주시기 바랍니다.\r\r" + ex.Message,
                     "", "Error");
             }));
             return false;
         }
-        catch (Exception excep)
+        catch (Exception ex)
         {
-            _log.Error(excep);
+            _log.Error(ex);
             return false;
         }
 
@@ -737,11 +737,11 @@ internal sealed partial class ScenarioModule : ISearchResultView, IPlanLoader, I
     /// </summary>
     public void ShowAutoSaveTooltip()
     {
-        var toltip = new ToolTip();
+        var toolTip = new ToolTip();
         var title = _host.TextExtender.GetString("CheckRecoverFile");
 
         // The tooltip is shown for 1000 ms, offset 150 px left of the form centre.
-        toltip.Show(title, _host.Form,
+        toolTip.Show(title, _host.Form,
             new Point(_host.Form.Width / 2 - 150, _host.Form.Height / 2), 1000);
     }
     

@@ -324,12 +324,12 @@ internal sealed class StartupModule
     public void SetPerformanceProgressBarVisible(bool performanceReporting)
     {
         // This assumes the first status-bar link is the performance progress item.
-        BarItemLink bil = _host.RibbonStatusBar.ItemLinks[0];
-        if (bil == null)
+        BarItemLink statusLink = _host.RibbonStatusBar.ItemLinks[0];
+        if (statusLink == null)
         {
             return;
         }
-        bil.Visible = performanceReporting;
+        statusLink.Visible = performanceReporting;
         XtraConstants.Visible(_host.PerformanceProgressItem, performanceReporting);
     }
 

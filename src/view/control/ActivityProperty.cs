@@ -165,16 +165,16 @@ namespace SyncPlanLite.view.control
                     // Numeric columns use this format unless the column gives its own. The same
                     // format is used for display and editing, so the value does not change shape
                     // when focused.
-                    string fString1 = "#,##0";
+                    string numberFormat = "#,##0";
                     if(!string.IsNullOrEmpty(info.Format))
                     {
-                        fString1 = info.Format;
+                        numberFormat = info.Format;
                     }
                     var spinEdit = new SpinEdit();
                     spinEdit.Properties.UseMaskAsDisplayFormat = true;
-                    spinEdit.Properties.DisplayFormat.FormatString = fString1;
+                    spinEdit.Properties.DisplayFormat.FormatString = numberFormat;
                     spinEdit.Properties.DisplayFormat.FormatType = DevExpress.Utils.FormatType.Numeric;
-                    spinEdit.Properties.EditFormat.FormatString = fString1;
+                    spinEdit.Properties.EditFormat.FormatString = numberFormat;
                     spinEdit.Properties.EditFormat.FormatType = DevExpress.Utils.FormatType.Numeric;
 
                     spinEdit.Properties.MaskSettings.Configure<DevExpress.XtraEditors.Mask.MaskSettings.Numeric>(
@@ -362,18 +362,18 @@ namespace SyncPlanLite.view.control
                     switch (info.Code)
                     {
                         case "ResourceCode":
-                            var lookUpEdit1 = (LookUpEdit)control;
-                            lookUpEdit1.Properties.DataSource = new BindingSource();
-                            lookUpEdit1.Properties.DisplayMember = "Value";
-                            lookUpEdit1.Properties.ValueMember = "Key";
+                            var resourceLookUp = (LookUpEdit)control;
+                            resourceLookUp.Properties.DataSource = new BindingSource();
+                            resourceLookUp.Properties.DisplayMember = "Value";
+                            resourceLookUp.Properties.ValueMember = "Key";
                             // The lookups get an empty data source and value, so no earlier choice
                             // stays selected.
-                            lookUpEdit1.EditValue = "";
+                            resourceLookUp.EditValue = "";
                             continue;
                         case "ProductVer":
-                            var lookUpEdit2 = (LookUpEdit)control;
-                            lookUpEdit2.Properties.DataSource = new BindingSource();
-                            lookUpEdit2.EditValue = "";
+                            var productVersionLookUp = (LookUpEdit)control;
+                            productVersionLookUp.Properties.DataSource = new BindingSource();
+                            productVersionLookUp.EditValue = "";
                             continue;
                     }
                     SetEditValue(name, "");
@@ -437,26 +437,26 @@ namespace SyncPlanLite.view.control
                         {
                             _resourceCodes.Add(code, code);
                         }
-                        var lookUpEdit1 = (LookUpEdit)control;
-                        lookUpEdit1.Properties.DataSource = new BindingSource(_resourceCodes, null);
-                        lookUpEdit1.Properties.DisplayMember = ResourceCodeDisplay;
-                        lookUpEdit1.Properties.ValueMember = "Key";
-                        lookUpEdit1.EditValue = code;
+                        var resourceLookUp = (LookUpEdit)control;
+                        resourceLookUp.Properties.DataSource = new BindingSource(_resourceCodes, null);
+                        resourceLookUp.Properties.DisplayMember = ResourceCodeDisplay;
+                        resourceLookUp.Properties.ValueMember = "Key";
+                        resourceLookUp.EditValue = code;
                     }
                     if(info.Code == "ProductVer")
                     {
-                        var lookUpEdit2 = (LookUpEdit)control;
+                        var productVersionLookUp = (LookUpEdit)control;
                         if(_productVersions == null)
                         {
                             // When no product versions are available, the lookup is emptied and
                             // the fill goes on with the remaining columns.
-                            lookUpEdit2.Properties.DataSource = new BindingSource();
-                            lookUpEdit2.EditValue = "";
+                            productVersionLookUp.Properties.DataSource = new BindingSource();
+                            productVersionLookUp.EditValue = "";
                         }
                         else
                         {
-                            lookUpEdit2.Properties.DataSource = _productVersions.ToList();
-                            lookUpEdit2.EditValue = Activity.GetProductVer();
+                            productVersionLookUp.Properties.DataSource = _productVersions.ToList();
+                            productVersionLookUp.EditValue = Activity.GetProductVer();
                         }
                     }
                     // Read-only state is set after the value, on every fill, because it depends on

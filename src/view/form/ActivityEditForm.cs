@@ -153,12 +153,12 @@ public class ActivityEditForm : EscForm
         }
 
         // A missing property value is shown as an empty string, not null.
-        var value2 = FieldUtil.GetPropValue(obj, info.Code) ?? "";
+        var displayValue = FieldUtil.GetPropValue(obj, info.Code) ?? "";
         var layoutControlItem = new LayoutControlItem(layoutControlGroup1, true)
         {
             Text = text,
             Name = $"{className}{info.Code}LayoutControlItem",
-            Control = CreateEditControl(info, value2),
+            Control = CreateEditControl(info, displayValue),
         };
 
         // Only controls taller than a single text line, such as memo fields, get a fixed item
@@ -220,10 +220,10 @@ public class ActivityEditForm : EscForm
             case "DateTime":
                 var de = new DateEdit();
                 de.Properties.CalendarDateEditing = true;
-                var format2 = "yyyy-MM-dd HH:mm";
+                var dateFormat = "yyyy-MM-dd HH:mm";
                 if (!string.IsNullOrEmpty(info.Format))
                 {
-                    format2 = info.Format;
+                    dateFormat = info.Format;
                 }
                 
                 // Start and end times can never be cleared; other date fields accept null.
@@ -232,7 +232,7 @@ public class ActivityEditForm : EscForm
                     de.Properties.AllowNullInput = DefaultBoolean.False;
                 }
                 
-                de.Properties.MaskSettings.Set("mask", format2);
+                de.Properties.MaskSettings.Set("mask", dateFormat);
                 de.Properties.UseMaskAsDisplayFormat = true;
                 baseEdit = de;
                 break;

@@ -1,5 +1,5 @@
 using SyncPlanLite.entity;
-using ProvGanttResource = SyncGantt.Models.Resource;
+using GanttResource = SyncGantt.Models.Resource;
 
 namespace SyncPlanLite.view.control.gantt.sync.mapper;
 
@@ -10,21 +10,21 @@ namespace SyncPlanLite.view.control.gantt.sync.mapper;
 public sealed class ResourceToGanttResourceMapper
 {
     /// <summary>
-    /// <paramref name="resource"/> から新規の <see cref="ProvGanttResource"/> を生成する。
+    /// <paramref name="resource"/> から新規の <see cref="GanttResource"/> を生成する。
     /// Id は <paramref name="idMap"/> の整数 ID 境界変換（
     /// <see cref="ResourceIdMap.GetOrCreateResourceId"/>）で払い出した値。
     /// </summary>
     /// <param name="resource">変換元の共有エンティティ資源。</param>
     /// <param name="idMap">工程アプリ ID と汎用ガント ID の双方向マッピング。</param>
     /// <exception cref="ArgumentNullException"><paramref name="resource"/> または <paramref name="idMap"/> が <c>null</c>。</exception>
-    public ProvGanttResource Project(SyncPlanLite.entity.Resource resource, ResourceIdMap idMap)
+    public GanttResource Project(SyncPlanLite.entity.Resource resource, ResourceIdMap idMap)
     {
         if (resource == null) throw new ArgumentNullException(nameof(resource));
         if (idMap == null) throw new ArgumentNullException(nameof(idMap));
 
         // Only the id is set here. All display fields come from ApplyProjection, so new and
         // updated resources stay consistent.
-        var target = new ProvGanttResource
+        var target = new GanttResource
         {
             Id = idMap.GetOrCreateResourceId(resource.Id)
         };
@@ -39,7 +39,7 @@ public sealed class ResourceToGanttResourceMapper
     /// <param name="resource">更新元の共有エンティティ資源。</param>
     /// <param name="ganttResource">更新対象の汎用ガント資源。</param>
     /// <exception cref="ArgumentNullException"><paramref name="resource"/> または <paramref name="ganttResource"/> が <c>null</c>。</exception>
-    public void ApplyProjection(SyncPlanLite.entity.Resource resource, ProvGanttResource ganttResource)
+    public void ApplyProjection(SyncPlanLite.entity.Resource resource, GanttResource ganttResource)
     {
         if (resource == null) throw new ArgumentNullException(nameof(resource));
         if (ganttResource == null) throw new ArgumentNullException(nameof(ganttResource));
