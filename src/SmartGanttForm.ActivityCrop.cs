@@ -188,10 +188,10 @@ namespace SyncPlanLite {
 
             // Below 75 the section is forced to 75 and the rescale is rejected. All three charts
             // then use 75. Example: a request of 60 leaves every chart at 75.
-            if (e.NewBasicUnitWidth < 75) {
-                e.TimeScale.get_Section((short)e.SectionIndex).UnitWidth = 75;
+            if (e.NewBasicUnitWidth < BaseGantt.MinimumUnitWidth) {
+                e.TimeScale.get_Section((short)e.SectionIndex).UnitWidth = BaseGantt.MinimumUnitWidth;
                 e.ReturnStatus = VcReturnStatus.vcRetStatFalse;
-                unitWidth = 75;
+                unitWidth = BaseGantt.MinimumUnitWidth;
             }
             mainGantt.SetActiveTimeScaleUnitWidth((short)e.SectionIndex, unitWidth);
             OrderGantt?.SetActiveTimeScaleUnitWidth((short)e.SectionIndex, unitWidth);

@@ -173,11 +173,11 @@ namespace SyncPlanLite
             try
             {
                 DeleteAutoSave();
-                string tempFilename = $"{"SmartGantt.gsv"}.{System.Diagnostics.Process.GetCurrentProcess().Id}.tmp";
+                string tempFilename = $"{Constants.AutoSaveFileName}.{System.Diagnostics.Process.GetCurrentProcess().Id}.tmp";
                 try
                 {
                     EncryptedJsonFile.Write(tempFilename, Model, aesEncrypt);
-                    File.Move(tempFilename, "SmartGantt.gsv");
+                    File.Move(tempFilename, Constants.AutoSaveFileName);
                 }
                 finally
                 {
@@ -201,18 +201,18 @@ namespace SyncPlanLite
 
         public void DeleteAutoSave()
         {
-            if (File.Exists("SmartGantt.gsv"))
-                File.Delete("SmartGantt.gsv");
+            if (File.Exists(Constants.AutoSaveFileName))
+                File.Delete(Constants.AutoSaveFileName);
         }
 
         public virtual void RecoverAutoSave()
         {
-            if (!File.Exists("SmartGantt.gsv"))
+            if (!File.Exists(Constants.AutoSaveFileName))
                 return;
 
-            if (new FileInfo("SmartGantt.gsv").Length == 0L)
+            if (new FileInfo(Constants.AutoSaveFileName).Length == 0L)
             {
-                File.Delete("SmartGantt.gsv");
+                File.Delete(Constants.AutoSaveFileName);
                 return;
             }
 
@@ -225,7 +225,7 @@ namespace SyncPlanLite
             GanttModel recoverModel = null;
             try
             {
-                string encryptedStr = File.ReadAllText("SmartGantt.gsv");
+                string encryptedStr = File.ReadAllText(Constants.AutoSaveFileName);
                 string decryptStr = aesEncrypt.AESDecrypt256(encryptedStr);
 
                 recoverModel = DeserializeObject(decryptStr, JsonSerializerSettings);
@@ -298,7 +298,7 @@ namespace SyncPlanLite
 
         protected string LoadRecoverFileMessage(string name, string version, string userId, string userName)
         {
-            DateTime fileTimeStamp = File.GetLastWriteTime("SmartGantt.gsv");
+            DateTime fileTimeStamp = File.GetLastWriteTime(Constants.AutoSaveFileName);
             return string.Format(TextExtender.GetString("LoadRecoverFile"), name, version, fileTimeStamp, userId,
                 userName);
         }

@@ -358,10 +358,10 @@ namespace SyncPlanLite.viewmodel
             var list = new List<Activity>();
             // Walks the NextActivityId chain of the same resource until the id is not found or is
             // 0. A cycle in the chain would never end.
-            if (activity == null || activity.NextActivityId == 0) return list;
+            if (activity == null || activity.NextActivityId == EntityConstants.InvalidActivityId) return list;
 
             var nextActivity = GetActivityById(activity.NextActivityId);
-            while (nextActivity != null && nextActivity.Id != 0)
+            while (nextActivity != null && nextActivity.Id != EntityConstants.InvalidActivityId)
             {
                 list.Add(nextActivity);
                 nextActivity = GetActivityById(nextActivity.NextActivityId);
@@ -380,10 +380,10 @@ namespace SyncPlanLite.viewmodel
             var list = new List<Activity>();
             // Same walk backwards through PrevActivityId. The result runs from the nearest
             // predecessor outward, so it is in reverse time order.
-            if (activity == null || activity.PrevActivityId == 0) return list;
+            if (activity == null || activity.PrevActivityId == EntityConstants.InvalidActivityId) return list;
 
             var prevActivity = GetActivityById(activity.PrevActivityId);
-            while (prevActivity != null && prevActivity.Id != 0)
+            while (prevActivity != null && prevActivity.Id != EntityConstants.InvalidActivityId)
             {
                 list.Add(prevActivity);
                 prevActivity = GetActivityById(prevActivity.PrevActivityId);

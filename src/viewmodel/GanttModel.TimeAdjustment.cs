@@ -531,7 +531,7 @@ namespace SyncPlanLite.viewmodel
                 if (AdjustActivityTime(actTarget, prevEndTime, false, false))
                 {
                     // 고정 배치 정책: 조정 후 다음 작업보다 늦게 시작하면 순서를 다시 정렬한다.
-                    if (respectFixed && actTarget.NextActivityId != 0)
+                    if (respectFixed && actTarget.NextActivityId != EntityConstants.InvalidActivityId)
                     {
                         var nextActTarget = GetActivityById(actTarget.NextActivityId);
                         if (nextActTarget != null && actTarget.PrepareStartTime > nextActTarget.PrepareStartTime)

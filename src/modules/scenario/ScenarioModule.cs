@@ -577,13 +577,13 @@ internal sealed partial class ScenarioModule : ISearchResultView, IPlanLoader, I
             // all.
             _host.DeleteAutoSave();
             // 부분 write 이 발생했을 때 정상 복구 파일을 보호하기 위해 임시 파일에 쓴 뒤 atomic rename
-            var tempPath = $"{"SmartGantt.gsv"}.{Process.GetCurrentProcess().Id}.tmp";
+            var tempPath = $"{Constants.AutoSaveFileName}.{Process.GetCurrentProcess().Id}.tmp";
 
             try
             {
                 EncryptedJsonFile.Write(tempPath, _host.Model, _host.AesEncrypt);
                 // DeleteAutoSave above removed the old file, so a plain move (Mono has no overwrite overload) still renames in one step.
-                File.Move(tempPath, "SmartGantt.gsv");
+                File.Move(tempPath, Constants.AutoSaveFileName);
             }
             finally
             {
@@ -617,8 +617,8 @@ internal sealed partial class ScenarioModule : ISearchResultView, IPlanLoader, I
     /// </summary>
     public void DeleteAutoSave()
     {
-        if (File.Exists("SmartGantt.gsv"))
-            File.Delete("SmartGantt.gsv");
+        if (File.Exists(Constants.AutoSaveFileName))
+            File.Delete(Constants.AutoSaveFileName);
     }
 
     /// <summary>
@@ -627,14 +627,14 @@ internal sealed partial class ScenarioModule : ISearchResultView, IPlanLoader, I
     public void RecoverAutoSave()
     {
         // 자동 저장 파일 확인
-        if (!File.Exists("SmartGantt.gsv")) return;
+        if (!File.Exists(Constants.AutoSaveFileName)) return;
 
         // 빈 파일 확인
-        var fileInfo = new FileInfo("SmartGantt.gsv");
+        var fileInfo = new FileInfo(Constants.AutoSaveFileName);
         // An empty file cannot be decrypted and is removed without prompting.
         if (fileInfo.Length == 0)
         {
-            File.Delete("SmartGantt.gsv");
+            File.Delete(Constants.AutoSaveFileName);
             return;
         }
 
@@ -650,7 +650,7 @@ internal sealed partial class ScenarioModule : ISearchResultView, IPlanLoader, I
         // GanttModel Load
         try
         {
-            var encryptedStr = File.ReadAllText("SmartGantt.gsv");
+            var encryptedStr = File.ReadAllText(Constants.AutoSaveFileName);
             var decryptStr = _host.AesEncrypt.AESDecrypt256(encryptedStr);
 
             recoverModel = DeserializeObject(decryptStr, _host.JsonSerializerSettings);
@@ -721,7 +721,7 @@ internal sealed partial class ScenarioModule : ISearchResultView, IPlanLoader, I
     public string LoadRecoverFileMessage(string name, string version, string userId, string userName)
     {
         // The message shows the file's last write time as the moment of the auto-save.
-        var recoverModelLastModifiedTime = File.GetLastWriteTime("SmartGantt.gsv");
+        var recoverModelLastModifiedTime = File.GetLastWriteTime(Constants.AutoSaveFileName);
 
         // 메시지 박스를 통한 팝업 메시지 출력
         // @formatter:off
