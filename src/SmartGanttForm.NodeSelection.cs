@@ -107,7 +107,7 @@ namespace SyncPlanLite
 			var act = GetActivity(node);
 			if (act != null && act.ResourceCnt > 1 && SystemConfig.UseReplicationActivity)
 			{
-				var replicationIds = act.ReplicationActivities.ConvertAll(a => (long)a);
+				var replicationIds = act.ReplicationActivities.ToList();
 
 				// A copy was clicked, so the origin's own list is used and the origin is put
 				// first; the clicked copy is therefore also in the list and gets marked as a
@@ -121,7 +121,7 @@ namespace SyncPlanLite
 					}
                     //여러개의 복제된 작업 중 하나를 선택했을 때 나머지 작업을 선택하기 위해 
                     //replicationIds원본 ID를 찾아옴 
-					replicationIds = Model.GetActivityById(originId)?.ReplicationActivities.ConvertAll(id => (long)id);
+					replicationIds = Model.GetActivityById(originId)?.ReplicationActivities.ToList();
 					// The null-conditional leaves the list null when the origin activity is not in
 					// the model, which the check below turns into an early return.
 					replicationIds?.Insert(0, originId);

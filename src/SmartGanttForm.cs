@@ -575,12 +575,12 @@ public partial class SmartGanttForm : XtraUserControl
                         object value;
                         if (type == typeof(KeyValuePair<string, object>))
                         {
-                            KeyValuePair<string, object>? keyValuePair = (KeyValuePair<string, object>?)matches.Find((t) => ((KeyValuePair<string, object>)t).Key == ((BaseColumn)activityDataGridColumn).Code);
+                            KeyValuePair<string, object>? keyValuePair = (KeyValuePair<string, object>?)matches.Find((t) => ((KeyValuePair<string, object>)t).Key == activityDataGridColumn.Code);
                             value = keyValuePair?.Value ?? "";
                         }
                         else
                         {
-                            value = FieldUtil.GetPropValue(matches.FirstOrDefault(), ((BaseColumn)activityDataGridColumn).Code);
+                            value = FieldUtil.GetPropValue(matches.FirstOrDefault(), activityDataGridColumn.Code);
                         }
                         rowValues.Add(value);
                     }
@@ -696,7 +696,7 @@ public partial class SmartGanttForm : XtraUserControl
         try
         {
             SetResourceFilter();
-            if (((Control)activityDataGrid).Visible)
+            if (activityDataGrid.Visible)
             {
                 SearchGrid();
                 activityDataGrid.ReapplyGridFilter();
@@ -797,7 +797,7 @@ public partial class SmartGanttForm : XtraUserControl
         redoBtn.Enabled = UndoHistory.CanRedo;
         undoBtn.Enabled = UndoHistory.CanUndo;
         InitializeGantt(true);
-        if (((Control)activityDataGrid).Visible)
+        if (activityDataGrid.Visible)
         {
             activityDataGrid.DataSource.Clear();
         }

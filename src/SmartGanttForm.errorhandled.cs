@@ -155,8 +155,7 @@ namespace SyncPlanLite
 
             displayString += TextExtender.GetString("ErrorReportingQuestion");
 
-            var result = TextExtender.ShowMessageBox(displayString, "Error", MessageBoxButtons.YesNo, MessageBoxIcon.Warning, false, null);
-            return result;
+            return TextExtender.ShowMessageBox(displayString, "Error", MessageBoxButtons.YesNo, MessageBoxIcon.Warning, false, null);
         }
 
         public bool AutoSave()

@@ -16,7 +16,6 @@ public class ActivitySwitchCommand : UndoableCommand
 
     public override bool Run()
     {
-        var ret = GanttForm.SwitchActivity(_nodeIds);
-        return ret;
+        return GanttForm.SwitchActivity(_nodeIds);
     }
 }

@@ -233,8 +233,7 @@ namespace SyncPlanLite.entity
 
             // A null property value returns null, unlike the empty string returned on a failed
             // lookup.
-            var value = prop.GetValue(this) as string;
-            return value;
+            return prop.GetValue(this) as string;
         }
 	}
 }

@@ -1083,7 +1083,7 @@ namespace SyncPlanLite.model
         {
             // The path is built by hand instead of from ApiConfig, and loginId is inserted without
             // escaping.
-            var apiUrl = Url + "/auth/" + loginId + "/login"; ;
+            var apiUrl = Url + "/auth/" + loginId + "/login";
         
             var jsonData = new JsonObjectCollection {
                 new JsonStringValue("password", Btoa(password)),

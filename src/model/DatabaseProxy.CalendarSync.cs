@@ -169,7 +169,7 @@ namespace SyncPlanLite.model
                     WORK_DATE = data.WorkDate?.Date, // 시간정보인경우 제외해서 날짜로만 처리되도록
                     SEGMENT = data.Segment,
                     DAILY_WORK_PATTERN = data.DailyWorkPattern,
-                    RESOURCE_QUANTITY = (decimal)data.ResourceQuantity,
+                    RESOURCE_QUANTITY = data.ResourceQuantity,
                     CAPA_FACTOR = data.CapaFactor,
                 };
 

@@ -114,8 +114,7 @@ public partial class GanttModel
     /// <returns></returns>
     public RequestArgs GetScenarioStatus()
     {
-        var obj = ApiProxy.GetScenarioStatus();
-        return obj;
+        return ApiProxy.GetScenarioStatus();
     }
 
     /// <summary>

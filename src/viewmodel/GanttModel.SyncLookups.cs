@@ -236,8 +236,7 @@ namespace SyncPlanLite.viewmodel
                 return new RequestArgs(nameof(SyncPlanResource.NoScenarioSelect));
             }
 
-            var res = ApiProxy.CreatePsi();
-            return res;
+            return ApiProxy.CreatePsi();
         }
 
         public virtual RequestArgs CopyScenario(string srcScenarioName, string srcScenarioVersion, string scenarioVersion, string description)

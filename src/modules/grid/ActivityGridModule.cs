@@ -99,7 +99,7 @@ internal sealed class ActivityGridModule
                     if (type == typeof(KeyValuePair<string, object>))
                     {
                         // KeyValuePair<string, object>리스트의 해당 컬럼의 key 에 해당하는 값을 가져온다.
-                        val = ((KeyValuePair<string, object>?)matches.Find(t => ((KeyValuePair<string, object>)t!).Key == column.Code))?.Value ?? ""; ;
+                        val = ((KeyValuePair<string, object>?)matches.Find(t => ((KeyValuePair<string, object>)t!).Key == column.Code))?.Value ?? "";
                     }
                     else
                     {

@@ -153,8 +153,7 @@ internal sealed class SettingsModule
             {
                 return _host.GetLatestSystemConfig(_host.UpdateServer);
             }
-            SystemConfiguration config = resultMessage.ToObject<SystemConfiguration>() ?? new SystemConfiguration();
-            return config;
+            return resultMessage.ToObject<SystemConfiguration>() ?? new SystemConfiguration();
         }
         catch (Exception ex)
         {

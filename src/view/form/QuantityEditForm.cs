@@ -24,9 +24,9 @@ namespace SyncPlanLite.view.form
             // throws. The designer leaves them at 0 to 100, so Maximum is widened to what a
             // resource quantity can hold.
             // The old value is kept first: setting Value raises ValueChanged, which compares with it.
-            _oldValue = (decimal)resource.Quantity;
+            _oldValue = resource.Quantity;
             numericUpDown1.Maximum = int.MaxValue;
-            numericUpDown1.Value = (decimal)resource.Quantity;
+            numericUpDown1.Value = resource.Quantity;
 
             label.Text = resource.ResourceName;
 

@@ -1448,8 +1448,7 @@ namespace SyncPlanLite.view.control.gantt
 
         public virtual VcFilter AddFilter(string filterName)
         {
-            var filter = vcGantt.FilterCollection.Add(filterName);
-            return filter;
+            return vcGantt.FilterCollection.Add(filterName);
         }
 
         public virtual VcFilter AddFilter(string filterName, VcOperator vcOperator, int dataFieldIndex, string comparisonValue, VcDataTableType dataTableType = VcDataTableType.vcDataTableActivities)

@@ -702,7 +702,7 @@ namespace SyncPlanLite.view.control.gantt
 				layer.BackgroundColor = config.GetSolidColor();
 				layer.EndDataFieldIndex = ActivityFieldIndex.NodeEnd;
 				layer.FilterName = layerName;
-				layer.VerticalOffset = (int)config.Dock;
+				layer.VerticalOffset = config.Dock;
 
 				if (config.IsRandomColor())
 				{

@@ -821,7 +821,7 @@ namespace SyncPlanLite.view.control.gantt.sync
             _gantt.SetCampaignHighlightSettings(new CampaignHighlightSettings
             {
                 Enabled = campaign.Visible,
-                Dock = (int)campaign.Dock == 350 ? CampaignBandDock.Bottom : CampaignBandDock.Top,
+                Dock = campaign.Dock == 350 ? CampaignBandDock.Bottom : CampaignBandDock.Top,
                 ColorMode = campaign.IsRandomColor() ? CampaignBandColorMode.Random : CampaignBandColorMode.Solid,
                 SolidColor = ToSKColor(campaign.GetSolidColor())
             });
@@ -1151,7 +1151,7 @@ namespace SyncPlanLite.view.control.gantt.sync
             {
                 // A null list clears always-laned rows. Codes with no loaded resource are dropped
                 // silently.
-                _gantt.SetAlwaysLanedResources((IEnumerable<int>)null);
+                _gantt.SetAlwaysLanedResources(null);
                 return;
             }
             var resourceIds = new List<int>(_alwaysLanedResourceCodes.Count);
@@ -1915,7 +1915,7 @@ namespace SyncPlanLite.view.control.gantt.sync
 
         public int GetHeight()
         {
-            return ((Control)_gantt).Height;
+            return _gantt.Height;
         }
 
         public void SetLeftTableDiagramWidthRatioEx(double ratio)
