@@ -289,8 +289,14 @@ namespace SyncPlanLite {
 
             // Checks run in this order, and the first one that fails shows its message and stops.
             // A cut inside preparation or teardown time is refused.
-            if (activity.IsPrepareTime(date) || activity.IsTeardownTime(date)) {
+            bool InPrepareOrTeardown(DateTime cut) {
+                if (!activity.IsPrepareTime(cut) && !activity.IsTeardownTime(cut))
+                    return false;
                 TextExtender.ShowMessageBox("작업 준비/정리시간을 자를 수 없습니다.", "자르기 불가능", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                return true;
+            }
+
+            if (InPrepareOrTeardown(date)) {
                 return false;
             }
 
@@ -299,8 +305,7 @@ namespace SyncPlanLite {
                     // The time picked in the dialog replaces the clicked time. All quantities
                     // below use the picked time.
                     date = form.StartTime;
-                    if (activity.IsPrepareTime(date) || activity.IsTeardownTime(date)) {
-                        TextExtender.ShowMessageBox("작업 준비/정리시간을 자를 수 없습니다.", "자르기 불가능", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                    if (InPrepareOrTeardown(date)) {
                         return false;
                     }
                     // This is the quantity from the cut to the activity end, rounded up. Example:

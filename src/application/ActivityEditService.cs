@@ -452,11 +452,16 @@ internal sealed class ActivityEditService
 
         // A cut inside the prepare or teardown window is refused, because a split needs a boundary
         // in the processing time itself.
-        if (activity.IsPrepareTime(date) || activity.IsTeardownTime(date))
+        bool InPrepareOrTeardown(DateTime cut)
         {
+            if (!activity.IsPrepareTime(cut) && !activity.IsTeardownTime(cut))
+                return false;
             _host.TextExtender.ShowMessageBox("작업 준비/정리시간을 자를 수 없습니다.", "자르기 불가능", MessageBoxButtons.OK, MessageBoxIcon.Warning);
-            return false;
+            return true;
         }
+
+        if (InPrepareOrTeardown(date))
+            return false;
 
         using var form = _host.GetModifyStartEndTimeForm(date);
         if (form.ShowDialog() == DialogResult.OK)
@@ -464,11 +469,8 @@ internal sealed class ActivityEditService
             // The user may change the cut time in the dialog, so the prepare/teardown check is
             // repeated for the time actually used.
             date = form.StartTime;
-            if (activity.IsPrepareTime(date) || activity.IsTeardownTime(date))
-            {
-                _host.TextExtender.ShowMessageBox("작업 준비/정리시간을 자를 수 없습니다.", "자르기 불가능", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+            if (InPrepareOrTeardown(date))
                 return false;
-            }
             // The quantity from the cut time to EndTime becomes the new activity. For example,
             // with 100 in total and 40 after the cut, the original keeps 60 and the new activity
             // gets 40.

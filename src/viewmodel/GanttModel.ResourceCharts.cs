@@ -424,10 +424,10 @@ namespace SyncPlanLite.viewmodel
         {
             var subResourceCode = subResource.ResourceCode;
 
-            // With no activities, the earlier usage list is removed.
             if (string.IsNullOrEmpty(subResourceCode))
                 return;
 
+            // With no activities, the earlier usage list is removed.
             if (!activities.Any())
             {
                 SubResourceUsageData.Remove(subResourceCode);
