@@ -28,11 +28,11 @@ namespace SyncPlanLite.model
                 .Select(i => i.First())
                 .ToList();
 
-            // Each division and skill group is sorted by start time so that the neighbour at i + 1
-            // is the next period. OrderBy is stable, so rows with equal times keep their input
+            // Each plant, division and skill group is sorted by start time so that the neighbour at
+            // i + 1 is the next period. OrderBy is stable, so rows with equal times keep their input
             // order.
-            Dictionary<(string DivisionCode, string SkillCode), List<entity.HumanResource>> resourceMap = list
-                .GroupBy(i => (i.DivisionCode, i.SkillCode))
+            Dictionary<(string PlantCode, string DivisionCode, string SkillCode), List<entity.HumanResource>> resourceMap = list
+                .GroupBy(i => (i.PlantCode, i.DivisionCode, i.SkillCode))
                 .ToDictionary(g => g.Key, g => g.OrderBy(i => i.StartTime).ToList());
 
             List<SPP_HUMAN_CAPA_PLAN> entities = new List<SPP_HUMAN_CAPA_PLAN>(list.Count);
@@ -40,17 +40,16 @@ namespace SyncPlanLite.model
             // CREATED_AT.
             DateTime utcNow = DateTime.UtcNow;
 
-            foreach (KeyValuePair<(string DivisionCode, string SkillCode), List<entity.HumanResource>> kvp in resourceMap)
+            foreach (KeyValuePair<(string PlantCode, string DivisionCode, string SkillCode), List<entity.HumanResource>> kvp in resourceMap)
             {
                 List<entity.HumanResource> casted = kvp.Value;
                 for (int i = 0; i < casted.Count; i++)
                 {
                     entity.HumanResource element = casted[i];
-                    // Each plan runs until the next start time in the same division and skill
-                    // group, and the last one runs to the scenario end. For example, starts at
+                    // Each plan runs until the next start time in the same plant, division and
+                    // skill group, and the last one runs to the scenario end. For example, starts at
                     // 08:00 and 14:00 with a scenario end of 23:59 give 08:00–14:00 and
-                    // 14:00–23:59. The grouping ignores plant code, so rows from two plants that
-                    // share a division and skill cut each other's periods short.
+                    // 14:00–23:59.
                     DateTime endTime = (i + 1 < casted.Count)
                         ? casted[i + 1].StartTime
                         : syncArgs.ScenarioEndTime;
@@ -100,7 +99,8 @@ namespace SyncPlanLite.model
                 // matches the sorted-neighbour approach above, and the row is added straight to
                 // the context instead of being returned.
                 var endTime = humanResources
-                    .Where(i => i.DivisionCode == element.DivisionCode &&
+                    .Where(i => i.PlantCode == element.PlantCode &&
+                                i.DivisionCode == element.DivisionCode &&
                                 i.SkillCode == element.SkillCode &&
                                 i.StartTime > element.StartTime)
                     .OrderBy(i => i.StartTime)

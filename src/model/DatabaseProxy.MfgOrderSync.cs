@@ -160,11 +160,10 @@ namespace SyncPlanLite.model
                 // stored 100 plus two new activities of 20 and 30 gives 150.
                 if (activity.GetMoAdded())
                 {
-                    // Runs once per distinct activity of the order, so when several added
-                    // activities of one order pass through here the same sum is added once for
-                    // each of them.
-                    mfgOrder.QUANTITY += activities.Where(a => a != null && a.Added && !a.Removed
-                        && a.GetMoQuantityUpdated() && a.MoCode == activity.MoCode).Sum(a => a.Quantity);
+                    // Runs once per distinct activity of the order, so each added activity adds
+                    // its own quantity.
+                    if (activity.Added && !activity.Removed)
+                        mfgOrder.QUANTITY += activity.Quantity;
 
                 }
                 else if (activity.GetMoUpdated())

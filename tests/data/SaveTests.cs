@@ -81,6 +81,52 @@ public class SaveTests
     }
 
     [Fact]
+    public void Activities_added_to_a_stored_order_add_each_its_own_quantity_to_the_order()
+    {
+        var model = PlanDatabase.LoadDemo();
+        var turning = model.Activities.Single(a => a.MoCode == "MO-003");
+        var stored = Convert.ToDecimal(PlanDatabase.Scalar("SELECT QUANTITY FROM spp_mfg_order WHERE MO_CODE = 'MO-003'"));
+        try
+        {
+            // Parts of 20 and 30 added to MO-003 with their order quantity changed, as a paste makes them.
+            foreach (var (id, quantity) in new[] { (9001L, 20m), (9002L, 30m) })
+            {
+                var part = turning.DivisionActivity(id, quantity);
+                part.SetMoQuantityUpdated(true);
+                model.Activities.Add(part);
+            }
+            Assert.True(model.Sync(new HashSet<string>(), new SystemConfiguration()).Result);
+
+            Assert.Equal(stored + 50, Convert.ToDecimal(PlanDatabase.Scalar("SELECT QUANTITY FROM spp_mfg_order WHERE MO_CODE = 'MO-003'")));
+        }
+        finally
+        {
+            PlanDatabase.Scalar($"UPDATE spp_mfg_order SET QUANTITY = {stored} WHERE MO_CODE = 'MO-003'; DELETE FROM spp_operation_schedule WHERE MO_CODE = 'MO-003' AND ID <> 105; "
+                                + "DELETE FROM spp_operation_task WHERE MO_CODE = 'MO-003' AND ID <> 5");
+        }
+    }
+
+    [Fact]
+    public void The_people_plan_of_two_plants_with_the_same_division_skill_and_start_runs_each_to_the_scenario_end()
+    {
+        var model = PlanDatabase.LoadDemo();
+        var proxy = (SyncPlanLite.model.DatabaseProxy)model.GetType().GetProperty("Proxy", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)!.GetValue(model);
+        var end = Local(7, 0);
+        try
+        {
+            proxy.SyncSppHumanCapaPlan(new SyncPlanLite.model.ProxySyncArgs(new HashSet<string>(), "DEMO", "V1", end, "planner"),
+                [new("P1", "D1", "OP", Local(3, 8), 2, 3), new("P2", "D1", "OP", Local(3, 8), 1, 4)]).Wait();
+
+            Assert.Equal(0L, Convert.ToInt64(PlanDatabase.Scalar("SELECT COUNT(*) FROM spp_human_capa_plan WHERE END_TIME <= START_TIME")));
+            Assert.Equal(2L, Convert.ToInt64(PlanDatabase.Scalar("SELECT COUNT(*) FROM spp_human_capa_plan WHERE END_TIME = '2025-03-06 15:00:00'")));
+        }
+        finally
+        {
+            PlanDatabase.Scalar("DELETE FROM spp_human_capa_plan");
+        }
+    }
+
+    [Fact]
     public void Without_changes_a_save_writes_no_schedule_rows()
     {
         var model = PlanDatabase.LoadDemo();
