@@ -23,7 +23,7 @@ public class Comparator
         value == DBNull.Value ? null : value;
     
     /// <summary>
-    /// Dates are tried before decimals, then an ordinal string comparison; null and DBNull fail
+    /// Decimals are tried before dates, then an ordinal string comparison; null and DBNull fail
     /// every binary operator, even "==".
     /// </summary>
     public static bool Evaluate(object? value1, string @operator, object? value2)
@@ -45,14 +45,14 @@ public class Comparator
             return false;
         
         // Parsing uses the current culture, so the same strings can compare differently on other
-        // machines.
-        if (DateTime.TryParse(value1.ToString(), out var date1) && 
-            DateTime.TryParse(value2.ToString(), out var date2))
-            return CompareNumbers(date1.Ticks, @operator, date2.Ticks);
-        
+        // machines. Numbers are tried first, as short decimals such as "1.5" also parse as dates.
         if (decimal.TryParse(value1.ToString(), out var num1) && 
             decimal.TryParse(value2.ToString(), out var num2))
             return CompareNumbers(num1, @operator, num2);
+        
+        if (DateTime.TryParse(value1.ToString(), out var date1) && 
+            DateTime.TryParse(value2.ToString(), out var date2))
+            return CompareNumbers(date1.Ticks, @operator, date2.Ticks);
         
         return CompareObjects(value1, @operator, value2);
     }

@@ -130,6 +130,7 @@ public class FormRulesTests
     [InlineData("==", null, "A", "B", false)]
     [InlineData("==", "B", "A", "B", true)]   // a constant criterion replaces the column
     [InlineData(">", "", "5", "3", true)]      // an empty constant counts as none
+    [InlineData(">", null, "1.5", "1.25", true)] // short decimals compare as numbers, not as dates
     [InlineData(Comparator.Blank, null, "A", " ", true)]
     [InlineData("~", null, "A", "A", false)]   // an unknown operator never matches
     public void A_row_is_highlighted_when_its_target_compares_with_the_criterion(
