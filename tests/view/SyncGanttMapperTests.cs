@@ -344,6 +344,9 @@ public class SyncGanttMapperTests
         Assert.Equal((At(3, 8), At(3, 9, 40)), (task.SegmentWindows.Main.Start, task.SegmentWindows.Main.End));
         Assert.Equal((TimeSpan.FromMinutes(30), TimeSpan.FromMinutes(20)), (task.PrepareDuration.Value, task.TeardownDuration.Value));
         Assert.Equal((TimeSpan.FromMinutes(30), TimeSpan.FromMinutes(20)), mapper.GetEnvelopeOffsets(activity));
+        // Handed back, the bar's edges give the process times again, not the zones' edges.
+        new GanttTaskToActivityMapper().ApplyUserEdits(task, activity);
+        Assert.Equal((At(3, 8), At(3, 9, 40)), (activity.StartTime, activity.EndTime));
 
         // Teardown hidden: the bar ends at the process end.
         mapper.TeardownSegmentVisible = false;

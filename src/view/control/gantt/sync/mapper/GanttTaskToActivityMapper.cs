@@ -10,10 +10,14 @@ public sealed class GanttTaskToActivityMapper
         if (task == null) throw new ArgumentNullException(nameof(task));
         if (activity == null) throw new ArgumentNullException(nameof(activity));
         // Each field is assigned only when it differs, so unchanged values are not written back.
-        if (activity.StartTime != task.StartDate)
-            activity.StartTime = task.StartDate;
-        if (activity.EndTime != task.EndDate)
-            activity.EndTime = task.EndDate;
+        // The bar's edges take in its prepare and teardown zones; the activity keeps the process
+        // times between them.
+        var processStart = GanttTaskWindowConvert.ToProcessStart(task);
+        var processEnd = GanttTaskWindowConvert.ToProcessEnd(task);
+        if (activity.StartTime != processStart)
+            activity.StartTime = processStart;
+        if (activity.EndTime != processEnd)
+            activity.EndTime = processEnd;
 
         // An empty description in the chart is stored as null so it compares equal to an unset
         // one.
