@@ -470,9 +470,9 @@ public partial class SmartGanttForm : XtraUserControl
 			if (criterionActivity.ResourceCode != targetAct.ResourceCode)
 				criterionActivity.ResourceCode = targetAct.ResourceCode;
 
-			// Add New Replication Activity
+			// The merged target's replicas go with it.
 			if (SystemConfig.UseReplicationActivity && targetAct.ResourceCnt > 1)
-				targetAct.ReplicationActivities.ForEach(r => Model.AddNewReplicationActivity(targetAct, r));
+				targetAct.ReplicationActivities.ForEach(r => RemoveActivity(r));
 
 			if (SystemConfig.SaveUserEdits)
 				targetAct.SetEdited("Merge");

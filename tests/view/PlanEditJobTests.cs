@@ -437,6 +437,29 @@ public class PlanEditJobTests : IDisposable
     }
 
     [Fact]
+    public void Merge_on_the_legacy_charts_ribbon_removes_the_replicas_of_the_merged_target()
+    {
+        var (main, form) = Editing();
+        using var _ = main;
+        form.SystemConfig.UseReplicationActivity = true;
+        var target = Demo(form, 3);
+        target.SetResourceCnt(2);
+        form.Model.AddNewReplicationActivities(target, 2);
+        var replica = Assert.Single(target.ReplicationActivities);
+        // The criterion first, then the target, selected on the legacy chart.
+        var selected = form.MainGantt.GetSelectNodeIds();
+        selected.Clear();
+        selected.AddRange(new[] { "1", "3" });
+
+        typeof(SmartGanttForm).GetMethod("ActivityMergeBtn_ItemClick", Any)!.Invoke(form, new object?[] { null, null });
+
+        Assert.True(Demo(form, 3).Removed);
+        Assert.Equal(new[] { replica }, target.ReplicationActivities);
+        Assert.All(form.Model.Activities.Where(a => a.Id == replica), a => Assert.True(a.Removed));
+        Assert.True(form.Model.Activities.Count(a => a.Id == replica) <= 1);
+    }
+
+    [Fact]
     public void The_saved_parts_of_a_cropped_order_merged_back_leave_the_next_bar_in_place_and_save_the_order_quantity()
     {
         OnTestDatabase((form, loop) =>
