@@ -216,7 +216,10 @@ namespace SyncPlanLite.viewmodel
 
         public virtual DateTime GetActivityEndTimeByQuantity(Activity activity, decimal quantity, DateTime startTime)
         {
-            var processTime = Convert.ToDouble(activity.GetProcessTime(TactTimeRoundingMode, CalculateProcessTimeUseQuantity));
+            // The process time is that of the asked quantity, taken on a copy so the activity keeps its own.
+            var sized = (Activity)activity.Clone();
+            sized.SetQuantity(quantity);
+            var processTime = Convert.ToDouble(sized.GetProcessTime(TactTimeRoundingMode, CalculateProcessTimeUseQuantity));
             var resource = GetResource(activity.ResourceCode);
             if (resource == null)
             {

@@ -47,20 +47,18 @@ namespace SyncPlanLite.viewmodel
                 if (precedence is not null)
                 {
                     // Latest start the follower allows from this predecessor: the follower's start
-                    // minus the precedence MoveTime in minutes. Walking the chain moves
-                    // followActivity back to each predecessor in turn.
+                    // minus the precedence MoveTime in minutes.
                     accessibleDate = followActivity.StartTime.AddMinutes(-Convert.ToDouble(precedence.MoveTime));
                     var resource = GetResource(precAct.ResourceCode);
                     if (resource is not null)
                     {
                         var startTime = resource.CalcStartTime(ActiveScenario.StartTime, accessibleDate, precAct.GetConvertProcessTime());
-                        // Returns only when the walk reaches the given activity. Otherwise the
-                        // activity's current start is returned unchanged.
+                        // Returns only when the given activity is among the follower's
+                        // predecessors. Otherwise its current start is returned unchanged.
                         if (precAct.Id == activity.Id)
                         {
                             return startTime;
                         }
-                        followActivity = precAct;
                     }
                 }
             }

@@ -57,6 +57,19 @@ public class PlanRuleTests
     }
 
     [Fact]
+    public void The_latest_start_before_a_follower_is_found_for_any_of_its_predecessors()
+    {
+        var model = PlanDatabase.LoadDemo();
+        var assembly = Get(model, "MO-002/020");
+        var turning = Get(model, "MO-003/010");
+        // The assembly of MO-002 (10:40 on A1) waits for the turning too, after its own machining.
+        model.AddPrecedence(new Precedence(model.Precedences.Max(p => p.Id) + 1, turning.TaskId, assembly.TaskId, "EBS", 0m, 0m, true));
+
+        // 100 minutes on M2 ending at 10:40.
+        Assert.Equal(Local(3, 9), model.GetAccessibleDate(turning, assembly));
+    }
+
+    [Fact]
     public void Durations_skip_breaks_and_the_night()
     {
         var model = PlanDatabase.LoadDemo();
@@ -100,6 +113,8 @@ public class PlanRuleTests
         // 40 units at 1 minute each on M1.
         Assert.Equal(40m, machining.ProcessTime);
         Assert.Equal(Local(3, 8, 40), machining.EndTime);
+        // The end for another quantity comes from that quantity: 60 units from 08:00 end at 09:00.
+        Assert.Equal(Local(3, 9), model.GetActivityEndTimeByQuantity(machining, 60, Local(3, 8)));
     }
 
     [Fact]
