@@ -34,10 +34,12 @@ namespace SyncPlanLite.model
             try
             {
                 using SyncPlanContext context = (SyncPlanContext)Convert.ChangeType(CreateInstance(), DbType);
-                // isDisplayUncritical is never read here, so every row for the scenario and
-                // version comes back whatever its value. Rows are ordered by item code and then
-                // start time, so each item's trend points arrive grouped and in time order.
-                var query = context.spp_inventory_trend.Where(i => i.SCENARIO_NAME == scenarioName && i.SCENARIO_VERSION == scenarioVersion).OrderBy(i => i.ITEM_CODE).ThenBy(i => i.START_TIME) 
+                // Without isDisplayUncritical only rows of the scenario's critical items come back.
+                // Rows are ordered by item code and then start time, so each item's trend points
+                // arrive grouped and in time order.
+                var query = context.spp_inventory_trend.Where(i => i.SCENARIO_NAME == scenarioName && i.SCENARIO_VERSION == scenarioVersion
+                        && (isDisplayUncritical || context.spp_item.Any(item => item.SCENARIO_NAME == i.SCENARIO_NAME && item.SCENARIO_VERSION == i.SCENARIO_VERSION && item.ITEM_CODE == i.ITEM_CODE && item.IS_CRITICAL)))
+                    .OrderBy(i => i.ITEM_CODE).ThenBy(i => i.START_TIME) 
                     .Select(i => new InventoryTrend { 
                         PlantCode = i.PLANT_CODE,
                         ItemCode = i.ITEM_CODE,
